@@ -1,0 +1,1769 @@
+using DorriNix;
+using FenviNia;
+using Evsalio;
+using Eco;
+using Iris;
+using Polimnia;
+using Norletia;
+using App.Invoicing;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using System.ComponentModel;
+
+namespace Braviro
+{
+    class MainForm : TableMapForm
+    {
+        internal static bool IsOfflineAllowed = true;
+        const string TableKeyPrefix = "MESA::";
+        const string StateKeyPrefix = "CESTADO::";
+        static string tableKey = "REST_TABLE";
+
+        protected InvoiceData Session;
+        private System.Windows.Forms.Control overlayControl;
+        private SelectedRowInfo selectedRow;
+
+        List<DataGridViewRow> selectedRows = new List<DataGridViewRow>();
+        private bool exitRequested;
+        private bool isDirty;
+        List<int> rowIndexes = new List<int>();
+        int widthDelta;
+        int heightDelta;
+        string currentCode;
+        EnvironmentEntry currentEnvironment;
+        OrderDocument document;
+        TableButton highlightedButton;
+        private Color highlightedBackColor;
+        private bool isEditing;
+        DbConnection connection;
+        private bool isLoading;
+        private int selectedIndex;
+        private PromoConfig promoConfig;
+        private DiscountConfig discountConfig;
+        Dictionary<string, int> buttonCounters = new Dictionary<string, int>();
+        private SharedMenu sharedMenu;
+        private AddonConfig addonConfig;
+        private ComboMembers comboMembers;
+        private ComboDetails comboDetails;
+
+        private bool isInitialized;
+        internal bool IsBusy;
+        private bool isClosing;
+        ItemPanel currentPanel;
+        string lastCode = "";
+        Dictionary<string, string> buttonValues = new Dictionary<string, string>();
+        private string buttonDivider = "***DATABUTTONDIV***";
+        private string hiddenButtonDivider = "***DATAHIDDENBUTTONDIV***";
+        private string fixedButtonDivider = "***DATAFIXEDBUTTONDIV***";
+        private string axisDivider = "***DATAXYZDIV***";
+        private List<DateTime> timestamps;
+        private EnvironmentEntry defaultEnvironment;
+        private EnvironmentEntry localEnvironment;
+        private EnvironmentEntry sellerEnvironment;
+
+        internal static Color RecycledOrderColor = Color.FromArgb(182, 182, 248);
+        internal static Color OpenOrderColor = Color.FromArgb(182, 248, 182);
+        internal static Color DefaultOrderColor = Color.FromArgb(248, 182, 182);
+        internal static Color UnreadStateColor = Color.FromArgb(91, 192, 222);
+        internal static Color PreparingStateColor = Color.FromArgb(240, 173, 78);
+        internal static Color DispatchStateColor = Color.FromArgb(182, 248, 173);
+        internal static Color ExtraStateColor = Color.FromArgb(222, 173, 222);
+
+        Dictionary<DateTime, string> messages = new Dictionary<DateTime, string>();
+
+        private IContainer components;
+        internal DataGridView BillGrid;
+        private TranslatedRoundedFrame exitButton;
+        private TranslatedRoundedFrame minimizeButton;
+        private Panel salePanel;
+        private System.Windows.Forms.Timer queueTimer;
+        private ItemPanel tablesPanel;
+        private ItemPanel stopPanel;
+        private ItemPanel numericPanel;
+        internal TextBox CardPaymentBox;
+        internal TextBox GlobalDiscountBox;
+        internal TextBox PendingPaymentBox;
+        internal TextBox ChequePaymentBox;
+        internal TextBox PaymentTotalBox;
+        private ItemPanel seatsPanel;
+        private ItemPanel statesPanel;
+        protected TranslatedPanel ControlsFrame;
+        protected TranslatedRoundedControl BuyerLabel;
+        protected TranslatedRoundedControl HeaderLabel;
+        protected TranslatedRoundedControl ChequeLabel;
+        protected TranslatedRoundedControl CardLabel;
+        protected TranslatedRoundedControl DiscountPercentLabel;
+        private TranslatedRoundedControl statusLabel;
+        protected TranslatedPanel BillFrame;
+        private TranslatedPanel buttonSettingsFrame;
+        private DataGridViewTextBoxColumn quantityColumn;
+        private DataGridViewTextBoxColumn descriptionColumn;
+        private DataGridViewTextBoxColumn codeColumn;
+        private DataGridViewTextBoxColumn priceColumn;
+        private DataGridViewTextBoxColumn discountColumn;
+        private DataGridViewTextBoxColumn totalColumn;
+        private DataGridViewTextBoxColumn padderColumn;
+        private TranslatedRoundedControl defaultStrongLabel;
+        private TranslatedRoundedControl defaultLabel;
+        protected TranslatedRoundedFrame DefaultButton;
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            DataGridViewCellStyle dataGridViewCellStyle = new DataGridViewCellStyle();
+            DataGridViewCellStyle dataGridViewCellStyle2 = new DataGridViewCellStyle();
+            DataGridViewCellStyle dataGridViewCellStyle3 = new DataGridViewCellStyle();
+            DataGridViewCellStyle dataGridViewCellStyle4 = new DataGridViewCellStyle();
+            DataGridViewCellStyle dataGridViewCellStyle5 = new DataGridViewCellStyle();
+            DataGridViewCellStyle dataGridViewCellStyle6 = new DataGridViewCellStyle();
+            DataGridViewCellStyle dataGridViewCellStyle7 = new DataGridViewCellStyle();
+            DataGridViewCellStyle dataGridViewCellStyle8 = new DataGridViewCellStyle();
+            this.BillFrame = new TranslatedPanel();
+            this.PaymentTotalBox = new TextBox();
+            this.BuyerLabel = new TranslatedRoundedControl();
+            this.HeaderLabel = new TranslatedRoundedControl();
+            this.salePanel = new Panel();
+            this.BillGrid = new DataGridView();
+            this.quantityColumn = new DataGridViewTextBoxColumn();
+            this.descriptionColumn = new DataGridViewTextBoxColumn();
+            this.codeColumn = new DataGridViewTextBoxColumn();
+            this.priceColumn = new DataGridViewTextBoxColumn();
+            this.discountColumn = new DataGridViewTextBoxColumn();
+            this.totalColumn = new DataGridViewTextBoxColumn();
+            this.padderColumn = new DataGridViewTextBoxColumn();
+            this.CardPaymentBox = new TextBox();
+            this.GlobalDiscountBox = new TextBox();
+            this.ChequeLabel = new TranslatedRoundedControl();
+            this.DiscountPercentLabel = new TranslatedRoundedControl();
+            this.CardLabel = new TranslatedRoundedControl();
+            this.PendingPaymentBox = new TextBox();
+            this.ChequePaymentBox = new TextBox();
+            this.ControlsFrame = new TranslatedPanel();
+            this.statesPanel = new ItemPanel();
+            this.minimizeButton = new TranslatedRoundedFrame();
+            this.exitButton = new TranslatedRoundedFrame();
+            this.tablesPanel = new ItemPanel();
+            this.seatsPanel = new ItemPanel();
+            this.stopPanel = new ItemPanel();
+            this.numericPanel = new ItemPanel();
+            this.defaultStrongLabel = new TranslatedRoundedControl();
+            this.defaultLabel = new TranslatedRoundedControl();
+            this.DefaultButton = new TranslatedRoundedFrame();
+            this.statusLabel = new TranslatedRoundedControl();
+            this.queueTimer = new System.Windows.Forms.Timer(this.components);
+            this.buttonSettingsFrame = new TranslatedPanel();
+            this.BillFrame.SuspendLayout();
+            this.salePanel.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.BillGrid)).BeginInit();
+            this.ControlsFrame.SuspendLayout();
+            this.numericPanel.SuspendLayout();
+            this.SuspendLayout();
+            //
+            // frameBill
+            //
+            this.BillFrame.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.BillFrame.Controls.Add(this.PaymentTotalBox);
+            this.BillFrame.Controls.Add(this.BuyerLabel);
+            this.BillFrame.Controls.Add(this.HeaderLabel);
+            this.BillFrame.Controls.Add(this.salePanel);
+            this.BillFrame.Font = new Font("Homizio", 12F, System.Drawing.FontStyle.Bold);
+            this.BillFrame.ForeColor = System.Drawing.Color.Yellow;
+            this.BillFrame.Location = new System.Drawing.Point(4, -3);
+            this.BillFrame.Name = "frameBill";
+            this.BillFrame.Size = new System.Drawing.Size(801, 759);
+            this.BillFrame.TabIndex = 74;
+            this.BillFrame.Text = "Factura";
+            //
+            // txtPaymentTotal
+            //
+            this.PaymentTotalBox.BackColor = System.Drawing.Color.White;
+            this.PaymentTotalBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.PaymentTotalBox.Font = new Font("Homizio", 24F, System.Drawing.FontStyle.Bold);
+            this.PaymentTotalBox.Location = new System.Drawing.Point(255, -45);
+            this.PaymentTotalBox.Name = "txtPaymentTotal";
+            this.PaymentTotalBox.ReadOnly = true;
+            this.PaymentTotalBox.Size = new System.Drawing.Size(158, 38);
+            this.PaymentTotalBox.TabIndex = 124;
+            this.PaymentTotalBox.TabStop = false;
+            this.PaymentTotalBox.Text = "0.00";
+            this.PaymentTotalBox.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            //
+            // labelBuyer
+            //
+            this.BuyerLabel.BackColor = System.Drawing.Color.FromArgb(198, 198, 198);
+            this.BuyerLabel.Font = new Font("Homizio", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.BuyerLabel.ForeColor = System.Drawing.Color.White;
+            this.BuyerLabel.Location = new System.Drawing.Point(16, 8);
+            this.BuyerLabel.Name = "labelBuyer";
+            this.BuyerLabel.Size = new System.Drawing.Size(277, 32);
+            this.BuyerLabel.TabIndex = 66;
+            this.BuyerLabel.Text = "Consumidor";
+            this.BuyerLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            //
+            // kLabel9
+            //
+            this.HeaderLabel.BackColor = System.Drawing.Color.FromArgb(198, 198, 198);
+            this.HeaderLabel.Font = new Font("Homizio", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.HeaderLabel.ForeColor = System.Drawing.Color.White;
+            this.HeaderLabel.Location = new System.Drawing.Point(8, 8);
+            this.HeaderLabel.Name = "kLabel9";
+            this.HeaderLabel.Size = new System.Drawing.Size(285, 32);
+            this.HeaderLabel.TabIndex = 66;
+            this.HeaderLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            //
+            // controlSale
+            //
+            this.salePanel.BackColor = System.Drawing.Color.White;
+            this.salePanel.Controls.Add(this.BillGrid);
+            this.salePanel.Controls.Add(this.CardPaymentBox);
+            this.salePanel.Controls.Add(this.GlobalDiscountBox);
+            this.salePanel.Controls.Add(this.ChequeLabel);
+            this.salePanel.Controls.Add(this.DiscountPercentLabel);
+            this.salePanel.Controls.Add(this.CardLabel);
+            this.salePanel.Controls.Add(this.PendingPaymentBox);
+            this.salePanel.Controls.Add(this.ChequePaymentBox);
+            this.salePanel.Font = new Font("Homizio", 14.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.salePanel.ForeColor = System.Drawing.Color.FromArgb(79, 79, 79);
+            this.salePanel.Location = new System.Drawing.Point(8, 47);
+            this.salePanel.Name = "controlSale";
+            this.salePanel.Size = new System.Drawing.Size(775, 686);
+            this.salePanel.TabIndex = 125;
+            //
+            // gridBill
+            //
+            this.BillGrid.AllowUserToAddRows = false;
+            this.BillGrid.AllowUserToDeleteRows = false;
+            this.BillGrid.AllowUserToResizeColumns = false;
+            this.BillGrid.AllowUserToResizeRows = false;
+            this.BillGrid.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.DisplayedCells;
+            this.BillGrid.BackgroundColor = System.Drawing.Color.White;
+            this.BillGrid.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.BillGrid.CellBorderStyle = System.Windows.Forms.DataGridViewCellBorderStyle.SunkenHorizontal;
+            this.BillGrid.ColumnHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.None;
+            dataGridViewCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle.BackColor = System.Drawing.Color.White;
+            dataGridViewCellStyle.Font = new Font("Homizio", 14.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            dataGridViewCellStyle.ForeColor = System.Drawing.Color.FromArgb(103, 103, 103);
+            dataGridViewCellStyle.Padding = new System.Windows.Forms.Padding(0, 5, 0, 5);
+            dataGridViewCellStyle.SelectionBackColor = System.Drawing.Color.FromArgb(103, 103, 103);
+            dataGridViewCellStyle.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+            dataGridViewCellStyle.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
+            this.BillGrid.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle;
+            this.BillGrid.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.BillGrid.Columns.AddRange(new DataGridViewColumn[] {
+            this.quantityColumn,
+            this.descriptionColumn,
+            this.codeColumn,
+            this.priceColumn,
+            this.discountColumn,
+            this.totalColumn,
+            this.padderColumn});
+            dataGridViewCellStyle2.Alignment = DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle2.BackColor = System.Drawing.SystemColors.Window;
+            dataGridViewCellStyle2.Font = new Font("Homizio", 14.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            dataGridViewCellStyle2.ForeColor = System.Drawing.Color.FromArgb(79, 79, 79);
+            dataGridViewCellStyle2.Padding = new System.Windows.Forms.Padding(0, 5, 0, 5);
+            dataGridViewCellStyle2.SelectionBackColor = System.Drawing.Color.FromArgb(79, 79, 79);
+            dataGridViewCellStyle2.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+            dataGridViewCellStyle2.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
+            this.BillGrid.DefaultCellStyle = dataGridViewCellStyle2;
+            this.BillGrid.GridColor = System.Drawing.Color.FromArgb(79, 79, 79);
+            this.BillGrid.Location = new System.Drawing.Point(15, 18);
+            this.BillGrid.MultiSelect = false;
+            this.BillGrid.Name = "gridBill";
+            this.BillGrid.ReadOnly = true;
+            this.BillGrid.RowHeadersVisible = false;
+            this.BillGrid.RowTemplate.Height = 45;
+            this.BillGrid.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.BillGrid.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.BillGrid.Size = new System.Drawing.Size(747, 654);
+            this.BillGrid.TabIndex = 0;
+            //
+            // prodCantidad
+            //
+            dataGridViewCellStyle3.Alignment = DataGridViewContentAlignment.TopRight;
+            dataGridViewCellStyle3.Format = "N2";
+            dataGridViewCellStyle3.NullValue = null;
+            this.quantityColumn.DefaultCellStyle = dataGridViewCellStyle3;
+            this.quantityColumn.HeaderText = "CANT.";
+            this.quantityColumn.Name = "prodCantidad";
+            this.quantityColumn.ReadOnly = true;
+            this.quantityColumn.Width = 60;
+            //
+            // prodDescrip
+            //
+            dataGridViewCellStyle4.Alignment = DataGridViewContentAlignment.TopLeft;
+            dataGridViewCellStyle4.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
+            this.descriptionColumn.DefaultCellStyle = dataGridViewCellStyle4;
+            this.descriptionColumn.HeaderText = "PRODUCTO";
+            this.descriptionColumn.Name = "prodDescrip";
+            this.descriptionColumn.ReadOnly = true;
+            this.descriptionColumn.Width = 1000;
+            //
+            // prodCodProd
+            //
+            dataGridViewCellStyle5.Alignment = DataGridViewContentAlignment.TopLeft;
+            this.codeColumn.DefaultCellStyle = dataGridViewCellStyle5;
+            this.codeColumn.HeaderText = "DESC.";
+            this.codeColumn.Name = "prodCodProd";
+            this.codeColumn.ReadOnly = true;
+            this.codeColumn.Visible = false;
+            //
+            // prodPrecio
+            //
+            dataGridViewCellStyle6.Alignment = DataGridViewContentAlignment.TopRight;
+            dataGridViewCellStyle6.Format = "N2";
+            dataGridViewCellStyle6.NullValue = null;
+            this.priceColumn.DefaultCellStyle = dataGridViewCellStyle6;
+            this.priceColumn.HeaderText = "PRECIO";
+            this.priceColumn.Name = "prodPrecio";
+            this.priceColumn.ReadOnly = true;
+            this.priceColumn.Visible = false;
+            this.priceColumn.Width = 70;
+            //
+            // prodDescuento
+            //
+            dataGridViewCellStyle7.Alignment = DataGridViewContentAlignment.TopRight;
+            dataGridViewCellStyle7.Format = "N1";
+            this.discountColumn.DefaultCellStyle = dataGridViewCellStyle7;
+            this.discountColumn.FillWeight = 60F;
+            this.discountColumn.HeaderText = "DESC.";
+            this.discountColumn.Name = "prodDescuento";
+            this.discountColumn.ReadOnly = true;
+            this.discountColumn.Visible = false;
+            this.discountColumn.Width = 60;
+            //
+            // prodTotal
+            //
+            dataGridViewCellStyle8.Alignment = DataGridViewContentAlignment.TopRight;
+            dataGridViewCellStyle8.Format = "N2";
+            dataGridViewCellStyle8.NullValue = null;
+            this.totalColumn.DefaultCellStyle = dataGridViewCellStyle8;
+            this.totalColumn.FillWeight = 70F;
+            this.totalColumn.HeaderText = "TOTAL";
+            this.totalColumn.Name = "prodTotal";
+            this.totalColumn.ReadOnly = true;
+            this.totalColumn.Visible = false;
+            this.totalColumn.Width = 70;
+            //
+            // Padder
+            //
+            this.padderColumn.FillWeight = 1000F;
+            this.padderColumn.HeaderText = "";
+            this.padderColumn.Name = "Padder";
+            this.padderColumn.ReadOnly = true;
+            this.padderColumn.Visible = false;
+            this.padderColumn.Width = 1000;
+            //
+            // txtPaymentCard
+            //
+            this.CardPaymentBox.BackColor = System.Drawing.Color.PowderBlue;
+            this.CardPaymentBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.CardPaymentBox.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.CardPaymentBox.Location = new System.Drawing.Point(244, 222);
+            this.CardPaymentBox.Name = "txtPaymentCard";
+            this.CardPaymentBox.ReadOnly = true;
+            this.CardPaymentBox.Size = new System.Drawing.Size(79, 16);
+            this.CardPaymentBox.TabIndex = 115;
+            this.CardPaymentBox.TabStop = false;
+            this.CardPaymentBox.Text = "0.00";
+            this.CardPaymentBox.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            //
+            // txtDescuentoGlobal
+            //
+            this.GlobalDiscountBox.BackColor = System.Drawing.Color.LightSalmon;
+            this.GlobalDiscountBox.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.GlobalDiscountBox.Location = new System.Drawing.Point(275, 281);
+            this.GlobalDiscountBox.Name = "txtDescuentoGlobal";
+            this.GlobalDiscountBox.ReadOnly = true;
+            this.GlobalDiscountBox.Size = new System.Drawing.Size(57, 23);
+            this.GlobalDiscountBox.TabIndex = 102;
+            this.GlobalDiscountBox.TabStop = false;
+            this.GlobalDiscountBox.Text = "0.00";
+            this.GlobalDiscountBox.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            //
+            // label9
+            //
+            this.ChequeLabel.AutoSize = true;
+            this.ChequeLabel.Font = new Font("Homizio", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.ChequeLabel.ForeColor = System.Drawing.Color.White;
+            this.ChequeLabel.Location = new System.Drawing.Point(140, 241);
+            this.ChequeLabel.Name = "label9";
+            this.ChequeLabel.Size = new System.Drawing.Size(48, 15);
+            this.ChequeLabel.TabIndex = 109;
+            this.ChequeLabel.Text = "Cheque:";
+            //
+            // label10
+            //
+            this.DiscountPercentLabel.AutoSize = true;
+            this.DiscountPercentLabel.Font = new Font("Homizio", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.DiscountPercentLabel.ForeColor = System.Drawing.Color.White;
+            this.DiscountPercentLabel.Location = new System.Drawing.Point(149, 284);
+            this.DiscountPercentLabel.Name = "label10";
+            this.DiscountPercentLabel.Size = new System.Drawing.Size(80, 15);
+            this.DiscountPercentLabel.TabIndex = 97;
+            this.DiscountPercentLabel.Text = "Des. Global %";
+            //
+            // label12
+            //
+            this.CardLabel.AutoSize = true;
+            this.CardLabel.Font = new Font("Homizio", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.CardLabel.ForeColor = System.Drawing.Color.White;
+            this.CardLabel.Location = new System.Drawing.Point(140, 223);
+            this.CardLabel.Name = "label12";
+            this.CardLabel.Size = new System.Drawing.Size(43, 15);
+            this.CardLabel.TabIndex = 113;
+            this.CardLabel.Text = "Tarjeta:";
+            this.CardLabel.TextTranslated.AddRange(new string[] {
+            "Credit Card:"});
+            //
+            // txtPaymentPending
+            //
+            this.PendingPaymentBox.BackColor = System.Drawing.Color.PowderBlue;
+            this.PendingPaymentBox.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.PendingPaymentBox.Location = new System.Drawing.Point(160, 313);
+            this.PendingPaymentBox.Name = "txtPaymentPending";
+            this.PendingPaymentBox.ReadOnly = true;
+            this.PendingPaymentBox.Size = new System.Drawing.Size(10, 23);
+            this.PendingPaymentBox.TabIndex = 114;
+            this.PendingPaymentBox.TabStop = false;
+            this.PendingPaymentBox.Text = "0.00";
+            this.PendingPaymentBox.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            //
+            // txtPaymentCheque
+            //
+            this.ChequePaymentBox.BackColor = System.Drawing.Color.PowderBlue;
+            this.ChequePaymentBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.ChequePaymentBox.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.ChequePaymentBox.Location = new System.Drawing.Point(244, 241);
+            this.ChequePaymentBox.Name = "txtPaymentCheque";
+            this.ChequePaymentBox.ReadOnly = true;
+            this.ChequePaymentBox.Size = new System.Drawing.Size(79, 16);
+            this.ChequePaymentBox.TabIndex = 116;
+            this.ChequePaymentBox.TabStop = false;
+            this.ChequePaymentBox.Text = "0.00";
+            this.ChequePaymentBox.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            //
+            // frameControles
+            //
+            this.ControlsFrame.BackColor = System.Drawing.Color.White;
+            this.ControlsFrame.Controls.Add(this.statesPanel);
+            this.ControlsFrame.Controls.Add(this.minimizeButton);
+            this.ControlsFrame.Controls.Add(this.exitButton);
+            this.ControlsFrame.Controls.Add(this.tablesPanel);
+            this.ControlsFrame.Controls.Add(this.seatsPanel);
+            this.ControlsFrame.Controls.Add(this.stopPanel);
+            this.ControlsFrame.Controls.Add(this.numericPanel);
+            this.ControlsFrame.Controls.Add(this.statusLabel);
+            this.ControlsFrame.Font = new Font("Homizio", 8.25F);
+            this.ControlsFrame.ForeColor = System.Drawing.Color.Yellow;
+            this.ControlsFrame.Location = new System.Drawing.Point(793, 0);
+            this.ControlsFrame.Name = "frameControles";
+            this.ControlsFrame.Size = new System.Drawing.Size(231, 730);
+            this.ControlsFrame.TabIndex = 75;
+            this.ControlsFrame.Text = "Código Producto";
+            //
+            // panelCmdEstados
+            //
+            this.statesPanel.AccessibleRole = System.Windows.Forms.AccessibleRole.Pane;
+            this.statesPanel.BackColor = System.Drawing.Color.White;
+            this.statesPanel.Code = "***CMDESTADOS***";
+            this.statesPanel.Description = "Seleccione ";
+            this.statesPanel.Entrada = null;
+            this.statesPanel.Location = new System.Drawing.Point(18, 47);
+            this.statesPanel.Name = "panelCmdEstados";
+            this.statesPanel.ShowCode = false;
+            this.statesPanel.ShowMonto = false;
+            this.statesPanel.Size = new System.Drawing.Size(203, 669);
+            this.statesPanel.TabIndex = 129;
+            //
+            // btnMinimize
+            //
+            this.minimizeButton.BackColor = System.Drawing.Color.FromArgb(152, 152, 182);
+            this.minimizeButton.FlatAppearance.BorderSize = 0;
+            this.minimizeButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.minimizeButton.Image = DorriNix.ResourcesBraviro.UI_ButtonMin;
+            this.minimizeButton.Location = new System.Drawing.Point(151, 12);
+            this.minimizeButton.Name = "btnMinimize";
+            this.minimizeButton.RectBottom = false;
+            this.minimizeButton.RectLeft = false;
+            this.minimizeButton.RectRight = false;
+            this.minimizeButton.RectTop = false;
+            this.minimizeButton.Size = new System.Drawing.Size(32, 32);
+            this.minimizeButton.TabIndex = 106;
+            this.minimizeButton.UseVisualStyleBackColor = false;
+            this.minimizeButton.Click += this.MinimizeButton_Click;
+            //
+            // btnExit
+            //
+            this.exitButton.BackColor = System.Drawing.Color.FromArgb(152, 152, 182);
+            this.exitButton.FlatAppearance.BorderSize = 0;
+            this.exitButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.exitButton.ForeColor = System.Drawing.Color.Khaki;
+            this.exitButton.Image = DorriNix.ResourcesBraviro.UI_ButtonExit;
+            this.exitButton.Location = new System.Drawing.Point(189, 12);
+            this.exitButton.Name = "btnExit";
+            this.exitButton.RectBottom = false;
+            this.exitButton.RectLeft = false;
+            this.exitButton.RectRight = false;
+            this.exitButton.RectTop = false;
+            this.exitButton.Size = new System.Drawing.Size(32, 32);
+            this.exitButton.TabIndex = 106;
+            this.exitButton.UseVisualStyleBackColor = false;
+            this.exitButton.Click += this.ExitButton_Click;
+            //
+            // panelMesa
+            //
+            this.tablesPanel.AccessibleRole = System.Windows.Forms.AccessibleRole.Pane;
+            this.tablesPanel.BackColor = System.Drawing.Color.White;
+            this.tablesPanel.Code = "***MESAS***";
+            this.tablesPanel.Description = "# Mesa";
+            this.tablesPanel.Entrada = null;
+            this.tablesPanel.Location = new System.Drawing.Point(18, 47);
+            this.tablesPanel.Name = "panelMesa";
+            this.tablesPanel.ShowCode = true;
+            this.tablesPanel.ShowMonto = false;
+            this.tablesPanel.Size = new System.Drawing.Size(203, 669);
+            this.tablesPanel.TabIndex = 116;
+            this.tablesPanel.Visible = false;
+            //
+            // panelSeats
+            //
+            this.seatsPanel.AccessibleRole = System.Windows.Forms.AccessibleRole.Pane;
+            this.seatsPanel.BackColor = System.Drawing.Color.White;
+            this.seatsPanel.Code = "***SEATS***";
+            this.seatsPanel.Description = "Seleccione ";
+            this.seatsPanel.Entrada = null;
+            this.seatsPanel.Location = new System.Drawing.Point(18, 47);
+            this.seatsPanel.Name = "panelSeats";
+            this.seatsPanel.ShowCode = false;
+            this.seatsPanel.ShowMonto = false;
+            this.seatsPanel.Size = new System.Drawing.Size(203, 669);
+            this.seatsPanel.TabIndex = 128;
+            //
+            // braviroPanelStop
+            //
+            this.stopPanel.AccessibleRole = System.Windows.Forms.AccessibleRole.Pane;
+            this.stopPanel.BackColor = System.Drawing.Color.White;
+            this.stopPanel.Code = "***STOP***";
+            this.stopPanel.Description = "Seleccione ";
+            this.stopPanel.Entrada = null;
+            this.stopPanel.Location = new System.Drawing.Point(18, 47);
+            this.stopPanel.Name = "braviroPanelStop";
+            this.stopPanel.ShowCode = false;
+            this.stopPanel.ShowMonto = false;
+            this.stopPanel.Size = new System.Drawing.Size(203, 669);
+            this.stopPanel.TabIndex = 116;
+            //
+            // panelNumeric
+            //
+            this.numericPanel.AccessibleRole = System.Windows.Forms.AccessibleRole.Pane;
+            this.numericPanel.BackColor = System.Drawing.Color.White;
+            this.numericPanel.Code = "***NUMERIC***";
+            this.numericPanel.Controls.Add(this.defaultStrongLabel);
+            this.numericPanel.Controls.Add(this.defaultLabel);
+            this.numericPanel.Controls.Add(this.DefaultButton);
+            this.numericPanel.Description = "";
+            this.numericPanel.Entrada = null;
+            this.numericPanel.Location = new System.Drawing.Point(18, 47);
+            this.numericPanel.Name = "panelNumeric";
+            this.numericPanel.ShowCode = false;
+            this.numericPanel.ShowMonto = true;
+            this.numericPanel.Size = new System.Drawing.Size(203, 669);
+            this.numericPanel.TabIndex = 65;
+            this.numericPanel.Visible = false;
+            //
+            // lblDefaultStrong
+            //
+            this.defaultStrongLabel.Font = new Font("Homizio", 9.75F, System.Drawing.FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.defaultStrongLabel.ForeColor = System.Drawing.Color.Blue;
+            this.defaultStrongLabel.Location = new System.Drawing.Point(205, 315);
+            this.defaultStrongLabel.Name = "lblDefaultStrong";
+            this.defaultStrongLabel.Size = new System.Drawing.Size(153, 19);
+            this.defaultStrongLabel.TabIndex = 66;
+            this.defaultStrongLabel.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            this.defaultStrongLabel.Visible = false;
+            //
+            // lblDefault
+            //
+            this.defaultLabel.Font = new Font("Homizio", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.defaultLabel.ForeColor = System.Drawing.Color.DimGray;
+            this.defaultLabel.Location = new System.Drawing.Point(13, 90);
+            this.defaultLabel.Name = "lblDefault";
+            this.defaultLabel.Size = new System.Drawing.Size(153, 19);
+            this.defaultLabel.TabIndex = 65;
+            this.defaultLabel.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            //
+            // btnDefault
+            //
+            this.DefaultButton.BackColor = System.Drawing.Color.FromArgb(182, 207, 248);
+            this.DefaultButton.BackgroundImageLayout = ImageLayout.Stretch;
+            this.DefaultButton.FlatAppearance.BorderSize = 0;
+            this.DefaultButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.DefaultButton.Font = new Font("Homizio", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.DefaultButton.ForeColor = System.Drawing.Color.Black;
+            this.DefaultButton.Location = new System.Drawing.Point(6, 6);
+            this.DefaultButton.Name = "btnDefault";
+            this.DefaultButton.RectBottom = false;
+            this.DefaultButton.RectLeft = false;
+            this.DefaultButton.RectRight = false;
+            this.DefaultButton.RectTop = false;
+            this.DefaultButton.Size = new System.Drawing.Size(147, 120);
+            this.DefaultButton.TabIndex = 64;
+            this.DefaultButton.Text = "1";
+            this.DefaultButton.UseVisualStyleBackColor = false;
+            this.DefaultButton.Visible = false;
+            //
+            // lblEstado
+            //
+            this.statusLabel.BackColor = System.Drawing.Color.FromArgb(198, 198, 198);
+            this.statusLabel.Font = new Font("Homizio", 12F);
+            this.statusLabel.ForeColor = System.Drawing.Color.FromArgb(156, 221, 255);
+            this.statusLabel.Location = new System.Drawing.Point(-152, 15);
+            this.statusLabel.Name = "lblEstado";
+            this.statusLabel.Size = new System.Drawing.Size(132, 19);
+            this.statusLabel.TabIndex = 127;
+            this.statusLabel.Text = "En línea";
+            //
+            // queueTimer
+            //
+            this.queueTimer.Tick += this.QueueTimer_Tick;
+            //
+            // frameButtonsSettings
+            //
+            this.buttonSettingsFrame.Location = new System.Drawing.Point(482, 719);
+            this.buttonSettingsFrame.Name = "frameButtonsSettings";
+            this.buttonSettingsFrame.Size = new System.Drawing.Size(542, 60);
+            this.buttonSettingsFrame.TabIndex = 128;
+            //
+            // Main
+            //
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.BackColor = System.Drawing.Color.FromArgb(79, 79, 79);
+            this.ClientSize = new System.Drawing.Size(1024, 768);
+            this.Controls.Add(this.BillFrame);
+            this.Controls.Add(this.ControlsFrame);
+            this.Controls.Add(this.buttonSettingsFrame);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.Icon = DorriNix.ResourcesBraviro.nmsicon;
+            this.KeyPreview = true;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "Main";
+            this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
+            this.Load += this.MainForm_Load;
+            this.FormClosed += this.MainForm_FormClosed;
+            this.KeyUp += this.MainForm_KeyUp;
+            this.FormClosing += this.MainForm_FormClosing;
+            this.KeyDown += this.MainForm_KeyDown;
+            this.BillFrame.ResumeLayout(false);
+            this.BillFrame.PerformLayout();
+            this.salePanel.ResumeLayout(false);
+            this.salePanel.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.BillGrid)).EndInit();
+            this.ControlsFrame.ResumeLayout(false);
+            this.numericPanel.ResumeLayout(false);
+            this.ResumeLayout(false);
+        }
+        public MainForm()
+        {
+            connection = AppHelpers.OpenDatabaseConnection("");
+            if (connection == null)
+            {
+                Close();
+            }
+            else
+            {
+                Session = new InvoiceData(true);
+                TableMapForm.buttonPool.Clear();
+                TableMapForm.buttonsByKey.Clear();
+                ItemPanel.Instances.Clear();
+                InitializeComponent();
+                Start();
+            }
+        }
+        private void MainForm_Load(object sender, EventArgs e)
+        {
+            queueTimer.Start();
+            OpenNextDocument(null, -1, -1);
+        }
+        private void MinimizeButton_Click(object sender, EventArgs e)
+        {
+            FenviNia.AppHelpers.ShowDesktopAndHide(this);
+        }
+
+        private void AskCustomerName(bool required)
+        {
+        }
+
+        private void ShowSeats()
+        {
+        }
+        private void ApplyCredit(CustomerCredit credit)
+        {
+        }
+
+        private void UpdateBuyerLabel(bool refresh)
+        {
+            if (document.codeType != "B")
+            {
+                if (document.IsConfigMode())
+                {
+                    BuyerLabel.Text = "MESA " + (document.tableId >= 10000 ? document.specialTableName : (document.tableId).ToString());
+                }
+                else if (ConfigForm.IsRemoteMode())
+                {
+                    BuyerLabel.Text = "PEDIDO" + document.tableId;
+                }
+                else
+                {
+                    BuyerLabel.Text = "FACTURA";
+                }
+            }
+            else
+            {
+                BuyerLabel.Text = "NOTA DE CRÉDITO";
+            }
+            if (document.customer == null)
+            {
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
+            }
+            BuyerLabel.Text += ": " + document.customer.Name;
+            BuyerLabel.Text = Iris.NativeConfig.FitText(BuyerLabel.Text, 35);
+        }
+        private void SaveDocument(int tableId)
+        {
+            if (isLoading)
+            {
+                return;
+            }
+            if (ReportPrinter.IsPrinting)
+            {
+                return;
+            }
+            if (document.codeType == "A" && document.customer.Membership != null)
+            {
+                document.customer.Membership.ReceiptId = FenviNia.MembershipApi.SubmitPurchase(document.BuildPurchase(true));
+                if (document.customer.Membership.ReceiptId == "")
+                {
+                    FenviNia.AppHelpers.ShowOrDeferMessage("", true);
+                    return;
+                }
+            }
+            if (document.codeType == "B" && document.customerCode != "")
+            {
+                if (document.customerCode == "COMOCANCEL_PARTIAL")
+                {
+                    if (FenviNia.MembershipApi.SubmitPurchase(document.BuildCancelPurchase(true)) == "")
+                    {
+                        return;
+                    }
+                }
+                else if (!FenviNia.MembershipApi.CancelPurchase(document.customerCode))
+                {
+                    return;
+                }
+            }
+            InvoiceSaver saver = new InvoiceSaver(document);
+            saver.FillRecord(!IsCurrentTableOpen(), document.codeType == "Ö" ? document.tableId + ";" + document.seatList.Count : document.IsConfigMode() && RestaurantMapForm.tableNames.Count != 0 ? "Zona: " + RestaurantMapForm.tableNames[document.tableId] : "", document.codeType == "Ö" ? (document.serialCounter).ToString() : ("Mesa " + (document.tableId >= 10000 ? document.specialTableName : (document.tableId).ToString())));
+            saver.CommitInvoice();
+            document.UpdateTableState(IsCurrentTableOpen());
+            saver.ShowPrintDialog(document.HasTable(), true);
+            int nextTable = -1;
+            if (tableId == -1)
+            {
+                nextTable = -1;
+                if (!document.IsSingleSeatSale())
+                {
+                    if (document.tableId != -1)
+                    {
+                        for (int index = 0; index < document.seatList.Count; index++)
+                        {
+                            string seat = document.seatList[index];
+                            if (seat == "SSO")
+                            {
+                                nextTable = document.tableId;
+                            }
+                        }
+                    }
+                }
+            }
+            else
+            {
+                nextTable = document.tableId;
+            }
+            EnvironmentEntry saleInfo = document.saleInfo;
+            CloseDocument(false, false);
+            while (ReportPrinter.WaitForSubmit)
+            {
+                Thread.Sleep(250);
+            }
+            OpenNextDocument(saleInfo, nextTable, tableId);
+        }
+
+        private void DiscardButton_Click(object sender, EventArgs e)
+        {
+            if (sender != null)
+            {
+                if (ReportPrinter.IsPrinting)
+                {
+                    return;
+                }
+            }
+            int nextTable = -1;
+            bool keepTable = document.seatIndex != -1 && document.sessionContext == ConnectionState2.Default;
+            if (keepTable)
+            {
+                nextTable = document.tableId;
+            }
+            DiscardDocument(nextTable);
+        }
+
+        private void DiscardDocument(int tableId)
+        {
+            EnvironmentEntry saleInfo = document.saleInfo;
+            CloseDocument(true, true);
+            OpenNextDocument(saleInfo, tableId, -1);
+        }
+        private bool HasSelectedEditableRow()
+        {
+            if (BillGrid.SelectedRows.Count == 0)
+            {
+                return false;
+            }
+            selectedRow = new SelectedRowInfo(BillGrid, document);
+            if (selectedRow.Item.HasGiftConflict())
+            {
+                return false;
+            }
+            return true;
+        }
+        private void ExitButton_Click(object sender, EventArgs e)
+        {
+            if (document != null)
+            {
+                CloseDocument(true, false);
+            }
+            Close();
+        }
+        private void QueueTimer_Tick(object sender, EventArgs e)
+        {
+            if (ReportPrinter.IsPrinting)
+            {
+                statusLabel.Text = "Ocupado...";
+                statusLabel.ForeColor = Color.FromArgb(155, 155, 155);
+            }
+            else
+            {
+                int pending = PendingSqlCache.CountEndMarkers();
+                if (pending == 0)
+                {
+                    if (Session.Config.itemRepository.IsReady)
+                    {
+                        statusLabel.Text = "En línea";
+                        statusLabel.ForeColor = Color.FromArgb(156, 221, 255);
+                    }
+                    else
+                    {
+                        statusLabel.Text = "Cargando Productos...";
+                        statusLabel.ForeColor = Color.FromArgb(255, 255, 56);
+                    }
+                }
+                else
+                {
+                    statusLabel.Text = pending + " pendientes...";
+                    statusLabel.ForeColor = Color.FromArgb(246, 155, 122);
+                }
+            }
+        }
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (ReportPrinter.IsPrinting)
+            {
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
+                e.Cancel = true;
+            }
+        }
+        private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            SaveButtonLayout();
+            Session.IsLoaded = true;
+        }
+        private void PaintStatePanel(object sender, PaintEventArgs e)
+        {
+        }
+        private void PaintTableButton(object sender, PaintEventArgs e)
+        {
+        }
+        private void PaintFrame(object sender, PaintEventArgs e)
+        {
+        }
+        private void ShowSeatSelection()
+        {
+        }
+        private void MainForm_KeyUp(object sender, KeyEventArgs e)
+        {
+            string key = e.KeyCode.ToString();
+            DispatchStatus status = null;
+            if (key == "Return")
+            {
+                status = DispatchStatus.NoRead;
+            }
+            if (key.ToUpper() == "A")
+            {
+                status = DispatchStatus.Preparing;
+            }
+            if (key.ToUpper() == "B")
+            {
+                status = DispatchStatus.ToDispatch;
+            }
+            if (status != null)
+            {
+                SetItemsStatus(status);
+                e.Handled = true;
+            }
+        }
+        private void MainForm_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (BillGrid.SelectedRows.Count == 0)
+            {
+                if (BillGrid.Rows.Count != 0)
+                {
+                    BillGrid.Rows[0].Selected = true;
+                }
+                return;
+            }
+            string key = e.KeyCode.ToString();
+            if (key == "Left")
+            {
+                int previous = BillGrid.SelectedRows[0].Index;
+                if (previous != 0)
+                {
+                    previous--;
+                    BillGrid.Rows[previous].Selected = true;
+                }
+                e.Handled = true;
+            }
+            if (key == "Right")
+            {
+                int next = BillGrid.SelectedRows[0].Index;
+                if (next != (BillGrid.Rows.Count - 1))
+                {
+                    next++;
+                    BillGrid.Rows[next].Selected = true;
+                }
+                e.Handled = true;
+            }
+        }
+        private bool TryOpenConnection(string context)
+        {
+            try
+            {
+                connection.Open();
+                return true;
+            }
+            catch
+            {
+                AppHelpers.ReportConnectionError(connection, context);
+                return false;
+            }
+        }
+        private bool IsCurrentTableOpen()
+        {
+            return RestaurantMapForm.IsTableOpen(document.tableId);
+        }
+        private decimal RecalculateTaxBases()
+        {
+            document.specialTaxBase = document.discountPool1 + document.specialTaxRemain + document.discountPool3 + document.discountPool4 + document.discountPool5;
+            document.discountPool2 = document.totalDue - document.specialTaxBase;
+            document.remainingTaxBase = -document.discountPool2;
+            if (document.remainingTaxBase < 0)
+            {
+                document.remainingTaxBase = 0;
+            }
+            decimal balance = document.discountPool2;
+            if (balance > 0)
+            {
+                balance = 0;
+            }
+            if (document.discountPool2 < 0)
+            {
+                document.discountPool2 = 0;
+            }
+            return balance;
+        }
+        private void RemoveTariffs(TableStyle style, string code)
+        {
+            for (int index = 0; index < document.tariffs.Count; ++index)
+            {
+                Tariff tariff = document.tariffs[index];
+                if (tariff.TarCode == code)
+                {
+                    if (tariff.Style == style)
+                    {
+                        document.tariffs.Remove(tariff);
+                        index = -1;
+                    }
+                }
+            }
+        }
+        private void CloseDocument(bool restoreTables, bool closeInventory)
+        {
+            ShowStopPanel();
+            if (restoreTables)
+            {
+                RestoreTables();
+            }
+            if (closeInventory)
+            {
+                document.CloseInventory();
+            }
+            else
+            {
+                document.ClearInventoryQueue();
+            }
+            BillGrid.Rows.Clear();
+            document = null;
+        }
+        private void ShowDocument()
+        {
+            isLoading = false;
+            FillBillGrid();
+            ShowPanel(statesPanel.Code);
+        }
+        private void FillBillGrid()
+        {
+            if (!document.isCredit)
+            {
+                document.isCredit = true;
+            }
+            int index = 0;
+            foreach (InvoiceLine line in document.items)
+            {
+                if (!line.IsLocked)
+                {
+                    GridRenderer.FillGridRow(BillGrid, line.InsertIndex, line, true);
+                }
+                else if (!line.IsPromo)
+                {
+                    GridRenderer.FillGridRow(BillGrid, index, line, false);
+                }
+                index++;
+            }
+            if (ConfigForm.IsStandaloneMode())
+            {
+                exitButton.Visible = minimizeButton.Visible = document.items.Count == 0;
+            }
+        }
+        private void OpenNextDocument(EnvironmentEntry environment, int tableId, int previousTable)
+        {
+            isLoading = true;
+            while (true)
+            {
+                Direction result = SelectDocument(environment, tableId, previousTable);
+                if (result == Direction.Exit)
+                {
+                    return;
+                }
+                if (result == Direction.Stop)
+                {
+                    HideStopPanel();
+                    return;
+                }
+                if (result != Direction.Retry)
+                {
+                    break;
+                }
+                HideStopPanel();
+            }
+            if (document.saleInfo != defaultEnvironment)
+            {
+                if (document.seatList == null)
+                {
+                    ShowDocument();
+                }
+                else if (document.seatList.Count != 0)
+                {
+                    ShowDocument();
+                }
+            }
+            HideStopPanel();
+        }
+        private void ShowStopPanel()
+        {
+            stopPanel.Visible = true;
+            stopPanel.BringToFront();
+        }
+        private void HideStopPanel()
+        {
+            stopPanel.Visible = false;
+        }
+        private void ShowPanel(string code, string filter, string extra)
+        {
+            ItemPanel panel = FindGroupByCode(code);
+            if (panel == null)
+            {
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
+                return;
+            }
+            ClearHighlight();
+            ResetSelection();
+            ResetInput();
+            if (!panel.IsEditable)
+            {
+                panel.IsEditable = true;
+                if (ControlsFrame.Controls.IndexOf(panel) < 0)
+                {
+                    ControlsFrame.Controls.Add(panel);
+                }
+            }
+            this.LoadGroup(panel, filter, false, extra);
+            panel.UpdateTitle();
+            panel.Visible = true;
+            panel.Enabled = true;
+            if (panel != currentPanel)
+            {
+                if (currentPanel != null)
+                {
+                    currentPanel.Visible = false;
+                }
+            }
+            string title = panel.Description;
+            int newline = title.IndexOf("\n");
+            if (newline > -1)
+            {
+                title = title.Substring(0, newline);
+            }
+            currentPanel = panel;
+            currentPanel.Tags = null;
+            ArrangeVisible(currentPanel);
+            currentPanel.BringToFront();
+        }
+        internal void ShowPanel(string code)
+        {
+            ShowPanel(code, "", "");
+        }
+        private void ResetInput()
+        {
+        }
+        private void ResetSelection()
+        {
+        }
+        private void ClearHighlight()
+        {
+            if (highlightedButton != null)
+            {
+                highlightedButton.BackColor = highlightedBackColor;
+                highlightedButton = null;
+            }
+        }
+        private TableButton FindButton(string key)
+        {
+            if (TableMapForm.buttonsByKey.ContainsKey(key))
+            {
+                return TableMapForm.buttonsByKey[key];
+            }
+            return null;
+        }
+        private TableButton FindButtonByExtra(string extra)
+        {
+            TableButton[] buttons = TableMapForm.TakeAllButtons();
+            for (int index = 0; index < buttons.Length; ++index)
+            {
+                TableButton button = buttons[index];
+                if (button.Extra == extra)
+                {
+                    return button;
+                }
+            }
+            return null;
+        }
+        private void HighlightButton(TableButton button)
+        {
+            ClearHighlight();
+            highlightedButton = button;
+            highlightedBackColor = highlightedButton.BackColor;
+            highlightedButton.BackColor = Color.LightGoldenrodYellow;
+        }
+        private void LoadButtonLayout()
+        {
+            string path = "Info\\BraviroButton.info";
+            TableMapForm.savedPositions.Clear();
+            TableMapForm.allButtons.Clear();
+
+            if (File.Exists(path))
+            {
+                string content = File.ReadAllText(path);
+                if (content == "")
+                {
+                    return;
+                }
+                string[] separators = new string[]
+                {
+                    buttonDivider
+                };
+                string[] sections = content.Split(separators, StringSplitOptions.None);
+                string hiddenSection = sections[0];
+                string fixedSection = sections[1];
+                separators[0] = hiddenButtonDivider;
+                filterCodes.AddRange(hiddenSection.Split(separators, StringSplitOptions.RemoveEmptyEntries));
+                separators[0] = fixedButtonDivider;
+                List<string> entries = new List<string>();
+                entries.AddRange(fixedSection.Split(separators, StringSplitOptions.RemoveEmptyEntries));
+                foreach (string entry in entries)
+                {
+                    if (filterCodes.IndexOf(entry) < 0)
+                    {
+                        separators[0] = axisDivider;
+                        string[] parts = entry.Split(separators, StringSplitOptions.RemoveEmptyEntries);
+                        buttonAxis axis = default(buttonAxis);
+                        int.TryParse(parts[1], out axis.AxisX);
+                        int.TryParse(parts[2], out axis.AxisY);
+                        int.TryParse(parts[3], out axis.AxisZ);
+                        if (!TableMapForm.savedPositions.ContainsKey(parts[0]))
+                        {
+                            TableMapForm.savedPositions.Add(parts[0], axis);
+                        }
+                    }
+                }
+            }
+        }
+        private void SaveButtonLayout()
+        {
+            string content = "";
+            foreach (string code in filterCodes)
+            {
+                content = content + code + hiddenButtonDivider;
+            }
+            content += buttonDivider;
+            foreach (KeyValuePair<string, buttonAxis> entry in TableMapForm.savedPositions)
+            {
+                object previous = content;
+                content = string.Concat(new object[]
+                {
+                    previous,
+                    entry.Key,
+                    axisDivider,
+                    entry.Value.AxisX,
+                    axisDivider,
+                    entry.Value.AxisY,
+                    axisDivider,
+                    entry.Value.AxisZ,
+                    fixedButtonDivider
+                });
+            }
+            File.WriteAllText("Info\\BraviroButton.info", content);
+        }
+        private int GetButtonOrder(TableButton button)
+        {
+            return button.Index * (columnCount * rowCount) + button.Column * columnCount + button.Row;
+        }
+        private void SwapButtons(TableButton target, TableButton source)
+        {
+            TableMapForm.SaveAxis(target, source.Row, source.Column, source.Index, true);
+            if (source.IsActive)
+            {
+                TableButton next = FindAdjacentButton(source.Row, source.Column, source.Index, GetButtonOrder(highlightedButton) > GetButtonOrder(source));
+                if (next != null && next != target && next != highlightedButton)
+                {
+                    SwapButtons(source, next);
+                    return;
+                }
+                if (next == highlightedButton)
+                {
+                    target = highlightedButton;
+                }
+                TableMapForm.SaveAxis(source, target.Row, target.Column, target.Index, true);
+            }
+        }
+        private TableButton FindAdjacentButton(int row, int column, int page, bool forward)
+        {
+            TableButton found;
+            if (forward)
+            {
+                found = FindButtonAt(row + 1, column, page);
+                if (found == null)
+                {
+                    found = FindButtonAt(0, column + 1, page);
+                }
+                if (found == null)
+                {
+                    found = FindButtonAt(0, 0, page + 1);
+                }
+            }
+            else
+            {
+                found = FindButtonAt(row - 1, column, page);
+                if (found == null)
+                {
+                    found = FindButtonAt(columnCount - 1, column - 1, page);
+                }
+                if (found == null)
+                {
+                    found = FindButtonAt(columnCount - 1, rowCount - 1, page - 1);
+                }
+            }
+            return found;
+        }
+        private TableButton FindButtonAt(int row, int column, int page)
+        {
+            foreach (TableButton button in TableMapForm.buttonPool)
+            {
+                if (button.Detail == currentPanel.Code && button.Row == row && button.Column == column)
+                {
+                    if (button.Index == page)
+                    {
+                        return button;
+                    }
+                }
+            }
+            return null;
+        }
+        internal void Start()
+        {
+            AppHelpers.UseDotDecimalCulture();
+            ReportPrinter.IsPrinting = false;
+            Localization.ApplyLayout(Controls, true);
+            if (!LoadSession())
+            {
+                connection.Close();
+                return;
+            }
+            connection.Close();
+            AppHelpers.ShowTrackedDialog(this);
+        }
+        private bool LoadSession()
+        {
+            TableOrder.IsLoaded = true;
+            RestaurantMapForm.tableNames.Clear();
+            ConfigForm.LoadSettings(AppHelpers.PrimaryLookupResult);
+            ConfigForm.GetSetting(ConfigForm.configFPrintKey);
+            if (Country.Current() == Country.Venezuela || Country.Current() == Country.DominicanRepublic)
+            {
+                priceColumn.DefaultCellStyle.Format = "N0";
+                totalColumn.DefaultCellStyle.Format = "N0";
+            }
+            if (ConfigForm.GetSetting("specialCode") == "")
+            {
+                ConfigForm.SetSetting("specialCode", AppHelpers.GenerateRandomLetters(36));
+            }
+            AppHelpers.LastCommandText = ConfigForm.GetSetting("specialCode");
+            string expiry = ConfigForm.GetExpiryDate();
+            DateTime expiryDate = DateTime.ParseExact(expiry, "yyyy-MM-dd", null);
+            int daysLeft = System.Convert.ToInt32(expiryDate.Subtract(DateTime.Now).Days);
+            if (daysLeft < 15 && ConfigForm.GetSetting("15EXP") != "15EXP")
+            {
+                AppHelpers.ShowOrDeferMessage("", false);
+                ConfigForm.SetSetting("15EXP", "15EXP");
+            }
+            else if (daysLeft < 5 && ConfigForm.GetSetting("5EXP") != "5EXP")
+            {
+                AppHelpers.ShowOrDeferMessage("", false);
+                ConfigForm.SetSetting("5EXP", "5EXP");
+            }
+            ConfigForm.SaveSettings(AppHelpers.PrimaryLookupResult);
+            sharedMenu = new SharedMenu();
+            discountConfig = new DiscountConfig();
+            promoConfig = new PromoConfig();
+            addonConfig = new AddonConfig();
+            OrderDocument.rulesCache = new DishConfig();
+            comboMembers = new ComboMembers();
+            comboDetails = new ComboDetails();
+            if (AppHelpers.LastCommandText == "")
+            {
+                AppHelpers.ShowOrDeferMessage("", true);
+                return false;
+            }
+            UserAccount.LoadUsers(connection);
+            AppHelpers.TryExecuteCommand(connection, "DELETE FROM SAFACT WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.SqlQuote("Ö"));
+            AppHelpers.TryExecuteCommand(connection, "DELETE FROM SAITEMFAC WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.SqlQuote("Ö"));
+            AppHelpers.TryExecuteCommand(connection, "DELETE FROM SAFACT WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.SqlQuote("Ä"));
+            AppHelpers.TryExecuteCommand(connection, "DELETE FROM SAITEMFAC WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.SqlQuote("Ä"));
+            string seller = ConfigForm.GetSetting("useVend");
+            if (seller.Trim() != "")
+            {
+                Session.Session = sellerEnvironment = new EnvironmentEntry(Session, seller);
+            }
+            else
+            {
+                AppHelpers.ShowOrDeferMessage("", true);
+                return false;
+            }
+            ConfigForm.GetSetting("useEsta");
+            AdjustToScreen();
+            foreach (ItemPanel panel in ItemPanel.Instances)
+            {
+                AdjustPanel(panel);
+            }
+            Initialize(numericPanel, DefaultButton, null, null);
+            LoadData();
+            ConfigForm.GetSetting("useVend");
+            defaultEnvironment = localEnvironment;
+            PendingSqlCache.LoadCache();
+            foreach (DataGridViewColumn column in BillGrid.Columns)
+            {
+                column.SortMode = DataGridViewColumnSortMode.NotSortable;
+            }
+            return true;
+        }
+        private void LoadData()
+        {
+            Session.LoadTaxes(connection);
+            LoadButtonLayout();
+            BuildTableButtons();
+            LoadCatalog();
+            BuildStateButtons();
+            LoadSellers();
+        }
+        private void LoadSellers()
+        {
+            DataTable sellers = AppHelpers.QueryTable(connection, "SELECT s.CodVend as Code, s.Descrip as Name FROM SAVEND s WITH (NOLOCK) WHERE Activo = 1");
+            Session.Labels = new Dictionary<string, string>();
+            string code, name;
+            foreach (DataRow row in sellers.Rows)
+            {
+                code = row["Code"].ToString();
+                name = row["Name"].ToString();
+                Session.Labels.Add(code, name);
+            }
+        }
+        private void LoadCatalog()
+        {
+            Session.Config = new DocumentManager(Session, connection, false, ConfigForm.GetSetting("useUbic"), ConfigForm.GetPricePrecision());
+            Session.Printer = new CustomerLoader(Session);
+            Session.Printer.LoadCustomers(connection, false, ConfigForm.GetPricePrecision());
+        }
+        private void AdjustToScreen()
+        {
+            Width = Screen.PrimaryScreen.Bounds.Width;
+            Height = Screen.PrimaryScreen.Bounds.Height;
+            widthDelta = Width - 1024;
+            heightDelta = Height - 768;
+            ControlsFrame.Left += widthDelta;
+            ControlsFrame.Height += heightDelta;
+            BillFrame.Width += widthDelta;
+            BillGrid.Width += widthDelta;
+            BillFrame.Height += heightDelta;
+            BillGrid.Height += heightDelta;
+            buttonSettingsFrame.Top += heightDelta;
+            salePanel.Width += widthDelta;
+            salePanel.Height += heightDelta;
+        }
+        private void AdjustPanel(ItemPanel panel)
+        {
+        }
+        private void BuildTableButtons()
+        {
+            string label = ConfigForm.IsRemoteMode() ? "PEDIDO" : ConfigForm.GetSetting("nameMesas");
+            MenuNode node = new MenuNode();
+            for (int index = 1; index <= ConfigForm.GetMaxTables(); index++)
+            {
+                AddSpec(node, "MESA::" + index, label + " " + index, TableButton_Click, ButtonSlot.Table);
+            }
+            AddButtons(tablesPanel.Code, node);
+        }
+        private void TableButton_Click(object sender, EventArgs e)
+        {
+            TableButton button = (TableButton)sender;
+            int number = int.Parse(button.Code.Replace("MESA::", ""));
+            OpenTable(TableOrder.GetOrCreate(Session, number), sellerEnvironment == null ? defaultEnvironment : sellerEnvironment, null, -1, false, ConnectionState2.Default);
+        }
+        private bool OpenTable(TableOrder order, EnvironmentEntry environment, CustomerCredit credit, int tableId, bool fromMap, ConnectionState2 state)
+        {
+            OrderDocument loaded = null;
+            if (order.Visible)
+            {
+                loaded = OrderDocument.LoadDocument(null, Session, environment, order.DocumentNumber, "Ö");
+                if (loaded == null)
+                {
+                    return false;
+                }
+                loaded.serialCounter = order.Priority;
+                loaded.seatList = order.SeatStates;
+                loaded.tableId = order.Number;
+            }
+            else
+            {
+                loaded = DocumentLoader.LoadOrderDocument(Session, order, environment, tableId, true);
+            }
+            if (loaded == null)
+            {
+                return false;
+            }
+            if (loaded.specialTableName == "")
+            {
+                loaded.specialTableName = order.Name;
+            }
+            document = loaded;
+            if (credit != null)
+            {
+                if (loaded.isTable)
+                {
+                    if (!RestaurantMapForm.tableNames.ContainsKey(document.tableId))
+                    {
+                        RestaurantMapForm.tableNames.Add(document.tableId, RestaurantMapForm.lastOrderState);
+                    }
+                    if (credit.Note6 == "CredCliente")
+                    {
+                        loaded.waiterCode = credit.Note6;
+                    }
+                    ApplyCredit(credit);
+                    if (order.SeatStates == null)
+                    {
+                        order.SeatStates = new List<string>();
+                    }
+                    if (order.SeatStates.Count == 0)
+                    {
+                        order.SeatStates.Add("SSO");
+                    }
+                }
+            }
+            if (loaded.seatList == null)
+            {
+                loaded.seatList = new List<string>();
+            }
+            if (!order.Visible && !ConfigForm.IsRemoteMode() && loaded.seatList.Count == 0)
+            {
+                ShowPanel(seatsPanel.Code);
+            }
+            else if (ConfigForm.IsClientMode() || !ConfigForm.IsMultiUser())
+            {
+                if (state == ConnectionState2.Default)
+                {
+                    ShowDocument();
+                }
+                document.sessionContext = state;
+            }
+            else
+            {
+                ShowSeatSelection();
+            }
+            if (loaded.seatList.Count != 0)
+            {
+                ShowSeats();
+            }
+            UpdateBuyerLabel(false);
+            return true;
+        }
+        private Direction SelectDocument(EnvironmentEntry environment, int tableId, int previousTable)
+        {
+            isLoading = true;
+            if (ConfigForm.IsStandaloneMode())
+            {
+                environment = localEnvironment;
+                if (ConfigForm.IsMultiUser())
+                {
+                    environment = defaultEnvironment;
+                }
+                document = DocumentLoader.CreateEmptyDocument(Session, environment, -1, null);
+                if (ConfigForm.GetFlag("askName"))
+                {
+                    AskCustomerName(true);
+                }
+                return Direction.Proceed;
+            }
+            ShowPanel(tablesPanel.Code);
+            if (ConfigForm.IsRemoteMode())
+            {
+                RefreshTables();
+                return Direction.Stop;
+            }
+            if (ConfigForm.IsClientMode())
+            {
+                ItemState selection;
+                if (tableId == -1)
+                {
+                    selection = RestaurantMapForm.Show(Session, sharedMenu, false);
+                }
+                else
+                {
+                    selection = new ItemState();
+                    selection.rowIndex = tableId;
+                    selection.document = environment;
+                    RefreshTables();
+                }
+                if (selection.rowIndex == -1)
+                {
+                    exitRequested = true;
+                    ExitButton_Click(null, null);
+                    return Direction.Exit;
+                }
+                RefreshTables();
+                if (selection.rowIndex == -2)
+                {
+                    document = DocumentLoader.CreateEmptyDocument(Session, selection.document, -1, null);
+                    if (!ConfigForm.GetFlag("askPOSPropina"))
+                    {
+                        document.tipEnabled = false;
+                    }
+                }
+                else
+                {
+                    if (selection.rowIndex == -3)
+                    {
+                        if (overlayControl != null)
+                        {
+                            overlayControl.Visible = false;
+                        }
+                        if (selection.text == "")
+                        {
+                            selection.text = InputBoxForm.ShowInput("Ingrese el Correlativo para esta Devolución");
+                        }
+                        document = OrderDocument.LoadForRefund(Session, selection.document, NativeConfig.ResizeText(selection.text, OrderDocument.searchMask));
+                        if (document == null)
+                        {
+                            return Direction.Retry;
+                        }
+                        if (selection.columnIndex != -1)
+                        {
+                            document.tableId = selection.columnIndex;
+                        }
+                    }
+                    else
+                    {
+                        if (!TableOrder.OrdersById.ContainsKey(selection.rowIndex))
+                        {
+                            EnvironmentEntry owner = Session.Session;
+                            if (owner == null)
+                            {
+                                owner = defaultEnvironment;
+                            }
+                            TableOrder.OrdersById.Add(selection.rowIndex, new TableOrder(selection.rowIndex, "", "ORD_RECYCLE", selection.rowIndex, "", 0m, "", 0, 0, -1, owner.Key, owner.Value, Session.Customer.Code, "", null, 0, 0, -1, RestaurantMapForm.lastOrderState, null, ""));
+                        }
+                        if (!OpenTable(TableOrder.OrdersById[selection.rowIndex], selection.document, selection.menuNode, previousTable, tableId == -1, selection.group))
+                        {
+                            return Direction.Retry;
+                        }
+                    }
+                }
+            }
+            return Direction.Proceed;
+        }
+        private void RestoreTables()
+        {
+            if (RestaurantMapForm.IsTableOpen(document.tableId))
+            {
+                if (document.codeType == "B")
+                {
+                    DbConnection restoreConnection = FenviNia.AppHelpers.OpenConfiguredConnection();
+                    if (restoreConnection != null)
+                    {
+                        OrderStore.RestorePreviousState(restoreConnection, document.tableId);
+                        restoreConnection.Close();
+                    }
+                }
+            }
+            if (document.tableId != -1)
+            {
+                if (document.seatNumbers != null)
+                {
+                    DbConnection restoreConnection = FenviNia.AppHelpers.OpenConfiguredConnection();
+                    if (restoreConnection != null)
+                    {
+                        foreach (int seat in document.seatNumbers)
+                        {
+                            OrderStore.RestorePreviousState(restoreConnection, seat);
+                        }
+                        restoreConnection.Close();
+                    }
+                }
+            }
+        }
+        private void RefreshTables()
+        {
+            TableOrder.RefreshOrders(Session, false);
+            UpdateTableButtons();
+        }
+        private void UpdateTableButtons()
+        {
+            foreach (TableOrder order in TableOrder.OrdersById.Values)
+            {
+                TableButton button = FindButton("MESA::" + order.Number);
+                if (button != null)
+                {
+                    button.Caption = order.WaiterCode;
+                    button.NameText = "PEDIDO " + order.Number;
+                    button.Style = order.Group;
+                    button.Subtitle = order.State;
+                    if (button.Subtitle == "ORD_RECYCLE")
+                    {
+                        button.BackColor = RecycledOrderColor;
+                    }
+                    else if (button.Subtitle == "ORD_OPENABLE" || button.Subtitle == "ORD_ROADING" || button.Subtitle == "ORD_CONFIRMABLE")
+                    {
+                        button.BackColor = OpenOrderColor;
+                        button.NameText += "\n" + NativeConfig.CursorToTextAlt(order.Total);
+                    }
+                    else if (button.Subtitle == "ORD_SLAVE")
+                    {
+                        button.BackColor = OpenOrderColor;
+                    }
+                    else
+                    {
+                        button.BackColor = DefaultOrderColor;
+                    }
+                }
+            }
+        }
+        private void BuildStateButtons()
+        {
+            MenuNode node = new MenuNode();
+            AddSpec(node, "CESTADO::" + DispatchStatus.NoRead.GetName(), "No Leído", new EventHandler(StateButton_Click), ButtonSlot.Status).color = UnreadStateColor;
+            AddSpec(node, "CESTADO::" + DispatchStatus.Preparing.GetName(), "Preparación", new EventHandler(StateButton_Click), ButtonSlot.Status).color = PreparingStateColor;
+            AddSpec(node, "CESTADO::" + DispatchStatus.ToDispatch.GetName(), "Por Despachar", new EventHandler(StateButton_Click), ButtonSlot.Status).color = DispatchStateColor;
+            AddButtons(statesPanel.Code, node);
+        }
+        private void StateButton_Click(object sender, EventArgs e)
+        {
+            TableButton button = (TableButton)sender;
+            DispatchStatus status = StringEnum<DispatchStatus>.Lookup(button.Code.Replace("CESTADO::", ""));
+            SetItemsStatus(status);
+        }
+        private void SetItemsStatus(DispatchStatus status)
+        {
+            foreach (InvoiceLine line in document.GetPendingItems())
+            {
+                if (GridRenderer.FilterTags.Count != 0)
+                {
+                    foreach (string tag in GridRenderer.FilterTags)
+                    {
+                        if (line.Reference.IndexOf(tag) >= 0)
+                        {
+                            line.Status = status;
+                        }
+                    }
+                }
+            }
+            if (status == DispatchStatus.ToDispatch)
+            {
+                document.serialCounter = 0;
+            }
+            document.codeType = "Ö";
+            SaveDocument(-1);
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null) components.Dispose();
+            base.Dispose(disposing);
+        }
+        private class SelectedRowInfo
+        {
+            internal DataGridViewRow Row;
+            internal InvoiceLine Item;
+            internal int Index;
+            internal SelectedRowInfo(DataGridView grid, OrderDocument document)
+            {
+                Row = grid.SelectedRows[0];
+                Item = document.items[Row.Index];
+                Index = grid.SelectedRows[0].Index;
+            }
+        }
+    }
+}

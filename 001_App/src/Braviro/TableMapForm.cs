@@ -1,0 +1,629 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using App.Invoicing;
+using FenviNia;
+using Polimnia;
+using PolimniaRounded;
+using Norletia;
+using Braviro;
+
+namespace Braviro
+{
+    /// <summary>
+    /// Lays product buttons on a grid indexed [column, row, page]. Page p sits p panel heights
+    /// below page 0.
+    /// </summary>
+    class TableMapForm : Form
+    {
+        /// <summary>
+        /// Bounds columns, rows and pages of every grid and of cellPositions.
+        /// </summary>
+        protected const int max = 25;
+
+        private static TranslatedRoundedFrame template = null;
+        private ItemPanel referencePanel;
+        private int usedPages = 0;
+        protected int columnCount, rowCount;
+        protected List<string> filterCodes = new List<string>();
+        /// <summary>
+        /// Static lists are shared by every form. allButtons holds buttons with a fixed position
+        /// (IsActive), buttonPool every created button, buttonsByKey only registered ones, and
+        /// savedPositions is keyed by button Code.
+        /// </summary>
+        protected static List<TableButton> allButtons = new List<TableButton>();
+        protected static Dictionary<string, buttonAxis> savedPositions = new Dictionary<string, buttonAxis>();
+        protected Point[, ,] cellPositions = new Point[max, max, max];
+        protected static List<TableButton> buttonPool = new List<TableButton>();
+        protected static Dictionary<string, TableButton> buttonsByKey = new Dictionary<string, TableButton>();
+
+        private EventHandler defaultClickHandler;
+        private MouseEventHandler defaultMouseUpHandler;
+
+        /// <summary>
+        /// A button with no position takes the first empty cell, scanning page, then row, then
+        /// column. An active button takes the first empty cell after its own saved cell
+        /// (SelectedIndex = column, Level = row, Position = page).
+        /// </summary>
+        protected void FindFreeCell(TableButton[, ,] grid, TableButton button)
+        {
+            bool replace = !button.IsActive;
+            for (int page = 0; page < max; page++)
+            {
+                for (int row = 0; row < rowCount; row++)
+                {
+                    for (int column = 0; column < columnCount; column++)
+                    {
+                        if (grid[column, row, page] == null)
+                        {
+                            if (replace)
+                            {
+                                PlaceButton(grid, button, column, row, page);
+                                return;
+                            }
+                        }
+                        if (!replace)
+                        {
+                            if (column == button.SelectedIndex && row == button.Level && page == button.Position)
+                            {
+                                replace = true;
+                            }
+                        }
+                    }
+                }
+            }
+            // No qualifying cell was found, so the button goes to 0,0,0 and replaces the grid
+            // reference held there.
+            PlaceButton(grid, button, 0, 0, 0);
+        }
+
+        protected bool IsFiltered(string code)
+        {
+            return !(filterCodes.IndexOf(code) == -1);
+        }
+
+        protected ItemPanel FindGroupByCode(string code)
+        {
+            foreach (var item in ItemPanel.Instances)
+            {
+                if (item.Code == code)
+                {
+                    return item;
+                }
+            }
+            // Null when no panel has this code. ArrangeButton uses the result directly, so every
+            // panel tag must name an existing panel.
+            return null;
+        }
+
+        /// <summary>
+        /// A button is a candidate when it is not highlighted and either sits in a tagged group's
+        /// Items, belongs to this panel (Detail == Code), or its Code starts with prefix. The
+        /// search text then narrows the candidates.
+        /// </summary>
+        protected void ArrangeButton(TableButton[, ,] grid, string prefix, ItemPanel panel, TableButton button, bool clearFilter, string search)
+        {
+            bool inGroup = false;
+            // A panel without tags gets its own code as the only tag, so its own Items list is
+            // checked.
+            if (panel.Tags == null)
+            {
+                panel.Tags = new List<string>();
+                panel.Tags.Add(panel.Code);
+            }
+            foreach (var tag in panel.Tags)
+            {
+                ItemPanel group = FindGroupByCode(tag);
+                if (group.Items != null && group.Items.IndexOf(button) >= 0)
+                {
+                    inGroup = true;
+                }
+            }
+            if (!button.IsHighlighted && (inGroup || panel.Code == button.Detail || (prefix == "" ? false : button.Code.IndexOf(prefix) == 0)))
+            {
+                // Spaces are removed, accents stripped, and the text is split on ";;". Any one
+                // word found in Extra + Note admits the button, case-sensitively. Example: "ca
+                // fe;;te" gives "cafe" and "te".
+                string[] words = AppHelpers.SplitRemovingEmpty(AppHelpers.RemoveAccents(search.Replace(" ", "")), ";;");
+                var text = AppHelpers.RemoveAccents((button.Extra + button.Note).Replace(" ", ""));
+                var prefixOnly = prefix != "" && search == "";
+                // With neither a search nor a prefix, every candidate is admitted.
+                var add = words.Length == 0 && !prefixOnly;
+                foreach (var word in words)
+                {
+                    if (text.IndexOf(word) >= 0)
+                    {
+                        add = true;
+                    }
+                }
+
+                // When no word matched, a prefix-only pass keeps only this panel's buttons whose
+                // Code starts with prefix. A search with a prefix still keeps all of this panel's
+                // own buttons.
+                if (!add)
+                {
+                    if (prefixOnly)
+                    {
+                        add = panel.Code == button.Detail && button.Code.IndexOf(prefix) == 0;
+                    }
+                    else
+                    {
+                        add = panel.Code == button.Detail && prefix != "";
+                    }
+                }
+                bool filtered = IsFiltered(button.Code);
+                // The code is removed from filterCodes for good, not only for this pass.
+                if (clearFilter)
+                {
+                    filterCodes.Remove(button.Code);
+                    filtered = false;
+                }
+
+                if (add && !filtered)
+                {
+                    button.ExisText = "";
+                    button.PriceText = "";
+                    button.Tag = "";
+                    if (button.IsActive)
+                    {
+                        PlaceAtSavedPosition(grid, button);
+                    }
+                    else
+                    {
+                        FindFreeCell(grid, button);
+                    }
+                    // Past 720 controls a button still takes a grid cell but is not added to the
+                    // panel.
+                    if (panel.Controls.Count < 720)
+                    {
+                        panel.Controls.Add(button);
+                    }
+                }
+            }
+        }
+
+        protected static TableButton[] TakeAllButtons()
+        {
+            // Returns a snapshot, so buttons added to the pool later are not in the returned
+            // array.
+            return buttonPool.ToArray();
+        }
+
+        /// <summary>
+        /// Active buttons are arranged first so they claim their saved cells before unplaced
+        /// buttons fill the gaps. The grid is then compacted.
+        /// </summary>
+        protected void LoadGroup(ItemPanel panel, string prefix, bool clearFilter, string search)
+        {
+            TableButton[, ,] grid = new TableButton[max, max, max];
+            panel.Controls.Clear();
+            usedPages = 0;
+            foreach (var button in allButtons)
+            {
+                if (button.IsActive)
+                {
+                    ArrangeButton(grid, prefix, panel, button, clearFilter, search);
+                }
+            }
+            TableButton[] pool = TakeAllButtons();
+            foreach (var button in pool)
+            {
+                if (!button.IsActive)
+                {
+                    ArrangeButton(grid, prefix, panel, button, clearFilter, search);
+                }
+            }
+
+            // Compaction moves every button that follows a gap back to the next cell in page, row,
+            // column order, leaving no holes. Example with 3 columns: buttons at columns 0 and 2
+            // of row 0 end at columns 0 and 1. The move rewrites the button's coordinates but not
+            // savedPositions.
+            bool gapFound = false;
+            int targetColumn = 0;
+            int targetRow = 0;
+            int targetPage = 0;
+            // usedPages is one past the highest page any placement touched, so empty trailing
+            // pages are not scanned.
+            for (int page = 0; page < usedPages; page++)
+            {
+                for (int row = 0; row < rowCount; row++)
+                {
+                    for (int column = 0; column < columnCount; column++)
+                    {
+                        if (grid[column, row, page] == null)
+                        {
+                            gapFound = true;
+                        }
+                        else
+                        {
+                            if (gapFound)
+                            {
+                                TableButton moved = grid[column, row, page];
+                                moved.SelectedIndex = targetColumn;
+                                moved.Level = targetRow;
+                                moved.Position = targetPage;
+                                PlaceAtSavedPosition(grid, moved);
+                                // The source cell is cleared after placement. The target always
+                                // lies before it because a gap precedes it.
+                                grid[column, row, page] = null;
+                            }
+                            targetColumn++;
+                            if (targetColumn >= columnCount)
+                            {
+                                targetColumn = 0;
+                                targetRow++;
+                                if (targetRow >= rowCount)
+                                {
+                                    targetRow = 0;
+                                    targetPage++;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            ArrangeVisible(panel);
+        }
+
+        protected bool IsInView(ItemPanel panel, Control control)
+        {
+            var location = control.Location;
+            if (location.Y < 0 || control.Location.Y >= panel.Height)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Only reveals controls; a control that is already visible is never hidden here.
+        /// </summary>
+        protected void ArrangeVisible(ItemPanel panel)
+        {
+            if (panel == null)
+            {
+                return;
+            }
+            // Redraw stays off while visibility changes so the panel repaints once.
+            AppHelpers.SetControlRedraw(panel, false);
+            foreach (Control control in panel.Controls)
+            {
+                if (IsInView(panel, control) && !control.Visible)
+                {
+                    control.Visible = true;
+                }
+            }
+
+            AppHelpers.SetControlRedraw(panel, true);
+        }
+
+        /// <summary>
+        /// Builds cell positions from the template frame, using template.Top as the margin on both
+        /// sides. Example: a 100x60 template at Left 5, Top 5 in a 500x300 panel gives 110x70
+        /// cells, 4 columns (x = 5, 115, 225, 335) and 4 rows (y = 5, 75, 145, 215). Page 1 adds
+        /// 300 to each y.
+        /// </summary>
+        internal void Initialize(ItemPanel panel, TranslatedRoundedFrame frame, EventHandler clickHandler, MouseEventHandler mouseUpHandler)
+        {
+            referencePanel = panel;
+            // Null arguments keep the earlier values. template is static, so the first call on any
+            // form must supply a frame.
+            if (frame != null)
+            {
+                template = frame;
+            }
+
+            if (clickHandler != null)
+            {
+                defaultClickHandler = clickHandler;
+            }
+
+            if (mouseUpHandler != null)
+            {
+                defaultMouseUpHandler = mouseUpHandler;
+            }
+
+            int top = template.Top;
+            int column = 0, row = 0, cellWidth = template.Width + template.Top * 2, cellHeight = template.Height + template.Top * 2;
+
+            // The panel must fit no more than max columns and rows, or the cellPositions write
+            // throws IndexOutOfRangeException.
+            for (row = 0; top + cellHeight < panel.Height; row++)
+            {
+                column = 0;
+                int left = template.Left;
+                while (left + cellWidth < panel.Width)
+                {
+                    for (int page = 0; page < max; page++)
+                    {
+                        cellPositions[column, row, page] = new Point(left, top + page * panel.Height);
+                    }
+                    left += cellWidth;
+                    column++;
+                }
+
+                if (row == 0)
+                {
+                    // The column count is taken from row 0; every row fits the same number.
+                    columnCount = column;
+                }
+
+                top += cellHeight;
+            }
+
+            rowCount = row;
+        }
+
+        /// <summary>
+        /// The first call marks the button active and adds it to allButtons once. x, y and z become
+        /// column, row and page. With remember set, the position is stored by Code, replacing any
+        /// earlier entry.
+        /// </summary>
+        protected static void SaveAxis(TableButton button, int x, int y, int z, bool remember)
+        {
+            if (!button.IsActive)
+            {
+                allButtons.Add(button);
+                button.IsActive = true;
+            }
+            buttonAxis axis = new buttonAxis();
+            axis.AxisX = button.SelectedIndex = x;
+            axis.AxisY = button.Level = y;
+            axis.AxisZ = button.Position = z;
+            if (remember)
+            {
+                if (!savedPositions.ContainsKey(button.Code))
+                {
+                    savedPositions.Add(button.Code, axis);
+                }
+                else
+                {
+                    savedPositions[button.Code] = axis;
+                }
+            }
+        }
+
+        private void Deactivate(TableButton button)
+        {
+            button.IsActive = false;
+        }
+
+        /// <summary>
+        /// Row receives the column index, Column the row index and Index the page.
+        /// </summary>
+        private void PlaceButton(TableButton[, ,] grid, TableButton button, int column, int row, int page)
+        {
+            grid[column, row, page] = button;
+            button.Row = column;
+            button.Column = row;
+            button.Index = page;
+            // Tracks the highest page used so LoadGroup knows how many pages to compact.
+            if (page + 1 > usedPages)
+            {
+                usedPages = page + 1;
+            }
+            button.Location = cellPositions[column, row, page];
+        }
+
+        /// <summary>
+        /// Column and row are clamped to the grid; the page is not. An occupied cell sends the
+        /// button to the first free cell after it.
+        /// </summary>
+        private void PlaceAtSavedPosition(TableButton[, ,] grid, TableButton button)
+        {
+            if (button.SelectedIndex >= columnCount)
+            {
+                button.SelectedIndex = columnCount - 1;
+            }
+            if (button.Level >= rowCount)
+            {
+                button.Level = rowCount - 1;
+            }
+            if (grid[button.SelectedIndex, button.Level, button.Position] == null)
+            {
+                PlaceButton(grid, button, button.SelectedIndex, button.Level, button.Position);
+            }
+            else
+            {
+                FindFreeCell(grid, button);
+            }
+        }
+
+        internal static MenuNode CreateSpec(MenuNode parent, string key, string title, string tooltip, string description, EntityBase action, EventHandler click, PaintEventHandler paint, ButtonSlot slot, int row, int column, Image icon)
+        {
+            return CreateSpecFull(parent, key, title, tooltip, description, true, action, click, paint, slot, row, column, icon);
+        }
+
+        /// <summary>
+        /// A row of -1 means no fixed position; the node stays unchecked so AddButtonsRecursive can
+        /// apply a saved one. row is stored as selectedIndex, column as sortOrder, and the color is
+        /// taken from BaseColors at the slot's index.
+        /// </summary>
+        internal static MenuNode CreateSpecFull(MenuNode parent, string key, string title, string tooltip, string description, bool visible, EntityBase action, EventHandler click, PaintEventHandler paint, ButtonSlot slot, int row, int column, Image icon)
+        {
+            MenuNode node = parent.AddChild(key, title);
+            if (row != -1)
+            {
+                node.isChecked = true;
+                node.selectedIndex = row;
+                node.sortOrder = column;
+            }
+            node.isVisible = visible;
+            node.tooltip = tooltip;
+            node.description = description;
+            node.ClickHandler = click;
+            node.PaintHandler = paint;
+            node.color = ColorPalette.BaseColors[(int)slot];
+            node.action = action;
+            node.icon = icon;
+            return node;
+        }
+
+        internal static MenuNode CreateSpecFromBuilder(MenuItemBuilder builder)
+        {
+            return CreateSpec(builder.node, builder.key, builder.label, builder.tooltip, builder.hint, builder.action, builder.clickHandler, builder.paintHandler, builder.style, -1, -1, builder.icon);
+        }
+
+        internal MenuNode AddSpec(MenuNode parent, string key, string title, EventHandler click, ButtonSlot slot)
+        {
+            return CreateSpecFromBuilder(MenuItemBuilder.Create(parent, key, title, click, slot));
+        }
+
+        internal MenuNode AddSpecWithAction(MenuNode parent, string key, string title, EntityBase action, EventHandler click, ButtonSlot slot)
+        {
+            return CreateSpecFromBuilder(MenuItemBuilder.Create(parent, key, title, click, slot).WithAction(action));
+        }
+
+        internal MenuNode AddSpecChecked(MenuNode parent, string key, string title, EventHandler click, ButtonSlot slot, bool isChecked)
+        {
+            return CreateSpecFromBuilder(MenuItemBuilder.Create(parent, key, title, click, slot).WithBigArrowIcon());
+        }
+
+        /// <summary>
+        /// Color.Black means "use the template's back color". Every button joins buttonPool;
+        /// register also adds it to buttonsByKey, where Dictionary.Add throws ArgumentException on
+        /// a duplicate key.
+        /// </summary>
+        private static TableButton CreateButton(string group, string key, string title, string note, string units, EntityBase action, EventHandler click, PaintEventHandler paint, Color color, Image icon, bool register, EventHandler extraClick, MouseEventHandler mouseUp)
+        {
+            TableButton button = new TableButton();
+
+            if (color == Color.Black)
+            {
+                color = template.BackColor;
+            }
+
+            button.ApplyColor(color);
+
+            button.Note = note;
+
+            if (units != "" && units != null)
+            {
+                button.UnitsText = units;
+            }
+
+            button.Detail = group;
+            button.IsHighlighted = false;
+
+            ApplyTemplate(button, click, paint, extraClick, mouseUp);
+
+            string name = title;
+            button.Style = action;
+
+            button.Extra = button.NameText = name;
+
+            button.Code = key;
+
+            if (icon != null)
+            {
+                button.ShowImage(icon);
+            }
+
+            buttonPool.Add(button);
+            if (register)
+            {
+                buttonsByKey.Add(key, button);
+            }
+            return button;
+        }
+
+        /// <summary>
+        /// Buttons start hidden until ArrangeVisible reveals them. A green back color overrides the
+        /// template font and fore color. click is attached before extraClick, so it runs first.
+        /// </summary>
+        private static void ApplyTemplate(TableButton button, EventHandler click, PaintEventHandler paint, EventHandler extraClick, MouseEventHandler mouseUp)
+        {
+            button.Font = template.Font;
+            button.Visible = false;
+            button.ForeColor = template.ForeColor;
+            if (button.BackColor == Color.Green)
+            {
+                button.ForeColor = Color.White;
+                button.Font = new Font("Homizio", 18, FontStyle.Bold);
+            }
+            button.BackgroundImageLayout = template.BackgroundImageLayout;
+            button.Size = new Size(template.Width, template.Height);
+            button.Click += click;
+            if (paint != null)
+            {
+                button.Paint += paint;
+            }
+
+            button.Click += extraClick;
+            button.MouseUp += mouseUp;
+        }
+
+        internal void AddButtons(string group, MenuNode node)
+        {
+            AddButtonsRecursive(group, node, false, defaultClickHandler, defaultMouseUpHandler);
+        }
+
+        /// <summary>
+        /// skipExisting skips only keys already in buttonsByKey; unregistered buttons are created
+        /// again. child.isVisible decides registration.
+        /// </summary>
+        internal void AddButtonsRecursive(string group, MenuNode node, bool skipExisting, EventHandler clickHandler, MouseEventHandler mouseUpHandler)
+        {
+            foreach (MenuNode child in node.children)
+            {
+                if (skipExisting && buttonsByKey.ContainsKey(child.key))
+                {
+                    continue;
+                }
+                TableButton button = CreateButton(group, child.key, child.title, child.tooltip, child.description, child.action, child.ClickHandler, child.PaintHandler, child.color, child.icon, child.isVisible, clickHandler, mouseUpHandler);
+                int page = 0;
+                bool remember = false;
+                // A saved position applies only to nodes without a fixed one. Fixed nodes land on
+                // page 0 and are not stored in savedPositions.
+                if (!child.isChecked && savedPositions.ContainsKey(child.key))
+                {
+                    buttonAxis axis = savedPositions[child.key];
+                    child.selectedIndex = axis.AxisX;
+                    child.sortOrder = axis.AxisY;
+                    child.isChecked = true;
+                    page = axis.AxisZ;
+                    remember = true;
+                }
+
+                if (child.isChecked)
+                {
+                    SaveAxis(button, child.selectedIndex, child.sortOrder, page, remember);
+                }
+
+                // A node with children also becomes a group, and its children use its key as their
+                // group.
+                if (child.children.Count > 0)
+                {
+                    CreateGroup(child.key, child.title, true);
+                    AddButtonsRecursive(child.key, child, skipExisting, clickHandler, mouseUpHandler);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Copies the reference panel's look and bounds and starts hidden. Initialize must have set
+        /// referencePanel first.
+        /// </summary>
+        protected ItemPanel CreateGroup(string code, string description, bool showCode)
+        {
+            ItemPanel panel = new ItemPanel();
+            panel.Description = description;
+            panel.Code = code;
+            panel.ShowCode = showCode;
+            ApplyPanelLayout(panel);
+            return panel;
+        }
+
+        private void ApplyPanelLayout(ItemPanel panel)
+        {
+            panel.AccessibleRole = AccessibleRole.Pane;
+            panel.BackColor = referencePanel.BackColor;
+            panel.BorderStyle = referencePanel.BorderStyle;
+            panel.Location = referencePanel.Location;
+            panel.Size = referencePanel.Size;
+            panel.Visible = false;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using FenviNia;
+namespace Braviro
+{
+    internal class TableRoleColumn : FenviNia.EnumField<TableRole>
+    {
+        public TableRoleColumn(Schema s, string n) : base(s, n, 24)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using FenviNia;
+namespace Braviro
+{
+    internal class TableStateColumn : FenviNia.EnumField<TableState>
+    {
+        public TableStateColumn(Schema s, string n) : base(s, n, 24)
+        {
+        }
+    }
+}

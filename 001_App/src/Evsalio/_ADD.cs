@@ -1,0 +1,13 @@
+namespace Evsalio
+{
+    /// <summary>
+    /// Disconnected is 0, so it is the default value.
+    /// </summary>
+    enum ConnectionState2
+    {
+        Disconnected , Connecting ,Connected };
+    enum ToggleMode
+    {
+        Off, On
+    };
+}

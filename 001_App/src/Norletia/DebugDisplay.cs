@@ -1,0 +1,5 @@
+namespace Norletia {
+    internal class DebugDisplay {
+        internal const string libraryname = "Debug.dll";
+    }
+}

@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.IO.Ports;
+// ========================================
+using System.Windows.Forms;
+using System.Data;
+using System.Data.Common;
+using System.Data.SqlClient;
+
+using KUtility;
+using FenviNia;
+
+using Documents;
+
+using Polimnia;
+using Norletia;
+using Evsalio;
+using PolimniaRounded;
+
+namespace Braviro
+{
+	internal class TimeSlot
+	{
+		internal int Hour;
+		internal int Minute;
+
+		internal TimeSlot(int hour, int minute)
+		{
+			Hour = hour;			
+			Minute = minute;
+		}
+	}
+	//------------------------------------------------------------------------------------------------------------
+	internal class TableOrder
+	{
+		internal TableOrder(int number, string name, string state, int master, string discountNumber, decimal total, string seats, int numItems, int creationTime, int lastComandaTime, string waiterCode, string waiterName, string clientCode, string clientType, OrderGroup group, int posX, int posY, int posIndex, string map, List<string> seatStates, string cid)
+		{
+			Name				= name;
+			DiscountNumber		= discountNumber;
+			Total				= total;
+			State				= state;
+			MasterId			= master;
+			SeatList			= seats;
+			NumItems			= numItems;
+			CreationTime		= creationTime;
+			LastComandaTime		= lastComandaTime;
+			WaiterCode			= waiterCode;
+			Cid					= cid;
+			WaiterName			= waiterName;
+			ClientCode			= clientCode;
+			ClientType			= clientType;
+			Group				= group;
+			OrderId				= number;
+			PosX				= posX;
+			PosY				= posY;
+			PosIndex			= posIndex;
+			Map					= map;
+			SeatStates			= seatStates;
+		}
+	    internal static TableOrder GetOrCreate(ReferenceData reference, int number)
+	    {
+	        return CreateWithInfo(reference, number, reference.Terminal);
+	    }
+
+	    internal static TableOrder CreateWithInfo(ReferenceData reference, int number, AliasEntry entry)
+	    {
+	        if (!Orders.ContainsKey(number))
+	        {
+	            Orders.Add(number, new TableOrder(number, "", "ORD_RECYCLE", number, "", 0, "", 0, 0, -1, entry.Key, entry.Alias, reference.CurrentCustomer.dtx, "", null, 0, 0, -1, TableMapForm.CurrentZone, null, ""));
+
+	        }
+
+	        return Orders[number];
+	    }
+
+        internal const int MasterNone      = -3;
+        internal const int PositionNone    = -2;
+
+        internal string  State;
+        internal int     MasterId;
+        internal int     OrderId;
+        internal bool    IsPending;
+        internal string  DiscountNumber;
+        internal decimal Total;
+        internal string  SeatList;
+        internal int     NumItems;
+        internal int     CreationTime;
+        internal int     LastComandaTime;
+        internal string  WaiterCode;
+        internal string  WaiterName;
+        internal string  Cid;
+        internal string  ClientCode;
+        internal string  ClientType;
+        internal string  Name;
+        internal int     PosX;
+        internal int     PosY;
+        internal int     PosIndex;
+        internal string  Map;
+        internal List<string> SeatStates;
+
+        internal OrderGroup      Group;
+
+        internal static bool ReleaseGroup(TableOrder order)
+        {
+            if (order.State == null)    order.State = "ORD_RECYCLE";
+
+            DbConnection connection = CommonHelpers.ConnectToDefault();
+            if (connection == null)  return false;
+
+            foreach (int orderId in order.Group.OrderIds)    OrderStore.SaveOrder(connection, orderId, "ORD_OPENED", -1, CommonHelpers.ExtraText, Orders[orderId].State, -1, -1, "", -1, -1, "", "", "", "", false, false, "", false);
+            
+            connection.Close();
+
+            return true;
+        }
+
+        internal static Dictionary<int, TableOrder> Orders = new Dictionary<int, TableOrder>();
+
+        //--------------------------------------------------------------------------
+        //--------------------------------------------------------------------------
+        internal static void LoadOrders(ReferenceData reference, bool loadReservations)
+        {
+            Orders.Clear();
+
+            DbConnection    connection = CommonHelpers.ConnectToDefault();
+            if (connection == null)
+            {
+                CommonHelpers.ShowOrQueueMessage("", true);
+                return;
+            }
+            if (loadReservations)         reservations = EntityBase<ReservationDocument>.LoadAll(connection);
+
+            DataTable       table = OrderStore.GetAllOrders(connection);
+
+            int          number, numItems;
+            string          state, owner, seats, waiterCode, map;
+            string          name, waiterName;
+
+            int posX, posY, posIndex, creationTime, lastComandaTime;
+            decimal total;
+            string discountNumber;
+            int master;
+            OrderGroup group;
+            List<string> seatStates;
+
+            foreach (DataRow row in table.Rows)
+            {
+                number = (int)row["Pedido"];
+                if (number > MainForm.GetMaxOrders() && number < 10000)     continue;
+
+                state = row["Estado"].ToString();
+                owner = row["Owner"].ToString();
+
+                if (state == "ORD_OPENED"  &&  owner == CommonHelpers.ExtraText)
+                {
+                    //...........................................
+                    OrderStore.RestorePreviousState(connection, number);
+                    state = row["PrevEstado"].ToString();
+                }
+
+                if (state == "")           state = "ORD_RECYCLE";
+
+                name = "";
+                posX = -1;
+                posY = -1;
+                posIndex = -1;
+                map = "";
+
+                if (number >= 10000)
+                {
+                    map = row["Mapa"].ToString();
+                    if (map != "")
+                    {
+                        if (CommonHelpers.IsNullOrBlank(row["PosIndex"]))      posIndex = -1;
+                        else                                                  posIndex = (int)row["PosIndex"];
+
+                        if (posIndex == -1)
+                        {
+                            posX = (int)row["PosX"];
+                            posY = (int)row["PosY"];
+                        }
+                    }
+                    name = row["Nombre"].ToString();
+                    if (name == "")        name = "Sin Nombre";
+                }
+                else name = "";
+
+                seats = row["CSeats"].ToString();
+                waiterCode = row["CodeMesero"].ToString();
+                waiterName = row["NameMesero"].ToString();
+                creationTime = (int)row["CreationTime"];
+                lastComandaTime = (int)row["LastComandaTime"];
+                numItems = (int)row["NumItems"];
+                total = (decimal)row["Total"];
+                discountNumber = row["NumeroD"].ToString();
+                master = -1;
+
+                if (state == "") state = "ORD_RECYCLE";
+
+                group = new OrderGroup();
+                seatStates = new List<string>();
+
+                if(state == "ORD_OPENABLE" || state == "ORD_ROADING" || state == "ORD_CONFIRMABLE") seatStates.AddRange(CommonHelpers.SplitNonEmpty(seats, ":"));
+
+                if (state == "ORD_SLAVE")  master = (int)row["Master"];
+
+                Orders.Add(number, new TableOrder(number, name, state, master, discountNumber, total, seats, numItems, creationTime, lastComandaTime, waiterCode, waiterName, row["CodeCliente"].ToString(), row["TipoCliente"].ToString(), group, posX, posY, posIndex, map, seatStates, row["CID"].ToString()));
+            }
+            foreach (DataRow orderRow in table.Rows)
+            {
+                number = (int)orderRow["Pedido"];
+                if (number > MainForm.GetMaxOrders() && number < 10000)     continue;
+
+                if (!Orders.ContainsKey(number))            continue;
+
+                group = Orders[number].Group;
+
+                //...................................
+                group.OrderIds.Add(number);
+                //...................................
+
+                foreach (KeyValuePair<int, TableOrder> entry in Orders)
+                if (entry.Value.MasterId == number && entry.Value.State == "ORD_SLAVE") group.OrderIds.Add(entry.Key);
+            }
+
+            connection.Close();
+        }
+
+        //--------------------------------------------------------------------------
+        //--------------------------------------------------------------------------
+
+        private static ReservationState        reservationState            = new ReservationState();
+        private static ReservationDocument     reservationDocument         = new ReservationDocument();
+
+        internal static List<ReservationDocument> reservations        = new List<ReservationDocument>();
+
+        //--------------------------------------------------------------------------
+
+        internal static ReservationDocument FindReservation(int tableIndex)
+        {
+            ReservationDocument upcoming = null;
+
+            foreach (ReservationDocument reservation in reservations)
+            {
+                if (reservation.State.fbx == ReservationState.Active && reservation.TableIndex.fbx == tableIndex)
+                {
+                    if (DateTime.Now >= reservation.StartDate.fbx  &&  DateTime.Now <= reservation.EndDate.fbx)
+                    {
+                        reservation.IsActive = true;
+                        return reservation;
+                    }
+                    string alert = MainForm.GetStringSetting("reservaAlert", "0100");
+                    List<string> parts = CommonHelpers.SplitIntoChunks(alert, 2);
+
+                    if (reservation.EndDate.fbx > DateTime.Now)
+                    {
+                        if (reservation.StartDate.fbx < DateTime.Now.AddHours(int.Parse(parts[0])).AddMinutes(int.Parse(parts[1])))      upcoming = reservation;
+                    }
+                }
+            }
+            return upcoming;
+        }
+    }
+    //------------------------------------------------------------------------------------------------------------
+    internal class OrderGroup : ServiceHandle
+    {
+        internal List<int> OrderIds     = new List<int>();
+    }
+}

@@ -1,0 +1,15 @@
+namespace Evsalio
+{
+       enum ZoneKind
+        {
+                       Indoor,
+                       Outdoor,
+            Bar
+        }
+
+    enum TableShape
+    {
+        Round,
+        Square
+    }
+}

@@ -1,0 +1,17 @@
+namespace FenviNia
+{
+    enum Priority
+    {
+        Low,
+        Normal,
+        High
+    }
+
+    enum Phase
+    {
+        Initial,
+        Middle,
+        Final,
+        Last
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using SHDocVw;
+using MSHTML;
+using Norletia;
+using System.Web;
+using System.Threading;
+
+
+namespace FenviNia {
+    internal static partial class PanamaTaxScraper {
+
+        
+
+        static object missing = System.Reflection.Missing.Value;
+
+        static InternetExplorer browser;
+
+        internal static string GetTaxQueryUrl() {
+            return @"https://etax2.mef.gob.pa/etax2web/Par/AdministrarParametro.aspx?vista=ConsultaNoContribuyenteITBMS";
+        }
+
+        internal static bool IsExtractionEnabled() {
+            return MainForm.IsSettingEnabled("extractSENIAT") && Country.GetCurrentCountry() == Country.Panama;
+        }
+
+        internal static bool NavigateTo(string url) {
+            try {
+                object urlObject = (object)url;
+                browser.Navigate2(ref urlObject, ref missing, ref missing, ref missing, ref missing);
+                return true;
+            } catch (Exception e) {
+                CommonHelpers.ShowOrQueueMessage("Error: " + e.Message, true);
+                return false;
+            }
+        }
+
+        internal static IHTMLElement WaitForElement(string token) {
+            int counter = 0;
+            IHTMLElement elem = null;
+            while((elem = eei(token)) == null) {
+                System.Threading.Thread.Sleep(40);
+                Application.DoEvents();
+                counter++;
+                if(counter > 60) {
+                    return null;
+                }
+            }
+            return elem;
+        }
+
+        internal static string LookupRuc(string rif) {
+            try {
+                if (!IsExtractionEnabled()) {
+                    return null;
+                }
+                string outerHTML = "";
+                browser = new InternetExplorerClass();
+                NavigateTo(GetTaxQueryUrl());
+                System.Threading.Thread.Sleep(300);
+                Application.DoEvents();
+                IHTMLInputElement htmlText = (IHTMLInputElement)(WaitForElement("Contenedor_Contenedor_C_RUC"));
+                if (htmlText != null) {
+                    htmlText.value = rif;
+                    IHTMLElement btnBuscar = (WaitForElement("Contenedor_Contenedor_botonBuscar"));
+                    if (btnBuscar != null) {
+                        btnBuscar.click();
+                        IHTMLElement responseGrid = (WaitForElement("Contenedor_Contenedor_grv"));
+                        outerHTML = responseGrid.innerHTML;
+                    }
+                }
+                browser.Quit();
+                browser = null;
+                if (outerHTML == "") {
+                    return "";
+                }
+                if (outerHTML.IndexOf("No hay registros para mostrar") > 1) {
+                    return "";
+                }
+
+
+                return CommonHelpers.SplitNonEmpty(CommonHelpers.SplitNonEmpty(outerHTML, @"<td style=""white-space: nowrap;"">")[4], "</td>")[0];
+
+            } catch (Exception ex) {
+                return "";
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace FenviNia
+{
+    enum Result
+    {
+        Success=0
+    }
+
+
+
+}//fin namespace

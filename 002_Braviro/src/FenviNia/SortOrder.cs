@@ -1,0 +1,10 @@
+namespace FenviNia {
+    internal enum SortOrder
+    {
+        First=0,
+        Second,
+        Third,
+        Fourth,
+        Fifth
+    }
+}

@@ -1,0 +1,78 @@
+namespace Iris
+{
+	using System;
+	using System.Collections.Generic;
+	using System.Net;
+	using FenviNia;
+
+	static class CurrencyRates
+	{
+		internal static string mainSymbol;
+		internal static string mainCurrency;
+		internal static List<CurrencyRate> rates = new List<CurrencyRate>(); internal static List<string> symbols = new List<string>();
+		internal static List<decimal> rateValues = new List<decimal>(); internal static List<string> rateDescriptions = new List<string>(); internal static int selectedRate = 0; internal static int currentRateIndex = -1;
+		internal static void LoadRates() {
+			mainCurrency = "";
+			mainSymbol = Norletia.MainForm.ReadConfigValue("currencyMainSymbol");
+			if(mainSymbol == "") {
+				return;
+			}
+            string text = Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyMainKey);
+			if(text == "PAB") {
+				text = "USD";
+			}
+			mainCurrency = text;
+			WebClient webClient = new WebClient();
+            string[] array = FenviNia.CommonHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeMainKey), "[,]");
+            string[] array2 = FenviNia.CommonHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeTypesKey), "[,]");
+			rates.Clear();
+			for(int i = 0; i < array.Length; i++) {
+                try
+                {
+                    if (array2[i] == "PAB")
+                    {
+                        array2[i] = "USD";
+                    }
+                    decimal num = 0m;
+                    decimal num2 = 0m;
+					string text2 = Norletia.MainForm.ReadConfigValue(string.Concat(Norletia.MainForm.CurrencyTasaKey, i.ToString())).Replace(",", ".");
+					if(text2 == "") {
+						string address = "http://finance.yahoo.com/d/quotes.csv?e=.csv&f=sl1d1t1&s=" + text + array2[i] + "=X";
+						string[] array3 = FenviNia.CommonHelpers.SplitNonEmpty(webClient.DownloadString(address), ",");
+						num2 = (num = decimal.Parse(array3[1]));
+					} else {
+						num2 = (num = decimal.Parse(text2));
+						if(Norletia.MainForm.IsSettingEnabled(Norletia.MainForm.CurrencyTasaInvertKey) && num != 0m)
+						{
+							num = 1m / num;
+						}
+					}
+					CurrencyRates.rateValues.Add(num);
+					CurrencyRates.symbols.Add(array2[i]);
+					if(num2 != num) {
+						CurrencyRates.rateDescriptions.Add(Math.Round(num2, 2) + " " + mainCurrency + " / 1 " + array2[i]);
+					} else {
+						CurrencyRates.rateDescriptions.Add("1 " + mainCurrency + " / " + Math.Round(num2, 2) + " " + array2[i]);
+					}
+                    CurrencyRates.rates.Add(new CurrencyRate(array[i], array2[i], num, i));
+				} catch {
+					FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+				}
+			}
+		}
+	} 
+
+    internal class CurrencyRate : FenviNia.ServiceHandle
+    {
+        internal CurrencyRate(string code, string symbol, decimal value, int index) {
+			Code = code;
+			Symbol = symbol;
+			Value = value;
+			Index = index;
+		}
+        internal string Code;
+        internal string Symbol;
+        internal decimal Value;
+        internal int Index;
+    }
+}

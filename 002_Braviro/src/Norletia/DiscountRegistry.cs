@@ -1,0 +1,67 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Data.Common;
+
+using FenviNia;
+
+namespace Norletia
+{
+	//====================================================================================
+	// SADESCUENTOS_BRAVIRO
+	//====================================================================================
+
+	internal class DiscountRegistry
+	{
+		//------------------------------------------------------------------------------------------------------------
+		internal static TableBuilder	DiscountSchema			= new TableBuilder();
+		internal static StringColumn	ClientCodeColumn		= new StringColumn(DiscountSchema, "CodClie", 16);
+		internal static StringColumn	ProductCodeColumn		= new StringColumn(DiscountSchema, "CodProd", 16);
+		internal static StringColumn	DiscountNumberColumn	= new StringColumn(DiscountSchema, "NumeroD", 24);
+		internal static DateColumn		SaleDateColumn			= new DateColumn(DiscountSchema, "Fecha");
+
+		//------------------------------------------------------------------------------------------------------------
+		internal const string		DiscountTable			= "SADESCUENTOS_BRAVIRO";
+		internal static string		DiscountTableSql		= DiscountSchema.BuildCreateTable(DiscountTable);
+	    //--------------------------------------------------------------------------
+
+	    internal static void EnsureTable(DbConnection connection)
+	    {
+	        CommonHelpers.TryExecuteNonQuery(connection, DiscountTableSql);
+	    }
+
+	    //--------------------------------------------------------------------------
+
+	    internal static SqlStatementBuilder GetQuery()
+	    {
+	        return SqlStatementBuilder.Create(DiscountTable);
+	    }
+
+
+	    //--------------------------------------------------------------------------
+
+	    internal static bool HasDiscountToday(string clientCode)
+	    {
+	        DbConnection    connection = CommonHelpers.ConnectToDefault();
+	        if (connection == null)
+	        {
+                CommonHelpers.ShowOrQueueMessage("", true);
+                return true;
+	        }
+	        DataRow          row = CommonHelpers.QueryFirstRow(connection, "SELECT * FROM " + DiscountTable + " WHERE CodClie = " + CommonHelpers.ToSqlLiteral(clientCode) + " AND CONVERT(date, Fecha) = " + CommonHelpers.ToSqlLiteral(DateTime.Now.ToString("yyyy-MM-dd")));
+			connection.Close();
+	        return  !(row == null);
+	    }
+        //--------------------------------------------------------------------------
+		internal static void RecordDiscount(string clientCode, string productCode, string discountNumber)
+		{
+			GetQuery().Set7(ClientCodeColumn, clientCode)
+                .Set7(ProductCodeColumn, productCode)
+				.Set(SaleDateColumn, DateTime.Now)
+                .Set7(DiscountNumberColumn, discountNumber)
+                .Execute(null, Priority.Normal, true);
+		}
+
+		//--------------------------------------------------------------------------
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+
+namespace PolimniaRounded
+{
+	class FlatComboBox : System.Windows.Forms.ComboBox
+	{
+		ControlHalo halo = new ControlHalo();
+
+		public FlatComboBox()
+		{
+			base.FlatStyle = FlatStyle.Flat;
+			base.BackColor = Color.White;
+			base.ForeColor = Color.White;
+			base.ParentChanged += new EventHandler(AttachHalo);
+		}
+
+		void AttachHalo(object sender, EventArgs e)
+		{
+			halo.BackColor = this.Parent.BackColor;
+			base.Parent.Controls.Add(halo);
+			halo.ZControl = this;
+		}
+	}
+}

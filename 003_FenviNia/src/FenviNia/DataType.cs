@@ -1,0 +1,10 @@
+namespace FenviNia
+{
+  internal enum DataType
+  {
+    String,
+    Int32,
+    Decimal,
+    DateTime
+  }
+}

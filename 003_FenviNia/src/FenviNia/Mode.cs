@@ -1,0 +1,7 @@
+namespace FenviNia
+{
+  internal enum Mode
+  {
+    None = 0
+  }
+}

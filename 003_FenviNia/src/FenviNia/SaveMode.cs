@@ -1,0 +1,9 @@
+namespace FenviNia
+{
+  internal enum SaveMode
+  {
+    InsertOnly,
+    UpdateOnly,
+    InsertOrUpdate
+  }
+}

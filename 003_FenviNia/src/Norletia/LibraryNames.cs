@@ -1,0 +1,7 @@
+namespace Norletia
+{
+    class LibraryNames
+    {
+        internal const string DebugLibraryName = "Debug.dll";
+    }
+}
