@@ -149,7 +149,7 @@ namespace FenviNia
 		
 		private static Folder GetShellFolder( string path )
 		{
-			Type shellType = Type.GetTypeFromProgID("Shell.Application");
+			Type shellType = typeof(Shell);
 			object shell = Activator.CreateInstance(shellType);
 			return (Folder)shellType.InvokeMember("NameSpace", BindingFlags.InvokeMethod, null, shell, new object[]{ path });
 		}

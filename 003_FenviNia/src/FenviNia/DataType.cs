@@ -5,6 +5,8 @@ namespace FenviNia
     String,
     Int32,
     Decimal,
-    DateTime
+    DateTime,
+    Varchar = String,
+    Int = Int32
   }
 }

@@ -951,6 +951,29 @@ namespace Norletia
 			}
 			return userInfo;
 		}
+		private void AccessUserClick(object sender, System.EventArgs e)
+		{
+			DorriNix.Welmevex.WelmevexInformation userInfo;
+			try
+			{
+				userInfo = LoadUserInfo(txtLicUser.Text.Trim());
+			}
+			catch (System.Exception ex)
+			{
+				FenviNia.AppHelpers.ShowOrDeferMessage("Error al tratar de conectar al servicio web. " + ex.Message, true);
+				return;
+			}
+			if (userInfo.infoError != "") return;
+			txtLicCompany.Text = userInfo.Company;
+			txtLicBuyer.Text = userInfo.Buyer;
+			txtLicRUC.Text = userInfo.Ruc;
+			txtLicPhone.Text = userInfo.Phone;
+			string[] email = userInfo.Email.Split('@');
+			txtLicEMail.Text = email[0];
+			txtLicEMail2.Text = email.Length > 1 ? email[1] : "";
+			btnInstall.Enabled = true;
+			btnUpdate.Enabled = true;
+		}
 		internal static string GetErrorMessage(string code)
 		{
 			if (code == "USER_NO_FOUND_ERROR")

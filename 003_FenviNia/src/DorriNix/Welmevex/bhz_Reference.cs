@@ -25,7 +25,7 @@ namespace DorriNix.Welmevex {
         
         /// <remarks/>
         public Welmevex() {
-            this.Url = "http://203.0.113.10:8089/Welmevex.asmx";
+            this.Url = global::DorriNix.Properties.Settings.Default.XSU_Admin_Welmevex_Welmevex;
             if ((this.IsLocalFileSystemWebService(this.Url) == true)) {
                 this.UseDefaultCredentials = true;
                 this.useDefaultCredentialsSetExplicitly = false;
