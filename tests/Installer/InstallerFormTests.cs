@@ -21,8 +21,9 @@ namespace Tests.Installer
 			Field<Button>(form, button).PerformClick();
 		}
 
-		private static InstallerForm OpenForm()
+		private static InstallerForm OpenForm(bool userMode = false)
 		{
+			typeof(InstallerForm).GetField("userMode", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, userMode);
 			typeof(InstallerForm).GetField("displayName", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "App1");
 			typeof(InstallerForm).GetField("applicationNames", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new[] { "App1" });
 			typeof(InstallerForm).GetField("licenseArgument", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 26);
@@ -93,6 +94,19 @@ namespace Tests.Installer
 				Click(form, "btnInstall");
 				Assert.True(AppHelpers.HasPendingMessage);
 				Assert.Equal("unchanged", AppHelpers.PrimaryCode);
+			}
+		}
+	
+		[Fact]
+		public void ChannelLoginWithAnUnknownUserIsRefusedAndInstallStaysDisabled()
+		{
+			using (InstallerForm form = OpenForm(true))
+			{
+				Field<TextBox>(form, "txtLicUser").Text = "nobody";
+				Click(form, "btnAccessUser");
+				Assert.StartsWith("Usuario no encontrado", AppHelpers.PendingMessage);
+				Assert.True(AppHelpers.PendingErrorIcon);
+				Assert.False(Field<Button>(form, "btnInstall").Enabled);
 			}
 		}
 	}
