@@ -12,6 +12,6 @@ namespace FenviNia
 }
 namespace Polimnia
 {
-    public enum Alignment { Left, Center, Right };
+    public enum bc { none, number, onlybig };
 
 }

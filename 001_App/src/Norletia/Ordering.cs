@@ -1,7 +1,7 @@
 namespace Norletia
 {
     /// <summary>
-    /// Unordered comes last, after both sort directions.
+    /// NOTEXIST comes last, after the two results for an item that exists.
     /// </summary>
-    enum Ordering { Ascending, Descending, Unordered,   }
+    enum ResolveResult { EXIST_VALID, EXIST_INVALID, NOTEXIST,   }
 }

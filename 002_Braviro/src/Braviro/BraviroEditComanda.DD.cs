@@ -113,7 +113,7 @@ namespace Braviro {
 		}
 
 		internal static void ShowComments(ref string[] lines) {
-			FenviNia.CommonHelpers.ShowFormModal(new CommentEditForm(lines));
+			FenviNia.AppHelpers.ShowFormModal(new CommentEditForm(lines));
 			for(int i = 0; i < lines.Length; i++) {
 				if(i < SavedLines.Length) {
 					lines[i] = SavedLines[i];
@@ -180,8 +180,8 @@ namespace Braviro {
 		internal static void CreateBalanceTable(DbConnection connection) {
 			tableName = "dbo.SACLIE_" + Norletia.MainForm.ReadConfigValue("braviroCardName");
 			if(tableName != "") {
-				FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "CREATE TABLE " + tableName + " (" + "CodClie varchar(15) PRIMARY KEY, " + "Saldo decimal(28, 4), " + "Descto decimal(28, 4), " + "Clase varchar(15) )");
-				FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "INSERT INTO SATARJ (CodTarj, Descrip, Activo) VALUES (" + FenviNia.CommonHelpers.ToSqlLiteral(tableName) + ", " + FenviNia.CommonHelpers.ToSqlLiteral(Norletia.MainForm.ReadConfigValue("braviroCardDescrip")) + ", 1 )");
+				FenviNia.AppHelpers.TryExecute(connection, "CREATE TABLE " + tableName + " (" + "CodClie varchar(15) PRIMARY KEY, " + "Saldo decimal(28, 4), " + "Descto decimal(28, 4), " + "Clase varchar(15) )");
+				FenviNia.AppHelpers.TryExecute(connection, "INSERT INTO SATARJ (CodTarj, Descrip, Activo) VALUES (" + FenviNia.AppHelpers.QuoteSql(tableName) + ", " + FenviNia.AppHelpers.QuoteSql(Norletia.MainForm.ReadConfigValue("braviroCardDescrip")) + ", 1 )");
 			}
 		}
 
@@ -192,10 +192,10 @@ namespace Braviro {
 			DataRow row;
 			try {
 				connection.Open();
-				row = FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT s.Saldo FROM " + tableName + " s WITH (NOLOCK) WHERE CodClie=" + FenviNia.CommonHelpers.ToSqlLiteral(customerCode));
+				row = FenviNia.AppHelpers.GetFirstRow(connection, "SELECT s.Saldo FROM " + tableName + " s WITH (NOLOCK) WHERE CodClie=" + FenviNia.AppHelpers.QuoteSql(customerCode));
 				connection.Close();
 			} catch {
-				FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+				FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 				return false;
 			}
 			if(row != null) {
@@ -212,23 +212,23 @@ namespace Braviro {
 			Balance += amount;
 			try {
 				connection.Open();
-				FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "INSERT INTO " + tableName + " (CodClie, Saldo, Descto, Clase) VALUES (" + FenviNia.CommonHelpers.ToSqlLiteral(customer.CustomerCode) + ", 0, 0, 00)");
-				FenviNia.CommonHelpers.ExecuteNonQuery(connection, "UPDATE " + tableName + " SET Saldo=" + Balance + " WHERE CodClie=" + FenviNia.CommonHelpers.ToSqlLiteral(customer.CustomerCode));
+				FenviNia.AppHelpers.TryExecute(connection, "INSERT INTO " + tableName + " (CodClie, Saldo, Descto, Clase) VALUES (" + FenviNia.AppHelpers.QuoteSql(customer.CustomerCode) + ", 0, 0, 00)");
+				FenviNia.AppHelpers.ExecuteQuery(connection, "UPDATE " + tableName + " SET Saldo=" + Balance + " WHERE CodClie=" + FenviNia.AppHelpers.QuoteSql(customer.CustomerCode));
 				connection.Close();
-				FenviNia.CommonHelpers.ShowOrQueueMessage("El nuevo saldo es " + ReportService.FormatMoney(Balance), false);
+				FenviNia.AppHelpers.ShowOrDeferMessage("El nuevo saldo es " + ReportService.FormatMoney(Balance), false);
 
 				PrintRechargeReceipt(customer, previousBalance, Balance);
 
 				return true;
 			} catch {
-				FenviNia.CommonHelpers.ReportConnectionError(connection, "cambiar saldo");
+				FenviNia.AppHelpers.ReportConnectionError(connection, "cambiar saldo");
 				return false;
 			}
 		}
 
 		internal static void UpdateBalance(decimal amount, string customerCode) {
 			Balance += amount;
-			FenviNia.PendingQueryCache.Enqueue("UPDATE " + tableName + " SET Saldo=" + Balance + " WHERE CodClie=" + FenviNia.CommonHelpers.ToSqlLiteral(customerCode), true);
+			FenviNia.PendingQueryCache.Enqueue("UPDATE " + tableName + " SET Saldo=" + Balance + " WHERE CodClie=" + FenviNia.AppHelpers.QuoteSql(customerCode), true);
 		}
 
 		private static void PrintRechargeReceipt(Customer2 customer, decimal previousBalance, decimal newBalance) {
@@ -249,7 +249,7 @@ namespace Braviro {
 				printer.PrintDocument();
 				printer.ClosePrinter();
 			} else {
-				FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+				FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 			}
 		}
 

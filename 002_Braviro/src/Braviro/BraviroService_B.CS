@@ -197,7 +197,7 @@ namespace Braviro
 
             if (pks.Count >= 1)
             {
-                this.NextCode = CommonHelpers.MaxValue(pks) + 1;
+                this.NextCode = AppHelpers.MaxValue(pks) + 1;
             }
 
         }
@@ -228,9 +228,9 @@ namespace Braviro
         internal void SaveItemLinks()
         {
 
-            DbConnection dbConn = CommonHelpers.ConnectToDefault();
+            DbConnection dbConn = AppHelpers.GetSqlConnection();
 
-            if (dbConn == null) { CommonHelpers.ShowOrQueueMessage("", true); }
+            if (dbConn == null) { AppHelpers.ShowOrDeferMessage("", true); }
 
             else
             {
@@ -264,7 +264,7 @@ namespace Braviro
                                 Norletia.PlatoTable.Insert(dbConn, hkt.Key.Replace("ITEM::", ""), PLTDx);
                                 itProns.Add(hkt);
                             }
-                            else { CommonHelpers.ShowOrQueueMessage("Advertencia: Producto " + hkt.Key + " fue agregado a dos tipos de plato", false); }
+                            else { AppHelpers.ShowOrDeferMessage("Advertencia: Producto " + hkt.Key + " fue agregado a dos tipos de plato", false); }
 
                         }
 
@@ -541,9 +541,9 @@ namespace Braviro
 
 
 
-            if (!CommonHelpers.TryExecuteNonQuery(dbConn, "CREATE TABLE dbo.SAARCHIVOS_BRAVIRO (Code INT IDENTITY(1,1) PRIMARY KEY, NumeroD varchar(16), Name varchar(120), Owner varchar(36))"))
+            if (!AppHelpers.TryExecute(dbConn, "CREATE TABLE dbo.SAARCHIVOS_BRAVIRO (Code INT IDENTITY(1,1) PRIMARY KEY, NumeroD varchar(16), Name varchar(120), Owner varchar(36))"))
             {
-                CommonHelpers.TryExecuteNonQuery(dbConn, "ALTER TABLE dbo.SAARCHIVOS_BRAVIRO ADD Name varchar(120)");
+                AppHelpers.TryExecute(dbConn, "ALTER TABLE dbo.SAARCHIVOS_BRAVIRO ADD Name varchar(120)");
             }
 
         }
@@ -551,21 +551,21 @@ namespace Braviro
         internal static void DeleteByNumber(DbConnection dbConn, string num)
         {
 
-            CommonHelpers.ExecuteNonQuery(dbConn, "DELETE FROM SAARCHIVOS_BRAVIRO WHERE NumeroD=" + CommonHelpers.ToSqlLiteral(num));
+            AppHelpers.ExecuteQuery(dbConn, "DELETE FROM SAARCHIVOS_BRAVIRO WHERE NumeroD=" + AppHelpers.QuoteSql(num));
 
         }
 
         internal static void InsertRecord(string num, string userID)
         {
 
-            PendingQueryCache.Enqueue("INSERT INTO SAARCHIVOS_BRAVIRO (NumeroD, Owner, Name) VALUES ('VAR_CORREL', " + CommonHelpers.ToSqlLiteral(num) + ", " + CommonHelpers.ToSqlLiteral(userID) + ")", true);
+            PendingQueryCache.Enqueue("INSERT INTO SAARCHIVOS_BRAVIRO (NumeroD, Owner, Name) VALUES ('VAR_CORREL', " + AppHelpers.QuoteSql(num) + ", " + AppHelpers.QuoteSql(userID) + ")", true);
 
         }
 
         internal static DataTable SelectByOwner(DbConnection dbConn, string owner)
         {
 
-            return CommonHelpers.QueryTable(dbConn, "SELECT * FROM SAARCHIVOS_BRAVIRO s WITH (NOLOCK) WHERE Owner = " + CommonHelpers.ToSqlLiteral(owner) + "ORDER BY Code DESC");
+            return AppHelpers.GetDataTable(dbConn, "SELECT * FROM SAARCHIVOS_BRAVIRO s WITH (NOLOCK) WHERE Owner = " + AppHelpers.QuoteSql(owner) + "ORDER BY Code DESC");
 
         }
 

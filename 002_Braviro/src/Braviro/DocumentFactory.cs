@@ -9,12 +9,12 @@ namespace Braviro
 	static class DocumentFactory
 	{
 		internal static Documents.OrderDocument OpenNewDocument(Documents.ReferenceData referenceData, Documents.AliasEntry alias, string number) {
-			DbConnection dbConnection = FenviNia.CommonHelpers.ConnectToDefault();
+			DbConnection dbConnection = FenviNia.AppHelpers.GetSqlConnection();
 			if(dbConnection == null) {
 				return null;
 			}
 			if(!OrderStore.IsNumberAvailable(dbConnection, Iris.ReportService.FormatNumber(number, Documents.OrderDocument.DefaultKey))) {
-				FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+				FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 				dbConnection.Close();
 				return null;
 			}
@@ -22,10 +22,10 @@ namespace Braviro
 			return Documents.OrderDocument.CreateDocument(null, referenceData, alias, "", "B", number, "A", "", -1, -1, null, "");
 		}
 		internal static string GetInvoiceNumber(Documents.OrderDocument document) {
-			DbConnection dbConnection = FenviNia.CommonHelpers.ConnectToDefault();
+			DbConnection dbConnection = FenviNia.AppHelpers.GetSqlConnection();
 			string result = "";
 			if(dbConnection != null) {
-				DataRow dataRow = FenviNia.CommonHelpers.QueryFirstRow(dbConnection, "SELECT s.NumeroD FROM SAFACT s  WITH (NOLOCK) WHERE s.TipoFac = 'E' AND s.CodClie=" + FenviNia.CommonHelpers.ToSqlLiteral(document.CurrentCustomer.CustomerCode));
+				DataRow dataRow = FenviNia.AppHelpers.GetFirstRow(dbConnection, "SELECT s.NumeroD FROM SAFACT s  WITH (NOLOCK) WHERE s.TipoFac = 'E' AND s.CodClie=" + FenviNia.AppHelpers.QuoteSql(document.CurrentCustomer.CustomerCode));
 				if(dataRow != null) {
 					result = dataRow["NumeroD"].ToString();
 				}
@@ -34,9 +34,9 @@ namespace Braviro
 			return result;
 		}
 		internal static LineAmount GetCustomerInvoice(Documents.Customer2 customer) {
-			DbConnection dbConnection = FenviNia.CommonHelpers.ConnectToDefault();
+			DbConnection dbConnection = FenviNia.AppHelpers.GetSqlConnection();
 			if(dbConnection != null) {
-				DataRow dataRow = FenviNia.CommonHelpers.QueryFirstRow(dbConnection, "SELECT s.NumeroD, s.MtoTotal FROM SAFACT s  WITH (NOLOCK) WHERE s.TipoFac = 'E' AND s.CodClie=" + FenviNia.CommonHelpers.ToSqlLiteral(customer.CustomerCode));
+				DataRow dataRow = FenviNia.AppHelpers.GetFirstRow(dbConnection, "SELECT s.NumeroD, s.MtoTotal FROM SAFACT s  WITH (NOLOCK) WHERE s.TipoFac = 'E' AND s.CodClie=" + FenviNia.AppHelpers.QuoteSql(customer.CustomerCode));
 				dbConnection.Close();
 				if(dataRow != null) {
 					return new LineAmount((string)dataRow["NumeroD"], (decimal)dataRow["MtoTotal"]);
@@ -75,16 +75,16 @@ namespace Braviro
 			string text = "";
 			bool flag = orderNumber == -1;
 			if(orderNumber > Norletia.MainForm.GetMaxOrders() && orderNumber < 10000 || orderNumber < 1) {
-				FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+				FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 				return null;
 			}
-			DbConnection dbConnection = FenviNia.CommonHelpers.ConnectToDefault();
+			DbConnection dbConnection = FenviNia.AppHelpers.GetSqlConnection();
 			if(dbConnection == null) {
 				return null;
 			}
 			DataRow dataRow = OrderStore.GetOrder(dbConnection, orderNumber);
 			if(dataRow == null) {
-				FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+				FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 				dbConnection.Close();
 				return null;
 			}
@@ -110,7 +110,7 @@ namespace Braviro
 				if(text4 == "DLV::") {
 					if(Norletia.MainForm.ReadConfigValue("useClie") == dataRow["CodeCliente"].ToString()) {
 						document.CurrentCustomer = document.CurrentCustomer.CreateCopy();
-						document.CurrentCustomer.Name = FenviNia.CommonHelpers.SplitNonEmpty(text, "-")[1];
+						document.CurrentCustomer.Name = FenviNia.AppHelpers.SplitNonEmpty(text, "-")[1];
 						document.Remarks = text;
 					}
 					document.SpecialTableName = "DOMICILIO";

@@ -65,7 +65,7 @@ namespace Braviro
         internal void UpdateCaption()
         {
             // Random on every call: 36 letters followed by the current zone.
-            Caption = CommonHelpers.RandomLetters(36) + TableMapForm.CurrentZone;
+            Caption = AppHelpers.RandomLetters(36) + TableMapForm.CurrentZone;
         }
 
         internal void UpdateDisplay()

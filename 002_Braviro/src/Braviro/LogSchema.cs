@@ -39,9 +39,9 @@ class LogSchema
 	{
 		// If creation fails, the table is assumed to exist, and an older layout is brought up to
 		// date. Failures of these statements are ignored.
-		if (!CommonHelpers.TryExecuteNonQuery(connection, LogSchema.PrimaryKeyName)) {
-			CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo.SALOG_BRAVIRO ADD Ambiente varchar(60);");
-			CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo.SALOG_BRAVIRO ALTER COLUMN NumeroD varchar(60);");
+		if (!AppHelpers.TryExecute(connection, LogSchema.PrimaryKeyName)) {
+			AppHelpers.TryExecute(connection, "ALTER TABLE dbo.SALOG_BRAVIRO ADD Ambiente varchar(60);");
+			AppHelpers.TryExecute(connection, "ALTER TABLE dbo.SALOG_BRAVIRO ALTER COLUMN NumeroD varchar(60);");
 		}
 	}
 	internal static SqlStatementBuilder BeginLog()
@@ -57,7 +57,7 @@ class LogSchema
 	{
 		// Date, table, round, then 16 random letters from A to Z. For table 12, round 3:
 		// 8+1+2+1+1+1+16 = 30 characters, within the 36-character column.
-		return TodayCode() + "-" + table.ToString() + "-" + round.ToString() + "-" + CommonHelpers.RandomChars(16, 'A', 'Z');
+		return TodayCode() + "-" + table.ToString() + "-" + round.ToString() + "-" + AppHelpers.RandomChars(16, 'A', 'Z');
 	}
 	/// <summary>
 	/// Marks the table's still-open assigned row as MESA_ERROR. With byRound, only rows sharing

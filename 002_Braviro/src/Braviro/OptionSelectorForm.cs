@@ -131,32 +131,32 @@ namespace Braviro
             InitializeComponent();
         }
 
-        internal OptionSelectorForm(string title, params AliasEntry[] cdDescAndPanel)
+        internal OptionSelectorForm(string title, params Documents.AliasEntry[] cdDescAndPanel)
         {
             InitializeComponent();
             labelTitle.Text = title;
             // Title letters and digits are added so each selector title gets its own panel code.
-            myPanel.Code += CommonHelpers.StripNonAlphanumeric(title) + "***";
+            myPanel.Code += AppHelpers.CleanText(title) + "***";
             InitializeGrid(myPanel, null, Selector_Click, null);
             AddTheOptions(cdDescAndPanel);
             RebuildPanel(myPanel, "", false, "");
         }
 
-        private void AddTheOptions(AliasEntry[] options)
+        private void AddTheOptions(Documents.AliasEntry[] options)
         {
             MenuItem optionsPanel = new MenuItem();
-            foreach (AliasEntry option in options)
+            foreach (Documents.AliasEntry option in options)
             {
                 // The target is stored with the prefix and stripped again in Selector_Click.
-                CreateButtonEntry(optionsPanel, cOptionsPrefix + option.Target, option.Alias, "", "", null, Selector_Click, null, ButtonKind.TextOnly, 0, 0, null);
+                CreateButtonEntry(optionsPanel, cOptionsPrefix + option.Key, option.Alias, "", "", null, Selector_Click, null, ButtonKind.TextOnly, 0, 0, null);
             }
             AddEntriesFiltered(myPanel.Code, optionsPanel, true, null, null);
         }
 
-        internal static string ShowSelector (string title, params AliasEntry[] cdDescAndPanel)
+        internal static string ShowSelector (string title, params Documents.AliasEntry[] cdDescAndPanel)
         {
             pchosenOption = "";
-            CommonHelpers.ShowFormModal(new OptionSelectorForm(title, cdDescAndPanel));
+            AppHelpers.ShowFormModal(new OptionSelectorForm(title, cdDescAndPanel));
             // Stays empty when the dialog is closed with the close button.
             return pchosenOption;
         }

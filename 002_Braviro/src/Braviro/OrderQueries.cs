@@ -16,9 +16,9 @@ namespace Braviro
         {
             if (fromInvoices)
             {
-                return CommonHelpers.QueryTable(connection, "SELECT s.NumeroD as Numero, s.CodClie FROM SAFACT s WITH (NOLOCK) WHERE s.TipoFac = 'E' ORDER BY s.FechaE DESC");
+                return AppHelpers.GetDataTable(connection, "SELECT s.NumeroD as Numero, s.CodClie FROM SAFACT s WITH (NOLOCK) WHERE s.TipoFac = 'E' ORDER BY s.FechaE DESC");
             }
-            return CommonHelpers.QueryTable(connection, "SELECT ('' + s.Pedido) as Numero, s.CodeCliente as CodClie FROM SAORDENES_BRAVIRO s WITH (NOLOCK) WHERE s.Estado = " + CommonHelpers.ToSqlLiteral("ORD_OPENABLE"));
+            return AppHelpers.GetDataTable(connection, "SELECT ('' + s.Pedido) as Numero, s.CodeCliente as CodClie FROM SAORDENES_BRAVIRO s WITH (NOLOCK) WHERE s.Estado = " + AppHelpers.QuoteSql("ORD_OPENABLE"));
         }
     }
 }

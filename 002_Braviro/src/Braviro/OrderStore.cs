@@ -34,21 +34,21 @@ namespace Braviro {
         /// it fails, and the ALTERs below bring older tables up to the current columns.
         /// </summary>
         internal static void CreateTable(DbConnection connection) {
-            if (!FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "CREATE TABLE dbo." + OrderStore.TableName + " (Pedido INT, Master INT, Estado varchar(16), PrevEstado varchar(16), NumeroD varchar(20), CSeats varchar(250), CodeMesero varchar(10), NameMesero varchar(60), CodeCliente varchar(48), TipoCliente varchar(16), Total decimal(28, 4) NOT NULL DEFAULT 0, CID varchar(16) NOT NULL DEFAULT '', Owner varchar(36), " +
+            if (!FenviNia.AppHelpers.TryExecute(connection, "CREATE TABLE dbo." + OrderStore.TableName + " (Pedido INT, Master INT, Estado varchar(16), PrevEstado varchar(16), NumeroD varchar(20), CSeats varchar(250), CodeMesero varchar(10), NameMesero varchar(60), CodeCliente varchar(48), TipoCliente varchar(16), Total decimal(28, 4) NOT NULL DEFAULT 0, CID varchar(16) NOT NULL DEFAULT '', Owner varchar(36), " +
                         "NumItems INT NOT NULL DEFAULT 0, CreationTime INT NOT NULL DEFAULT 0, LastComandaTime INT NOT NULL DEFAULT 0, Nombre varchar(32), PosX INT, PosY INT, PosIndex INT, Mapa varchar(24), PRIMARY KEY (Pedido))")) {
                 // Estás en el caso de que la tabla ya existía, en este caso siempre hacemos los ALTER por si se cae el script en medio
-                FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD Nombre varchar(32), PosX INT, PosY INT, Mapa varchar(24);");
+                FenviNia.AppHelpers.TryExecute(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD Nombre varchar(32), PosX INT, PosY INT, Mapa varchar(24);");
                 // Runs even when the ADD above failed because Nombre already existed, so the
                 // column ends as varchar(32) either way.
-                FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ALTER COLUMN Nombre varchar(32);");
+                FenviNia.AppHelpers.TryExecute(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ALTER COLUMN Nombre varchar(32);");
                 // Each ADD is its own statement because one existing column fails the whole
                 // statement. Columns added together succeed or fail together.
-                FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD CSeats varchar(250);");
-                FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD CodeCliente varchar(48), TipoCliente varchar(16);");
-                FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD LastComandaTime INT NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD CSeats varchar(250);");
+                FenviNia.AppHelpers.TryExecute(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD CodeCliente varchar(48), TipoCliente varchar(16);");
+                FenviNia.AppHelpers.TryExecute(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD LastComandaTime INT NOT NULL DEFAULT 0;");
                 // -1 is also the value SaveOrder reads as position index not set.
-                FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD PosIndex INT  NOT NULL DEFAULT -1;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD CID varchar(16) NOT NULL DEFAULT '';");
+                FenviNia.AppHelpers.TryExecute(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD PosIndex INT  NOT NULL DEFAULT -1;");
+                FenviNia.AppHelpers.TryExecute(connection, "ALTER TABLE dbo." + OrderStore.TableName + " ADD CID varchar(16) NOT NULL DEFAULT '';");
             }
         }
 
@@ -59,11 +59,11 @@ namespace Braviro {
         internal static DataTable GetAllOrders(DbConnection connection) {
             // NOLOCK reads take no shared locks, so rows another station is still writing may be
             // seen.
-            return FenviNia.CommonHelpers.QueryTable(connection, "SELECT * FROM SAORDENES_BRAVIRO s WITH (NOLOCK)");
+            return FenviNia.AppHelpers.GetDataTable(connection, "SELECT * FROM SAORDENES_BRAVIRO s WITH (NOLOCK)");
         }
 
         internal static DataRow GetOrder(DbConnection connection, int orderId) {
-            return FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT * FROM SAORDENES_BRAVIRO s WITH (NOLOCK) WHERE Pedido = " + orderId);
+            return FenviNia.AppHelpers.GetFirstRow(connection, "SELECT * FROM SAORDENES_BRAVIRO s WITH (NOLOCK) WHERE Pedido = " + orderId);
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace Braviro {
         internal static bool IsNumberAvailable(DbConnection connection, string documentNumber) {
             FenviNia.SelectQueryBuilder query = new FenviNia.SelectQueryBuilder("SAORDENES_BRAVIRO");
             query.CountAll().Set("Estado", OrderStore.StateInProgress).Set("NumeroD", documentNumber);
-            int count = FenviNia.SelectQueryBuilder.CountColumn.eiv(query.Fetch(connection, null, true));
+            int count = FenviNia.SelectQueryBuilder.CountColumn.ReadInt(query.Fetch(connection, null, true));
             return (count == 0);
         }
 
@@ -165,7 +165,7 @@ namespace Braviro {
                 if (queued)
                     FenviNia.PendingQueryCache.Enqueue(query, true);
                 else
-                    FenviNia.CommonHelpers.ExecuteNonQuery(connection, query);
+                    FenviNia.AppHelpers.ExecuteQuery(connection, query);
                 return;
             }
 
@@ -235,7 +235,7 @@ namespace Braviro {
             // (seconds before minutes), then |orderId| mod 10000. Order 10234 saved in month 03,
             // day 15, at 14:05:37 gets two letters + "0315143705" + "234". The modulo keeps CID
             // within its 16 characters, but orders 234 and 10234 share the suffix.
-            uf.Set2("CID", FenviNia.CommonHelpers.RandomChars(2, 'A', 'Z') + DateTime.Now.ToString("MMddHHssmm") + (Math.Abs(orderId) % OrderStore.CidModulo));
+            uf.Set2("CID", FenviNia.AppHelpers.RandomChars(2, 'A', 'Z') + DateTime.Now.ToString("MMddHHssmm") + (Math.Abs(orderId) % OrderStore.CidModulo));
             if (lastComandaTime != -1)
                 uf.Set3("LastComandaTime", lastComandaTime);
             if (waiterCode != "")
@@ -253,7 +253,7 @@ namespace Braviro {
                 if (queued)
                     FenviNia.PendingQueryCache.Enqueue(query, true);
                 else
-                    FenviNia.CommonHelpers.ExecuteNonQuery(connection, query);
+                    FenviNia.AppHelpers.ExecuteQuery(connection, query);
             }
         }
 
@@ -285,7 +285,7 @@ namespace Braviro {
             // One UPDATE with CASE swaps both groups at once, with no temporary value: with 5 and
             // 9, rows under 5 move to 9 and rows under 9 move to 5. Equal arguments leave the rows
             // unchanged.
-            FenviNia.CommonHelpers.ExecuteNonQuery(connection, "UPDATE SAORDENES_BRAVIRO SET Master= (CASE Master WHEN " + firstMaster + " THEN " + secondMaster + " ELSE " + firstMaster + " END) WHERE Master = " + secondMaster + " OR Master = " + firstMaster);
+            FenviNia.AppHelpers.ExecuteQuery(connection, "UPDATE SAORDENES_BRAVIRO SET Master= (CASE Master WHEN " + firstMaster + " THEN " + secondMaster + " ELSE " + firstMaster + " END) WHERE Master = " + secondMaster + " OR Master = " + firstMaster);
         }
 
         internal static FenviNia.SqlStatementBuilder OrderQuery() {

@@ -2,12 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 
-using KSistem;
-using k=KSistem.k;
 using DorriNix;
-using DorriNix.my;
-using DorriNix.Net;
-using DorriNix.s;
 using DorriNix.Welmevex;
 
 using Norletia;
@@ -60,11 +55,11 @@ namespace Braviro
                 // Both prompts leave their result in LoginForm.CurrentCredentials.
                 if (Norletia.MainForm.IsSettingEnabled("useAlterAccess"))
                 {
-                    FenviNia.CommonHelpers.ShowFormModal(new PasswordNumericForm(environment, key));
+                    FenviNia.AppHelpers.ShowFormModal(new PasswordNumericForm(environment, key));
                 }
                 else
                 {
-                    FenviNia.CommonHelpers.ShowFormModal(new LoginForm(environment, key));
+                    FenviNia.AppHelpers.ShowFormModal(new LoginForm(environment, key));
                 }
                 return LoginForm.CurrentCredentials;
             }

@@ -82,8 +82,8 @@ namespace Braviro {
 			if(!(tile.IsLocked)
 			    &&
 			    (inLinkedPanel || panel.Code == tile.PriceValue || (prefix == "" ? false : tile.Unit.IndexOf(prefix) == 0))) {
-				string[] words = FenviNia.CommonHelpers.SplitNonEmpty(FenviNia.CommonHelpers.RemoveAccents(filter.Replace(" ", "")), ";;");
-				string searchText = FenviNia.CommonHelpers.RemoveAccents((tile.ExisValue + tile.ImagePath).Replace(" ", ""));
+				string[] words = FenviNia.AppHelpers.SplitNonEmpty(FenviNia.AppHelpers.RemoveAccents(filter.Replace(" ", "")), ";;");
+				string searchText = FenviNia.AppHelpers.RemoveAccents((tile.ExisValue + tile.ImagePath).Replace(" ", ""));
 				bool prefixOnly = prefix != "" && filter == "";
 				bool matches = words.Length == 0 && !prefixOnly;
 				foreach(string word in words) {
@@ -183,13 +183,13 @@ namespace Braviro {
 			if(panel == null) {
 				return;
 			}
-			FenviNia.CommonHelpers.SetRedraw(panel, false);
+			FenviNia.AppHelpers.SetRedraw(panel, false);
 			foreach(Control control in panel.Controls) {
 				if(IsInsidePanel(panel, control) && !control.Visible) {
 					control.Visible = true;
 				}
 			}
-			FenviNia.CommonHelpers.SetRedraw(panel, true);
+			FenviNia.AppHelpers.SetRedraw(panel, true);
 		}
 
 
@@ -238,9 +238,9 @@ namespace Braviro {
 			buttonAxis position;
 
 			position = new buttonAxis();
-			position.X = tile.SelectedIndex = column;
-			position.Y = tile.Quantity = row;
-			position.Z = tile.Rank = level;
+			position.AxisX = tile.SelectedIndex = column;
+			position.AxisY = tile.Quantity = row;
+			position.AxisZ = tile.Rank = level;
 			if(remember) {
 				if(!SavedPositions.ContainsKey(tile.Unit)) {
 					SavedPositions.Add(tile.Unit, position);
@@ -377,10 +377,10 @@ namespace Braviro {
 					bool remember = false;
 					if(!entry.IsEnabled && SavedPositions.ContainsKey(entry.Key)) {
 						buttonAxis saved = SavedPositions[entry.Key];
-						entry.Index = saved.X;
-						entry.Level = saved.Y;
+						entry.Index = saved.AxisX;
+						entry.Level = saved.AxisY;
 						entry.IsEnabled = true;
-						level = saved.Z;
+						level = saved.AxisZ;
 						remember = true;
 					}
 					if(entry.IsEnabled) {

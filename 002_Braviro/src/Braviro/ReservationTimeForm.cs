@@ -159,7 +159,7 @@ namespace Braviro
             // AutoConfirm only sets WasAutoConfirmed, which this class never clears.
             if (AutoConfirm)
             { WasAutoConfirmed = true; }
-            FenviNia.CommonHelpers.ShowFormModal(new ReservationTimeForm());
+            FenviNia.AppHelpers.ShowFormModal(new ReservationTimeForm());
             if (Result.Days == 0)
             { return null; }
             else
@@ -218,12 +218,12 @@ namespace Braviro
 
             if (Result.Start > Result.End)
             {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("La hora de inicio no puede ser posterior a la hora final", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("La hora de inicio no puede ser posterior a la hora final", true);
                 return false;
             }
             if (Result.Start < DateTime.Now)
             {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("La hora de inicio no puede ser anterior a la hora actual", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("La hora de inicio no puede ser anterior a la hora actual", true);
                 return false;
             }
 

@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 
-using KUtility;
 using FenviNia;
 
 using Documents;
@@ -104,10 +103,10 @@ namespace Braviro
         {
             if (order.State == null)    order.State = "ORD_RECYCLE";
 
-            DbConnection connection = CommonHelpers.ConnectToDefault();
+            DbConnection connection = AppHelpers.GetSqlConnection();
             if (connection == null)  return false;
 
-            foreach (int orderId in order.Group.OrderIds)    OrderStore.SaveOrder(connection, orderId, "ORD_OPENED", -1, CommonHelpers.ExtraText, Orders[orderId].State, -1, -1, "", -1, -1, "", "", "", "", false, false, "", false);
+            foreach (int orderId in order.Group.OrderIds)    OrderStore.SaveOrder(connection, orderId, "ORD_OPENED", -1, AppHelpers.ScratchText, Orders[orderId].State, -1, -1, "", -1, -1, "", "", "", "", false, false, "", false);
             
             connection.Close();
 
@@ -122,10 +121,10 @@ namespace Braviro
         {
             Orders.Clear();
 
-            DbConnection    connection = CommonHelpers.ConnectToDefault();
+            DbConnection    connection = AppHelpers.GetSqlConnection();
             if (connection == null)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             if (loadReservations)         reservations = EntityBase<ReservationDocument>.LoadAll(connection);
@@ -151,7 +150,7 @@ namespace Braviro
                 state = row["Estado"].ToString();
                 owner = row["Owner"].ToString();
 
-                if (state == "ORD_OPENED"  &&  owner == CommonHelpers.ExtraText)
+                if (state == "ORD_OPENED"  &&  owner == AppHelpers.ScratchText)
                 {
                     //...........................................
                     OrderStore.RestorePreviousState(connection, number);
@@ -171,7 +170,7 @@ namespace Braviro
                     map = row["Mapa"].ToString();
                     if (map != "")
                     {
-                        if (CommonHelpers.IsNullOrBlank(row["PosIndex"]))      posIndex = -1;
+                        if (AppHelpers.IsNullOrEmpty(row["PosIndex"]))      posIndex = -1;
                         else                                                  posIndex = (int)row["PosIndex"];
 
                         if (posIndex == -1)
@@ -200,7 +199,7 @@ namespace Braviro
                 group = new OrderGroup();
                 seatStates = new List<string>();
 
-                if(state == "ORD_OPENABLE" || state == "ORD_ROADING" || state == "ORD_CONFIRMABLE") seatStates.AddRange(CommonHelpers.SplitNonEmpty(seats, ":"));
+                if(state == "ORD_OPENABLE" || state == "ORD_ROADING" || state == "ORD_CONFIRMABLE") seatStates.AddRange(AppHelpers.SplitNonEmpty(seats, ":"));
 
                 if (state == "ORD_SLAVE")  master = (int)row["Master"];
 
@@ -250,7 +249,7 @@ namespace Braviro
                         return reservation;
                     }
                     string alert = MainForm.GetStringSetting("reservaAlert", "0100");
-                    List<string> parts = CommonHelpers.SplitIntoChunks(alert, 2);
+                    List<string> parts = AppHelpers.SplitIntoChunks(alert, 2);
 
                     if (reservation.EndDate.fbx > DateTime.Now)
                     {

@@ -1,12 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-using KSistem;
-using k = KSistem.k;
 using DorriNix;
-using DorriNix.my;
-using DorriNix.Net;
-using DorriNix.s;
 using DorriNix.Welmevex;
 using Norletia;
 

@@ -20,17 +20,17 @@ namespace Braviro
          while (true)
          {
             this.ShowNotice();
-            ho result = this.InitializeOrder(entry, column, row);
-            if (result == ho.Closed)
+            Direction result = this.InitializeOrder(entry, column, row);
+            if (result == Direction.Closed)
             {
                return;
             }
-            if (result == ho.Cancelled)
+            if (result == Direction.Cancelled)
             {
                this.HideOverlay();
                return;
             }
-            if (result != ho.Retry)
+            if (result != Direction.Retry)
             {
                break;
             }
@@ -106,7 +106,7 @@ namespace Braviro
          this.AddButtonEntryFlagged(menu, "PROMO::PromoBack", "VOLVER", new EventHandler(this.OnRefreshRequested), ButtonKind.Back, true);
          foreach (string text in list)
          {
-            this.vk = true;
+            this.stateFlag = true;
             CreateFromDescriptor(ButtonSpec.Create(menu, "PROMO::" + text, text, new EventHandler(this.ApplyPromo), ButtonKind.Product).SetPaintHandler(new PaintEventHandler(this.PaintPromoPrice)));
          }
          this.AddEntries(this.promoPanel.Code, menu);
@@ -173,11 +173,11 @@ namespace Braviro
          ProductTile tile = (ProductTile)sender;
          InfoRecord record = this.promoService.FindValidItem(tile.Unit.Replace("PROMO::", ""));
          InfoRecord record2 = this.promoService.FindOrAdd("PERCENT", tile.Unit.Replace("PROMO::", ""));
-         string[] array = CommonHelpers.SplitNonEmpty(record.Value, ";CODE;;");
+         string[] array = AppHelpers.SplitNonEmpty(record.Value, ";CODE;;");
          this.ExtraNote = tile.ExisValue;
          if (!this.promoService.IsDiscountActive(this.ExtraNote))
          {
-            CommonHelpers.ShowOrQueueMessage("", true);
+            AppHelpers.ShowOrDeferMessage("", true);
             return;
          }
          this.ManualDiscount = decimal.Parse(record2.Value);
@@ -236,7 +236,7 @@ namespace Braviro
          }
          InfoRecord record = this.promoService.FindValidItem(tile.Unit.Replace("PROMO::", ""));
          InfoRecord record2 = this.promoService.FindOrAdd("PERCENT", tile.Unit.Replace("PROMO::", ""));
-         string[] array = CommonHelpers.SplitNonEmpty(record.Value, ";CODE;;");
+         string[] array = AppHelpers.SplitNonEmpty(record.Value, ";CODE;;");
          decimal percent = decimal.Parse(record2.Value);
          decimal total = 0m;
          foreach (string text in array)
@@ -246,7 +246,7 @@ namespace Braviro
                InvoiceLine line = this.ClientSource.dut.erx.egj(text.Replace("ITEM::", ""), true);
                if (line == null)
                {
-                  CommonHelpers.ShowOrQueueMessage("La promo " + tile.Unit.Replace("PROMO::", "") + " contiene ítems inválidos", true);
+                  AppHelpers.ShowOrDeferMessage("La promo " + tile.Unit.Replace("PROMO::", "") + " contiene ítems inválidos", true);
                }
                else
                {
@@ -261,7 +261,7 @@ namespace Braviro
          }
          if (tile.PriceText.Length > 9)
          {
-            string[] array2 = CommonHelpers.SplitNonEmpty(tile.PriceText, " ");
+            string[] array2 = AppHelpers.SplitNonEmpty(tile.PriceText, " ");
             if (array2.Length > 1)
             {
                tile.PriceText = array2[1];
@@ -271,7 +271,7 @@ namespace Braviro
 
       internal void InitializeScreen()
       {
-         CommonHelpers.UseDotDecimalCulture();
+         AppHelpers.SetInvariantCulture();
          InvoicePrinter.isPrinting = false;
          this.InputBox2.GetValueBox().KeyUp += new KeyEventHandler(this.OnItemKeyDown);
          this.InputBox2.GetValueBox().TextChanged += new EventHandler(this.OnNumericClick);
@@ -289,7 +289,7 @@ namespace Braviro
          }
          if (!WeightSelectForm.OpenPort() && WeightSelectForm.configLoaded)
          {
-            CommonHelpers.ShowOrQueueMessage("", true);
+            AppHelpers.ShowOrDeferMessage("", true);
          }
          this.refreshTimer.Enabled = false;
          this.LoadSessionDates();
@@ -301,12 +301,12 @@ namespace Braviro
          {
             this.ShowSecondWindow();
          }
-         CommonHelpers.ShowFormModal(this);
+         AppHelpers.ShowFormModal(this);
       }
 
       private void LoadSessionDates()
       {
-         this.vt = Norletia.MainForm.ParseScheduleTimes();
+         this.clickTimes = Norletia.MainForm.ParseScheduleTimes();
       }
 
       private void ShowSecondWindow()
@@ -329,7 +329,7 @@ namespace Braviro
       {
          Evsalio.TableMapForm.TableZones.Clear();
          Iris.CurrencyRates.LoadRates();
-         Norletia.MainForm.WriteConfigValue(CommonHelpers.DatabaseCode);
+         Norletia.MainForm.WriteConfigValue(AppHelpers.PrimaryCode);
          Norletia.MainForm.ReadConfigValue(Norletia.MainForm.PrinterNameKey);
          if (!Norletia.MainForm.ValidateInvoicePrinter())
          {
@@ -342,33 +342,33 @@ namespace Braviro
          }
          if (Norletia.MainForm.ReadConfigValue("specialCode") == "")
          {
-            Norletia.MainForm.WriteConfigPair("specialCode", CommonHelpers.RandomLetters(36));
+            Norletia.MainForm.WriteConfigPair("specialCode", AppHelpers.RandomLetters(36));
          }
-         CommonHelpers.ExtraText = Norletia.MainForm.ReadConfigValue("specialCode");
-         CommonHelpers.ExtraText = Norletia.MainForm.ValidateLicense(CommonHelpers.ExtraText);
+         AppHelpers.ScratchText = Norletia.MainForm.ReadConfigValue("specialCode");
+         AppHelpers.ScratchText = Norletia.MainForm.ValidateLicense(AppHelpers.ScratchText);
          string text = Norletia.MainForm.GetConfigPath();
          DateTime dateTime = DateTime.ParseExact(text, "yyyy-MM-dd", null);
          int days = dateTime.Subtract(DateTime.Now).Days;
          if (days < 15 && Norletia.MainForm.ReadConfigValue("15EXP") != "15EXP")
          {
-            CommonHelpers.ShowOrQueueMessage("", false);
+            AppHelpers.ShowOrDeferMessage("", false);
             Norletia.MainForm.WriteConfigPair("15EXP", "15EXP");
          }
          else if (days < 5 && Norletia.MainForm.ReadConfigValue("5EXP") != "5EXP")
          {
-            CommonHelpers.ShowOrQueueMessage("", false);
+            AppHelpers.ShowOrDeferMessage("", false);
             Norletia.MainForm.WriteConfigPair("5EXP", "5EXP");
          }
          this.EnsureSchema(this.Connection);
-         Norletia.MainForm.ActivateLicense(CommonHelpers.DatabaseCode);
+         Norletia.MainForm.ActivateLicense(AppHelpers.PrimaryCode);
          this.posTerminal = new CatalogLoader();
          this.PriceResolverInstance = new DiscountObject();
          this.promoService = new PromoObject();
-         this.vg = new PronstaObject();
-         this.vf = new AdicGroupObject();
+         this.pronstaItems = new PronstaObject();
+         this.adicGroups = new AdicGroupObject();
          OrderDocument.SharedPrinter = new PlatoObject();
-         this.vh = new ComboMembers();
-         this.vi = new ComboDetails();
+         this.comboMembers = new ComboMembers();
+         this.comboDetails = new ComboDetails();
          Evsalio.ZoneRestStore zoneStore = new Evsalio.ZoneRestStore();
          List<InfoRecord> list = zoneStore.Find("ZONE_REST_OBJECT", "ZONE_REST_X", "");
          this.PriceIndexByName.Clear();
@@ -376,9 +376,9 @@ namespace Braviro
          {
             this.PriceIndexByName.Add(record.Category, record.ValueAsInt());
          }
-         if (CommonHelpers.ExtraText == "")
+         if (AppHelpers.ScratchText == "")
          {
-            CommonHelpers.ShowOrQueueMessage("", true);
+            AppHelpers.ShowOrDeferMessage("", true);
             return false;
          }
          BraviroUser.LoadUsers(this.Connection);
@@ -403,7 +403,7 @@ namespace Braviro
             }
             else
             {
-               CommonHelpers.ShowOrQueueMessage("", true);
+               AppHelpers.ShowOrDeferMessage("", true);
                return false;
             }
          }
@@ -449,27 +449,27 @@ namespace Braviro
             CancelledItemsTable.EnsureTable(this.Connection);
             BraviroFileTable.CreateTable(connection);
             ClientBalance.CreateBalanceTable(connection);
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "CREATE UNIQUE INDEX  [ESSERVINDEX]  ON [dbo].[SAITEMFAC] ([CodItem] ASC, [EsServ] ASC, [NumeroD] ASC, [TipoFac] ASC, [NroLinea] ASC, [NroLineaC] ASC)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "CREATE TABLE dbo.SAPRINTED_CYNERO (NroUnico varchar(10) PRIMARY KEY )");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SACLIE ADD DirDomicilio varchar(480)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SACLIE ADD CarnetDescuento smallint NOT NULL DEFAULT 0;");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAFACT ADD CancelTips decimal(28,4)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAFACT ADD ComoID varchar(120)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAFACT ADD BraviroDocID varchar(16);");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAFACT ADD BraviroUsaCarnet smallint NOT NULL DEFAULT 0;");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroSeat varchar(10)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroComment varchar(60)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroMesa varchar(10)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroItemState varchar(10)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroItemCState varchar(24)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroCPrinter varchar(480);");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroUUID varchar(36);");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroDocID varchar(16);");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD PriceO decimal(28, 4)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD MtoTax decimal(28, 4)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ALTER COLUMN BraviroSeat varchar(24)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ALTER COLUMN BraviroMesa varchar(24)");
-            CommonHelpers.TryExecuteNonQuery(this.Connection, "ALTER TABLE dbo.SAITEMFAC ALTER COLUMN BraviroItemState varchar(24)");
+            AppHelpers.TryExecute(this.Connection, "CREATE UNIQUE INDEX  [ESSERVINDEX]  ON [dbo].[SAITEMFAC] ([CodItem] ASC, [EsServ] ASC, [NumeroD] ASC, [TipoFac] ASC, [NroLinea] ASC, [NroLineaC] ASC)");
+            AppHelpers.TryExecute(this.Connection, "CREATE TABLE dbo.SAPRINTED_CYNERO (NroUnico varchar(10) PRIMARY KEY )");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SACLIE ADD DirDomicilio varchar(480)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SACLIE ADD CarnetDescuento smallint NOT NULL DEFAULT 0;");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAFACT ADD CancelTips decimal(28,4)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAFACT ADD ComoID varchar(120)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAFACT ADD BraviroDocID varchar(16);");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAFACT ADD BraviroUsaCarnet smallint NOT NULL DEFAULT 0;");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroSeat varchar(10)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroComment varchar(60)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroMesa varchar(10)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroItemState varchar(10)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroItemCState varchar(24)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroCPrinter varchar(480);");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroUUID varchar(36);");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD BraviroDocID varchar(16);");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD PriceO decimal(28, 4)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ADD MtoTax decimal(28, 4)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ALTER COLUMN BraviroSeat varchar(24)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ALTER COLUMN BraviroMesa varchar(24)");
+            AppHelpers.TryExecute(this.Connection, "ALTER TABLE dbo.SAITEMFAC ALTER COLUMN BraviroItemState varchar(24)");
             Norletia.MainForm.WriteConfigPair("BraviroCreateProc", "TCT_1.5.68.b9");
          }
       }
@@ -482,7 +482,7 @@ namespace Braviro
             string text2 = CashDrawerData.GetOpenCashier(this.Connection, text);
             bool flag = text2 != "";
             bool flag2 = text2 == user;
-            if (!flag || !flag2 || !CommonHelpers.ConfirmAction("Usted ya tiene un turno abierto bajo este nombre. ¿Desea usarlo?", true))
+            if (!flag || !flag2 || !AppHelpers.ConfirmQuestion("Usted ya tiene un turno abierto bajo este nombre. ¿Desea usarlo?", true))
             {
                if (flag)
                {
@@ -491,15 +491,15 @@ namespace Braviro
                   {
                      if (!BraviroUser.VendorNames.ContainsKey(text2))
                      {
-                        CommonHelpers.ShowOrQueueMessage("Ocurrio un problema al abrir el último cierre de caja.\n El usuario " + text2 + " " + text3 + " no está activo", true);
+                        AppHelpers.ShowOrDeferMessage("Ocurrio un problema al abrir el último cierre de caja.\n El usuario " + text2 + " " + text3 + " no está activo", true);
                         return false;
                      }
                      text3 = BraviroUser.VendorNames[text2];
                   }
-                  CommonHelpers.ShowOrQueueMessage("Por favor cierre el turno anterior. \n" + text3, true);
+                  AppHelpers.ShowOrDeferMessage("Por favor cierre el turno anterior. \n" + text3, true);
                   return false;
                }
-               if (!CommonHelpers.ConfirmAction("iniciar un nuevo turno"))
+               if (!AppHelpers.ConfirmPrompt("iniciar un nuevo turno"))
                {
                   return false;
                }
@@ -515,7 +515,7 @@ namespace Braviro
                   {
                      break;
                   }
-                  CommonHelpers.ShowOrQueueMessage("", true);
+                  AppHelpers.ShowOrDeferMessage("", true);
                }
                CashDrawerData.OpenDrawer(this.Connection, user, text, num);
             }
@@ -551,28 +551,28 @@ namespace Braviro
       {
          this.Width = Screen.PrimaryScreen.Bounds.Width;
          this.Height = Screen.PrimaryScreen.Bounds.Height;
-         this.xb = this.Width - 1024;
-         this.xc = this.Height - 768;
-         this.CategoryPanel.Width += this.xb;
-         this.CategoryPanel.Height += this.xc;
-         this.topPanel.Height += this.xc;
-         this.ItemsGrid.Height += this.xc;
-         this.totalsPanel.Top += this.xc;
-         this.DiscountPanel.Height += this.xc;
-         this.numericPadPanel.Height += this.xc;
-         this.summaryPanel.Top += this.xc;
-         this.footerPanel.Top += this.xc;
-         this.logoPicture.Top = this.statusPicture.Top = this.statusPicture.Top + this.xc;
-         this.pr.Left += this.xb;
-         this.pw.Left += this.xb;
-         this.pk.Left += this.xb;
-         this.pj.Left += this.xb;
+         this.auxIndex1 = this.Width - 1024;
+         this.auxIndex2 = this.Height - 768;
+         this.CategoryPanel.Width += this.auxIndex1;
+         this.CategoryPanel.Height += this.auxIndex2;
+         this.topPanel.Height += this.auxIndex2;
+         this.ItemsGrid.Height += this.auxIndex2;
+         this.totalsPanel.Top += this.auxIndex2;
+         this.DiscountPanel.Height += this.auxIndex2;
+         this.numericPadPanel.Height += this.auxIndex2;
+         this.summaryPanel.Top += this.auxIndex2;
+         this.footerPanel.Top += this.auxIndex2;
+         this.logoPicture.Top = this.statusPicture.Top = this.statusPicture.Top + this.auxIndex2;
+         this.minimizeButton.Left += this.auxIndex1;
+         this.scrollUpButton.Left += this.auxIndex1;
+         this.exitButton.Left += this.auxIndex1;
+         this.scrollDownButton.Left += this.auxIndex1;
       }
 
       private void ScaleControl(ItemPanel panel)
       {
-         panel.Width += this.xb;
-         panel.Height += this.xc;
+         panel.Width += this.auxIndex1;
+         panel.Height += this.auxIndex2;
       }
 
       private void LoadButtonLayout()
@@ -606,9 +606,9 @@ namespace Braviro
                   separator[0] = this.DataXyzDivider;
                   string[] array2 = text5.Split(separator, StringSplitOptions.RemoveEmptyEntries);
                   buttonAxis buttonAxis = default(buttonAxis);
-                  int.TryParse(array2[1], out buttonAxis.bpb);
-                  int.TryParse(array2[2], out buttonAxis.bpc);
-                  int.TryParse(array2[3], out buttonAxis.bpd);
+                  int.TryParse(array2[1], out buttonAxis.AxisX);
+                  int.TryParse(array2[2], out buttonAxis.AxisY);
+                  int.TryParse(array2[3], out buttonAxis.AxisZ);
                   if (!SavedPositions.ContainsKey(array2[0]))
                   {
                      SavedPositions.Add(array2[0], buttonAxis);
@@ -634,11 +634,11 @@ namespace Braviro
                text,
                keyValuePair.Key,
                text3,
-               keyValuePair.Value.bpb.ToString(),
+               keyValuePair.Value.AxisX.ToString(),
                text3,
-               keyValuePair.Value.bpc.ToString(),
+               keyValuePair.Value.AxisY.ToString(),
                text3,
-               keyValuePair.Value.bpd.ToString(),
+               keyValuePair.Value.AxisZ.ToString(),
                this.DataFixedButtonDivider
             };
             text = string.Concat(contents);
@@ -921,7 +921,7 @@ namespace Braviro
 
       private MenuItem BuildSellerPanel()
       {
-         DataTable data = CommonHelpers.QueryTable(this.Connection, "SELECT s.CodVend as Code, s.Descrip as Name FROM SAVEND s WITH (NOLOCK) WHERE Activo = 1");
+         DataTable data = AppHelpers.GetDataTable(this.Connection, "SELECT s.CodVend as Code, s.Descrip as Name FROM SAVEND s WITH (NOLOCK) WHERE Activo = 1");
          this.ClientSource.dvc = new Dictionary<string, string>();
          MenuItem menu = new MenuItem();
          foreach (object obj in data.Rows)

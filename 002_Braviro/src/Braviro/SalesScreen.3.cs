@@ -27,7 +27,7 @@ namespace Braviro
             if (!decimal.TryParse(AmountInput.ValueText, out amount)) 
             {
                 this.ClearAmountField(null, null);
-                FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             amount = Math.Round(amount, QuantityIndex == 0 ? 4 : 2);
@@ -76,14 +76,14 @@ namespace Braviro
             {
                 if (amount < 1 || amount > 365) 
                 {
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     AmountInput.ValueText = "";
                     return;
                 }
                 int days = (int)amount;
                 if (days != amount)
                 {
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     AmountInput.ValueText = "";
                     return;
                 }
@@ -103,13 +103,13 @@ namespace Braviro
                 }
                 if (amount > DiscountAmount)
                 {
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Descuento no puede ser mayor de " + DiscountAmount + " % o " + Iris.CurrencyRates.mainSymbol + " " + Iris.ReportService.FormatMoney(DiscountAmount / 100m * CurrentSale.GrossTotal), true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Descuento no puede ser mayor de " + DiscountAmount + " % o " + Iris.CurrencyRates.mainSymbol + " " + Iris.ReportService.FormatMoney(DiscountAmount / 100m * CurrentSale.GrossTotal), true);
                     AmountInput.ValueText = "";
                     return;
                 }
                 if (amount > DiscountAmount)
                 {
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Descuento Global no puede ser mayor de " + DiscountAmount + " %", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Descuento Global no puede ser mayor de " + DiscountAmount + " %", true);
                     AmountInput.ValueText = "";
                     return;
                 }
@@ -127,15 +127,15 @@ namespace Braviro
                     ClearCardReference();
                     if (amount > CurrentSale.Prepayment)
                         amount = CurrentSale.Prepayment;
-                    if (!FenviNia.CommonHelpers.ConfirmAction("", true))
+                    if (!FenviNia.AppHelpers.ConfirmQuestion("", true))
                     {
                         if (!FenviNia.BenefitsService.CanPayWithBudget(CurrentSale.BuildSnapshot(true), amount))
                         {
-                            FenviNia.CommonHelpers.ShowOrQueueMessage("", false);
+                            FenviNia.AppHelpers.ShowOrDeferMessage("", false);
                             return;
                         }
                         else
-                            FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                            FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     }
                     string authorization = Eco.InputBoxForm.ShowTextInput("", 12); // Nro. de autorización
                     if (authorization == "")
@@ -143,7 +143,7 @@ namespace Braviro
                     FenviNia.LineAmount payment = FenviNia.BenefitsService.PayWithBudget(CurrentSale.BuildSnapshot(true), authorization, amount);
                     if (payment == null)
                     {
-                        FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                        FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                         return;
                     }
                     if (CurrentSale.Prepayment == 0)
@@ -204,7 +204,7 @@ namespace Braviro
                             if (related.LineType == "Prod" && amount > available && stockMode != 0)
                                 if (stockMode == 2 || !allowsShortage)
                                 {
-                                    FenviNia.CommonHelpers.ShowOrQueueMessage("Cantidad mayor que el máximo de " + Iris.ReportService.bym(available) + (stockMode == 2 ? ". No se puede continuar" : ""), true);
+                                    FenviNia.AppHelpers.ShowOrDeferMessage("Cantidad mayor que el máximo de " + Iris.ReportService.bym(available) + (stockMode == 2 ? ". No se puede continuar" : ""), true);
                                     if (stockMode == 2)
                                     {
                                         this.AmountInput.ValueText = "";
@@ -251,7 +251,7 @@ namespace Braviro
                             percent = 0;
                         if (percent > DiscountAmount)
                         {
-                            FenviNia.CommonHelpers.ShowOrQueueMessage("Descuento no puede ser mayor de " + DiscountAmount + " % o " + Iris.CurrencyRates.mainSymbol + " " + Iris.ReportService.FormatMoney(DiscountAmount / 100m * line.dst), true);
+                            FenviNia.AppHelpers.ShowOrDeferMessage("Descuento no puede ser mayor de " + DiscountAmount + " % o " + Iris.CurrencyRates.mainSymbol + " " + Iris.ReportService.FormatMoney(DiscountAmount / 100m * line.dst), true);
                             AmountInput.ValueText = "";
                             continue;
                         }
@@ -264,7 +264,7 @@ namespace Braviro
                         decimal minimumPrice = line.OriginalPrice * (100 - DiscountAmount) / 100;
                         if (amount < minimumPrice && !Norletia.MainForm.IsSettingEnabled("useFreePrice"))
                         {
-                            FenviNia.CommonHelpers.ShowOrQueueMessage("Precio no puede ser menor de " + Iris.ReportService.FormatMoney(minimumPrice), true);
+                            FenviNia.AppHelpers.ShowOrDeferMessage("Precio no puede ser menor de " + Iris.ReportService.FormatMoney(minimumPrice), true);
                             AmountInput.ValueText = "";
                             return;
                         }
@@ -290,7 +290,7 @@ namespace Braviro
                 if (QuantityIndex == 1 && appliedCount == 0)
                     return;
                  if (QuantityIndex == 1 && appliedCount != IndexList.Count) // descuento
-                     FenviNia.CommonHelpers.ShowOrQueueMessage("", true); //avisa que todos los ítems selecionados quedaron con un descuento mayor al giro de la cuenta.. 
+                     FenviNia.AppHelpers.ShowOrDeferMessage("", true); //avisa que todos los ítems selecionados quedaron con un descuento mayor al giro de la cuenta.. 
                 
                 RefreshOrderTotals();
                 TryAddPending();
@@ -351,7 +351,7 @@ namespace Braviro
             ProductTile tile = (ProductTile)sender; // sender gatilló este evento
             decimal total = 0;
             if (!decimal.TryParse(this.AmountInput.ValueText, out total) && this.AmountInput.ValueText != "")
-                FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
             total += decimal.Parse(tile.ExisValue.Replace(Iris.CurrencyRates.mainSymbol + " ", ""));
             this.AmountInput.ValueText = total.ToString("N2");
         }
@@ -426,7 +426,7 @@ namespace Braviro
             GlobalDiscountBox.Text = Iris.ReportService.FormatMoney(CurrentSale.DiscountPercent);
             SubtotalBox.Text = GrossBox.Text = Iris.ReportService.FormatMoney(CurrentSale.GrossTotal);
             DiscountedBox.Text = PayableBox.Text = Iris.ReportService.FormatMoney(CurrentSale.TipLine == null ? CurrentSale.TipAmount : CurrentSale.TipLine.GetDisplayPrice(true));
-            AmountDueBox.Text = TotalBox.Text = FenviNia.CommonHelpers.FormatThousands(Iris.ReportService.FormatMoney(CurrentSale.AmountToPay));
+            AmountDueBox.Text = TotalBox.Text = FenviNia.AppHelpers.FormatThousands(Iris.ReportService.FormatMoney(CurrentSale.AmountToPay));
             int rateIndex = Iris.CurrencyRates.selectedRate; if (rateIndex == -1) rateIndex = 0;
             if (Iris.CurrencyRates.rateDescriptions.Count != 0)
             {
@@ -435,8 +435,8 @@ namespace Braviro
                 AmountBox.Text = ConvertedTotalAltBox.Text = Iris.ReportService.FormatMoney(CurrentSale.AmountToPay * Iris.CurrencyRates.rateValues[rateIndex]);
             }
             GrossTotalBox.Text = BaseAmountBox.Text = Iris.ReportService.FormatMoney(CurrentSale.RoundingAdjustment);
-            PaidBox.Text = FenviNia.CommonHelpers.FormatThousands(Iris.ReportService.FormatMoney(CurrentSale.PaymentsTotal));
-            ChangeBox.Text = FenviNia.CommonHelpers.FormatThousands(Iris.ReportService.FormatMoney(CurrentSale.Overpayment));
+            PaidBox.Text = FenviNia.AppHelpers.FormatThousands(Iris.ReportService.FormatMoney(CurrentSale.PaymentsTotal));
+            ChangeBox.Text = FenviNia.AppHelpers.FormatThousands(Iris.ReportService.FormatMoney(CurrentSale.Overpayment));
             TaxBox.Text = Iris.ReportService.FormatMoney(CurrentSale.CashPayments);
             TotalExtrasBox.Text = Iris.ReportService.FormatMoney(CurrentSale.CashPayments + CurrentSale.VoucherPayments + CurrentSale.OtherPayments);
             AdjustmentBox.Text = Iris.ReportService.FormatMoney(CurrentSale.CardPayments);
@@ -492,7 +492,7 @@ namespace Braviro
 
         private void ShowBillButtons()
         {
-            this.SetInputMode(2, FenviNia.CommonHelpers.SplitNonEmpty(PendingFilter, "\n")[0]);
+            this.SetInputMode(2, FenviNia.AppHelpers.SplitNonEmpty(PendingFilter, "\n")[0]);
             UpdateBillButton("5");
             UpdateBillButton("10");
             UpdateBillButton("20");
@@ -512,7 +512,7 @@ namespace Braviro
 
             if (panel == null)
             {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             if (code.IndexOf("FOLDER::") == 0)
@@ -554,7 +554,7 @@ namespace Braviro
         {
             if (InputBox.Text == "0.00")
             {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             if (tile.Unit == PaymentKeyFor(Documents.ItemStyle.StyleTwo))
@@ -563,12 +563,12 @@ namespace Braviro
                 {
                     SalesScreen.ErrorInfo result = CallPaymentTerminal(decimal.Parse(this.InputBox.Text));
                     if (result.yh == "{}")
-                        FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                        FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     else
                     {
                         if (result.yi == 0)
                             return;
-                        FenviNia.CommonHelpers.ShowOrQueueMessage("Error. Código: " + result.yi, true);
+                        FenviNia.AppHelpers.ShowOrDeferMessage("Error. Código: " + result.yi, true);
                     }
                     return;
                 }
@@ -654,18 +654,18 @@ namespace Braviro
             if (data.ActiveWorkflow.evd.ContainsKey(customerCode))
                 data.CurrentCustomer = data.ActiveWorkflow.evd[customerCode];
             else
-                FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
         }
 
         private void PollAsyncLoad() // Sincroniza
         {
-            FenviNia.CommonHelpers.AppendTimelineLog("EL ASINC HA INICIADO");
+            FenviNia.AppHelpers.LogToTimeline("EL ASINC HA INICIADO");
             ClientSource.ActiveWorkflow.eve = true;
             while(this.LoadClientButtons())
                 if(this.ClientSource.IsLoaded)
                     break;
             this.ClientSource.ActiveWorkflow.eve = false;
-            FenviNia.CommonHelpers.AppendTimelineLog("EL ASINC HA TERMINADO");
+            FenviNia.AppHelpers.LogToTimeline("EL ASINC HA TERMINADO");
         }
 
         private void ShowTableMap()
@@ -731,7 +731,7 @@ namespace Braviro
             return true;
         }
 
-        private ho InitializeOrder(Documents.AliasEntry source, int tableIndex, int position) // se llama al iniciar un pedido
+        private Direction InitializeOrder(Documents.AliasEntry source, int tableIndex, int position) // se llama al iniciar un pedido
         {
             this.IsBusy = true;
             if (Norletia.MainForm.IsStandardMode())
@@ -742,13 +742,13 @@ namespace Braviro
                 this.CurrentSale = DocumentFactory.CreateDocument(this.ClientSource, source, -1, null);
                 if (Norletia.MainForm.IsSettingEnabled("askName"))
                     this.TryOpenScreen(true);
-                return ho.None;
+                return Direction.None;
             }
             this.OpenCategoryByCode(this.TableButton.Code);
             if (Norletia.MainForm.IsFastFoodMode())
             {
                 this.RefreshTables();
-                return ho.CancelButton;
+                return Direction.CancelButton;
             }
             if (Norletia.MainForm.IsTableMode())
             {
@@ -766,7 +766,7 @@ namespace Braviro
                 {
                     this.ConfirmClose = true;
                     this.HandleClose(null, null);
-                    return ho.ExitButton;
+                    return Direction.ExitButton;
                 }
                 this.RefreshTables();
                 if (selection.Index == -2)
@@ -783,7 +783,7 @@ namespace Braviro
                         selection.Description = Eco.InputBoxForm.ShowTextInput("Ingrese el Correlativo para esta Devolución");
                     this.CurrentSale = Documents.OrderDocument.CreateBlankDocument(this.ClientSource, selection.Product, Iris.ReportService.bys(selection.Description, Documents.OrderDocument.DefaultKey));
                     if (this.CurrentSale == null)
-                        return ho.PassZero;
+                        return Direction.PassZero;
                     if (selection.Position != -1)
                         this.CurrentSale.TableId = selection.Position;
                 }
@@ -797,10 +797,10 @@ namespace Braviro
                         TableOrder.Orders.Add(selection.Index, new TableOrder(selection.Index, "", "ORD_RECYCLE" , selection.Index, "", 0, "", 0, 0, -1, terminal.Key, terminal.Alias, this.ClientSource.CurrentCustomer.CustomerCode, "", null, 0, 0, -1, Evsalio.TableMapForm.CurrentZone, null, ""));
                     }
                     if(!this.StartSale(TableOrder.Orders[selection.Index], selection.Product, selection.Tariff, position, tableIndex == -1, selection.Payment))
-                        return ho.PassZero;
+                        return Direction.PassZero;
                 }
             }
-            return ho.None;
+            return Direction.None;
         }
 
         private void ReleaseLocks()
@@ -808,7 +808,7 @@ namespace Braviro
             DbConnection connection;
             if (Evsalio.TableMapForm.IsDeliveryTable(CurrentSale.TableId) && CurrentSale.CodeType == "B") // Si la orden tiene reserva
             {
-                connection = FenviNia.CommonHelpers.ConnectToDefault();
+                connection = FenviNia.AppHelpers.GetSqlConnection();
                 if (connection != null)
                 {
                     OrderStore.RestorePreviousState(connection, CurrentSale.TableId); // Actualiza Estado de reserva publicado a enviado
@@ -817,7 +817,7 @@ namespace Braviro
             }
             if (CurrentSale.TableId != -1 && CurrentSale.SeatIndexes != null) // Si la orden tiene ordenes de transferencia asociadas
             {
-                connection = FenviNia.CommonHelpers.ConnectToDefault();
+                connection = FenviNia.AppHelpers.GetSqlConnection();
                 if (connection != null)
                 {
                     foreach (int seatIndex in CurrentSale.SeatIndexes)
@@ -881,7 +881,7 @@ namespace Braviro
             if (FenviNia.BenefitsService.HasCredentials() && CurrentSale.ComoId != "") // Validación por apertura de ordenes COMO
             {
                 if (CurrentSale.ComoId != "COMOCANCEL_PARTIAL")
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                 CurrentSale.ComoId = "COMOCANCEL_PARTIAL";
             }
             
@@ -942,7 +942,7 @@ namespace Braviro
                     this.CurrentSale.TipLine = this.AddItemByCode(tipProduct);
                 if (this.CurrentSale.TipLine == null)
                 {
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     Norletia.MainForm.IsAutoTipDisabled = true;
                 }
                 this.RefreshOrderTotals();

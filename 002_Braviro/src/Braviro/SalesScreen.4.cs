@@ -1,4 +1,3 @@
-using Galateia;
 using Iris;
 using FenviNia;
 using Polimnia;
@@ -40,7 +39,7 @@ namespace Braviro
                 @as = WeightSelectForm.ReadWeight();
                 if (@as == 0)
                 {
-                    CommonHelpers.ShowOrQueueMessage("Error al obtener valor de pesa", true);
+                    AppHelpers.ShowOrDeferMessage("Error al obtener valor de pesa", true);
                     @as = 1;
                 }
             }
@@ -68,7 +67,7 @@ namespace Braviro
                 int num = MainForm.GetIntSetting("configExis");
                 if (((k.LotRecords != null) || ((num == 2) && (k.Note == "Prod"))))
                 {
-                    CommonHelpers.ShowOrQueueMessage("Existencias insuficientes" + (flag ? ". Depósito no asignado" : ""), true);
+                    AppHelpers.ShowOrDeferMessage("Existencias insuficientes" + (flag ? ". Depósito no asignado" : ""), true);
                     return null;
                 }
             }
@@ -90,7 +89,7 @@ namespace Braviro
                 SerialEditorForm.ShowEditor(q, n, q.Notes, this.CurrentSale.CodeType != "B", (int)k.ComputeAvailable(this.CurrentSale, q.SellsByUnit, out flag, -1));
                 if (q.Notes.Count == 0)
                 {
-                    CommonHelpers.ShowOrQueueMessage("Producto no pudo ser agregado: Lista de seriales está vacía", true);
+                    AppHelpers.ShowOrDeferMessage("Producto no pudo ser agregado: Lista de seriales está vacía", true);
                     return null;
                 }
                 // The serial count replaces any quantity from units or weight.
@@ -204,7 +203,7 @@ namespace Braviro
             // Products with a 22 % tax rate get no button, only a message.
             if (k.Prices.HasTaxRate(22M))
             {
-                CommonHelpers.ShowOrQueueMessage("El producto " + k.ProductCode + " " + k.ProductAlias + " no puedo ser cargado. El programa no soporta impuesto de 22 %", true);
+                AppHelpers.ShowOrDeferMessage("El producto " + k.ProductCode + " " + k.ProductAlias + " no puedo ser cargado. El programa no soporta impuesto de 22 %", true);
             }
             else
             {
@@ -218,7 +217,7 @@ namespace Braviro
                 }
                 else
                 {
-                    CommonHelpers.AppendTimelineLog("Error al adicionar panelNames: " + k.ProductCode + "; " + this.FolderNames[k.ProductCode] + "; " + k.FolderId);
+                    AppHelpers.LogToTimeline("Error al adicionar panelNames: " + k.ProductCode + "; " + this.FolderNames[k.ProductCode] + "; " + k.FolderId);
                 }
             }
         }
@@ -264,7 +263,7 @@ namespace Braviro
                 }
                 if (q.PriceText.Length > 9)
                 {
-                    string[] @in = CommonHelpers.SplitNonEmpty(q.PriceText, " ");
+                    string[] @in = AppHelpers.SplitNonEmpty(q.PriceText, " ");
                     if (@in.Length > 1)
                     {
                         q.PriceText = @in[1];
@@ -388,7 +387,7 @@ namespace Braviro
         private List<DataGridViewRow> ClearedRows = new List<DataGridViewRow>();
 
         public SalesScreen() {
-            this.Connection = CommonHelpers.ConnectToDatabase("");
+            this.Connection = AppHelpers.OpenDatabaseConnection("");
             if (this.Connection != null)
             {
                 this.ClientSource = new Documents.ReferenceData(true);
@@ -624,7 +623,7 @@ namespace Braviro
                         return;
                     }
                     Regex regex = new Regex("[^a-zA-Z0-9 -]");
-                    string str = regex.Replace(CommonHelpers.RemoveAccents(this.InputBox2.ValueText), string.Empty);
+                    string str = regex.Replace(AppHelpers.RemoveAccents(this.InputBox2.ValueText), string.Empty);
                     string str3 = this.InputBox2.ValueText;
                     // The text search needs at least 3 characters after accents and all but
                     // letters, digits, spaces and hyphens are removed. Spaces are then dropped.
@@ -644,7 +643,7 @@ namespace Braviro
                         if (this.ActivePanel.Controls.Count == 1)
                         {
                             this.OpenCategoryByCode(code);
-                            CommonHelpers.ShowOrQueueMessage("El código " + str3 + " no fue encontrado", true);
+                            AppHelpers.ShowOrDeferMessage("El código " + str3 + " no fue encontrado", true);
                             str3 = "";
                         }
                     }
@@ -699,10 +698,10 @@ namespace Braviro
                 {
                     if (MainForm.IsSettingEnabled("doPedidoSaint"))
                     {
-                        table = OrderQueries.LoadDocumentList(this.Connection, CommonHelpers.ExtraText, MainForm.IsSettingEnabled("doPedidoSaint"));
+                        table = OrderQueries.LoadDocumentList(this.Connection, AppHelpers.ScratchText, MainForm.IsSettingEnabled("doPedidoSaint"));
                     } else
                     {
-                        table = OrderQueries.LoadDocumentList(this.Connection, CommonHelpers.ExtraText, false);
+                        table = OrderQueries.LoadDocumentList(this.Connection, AppHelpers.ScratchText, false);
                     }
 
                     // All 128 order buttons are locked first. Each loaded row then unlocks its
@@ -727,7 +726,7 @@ namespace Braviro
                         cmb.ReferenceCode = (row["Numero"].ToString());
                         // A blank customer code shows no name. An unknown code shows the current
                         // customer's name.
-                        string btn = CommonHelpers.IsNullOrBlank(row["CodClie"]) ? "" : (this.ClientCatalog.Customers.ContainsKey(row["CodClie"].ToString()) ? this.ClientCatalog.Customers[row["CodClie"].ToString()].Name : this.ClientSource.CurrentCustomer.Name);
+                        string btn = AppHelpers.IsNullOrEmpty(row["CodClie"]) ? "" : (this.ClientCatalog.Customers.ContainsKey(row["CodClie"].ToString()) ? this.ClientCatalog.Customers[row["CodClie"].ToString()].Name : this.ClientSource.CurrentCustomer.Name);
                         gf.NameText = cmb.ReferenceCode + "\n" + btn;
                         if (k == this.InputBox2)
                         {
@@ -764,7 +763,7 @@ namespace Braviro
                     // button stayed locked.
                     if (index == 0)
                     {
-                        CommonHelpers.ShowOrQueueMessage("No hay pedidos disponibles", false);
+                        AppHelpers.ShowOrDeferMessage("No hay pedidos disponibles", false);
                     }
                     else
                     {
@@ -784,7 +783,7 @@ namespace Braviro
                     // to turn the operation into a partial return. Declining leaves the handler.
                     if (BenefitsService.HasCredentials() && ((this.CurrentSale.ComoId != "") && (this.CurrentSale.ComoId != "COMOCANCEL_PARTIAL")))
                     {
-                        if (!CommonHelpers.ConfirmAction("realizar una devolución parcial"))
+                        if (!AppHelpers.ConfirmPrompt("realizar una devolución parcial"))
                         {
                             return;
                         }
@@ -863,7 +862,7 @@ namespace Braviro
 
         private void OpenMainMenu(object k, System.EventArgs n)
         {
-            CommonHelpers.MinimizeAllWindows(this);
+            AppHelpers.MinimizeAllWindows(this);
         }
 
         private void OnPayClick(object handler, System.EventArgs e)
@@ -916,11 +915,11 @@ namespace Braviro
                     // Otherwise payment goes on even when the balance offer is declined.
                     if (this.CurrentSale.Lines.Count == 0)
                     {
-                        CommonHelpers.ShowOrQueueMessage("El pedido está vacío. Por favor ingrese items para pagar", true);
+                        AppHelpers.ShowOrDeferMessage("El pedido está vacío. Por favor ingrese items para pagar", true);
                         return false;
                     }
 
-                    if (CommonHelpers.ConfirmAction("¿Desea cancelar esta operación con el abono de " + ReportService.FormatMoney(this.CurrentSale.CurrentCustomer.Balance) + "?", true))
+                    if (AppHelpers.ConfirmQuestion("¿Desea cancelar esta operación con el abono de " + ReportService.FormatMoney(this.CurrentSale.CurrentCustomer.Balance) + "?", true))
                     {
                         // The whole customer balance is added as a StyleFive payment.
                         this.AddPaymentLine(Documents.ItemStyle.StyleFive, "", this.CurrentSale.CurrentCustomer.Balance);
@@ -993,7 +992,7 @@ namespace Braviro
                 {
                     if (this.ItemsGrid.SelectedRows.Count != 1)
                     {
-                        CommonHelpers.ShowOrQueueMessage("Solo se puede cambiar de la cantidad de un item a la vez", false);
+                        AppHelpers.ShowOrDeferMessage("Solo se puede cambiar de la cantidad de un item a la vez", false);
                     }
                     else if (this.SelectCurrentItem())
                     {
@@ -1113,7 +1112,7 @@ namespace Braviro
                 if (BenefitsService.HasCredentials() && ((this.CurrentSale.ComoId != "") && (this.CurrentSale.ComoId != "COMOCANCEL_PARTIAL")))
                 {
                     this.CurrentSale.ComoId = "COMOCANCEL_PARTIAL";
-                    CommonHelpers.ShowOrQueueMessage("Se realizará una devolución parcial", true);
+                    AppHelpers.ShowOrDeferMessage("Se realizará una devolución parcial", true);
                 }
                 string str = "";
                 this.RemovePending = false;
@@ -1262,7 +1261,7 @@ namespace Braviro
         {
             if (!this.IsBusy && this.TryOpenConnection("actualizar pedidos"))
             {
-                DataTable table = BraviroFileTable.SelectByOwner(this.Connection, CommonHelpers.ExtraText);
+                DataTable table = BraviroFileTable.SelectByOwner(this.Connection, AppHelpers.ScratchText);
                 for (int num = 1; num <= 0x18; num++)
                 {
                     ProductTile fGrupoPedido = this.FindButton("ARCHIVE::" + num);
@@ -1276,7 +1275,7 @@ namespace Braviro
                     // shown.
                     if (index > 0x18)
                     {
-                        CommonHelpers.ShowOrQueueMessage("Ha guardado demasiadas facturas sin utilizar. No se mostrarán todas", true);
+                        AppHelpers.ShowOrDeferMessage("Ha guardado demasiadas facturas sin utilizar. No se mostrarán todas", true);
                         break;
                     }
                     ProductTile fGrupoPedido2 = this.FindButton("ARCHIVE::" + index);
@@ -1284,7 +1283,7 @@ namespace Braviro
                     gfCampoPedido.SearchPhone = row["NumeroD"].ToString();
                     gfCampoPedido.SearchRuc = row["Name"].ToString();
                     fGrupoPedido2.IsLocked = false;
-                    if (CommonHelpers.IsNullOrBlank(row["Name"]))
+                    if (AppHelpers.IsNullOrEmpty(row["Name"]))
                     {
                         fGrupoPedido2.NameText = row["NumeroD"].ToString();
                     }
@@ -1296,7 +1295,7 @@ namespace Braviro
                 this.Connection.Close();
                 if (index == 0)
                 {
-                    CommonHelpers.ShowOrQueueMessage("No hay facturas en espera", false);
+                    AppHelpers.ShowOrDeferMessage("No hay facturas en espera", false);
                 }
                 else
                 {
@@ -1311,7 +1310,7 @@ namespace Braviro
             {
                 if (this.ItemsGrid.SelectedRows.Count != 1)
                 {
-                    CommonHelpers.ShowOrQueueMessage("Solo se puede editar la comanda de un item a la vez", false);
+                    AppHelpers.ShowOrDeferMessage("Solo se puede editar la comanda de un item a la vez", false);
                 }
                 else
                 {

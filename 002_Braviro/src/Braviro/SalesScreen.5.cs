@@ -27,9 +27,9 @@ namespace Braviro
     {
         internal enum PackMode
         {
-            Idle = 0,
-            Active = 1,
-            Closing = 2
+            None = 0,
+            Units = 1,
+            Package = 2
         }
 
         private class ItemEditor2
@@ -60,7 +60,7 @@ namespace Braviro
             this.CurrentSale.CodeType = "E";         
             if (this.CurrentSale.PendingActions.Count > 1)
             {
-                CommonHelpers.ShowOrQueueMessage("", true); 
+                AppHelpers.ShowOrDeferMessage("", true); 
                 return;
             }
             if (this.CurrentSale.PendingActions.Count == 1)
@@ -85,11 +85,11 @@ namespace Braviro
         {
             if (!this.ConfirmClose)
             {
-                if (this.ItemsGrid.Rows.Count != 0 && !FenviNia.CommonHelpers.ConfirmAction("¿Desea eliminar la cuenta sin cancelar?"))
+                if (this.ItemsGrid.Rows.Count != 0 && !FenviNia.AppHelpers.ConfirmPrompt("¿Desea eliminar la cuenta sin cancelar?"))
                 {
                     return;
                 }
-                if (!FenviNia.CommonHelpers.ConfirmAction("¿Desea cerrar la ventana de facturación?"))
+                if (!FenviNia.AppHelpers.ConfirmPrompt("¿Desea cerrar la ventana de facturación?"))
                 {
                     return;
                 }
@@ -186,7 +186,7 @@ namespace Braviro
                 this.IndexList.Add(item.Index);
                 if (this.CurrentSale.Lines[item.Index].RelatedLines != null)
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     return;
                 }
 
@@ -317,7 +317,7 @@ namespace Braviro
         {
             if (InvoicePrinter.isPrinting)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 e.Cancel = true;
             }
         }
@@ -365,7 +365,7 @@ namespace Braviro
                 {
                     if (group.AliasItem == text)
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         text = "";
                     }
                 }
@@ -394,13 +394,13 @@ namespace Braviro
                     }
                     else
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                     }
                 }
             }
             else
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
             }
             this.RefreshComoButtons();
             this.RefreshOrderTotals();
@@ -471,7 +471,7 @@ namespace Braviro
             {
                 return;
             }
-            if (!CommonHelpers.ConfirmAction("imprimir el cierre Z"))
+            if (!AppHelpers.ConfirmPrompt("imprimir el cierre Z"))
             {
                 return;
             }
@@ -480,13 +480,13 @@ namespace Braviro
             {
                 if (printer.SupportsBarcode())
                 {
-                    CommonHelpers.ShowOrQueueMessage("", false);
+                    AppHelpers.ShowOrDeferMessage("", false);
                 }
                 else
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                 }
-                printer.PrintZReport();
+                printer.EjectPaper();
                 printer.ClosePrinter();
             }
         }
@@ -499,7 +499,7 @@ namespace Braviro
             }
             if (this.ItemsGrid.SelectedRows.Count != 1)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             if (!this.SelectCurrentItem())
@@ -510,7 +510,7 @@ namespace Braviro
             int count = (int)line.Quantity;
             if ((decimal)count != line.Quantity || count == 1)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             for (int i = 1; i < count; i++)
@@ -552,7 +552,7 @@ namespace Braviro
                 {
                     break;
                 }
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
             }
             this.SetInputMode(10, "Egreso");
         }
@@ -617,7 +617,7 @@ namespace Braviro
                 printer.ClosePrinter();
                 return;
             }
-            CommonHelpers.ShowOrQueueMessage("", true);
+            AppHelpers.ShowOrDeferMessage("", true);
         }
 
         private static void PrintBalanceReceipt(Customer2 customer)
@@ -625,7 +625,7 @@ namespace Braviro
             LineAmount invoice = DocumentFactory.GetCustomerInvoice(customer);
             if (invoice == null)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             for (int i = 0; i < 1; i++)
@@ -654,7 +654,7 @@ namespace Braviro
                 }
                 else
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                 }
             }
         }
@@ -663,7 +663,7 @@ namespace Braviro
         {
             if (amount < MainForm.ReadDecimalSetting("miniCarnet"))
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return false;
             }
             decimal d = 0m;
@@ -709,7 +709,7 @@ namespace Braviro
                 }
                 else
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                 }
             }
             return true;
@@ -720,10 +720,10 @@ namespace Braviro
             MemberState member = SelectClientForm.ShowSelector(false, false, false);
             if (member == null)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return null;
             }
-            DbConnection connection = CommonHelpers.ConnectToDefault();
+            DbConnection connection = AppHelpers.GetSqlConnection();
             if (connection == null)
             {
                 return null;
@@ -733,7 +733,7 @@ namespace Braviro
             customer.LoadFromDatabase();
             string cmdText = ReceivableWriter.BuildAdvanceEntry(customer, data.Terminal, note, amount, false).CommandText;
             string cmdText2 = ReceivableWriter.BuildPaidUpdate(customer, amount);
-            if (CommonHelpers.TryExecuteNonQuery(connection, cmdText) && CommonHelpers.TryExecuteNonQuery(connection, cmdText2))
+            if (AppHelpers.TryExecute(connection, cmdText) && AppHelpers.TryExecute(connection, cmdText2))
             {
                 connection.Close();
                 return customer;
@@ -745,7 +745,7 @@ namespace Braviro
         internal static bool SaveEgress(AliasEntry entry, string reason, decimal amount)
         {
             string text = MainForm.ReadConfigValue("useEsta");
-            DbConnection dbConnection = CommonHelpers.ConnectToDefault();
+            DbConnection dbConnection = AppHelpers.GetSqlConnection();
             if (dbConnection == null)
             {
                 return false;
@@ -764,7 +764,7 @@ namespace Braviro
             }
             if (printer == null)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return true;
             }
             MainForm.ReadConfigValue("currencyMainSymbol");
@@ -852,16 +852,16 @@ namespace Braviro
             {
                 if (this.CurrentSale.TaxableBase > 100000000m)
                 {
-                    CommonHelpers.ShowOrQueueMessage("La cantidad no gravable es mayor de " + 100000000m + " bolivares. No se puede utilizar este tipo de pago", true);
+                    AppHelpers.ShowOrDeferMessage("La cantidad no gravable es mayor de " + 100000000m + " bolivares. No se puede utilizar este tipo de pago", true);
                     return;
                 }
-                this.CurrentSale.PricingMode = TaxMode.Electronic;
+                this.CurrentSale.PricingMode = PriceMode.Electronic;
                 this.ProceedToPayment();
                 this.CurrentSale.NeedsTipRecalc = true;
                 this.RefreshOrderTotals();
                 return;
             }
-            this.CurrentSale.PricingMode = TaxMode.Mixed;
+            this.CurrentSale.PricingMode = PriceMode.Mixed;
             this.ProceedToPayment();
             this.CurrentSale.NeedsTipRecalc = true;
             this.RefreshOrderTotals();
@@ -885,7 +885,7 @@ namespace Braviro
         {
             if (MainForm.ReadConfigValue("useClie") == this.CurrentSale.CurrentCustomer.CustomerCode)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             this.SetInputMode(5, "Recarga");

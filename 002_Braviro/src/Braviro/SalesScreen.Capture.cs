@@ -80,7 +80,7 @@ namespace Braviro
             // The same order is never added twice to one sale.
             if (CurrentSale.HasAction(numeroPedido))
             {
-                CommonHelpers.ShowOrQueueMessage("Pedido ya agregado", true);
+                AppHelpers.ShowOrDeferMessage("Pedido ya agregado", true);
                 return;
             }
             if (MainForm.IsSettingEnabled("doPedidoSaint"))
@@ -127,10 +127,10 @@ namespace Braviro
         {
             // The cell template is taken from a throwaway row the first time only. That row is
             // cleared just below, together with any earlier layout.
-            if (seatCellTemplate == null)
+            if (editingCell == null)
             {
                 CellGrid.Rows.Add(1);
-                seatCellTemplate = CellGrid.Rows[0].Cells[0];
+                editingCell = CellGrid.Rows[0].Cells[0];
                 CellGrid.DefaultCellStyle.ForeColor = Color.Black;
                 CellGrid.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             }
@@ -162,7 +162,7 @@ namespace Braviro
             CellGrid.RowTemplate.Height = CellGrid.Height / nRows;
             for (int col = 1; col <= nColumns; col++)
             {
-                DataGridViewColumn seatColumn = new DataGridViewColumn(seatCellTemplate);
+                DataGridViewColumn seatColumn = new DataGridViewColumn(editingCell);
                 seatColumn.Width = CellGrid.Width / nColumns;
                 CellGrid.Columns.Add(seatColumn);
             }
@@ -201,12 +201,12 @@ namespace Braviro
         }
         private void BuildAdditionsMenu()
         {
-            System.Collections.Generic.List<string> contornos = additionsCatalog.GetValidItems(null);
+            System.Collections.Generic.List<string> contornos = adicGroups.GetValidItems(null);
             ItemPanel oMenuPanel;
             MenuItem oHoldButtonDefinition;
             foreach (string n in contornos)
             {
-                oMenuPanel = CreatePanel("ADD::" + n, additionsCatalog.FindOrAdd("CONTORNO", n).Value + ": " + n, true);
+                oMenuPanel = CreatePanel("ADD::" + n, adicGroups.FindOrAdd("CONTORNO", n).Value + ": " + n, true);
                 oHoldButtonDefinition = new MenuItem();
                 CreateButtonEntry(oHoldButtonDefinition, "AdditionsContinue::" + n, "CONTINUAR", "", "", null, OnContinueClicked, null, ButtonKind.Yellow, 0, 0, null);
                 AddEntries(oMenuPanel.Code, oHoldButtonDefinition);
@@ -214,7 +214,7 @@ namespace Braviro
         }
         private void BuildComboMenu()
         {
-            System.Collections.Generic.List<string> combos = comboSelection.GetValidItems(null);
+            System.Collections.Generic.List<string> combos = comboDetails.GetValidItems(null);
             ItemPanel oMenuPanel;
             MenuItem oHoldButtonDefinition;
             foreach (string n in combos)
@@ -237,12 +237,12 @@ namespace Braviro
                 List<string> list = null;
                 if (oMenuPanel.Code.IndexOf("COMBO::") == 0)
                 {
-                    list = comboSelection.GetItemCodes(name);
+                    list = comboDetails.GetItemCodes(name);
                 }
                 else
                 {
                     list = new List<string>();
-                    List<InfoRecord> values = additionsCatalog.Find("ADICITEMOBJ", "VALUE", "", name);
+                    List<InfoRecord> values = adicGroups.Find("ADICITEMOBJ", "VALUE", "", name);
                     foreach (InfoRecord nuCfgTypeCache in values)
                     {
                         list.Add(nuCfgTypeCache.Category);
@@ -283,7 +283,7 @@ namespace Braviro
             string title = folder.Alias;
             if (folder.Parent == null)
             {
-                if (promoAvailable)
+                if (stateFlag)
                 {
                     AddButtonEntry(oFolderButtonDefinition, "OpenPromo::" + folder.Id, "PROMO", ShowPromoPanel, ButtonKind.Item);
                 }
@@ -319,7 +319,7 @@ namespace Braviro
         {
             ProductTile nuButton = (ProductTile)sender;
             // Index 1 of "FOLDER::7" or "FOLDER::7::12" is 7.
-            string folderId = CommonHelpers.SplitNonEmpty(nuButton.Unit, "::")[1];
+            string folderId = AppHelpers.SplitNonEmpty(nuButton.Unit, "::")[1];
             LoadFolderItems(int.Parse(folderId));
             OpenCategoryByCode("FOLDER::" + folderId);
         }
@@ -343,7 +343,7 @@ namespace Braviro
         }
         private MenuItem BuildServerMenu()
         {
-            DataTable tiendas = CommonHelpers.QueryTable(Connection, "SELECT s.CodMeca as Code, s.Descrip as Name FROM SAMECA s WITH (NOLOCK) WHERE Activo = 1");
+            DataTable tiendas = AppHelpers.GetDataTable(Connection, "SELECT s.CodMeca as Code, s.Descrip as Name FROM SAMECA s WITH (NOLOCK) WHERE Activo = 1");
             MenuItem oHoldButtonDefinition = new MenuItem();
             foreach (DataRow tiendaRow in tiendas.Rows)
             {
@@ -399,7 +399,7 @@ namespace Braviro
                 ItemSelectionBase source;
                 if (group == "Combo")
                 {
-                    source = comboCatalog;
+                    source = comboMembers;
                     if (isCombo)
                     {
                         List<string> comboOption = new List<string>();
@@ -408,7 +408,7 @@ namespace Braviro
                     }
                     else
                     {
-                        List<string> combos = comboCatalog.GetCombos(orderLine.ProductCode, group);
+                        List<string> combos = comboMembers.GetCombos(orderLine.ProductCode, group);
                         foreach (string combo in combos)
                         {
                             List<string> comboOption = new List<string>();
@@ -419,8 +419,8 @@ namespace Braviro
                 }
                 else
                 {
-                    source = additionsCatalog;
-                    List<string> options = additionsCatalog.GetOptions(orderLine.ProductCode, group);
+                    source = adicGroups;
+                    List<string> options = adicGroups.GetOptions(orderLine.ProductCode, group);
                     optionSets.Add(options);
                 }
                 foreach (List<string> options in optionSets)
@@ -512,7 +512,7 @@ namespace Braviro
         {
             if (CurrentSale.CurrentCustomer.Member == null)
             {
-                CommonHelpers.ShowOrQueueMessage("Seleccione un cliente COMO primero", true);
+                AppHelpers.ShowOrDeferMessage("Seleccione un cliente COMO primero", true);
                 return;
             }
             SetInputMode(9, "Como");
@@ -543,7 +543,7 @@ namespace Braviro
         private void BuildCardMenus()
         {
             BuildRechargeMenu();
-            DataTable tarjetas = CommonHelpers.QueryTable(Connection, "SELECT s.CodTarj as Code, s.Descrip as Name FROM SATARJ s  WITH (NOLOCK)");
+            DataTable tarjetas = AppHelpers.GetDataTable(Connection, "SELECT s.CodTarj as Code, s.Descrip as Name FROM SATARJ s  WITH (NOLOCK)");
             MenuItem oHoldButtonDefinition = new MenuItem();
             MenuItem oCancelButtonDefinition = new MenuItem();
             AddButtonEntryFlagged(oHoldButtonDefinition, "TarjetaCancel", "VOLVER", OnCardCancel, ButtonKind.ReturnButton, true);
@@ -565,8 +565,8 @@ namespace Braviro
                 }
                 CardCodes.Add(code);
             }
-            AddEntries(cardMenu.Code, oHoldButtonDefinition);
-            AddEntries(abonoCardMenu.Code, oCancelButtonDefinition);
+            AddEntries(cardButtons.Code, oHoldButtonDefinition);
+            AddEntries(AbonoCardMenu.Code, oCancelButtonDefinition);
         }
         private void OnCardCancel(object sender, EventArgs e)
         {
@@ -645,7 +645,7 @@ namespace Braviro
             // have "MesaFact" in their config.
             if (MainForm.IsFastFoodMode())
                 return false;
-            BraviroUser oItemLine = BraviroUser.FindUser(CurrentSale.Series.UserCode, false);
+            BraviroUser oItemLine = BraviroUser.FindUser(CurrentSale.Series.Key, false);
             if (oItemLine != null && MainForm.ContainsOption(oItemLine.Config, "MesaFact"))
             {
                 return true;
@@ -657,9 +657,9 @@ namespace Braviro
             if (CurrentSale == null)
                 return;
             FrontPanel.Visible = OnlineIndicator.Visible = true;
-            invoiceButton.Visible = CurrentSale.TableId == -1;
-            invoiceButton.Text = CurrentSale.CodeType == "A" ? "NOTA DE CRÉDITO" : MainForm.GetInvoiceLabel();
-            holdButton.Enabled = CurrentSale.CodeType == "A";
+            creditNoteButton.Visible = CurrentSale.TableId == -1;
+            creditNoteButton.Text = CurrentSale.CodeType == "A" ? "NOTA DE CRÉDITO" : MainForm.GetInvoiceLabel();
+            saveInvoiceButton.Enabled = CurrentSale.CodeType == "A";
             ReturnPanel.Visible = CurrentSale.IsSeatedMode() && CanShowTableOption();
             PaymentPanel.Visible = true;
             PaymentPanel.Text = CurrentSale.SendsToKitchen() ? "COMANDAR\nF1" : "COBRAR\nF1";
@@ -667,56 +667,56 @@ namespace Braviro
 
             if (CurrentSale.IsSeatedMode())
             {
-                DetailPanel.Visible = seatsPanel.Visible = CellGrid.Visible = (PrefixUtil.GetPrefix(TableMapForm.CurrentZone) != "DLV::");
+                DetailPanel.Visible = seatsBackLabel.Visible = CellGrid.Visible = (PrefixUtil.GetPrefix(TableMapForm.CurrentZone) != "DLV::");
             }
             else if (!MainForm.IsFastFoodMode())
             {
-                optionsButton.Visible = holdButton.Visible = true;
+                optionsButton.Visible = saveInvoiceButton.Visible = true;
 
             }
             editOrderButton.Visible = CurrentSale.CanEditOrder();
-            backButton.Text = MainForm.IsStandardMode() ? "LIMPIAR" : "VOLVER";
-            holdButton.Text = CurrentSale.PendingActions.Count == 0 ? "PONER FAC. EN ESPERA" : "ACTUALIZAR PEDIDO";
-            clientButton.Visible = (MainForm.IsStandardMode() || IsLocked) && BenefitsService.HasCredentials();
+            backToOrdersButton.Text = MainForm.IsStandardMode() ? "LIMPIAR" : "VOLVER";
+            saveInvoiceButton.Text = CurrentSale.PendingActions.Count == 0 ? "PONER FAC. EN ESPERA" : "ACTUALIZAR PEDIDO";
+            assignClientButton.Visible = (MainForm.IsStandardMode() || IsLocked) && BenefitsService.HasCredentials();
             itemOptionsButton.Visible = CurrentSale.CanEditOrder();
             tableButton.Visible = CanShowTableOption();
 
             if (MainForm.GetTipItemName() != "")
                 DiscountedBox.Visible = StatusLabel.Visible = false;
 
-            // Quote mode hides every action button. backButton is set again just below from the
+            // Quote mode hides every action button. backToOrdersButton is set again just below from the
             // same flag.
             if (asAPresupuestoMode)
             {
-                orderButton.Visible = ReturnPanel.Visible = PaymentPanel.Visible = optionsButton.Visible = invoiceButton.Visible = holdButton.Visible = optionsButton.Visible = false;
-                backButton.Visible = false;
+                orderButton.Visible = ReturnPanel.Visible = PaymentPanel.Visible = optionsButton.Visible = creditNoteButton.Visible = saveInvoiceButton.Visible = optionsButton.Visible = false;
+                backToOrdersButton.Visible = false;
                 itemOptionsButton.Visible = false;
                 tableButton.Visible = false;
             }
-            backButton.Visible = !asAPresupuestoMode;
-            loadOrderButton.BringToFront();
-            loadArchiveButton.BringToFront();
-            loadOrderButton.Visible = loadArchiveButton.Visible = !asAPresupuestoMode && this.IsOrderEmpty();
+            backToOrdersButton.Visible = !asAPresupuestoMode;
+            getOrderButton.BringToFront();
+            openArchiveButton.BringToFront();
+            getOrderButton.Visible = openArchiveButton.Visible = !asAPresupuestoMode && this.IsOrderEmpty();
 
             // The Rect flags depend on the final visibility of neighbouring buttons, so they are
             // set only after every Visible value above.
-            optionsButton.RectRight = clientButton.Visible || editOrderButton.Visible;
-            optionsButton.RectTop = holdButton.Visible;
-            holdButton.RectBottom = optionsButton.Visible;
-            holdButton.RectRight = invoiceButton.Visible;
-            invoiceButton.RectBottom = clientButton.Visible || editOrderButton.Visible;
-            clientButton.RectTop = invoiceButton.Visible;
-            clientButton.RectLeft = optionsButton.Visible;
-            clientInfoButton.RectTop = invoiceButton.Visible;
+            optionsButton.RectRight = assignClientButton.Visible || editOrderButton.Visible;
+            optionsButton.RectTop = saveInvoiceButton.Visible;
+            saveInvoiceButton.RectBottom = optionsButton.Visible;
+            saveInvoiceButton.RectRight = creditNoteButton.Visible;
+            creditNoteButton.RectBottom = assignClientButton.Visible || editOrderButton.Visible;
+            assignClientButton.RectTop = creditNoteButton.Visible;
+            assignClientButton.RectLeft = optionsButton.Visible;
+            clientInfoButton.RectTop = creditNoteButton.Visible;
             clientInfoButton.RectLeft = optionsButton.Visible;
-            loadArchiveButton.RectBottom = backButton.RectBottom = tableButton.Visible;
+            openArchiveButton.RectBottom = backToOrdersButton.RectBottom = tableButton.Visible;
             itemOptionsButton.RectBottom = editOrderButton.Visible;
-            tableButton.RectTop = backButton.Visible || loadArchiveButton.Visible;
-            loadOrderButton.RectBottom = PaymentPanel.RectBottom = ReturnPanel.Visible || orderButton.Visible;
-            orderButton.RectTop = PaymentPanel.Visible || loadOrderButton.Visible;
+            tableButton.RectTop = backToOrdersButton.Visible || openArchiveButton.Visible;
+            getOrderButton.RectBottom = PaymentPanel.RectBottom = ReturnPanel.Visible || orderButton.Visible;
+            orderButton.RectTop = PaymentPanel.Visible || getOrderButton.Visible;
             editOrderButton.RectTop = itemOptionsButton.Visible;
 
-            clientButton.Text = CurrentSale.CurrentCustomer == ClientSource.DefaultCustomer ? "ASIGNAR CLIENTE" : "REMOVER CLIENTE";
+            assignClientButton.Text = CurrentSale.CurrentCustomer == ClientSource.DefaultCustomer ? "ASIGNAR CLIENTE" : "REMOVER CLIENTE";
             summaryPanel.Refresh();
         }
         private void ResetOrderView()
@@ -730,8 +730,8 @@ namespace Braviro
             LayoutActionButtons(false);
             OverlayPanel.SendToBack();
             DisableSaldoButtons();
-            InputBox2.GetInput().Select();
-            lineCountLabel.Text = "0";
+            InputBox2.GetValueBox().Select();
+            linesBox.Text = "0";
             if (HiddenButton != null)
             {
                 HiddenButton.Visible = true;
@@ -743,8 +743,8 @@ namespace Braviro
         {
             if (CurrentSale.Series != null)
             {
-                userLabel.Text = CurrentSale.Series.UserName;
-                DiscountAmount = BraviroUser.FindUser(CurrentSale.Series.UserCode, false).State;
+                sellerLabel.Text = CurrentSale.Series.Alias;
+                DiscountAmount = BraviroUser.FindUser(CurrentSale.Series.Key, false).State;
             }
         }
 
@@ -753,25 +753,25 @@ namespace Braviro
             RebuildOrderLines();
             CurrentSale.Recalculate();
             RefreshTotals();
-            weightedPointsTitleLabel.Visible = weightedPointsLabel.Visible = pointsLabel.Visible = pointsTitleLabel.Visible = CurrentSale.CurrentCustomer.Member != null && CurrentSale.CurrentCustomer.Member.Membership.Points != null;
+            comoCreditsLabel.Visible = comoCreditsBox.Visible = comoPointsBox.Visible = comoPointsLabel.Visible = CurrentSale.CurrentCustomer.Member != null && CurrentSale.CurrentCustomer.Member.Membership.Points != null;
             if (CurrentSale.CurrentCustomer.Member != null && CurrentSale.CurrentCustomer.Member.Membership.Points != null)
             {
                 // Points are stored in hundredths, so "12345" shows as 123.45. A non-numeric value
                 // makes decimal.Parse throw.
-                pointsLabel.Text = ReportService.FormatMoney(decimal.Parse(CurrentSale.CurrentCustomer.Member.Membership.Points) / 100);
-                weightedPointsLabel.Text = ReportService.FormatMoney(decimal.Parse(CurrentSale.CurrentCustomer.Member.Membership.WeightedPoints) / 100);
-                weightedPointsLabel.BringToFront();
-                weightedPointsTitleLabel.BringToFront();
+                comoPointsBox.Text = ReportService.FormatMoney(decimal.Parse(CurrentSale.CurrentCustomer.Member.Membership.Points) / 100);
+                comoCreditsBox.Text = ReportService.FormatMoney(decimal.Parse(CurrentSale.CurrentCustomer.Member.Membership.WeightedPoints) / 100);
+                comoCreditsBox.BringToFront();
+                comoCreditsLabel.BringToFront();
             }
-            lineCountLabel.Text = CurrentSale.Lines.Count.ToString();
-            unitCountLabel.Text = CurrentSale.Lines.CountUnits().ToString();
+            linesBox.Text = CurrentSale.Lines.Count.ToString();
+            piecesBox.Text = CurrentSale.Lines.CountUnits().ToString();
             PaymentPanel.Text = CurrentSale.CodeType == "B" ? "PAGAR" : !CurrentSale.IsKitchenOrder() ? "COBRAR\nF1" : "COMANDAR\nF1";
-            loadOrderButton.BringToFront();
-            loadArchiveButton.BringToFront();
+            getOrderButton.BringToFront();
+            openArchiveButton.BringToFront();
             // The assignments inside these expressions set the load buttons' visibility and use
             // the new values for the neighbour flags.
-            orderButton.RectTop = (loadOrderButton.Visible = IsOrderEmpty()) || PaymentPanel.Visible;
-            tableButton.RectTop = (loadArchiveButton.Visible = IsOrderEmpty()) || backButton.Visible;
+            orderButton.RectTop = (getOrderButton.Visible = IsOrderEmpty()) || PaymentPanel.Visible;
+            tableButton.RectTop = (openArchiveButton.Visible = IsOrderEmpty()) || backToOrdersButton.Visible;
             if (orderButton.Visible) { orderButton.Refresh(); }
             if (tableButton.Visible) { tableButton.Refresh(); }
         }
@@ -841,7 +841,7 @@ namespace Braviro
                     oPM.Comment = "";
                     oPM.IsPrinted = false;
                 }
-                List<PriceItem> promoScale = promoCatalog.GetPromoScale(oPM.ProductCode, 0);
+                List<PriceItem> promoScale = pronstaItems.GetPromoScale(oPM.ProductCode, 0);
                 if (promoScale != null)
                 {
                     if (!promoScales.ContainsKey(promoScale[0].Description))
@@ -862,7 +862,7 @@ namespace Braviro
                 // The group's scale is requested with its total quantity truncated to whole units
                 // and the first line's product code. For example, lines of 2, 1.5 and 1 units ask
                 // for a scale at 4.
-                List<PriceItem> promoScale = promoCatalog.GetPromoScale(promoEntry.Value[0].ProductCode, (int)Math.Truncate(totalScale));
+                List<PriceItem> promoScale = pronstaItems.GetPromoScale(promoEntry.Value[0].ProductCode, (int)Math.Truncate(totalScale));
                 if (promoScale != null)
                 {
                     decimal carriedOver = 0;
@@ -968,29 +968,29 @@ namespace Braviro
                 if (CurrentSale.IsSeatedMode())
                 {
                     // Table ids from 10000 up are shown by SpecialTableName instead of by number.
-                    titleLabel.Text = "MESA " + (CurrentSale.TableId >= 10000 ? CurrentSale.SpecialTableName : "" + (CurrentSale.TableId));
+                    buyerLabel.Text = "MESA " + (CurrentSale.TableId >= 10000 ? CurrentSale.SpecialTableName : "" + (CurrentSale.TableId));
                 }
                 else
                     if (MainForm.IsFastFoodMode())
                 {
-                    titleLabel.Text = "PEDIDO" + CurrentSale.TableId;
+                    buyerLabel.Text = "PEDIDO" + CurrentSale.TableId;
                 }
                 else
                 {
-                    titleLabel.Text = "FACTURA";
+                    buyerLabel.Text = "FACTURA";
                 }
             }
             else
             {
-                titleLabel.Text = "NOTA DE CRÉDITO";
+                buyerLabel.Text = "NOTA DE CRÉDITO";
             }
 
             if (CurrentSale.CurrentCustomer == null)
-                CommonHelpers.ShowOrQueueMessage("myClient es NULL", true);
+                AppHelpers.ShowOrDeferMessage("myClient es NULL", true);
 
-            titleLabel.Text += ": " + CurrentSale.CurrentCustomer.Name;
+            buyerLabel.Text += ": " + CurrentSale.CurrentCustomer.Name;
             // The title, including the customer name, is cut to 35 characters.
-            titleLabel.Text = ReportService.Shorten(titleLabel.Text, 35);
+            buyerLabel.Text = ReportService.Shorten(buyerLabel.Text, 35);
             if (setButton)
                 RefreshOrderTotals();
             LayoutActionButtons(false);
@@ -1043,7 +1043,7 @@ namespace Braviro
         {
             // Redraw is suspended while every tile moves, then turned back on after the scroll
             // buttons update.
-            CommonHelpers.SetRedraw(ActivePanel, false);
+            AppHelpers.SetRedraw(ActivePanel, false);
             foreach (Control ctrl in ActivePanel.Controls)
             {
                 ctrl.Location = new Point(ctrl.Location.X, ctrl.Location.Y + yMovement);
@@ -1056,7 +1056,7 @@ namespace Braviro
                 }
             }
             UpdateScrollButtons();
-            CommonHelpers.SetRedraw(ActivePanel, true);
+            AppHelpers.SetRedraw(ActivePanel, true);
         }
 
         private void NavigateAfterPayment()
@@ -1087,7 +1087,7 @@ namespace Braviro
                     PaymentStarted = false;
                 }
             }
-            OpenCategoryByCode(CurrentSale.Format == ZoneKind.PedidoEspera ? holdPaymentMenu.Code : paymentMenu.Code);
+            OpenCategoryByCode(CurrentSale.Format == ZoneKind.PedidoEspera ? ChangePaymentMenu.Code : PaymentMenu.Code);
         }
 
         private void ProceedToPayment()
@@ -1164,7 +1164,7 @@ namespace Braviro
             }
             catch
             {
-                CommonHelpers.ReportConnectionError(Connection, pathConnection);
+                AppHelpers.ReportConnectionError(Connection, pathConnection);
                 return false;
             }
         }
@@ -1198,13 +1198,13 @@ namespace Braviro
         }
         private static void OpenComandaWeb()
         {
-            CommonHelpers.StartProcess(CommonHelpers.ExecutableDirectory() + "\\comandaweb\\bin\\", "startup.bat", "", false);
+            AppHelpers.StartProcess(AppHelpers.GetExecutableDirectory() + "\\comandaweb\\bin\\", "startup.bat", "", false);
 
         }
 
         private static void LaunchUrania()
         {
-            CommonHelpers.StartProcess("", "SyteLin.Urania.exe", "", false);
+            AppHelpers.StartProcess("", "SyteLin.Urania.exe", "", false);
         }
 
         private static void OpenLicenseFile()
@@ -1212,7 +1212,7 @@ namespace Braviro
             // Deletes the LicenseURANIA file in the application directory if it exists. Nothing is
             // opened or read.
             string filePath = AppDomain.CurrentDomain.BaseDirectory + "LicenseURANIA";
-            CommonHelpers.DeleteFileIfExists(filePath);
+            AppHelpers.DeleteFileIfExists(filePath);
         }
 
 
@@ -1279,7 +1279,7 @@ namespace Braviro
         {
             IsBusy = false;
             HidePaymentPanel();
-            OpenCategoryByCode(mainMenu.Code);
+            OpenCategoryByCode(productsPanel.Code);
         }
 
         #endregion

@@ -7,6 +7,88 @@ namespace Braviro
 {
     internal partial class SalesScreen : ClientGridForm
     {
+        private Polimnia.TranslatedLabel buyerLabel;
+        private Polimnia.TranslatedLabel buyerBackLabel;
+        private System.Windows.Forms.DataGridViewTextBoxColumn codeColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn descriptionColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn quantityColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn discountColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn padderColumn;
+        private Polimnia.TranslatedLabel chequeLabel;
+        private Polimnia.TranslatedLabel globalDiscountLabel;
+        private Polimnia.TranslatedLabel cardLabel;
+        private Polimnia.TranslatedLabel comoCreditsLabel;
+        private System.Windows.Forms.TextBox comoCreditsBox;
+        private System.Windows.Forms.TextBox comoPointsBox;
+        private Polimnia.TranslatedLabel comoPointsLabel;
+        private System.Windows.Forms.GroupBox topSeparator;
+        private System.Windows.Forms.GroupBox titleSeparator;
+        private System.Windows.Forms.GroupBox currencyTotalSeparator;
+        private System.Windows.Forms.GroupBox linesSeparator;
+        private System.Windows.Forms.TextBox linesBox;
+        private System.Windows.Forms.TextBox piecesBox;
+        private Polimnia.TranslatedLabel subtotalLabel;
+        private System.Windows.Forms.GroupBox taxSeparator;
+        private Polimnia.TranslatedLabel piecesLabel;
+        private Polimnia.TranslatedLabel taxLabel;
+        private System.Windows.Forms.Label paymentSeparatorLabel;
+        private System.Windows.Forms.GroupBox paymentSeparator1;
+        private System.Windows.Forms.GroupBox paymentSeparator2;
+        private System.Windows.Forms.GroupBox paymentSeparator3;
+        private System.Windows.Forms.GroupBox paymentSeparator4;
+        private System.Windows.Forms.GroupBox paymentSeparator5;
+        private System.Windows.Forms.GroupBox paymentSeparator6;
+        private System.Windows.Forms.GroupBox paymentSeparator7;
+        private System.Windows.Forms.GroupBox paymentSeparator8;
+        private Polimnia.TranslatedLabel globalDiscountValueLabel;
+        private Polimnia.TranslatedLabel missingLabel;
+        private Polimnia.TranslatedLabel paymentSubtotalLabel;
+        private Polimnia.TranslatedLabel otherPaymentsLabel;
+        private Polimnia.TranslatedLabel changeLabel;
+        private Polimnia.TranslatedLabel cashLabel;
+        private System.Windows.Forms.GroupBox totalSeparator;
+        private Polimnia.TranslatedRoundedControl saveInvoiceButton;
+        private Polimnia.TranslatedRoundedControl openArchiveButton;
+        private Polimnia.TranslatedRoundedControl creditNoteButton;
+        private Polimnia.TranslatedRoundedControl getOrderButton;
+        private Polimnia.TranslatedRoundedControl backToOrdersButton;
+        private System.Windows.Forms.DataGridViewTextBoxColumn baseCellColumn;
+        private Polimnia.TranslatedRoundedControl minimizeButton;
+        private Polimnia.TranslatedRoundedControl scrollUpButton;
+        private Polimnia.TranslatedRoundedControl exitButton;
+        private Polimnia.TranslatedRoundedControl scrollDownButton;
+        private Polimnia.TranslatedLabel defaultStrongLabel;
+        private Polimnia.TranslatedLabel defaultLabel;
+        private Polimnia.TranslatedLabel sellerLabel;
+        private Braviro.ItemPanel cardButtons;
+        private Polimnia.TranslatedLabel sellerIconLabel;
+        private Polimnia.TranslatedRoundedControl scanTextButton;
+        private Braviro.ItemPanel productsPanel;
+        private Polimnia.TranslatedLabel panelBackLabel;
+        private Polimnia.TranslatedRoundedControl hiddenScanButton;
+        private Polimnia.TranslatedRoundedControl assignSeatsButton;
+        private Polimnia.TranslatedRoundedControl removeItemButton;
+        private System.Windows.Forms.GroupBox showAllGroup;
+        private System.Windows.Forms.GroupBox moveButtonGroup;
+        private System.Windows.Forms.GroupBox hideButtonGroup;
+        private Polimnia.TranslatedRoundedControl backFromSeatsButton;
+        private Polimnia.TranslatedLabel seatsBackLabel;
+        private Polimnia.TranslatedRoundedControl openDrawerButton;
+        private Polimnia.TranslatedRoundedControl rechargeQueryButton;
+        private Polimnia.TranslatedRoundedControl priceViewerButton;
+        private Polimnia.TranslatedRoundedControl topUpButton;
+        private Polimnia.TranslatedRoundedControl egressButton;
+        private Polimnia.TranslatedRoundedControl balanceQueryButton;
+        private Polimnia.TranslatedRoundedControl assignClientButton;
+        private Polimnia.TranslatedRoundedControl orderButton;
+        private Polimnia.TranslatedRoundedControl tableButton;
+        private Polimnia.TranslatedRoundedControl optionsButton;
+        private Polimnia.TranslatedRoundedControl editOrderButton;
+        private Polimnia.TranslatedRoundedControl itemOptionsButton;
+        private Polimnia.TranslatedRoundedControl clientInfoButton;
+        private System.Windows.Forms.PictureBox emptyOrderPicture;
+        private Polimnia.TranslatedLabel emptyOrderLabel;
+
         private void InitializeComponent()
         {
             this.Components = new System.ComponentModel.Container();
@@ -129,10 +211,10 @@ namespace Braviro
             this.ReturnPanel = new Polimnia.TranslatedRoundedControl();
             this.CategoryPanel = new Polimnia.TranslatedPanel();
             this.OrdersButton = new global::Braviro.ItemPanel();
-            this.changePaymentPanel = new global::Braviro.ItemPanel();
+            this.ChangePaymentMenu = new global::Braviro.ItemPanel();
             this.ExtPriceButtons = new global::Braviro.ItemPanel();
-            this.cardRechargeButtons = new global::Braviro.ItemPanel();
-            this.rechargeButtons = new global::Braviro.ItemPanel();
+            this.AbonoCardMenu = new global::Braviro.ItemPanel();
+            this.AbonoMenu = new global::Braviro.ItemPanel();
             this.PackButtons = new global::Braviro.ItemPanel();
             this.comoPanel = new global::Braviro.ItemPanel();
             this.TaxComboBox = new global::Braviro.ItemPanel();
@@ -153,7 +235,7 @@ namespace Braviro
             this.TableButton = new global::Braviro.ItemPanel();
             this.sellerLabel = new Polimnia.TranslatedLabel();
             this.cardButtons = new global::Braviro.ItemPanel();
-            this.paymentButtons = new global::Braviro.ItemPanel();
+            this.PaymentMenu = new global::Braviro.ItemPanel();
             this.sellerIconLabel = new Polimnia.TranslatedLabel();
             this.scanTextButton = new Polimnia.TranslatedRoundedControl();
             this.promoPanel = new global::Braviro.ItemPanel();
@@ -1749,10 +1831,10 @@ namespace Braviro
             // 
             this.CategoryPanel.BackColor = System.Drawing.Color.White;
             this.CategoryPanel.Controls.Add(this.OrdersButton);
-            this.CategoryPanel.Controls.Add(this.changePaymentPanel);
+            this.CategoryPanel.Controls.Add(this.ChangePaymentMenu);
             this.CategoryPanel.Controls.Add(this.ExtPriceButtons);
-            this.CategoryPanel.Controls.Add(this.cardRechargeButtons);
-            this.CategoryPanel.Controls.Add(this.rechargeButtons);
+            this.CategoryPanel.Controls.Add(this.AbonoCardMenu);
+            this.CategoryPanel.Controls.Add(this.AbonoMenu);
             this.CategoryPanel.Controls.Add(this.PackButtons);
             this.CategoryPanel.Controls.Add(this.comoPanel);
             this.CategoryPanel.Controls.Add(this.TaxComboBox);
@@ -1770,7 +1852,7 @@ namespace Braviro
             this.CategoryPanel.Controls.Add(this.TableButton);
             this.CategoryPanel.Controls.Add(this.sellerLabel);
             this.CategoryPanel.Controls.Add(this.cardButtons);
-            this.CategoryPanel.Controls.Add(this.paymentButtons);
+            this.CategoryPanel.Controls.Add(this.PaymentMenu);
             this.CategoryPanel.Controls.Add(this.sellerIconLabel);
             this.CategoryPanel.Controls.Add(this.scanTextButton);
             this.CategoryPanel.Controls.Add(this.promoPanel);
@@ -1812,19 +1894,19 @@ namespace Braviro
             // 
             // panelChangePayment
             // 
-            this.changePaymentPanel.AccessibleRole =
+            this.ChangePaymentMenu.AccessibleRole =
                 System.Windows.Forms.AccessibleRole.Pane;
-            this.changePaymentPanel.BackColor = System.Drawing.Color.White;
-            this.changePaymentPanel.Code = "***CHANGEPAYMENT***";
-            this.changePaymentPanel.Description = "Pagos";
-            this.changePaymentPanel.Entrada = null;
-            this.changePaymentPanel.Location = new System.Drawing.Point(10, 47);
-            this.changePaymentPanel.Name = "panelChangePayment";
-            this.changePaymentPanel.ShowCode = false;
-            this.changePaymentPanel.ShowMonto = false;
-            this.changePaymentPanel.Size = new System.Drawing.Size(485, 669);
-            this.changePaymentPanel.TabIndex = 133;
-            this.changePaymentPanel.Visible = false;
+            this.ChangePaymentMenu.BackColor = System.Drawing.Color.White;
+            this.ChangePaymentMenu.Code = "***CHANGEPAYMENT***";
+            this.ChangePaymentMenu.Description = "Pagos";
+            this.ChangePaymentMenu.Entrada = null;
+            this.ChangePaymentMenu.Location = new System.Drawing.Point(10, 47);
+            this.ChangePaymentMenu.Name = "panelChangePayment";
+            this.ChangePaymentMenu.ShowCode = false;
+            this.ChangePaymentMenu.ShowMonto = false;
+            this.ChangePaymentMenu.Size = new System.Drawing.Size(485, 669);
+            this.ChangePaymentMenu.TabIndex = 133;
+            this.ChangePaymentMenu.Visible = false;
             // 
             // panelChangeExtPrice
             // 
@@ -1844,35 +1926,35 @@ namespace Braviro
             // 
             // panelAbonoCard
             // 
-            this.cardRechargeButtons.AccessibleRole =
+            this.AbonoCardMenu.AccessibleRole =
                 System.Windows.Forms.AccessibleRole.Pane;
-            this.cardRechargeButtons.BackColor = System.Drawing.Color.White;
-            this.cardRechargeButtons.Code = "***ABONOTARJETAS***";
-            this.cardRechargeButtons.Description = "Abono";
-            this.cardRechargeButtons.Entrada = null;
-            this.cardRechargeButtons.Location = new System.Drawing.Point(10, 47);
-            this.cardRechargeButtons.Name = "panelAbonoCard";
-            this.cardRechargeButtons.ShowCode = false;
-            this.cardRechargeButtons.ShowMonto = false;
-            this.cardRechargeButtons.Size = new System.Drawing.Size(485, 669);
-            this.cardRechargeButtons.TabIndex = 130;
-            this.cardRechargeButtons.Visible = false;
+            this.AbonoCardMenu.BackColor = System.Drawing.Color.White;
+            this.AbonoCardMenu.Code = "***ABONOTARJETAS***";
+            this.AbonoCardMenu.Description = "Abono";
+            this.AbonoCardMenu.Entrada = null;
+            this.AbonoCardMenu.Location = new System.Drawing.Point(10, 47);
+            this.AbonoCardMenu.Name = "panelAbonoCard";
+            this.AbonoCardMenu.ShowCode = false;
+            this.AbonoCardMenu.ShowMonto = false;
+            this.AbonoCardMenu.Size = new System.Drawing.Size(485, 669);
+            this.AbonoCardMenu.TabIndex = 130;
+            this.AbonoCardMenu.Visible = false;
             // 
             // panelAbono
             // 
-            this.rechargeButtons.AccessibleRole =
+            this.AbonoMenu.AccessibleRole =
                 System.Windows.Forms.AccessibleRole.Pane;
-            this.rechargeButtons.BackColor = System.Drawing.Color.White;
-            this.rechargeButtons.Code = "***ABONO***";
-            this.rechargeButtons.Description = "Abono";
-            this.rechargeButtons.Entrada = null;
-            this.rechargeButtons.Location = new System.Drawing.Point(10, 47);
-            this.rechargeButtons.Name = "panelAbono";
-            this.rechargeButtons.ShowCode = false;
-            this.rechargeButtons.ShowMonto = false;
-            this.rechargeButtons.Size = new System.Drawing.Size(485, 669);
-            this.rechargeButtons.TabIndex = 129;
-            this.rechargeButtons.Visible = false;
+            this.AbonoMenu.BackColor = System.Drawing.Color.White;
+            this.AbonoMenu.Code = "***ABONO***";
+            this.AbonoMenu.Description = "Abono";
+            this.AbonoMenu.Entrada = null;
+            this.AbonoMenu.Location = new System.Drawing.Point(10, 47);
+            this.AbonoMenu.Name = "panelAbono";
+            this.AbonoMenu.ShowCode = false;
+            this.AbonoMenu.ShowMonto = false;
+            this.AbonoMenu.Size = new System.Drawing.Size(485, 669);
+            this.AbonoMenu.TabIndex = 129;
+            this.AbonoMenu.Visible = false;
             // 
             // panelEmpaques
             // 
@@ -2232,19 +2314,19 @@ namespace Braviro
             // 
             // panelPayment
             // 
-            this.paymentButtons.AccessibleRole =
+            this.PaymentMenu.AccessibleRole =
                 System.Windows.Forms.AccessibleRole.Pane;
-            this.paymentButtons.BackColor = System.Drawing.Color.White;
-            this.paymentButtons.Code = "***PAYMENT***";
-            this.paymentButtons.Description = "Pagos";
-            this.paymentButtons.Entrada = null;
-            this.paymentButtons.Location = new System.Drawing.Point(10, 47);
-            this.paymentButtons.Name = "panelPayment";
-            this.paymentButtons.ShowCode = false;
-            this.paymentButtons.ShowMonto = false;
-            this.paymentButtons.Size = new System.Drawing.Size(485, 669);
-            this.paymentButtons.TabIndex = 72;
-            this.paymentButtons.Visible = false;
+            this.PaymentMenu.BackColor = System.Drawing.Color.White;
+            this.PaymentMenu.Code = "***PAYMENT***";
+            this.PaymentMenu.Description = "Pagos";
+            this.PaymentMenu.Entrada = null;
+            this.PaymentMenu.Location = new System.Drawing.Point(10, 47);
+            this.PaymentMenu.Name = "panelPayment";
+            this.PaymentMenu.ShowCode = false;
+            this.PaymentMenu.ShowMonto = false;
+            this.PaymentMenu.Size = new System.Drawing.Size(485, 669);
+            this.PaymentMenu.TabIndex = 72;
+            this.PaymentMenu.Visible = false;
             // 
             // kLabel8
             // 
@@ -3100,6 +3182,94 @@ namespace Braviro
             // 
             this.refreshTimer.Interval = 60000;
             this.refreshTimer.Tick += new System.EventHandler(this.HandleZReport);
+            // 
+            // action buttons that LayoutActionButtons shows and hides
+            // 
+            this.orderButton = new Polimnia.TranslatedRoundedControl();
+            this.orderButton.BackColor = System.Drawing.Color.FromArgb(102, 45, 145);
+            this.orderButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.orderButton.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.orderButton.ForeColor = System.Drawing.Color.White;
+            this.orderButton.Location = new System.Drawing.Point(369, 55);
+            this.orderButton.Size = new System.Drawing.Size(98, 47);
+            this.orderButton.Text = "PEDIDO";
+            this.orderButton.UseVisualStyleBackColor = false;
+            this.orderButton.Visible = false;
+            this.orderButton.Click += new System.EventHandler(this.OnPedidoClick);
+            this.OnlineIndicator.Controls.Add(this.orderButton);
+            this.tableButton = new Polimnia.TranslatedRoundedControl();
+            this.tableButton.BackColor = System.Drawing.Color.FromArgb(102, 45, 145);
+            this.tableButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.tableButton.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.tableButton.ForeColor = System.Drawing.Color.White;
+            this.tableButton.Location = new System.Drawing.Point(8, 55);
+            this.tableButton.Size = new System.Drawing.Size(85, 47);
+            this.tableButton.Text = "MESA";
+            this.tableButton.UseVisualStyleBackColor = false;
+            this.tableButton.Visible = false;
+            this.tableButton.Click += new System.EventHandler(this.OnCheckoutClick);
+            this.OnlineIndicator.Controls.Add(this.tableButton);
+            this.optionsButton = new Polimnia.TranslatedRoundedControl();
+            this.optionsButton.BackColor = System.Drawing.Color.FromArgb(102, 45, 145);
+            this.optionsButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.optionsButton.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.optionsButton.ForeColor = System.Drawing.Color.White;
+            this.optionsButton.Location = new System.Drawing.Point(101, 55);
+            this.optionsButton.Size = new System.Drawing.Size(85, 47);
+            this.optionsButton.Text = "OPCIONES";
+            this.optionsButton.UseVisualStyleBackColor = false;
+            this.optionsButton.Visible = false;
+            this.optionsButton.Click += new System.EventHandler(this.ShowComoPanel);
+            this.OnlineIndicator.Controls.Add(this.optionsButton);
+            this.editOrderButton = new Polimnia.TranslatedRoundedControl();
+            this.editOrderButton.BackColor = System.Drawing.Color.FromArgb(102, 45, 145);
+            this.editOrderButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.editOrderButton.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.editOrderButton.ForeColor = System.Drawing.Color.White;
+            this.editOrderButton.Location = new System.Drawing.Point(185, 55);
+            this.editOrderButton.Size = new System.Drawing.Size(85, 47);
+            this.editOrderButton.Text = "EDITAR COMANDA";
+            this.editOrderButton.UseVisualStyleBackColor = false;
+            this.editOrderButton.Visible = false;
+            this.editOrderButton.Click += new System.EventHandler(this.OnEditComandaClick);
+            this.OnlineIndicator.Controls.Add(this.editOrderButton);
+            this.itemOptionsButton = new Polimnia.TranslatedRoundedControl();
+            this.itemOptionsButton.BackColor = System.Drawing.Color.FromArgb(102, 45, 145);
+            this.itemOptionsButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.itemOptionsButton.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.itemOptionsButton.ForeColor = System.Drawing.Color.White;
+            this.itemOptionsButton.Location = new System.Drawing.Point(185, 9);
+            this.itemOptionsButton.Size = new System.Drawing.Size(85, 47);
+            this.itemOptionsButton.Text = "OPCIONES ITEM";
+            this.itemOptionsButton.UseVisualStyleBackColor = false;
+            this.itemOptionsButton.Visible = false;
+            this.OnlineIndicator.Controls.Add(this.itemOptionsButton);
+            this.clientInfoButton = new Polimnia.TranslatedRoundedControl();
+            this.clientInfoButton.BackColor = System.Drawing.Color.FromArgb(102, 45, 145);
+            this.clientInfoButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.clientInfoButton.Font = new Font("Homizio", 10F, System.Drawing.FontStyle.Bold);
+            this.clientInfoButton.ForeColor = System.Drawing.Color.White;
+            this.clientInfoButton.Location = new System.Drawing.Point(185, 55);
+            this.clientInfoButton.Size = new System.Drawing.Size(85, 47);
+            this.clientInfoButton.Text = "CLIENTE";
+            this.clientInfoButton.UseVisualStyleBackColor = false;
+            this.clientInfoButton.Click += new System.EventHandler(this.OnReloadClick);
+            this.OnlineIndicator.Controls.Add(this.clientInfoButton);
+            // 
+            // empty-order notice; the picture is a blank placeholder
+            // 
+            this.emptyOrderPicture = new System.Windows.Forms.PictureBox();
+            this.emptyOrderPicture.Location = new System.Drawing.Point(165, 120);
+            this.emptyOrderPicture.Size = new System.Drawing.Size(128, 128);
+            this.emptyOrderPicture.Visible = false;
+            this.emptyOrderLabel = new Polimnia.TranslatedLabel();
+            this.emptyOrderLabel.Location = new System.Drawing.Point(115, 255);
+            this.emptyOrderLabel.Size = new System.Drawing.Size(228, 32);
+            this.emptyOrderLabel.Visible = false;
+            this.DiscountPanel.Controls.Add(this.emptyOrderPicture);
+            this.DiscountPanel.Controls.Add(this.emptyOrderLabel);
+            this.emptyOrderPicture.BringToFront();
+            this.emptyOrderLabel.BringToFront();
             // 
             // SalesScreen
             // 

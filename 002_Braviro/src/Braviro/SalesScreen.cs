@@ -359,7 +359,7 @@ namespace Braviro
                 amount = CurrentSale.Prepayment;
             }
             AddPaymentLine(ItemStyle.StyleTwo, ClientCode, amount);
-            CommonHelpers.ShowOrQueueMessage("Un monto de " + ReportService.FormatMoney(amount) + " será pagado con la tarjeta recargable", false);
+            AppHelpers.ShowOrDeferMessage("Un monto de " + ReportService.FormatMoney(amount) + " será pagado con la tarjeta recargable", false);
         }
 
         private void AdjustSaldo(decimal amount)
@@ -438,7 +438,7 @@ namespace Braviro
             if (CurrentSale.CurrentCustomer.CarnetBalance <= 0m)
             {
                 CurrentSale.AssignCustomer(ClientSource.DefaultClient);
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             if (CurrentSale.CodeType != "B" && CurrentSale.CurrentCustomer.HasCarnetDiscount)
@@ -456,7 +456,7 @@ namespace Braviro
             if (CurrentSale.CurrentCustomer.CarnetBalance < CurrentSale.AmountToPay)
             {
                 CurrentSale.AssignCustomer(ClientSource.DefaultClient);
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             ResetPaymentState();
@@ -519,9 +519,9 @@ namespace Braviro
         {
             ProductTile button = (ProductTile)sender;
             LastPaymentKey = button.Unit;
-            if (CurrentSale.PricingMode == PricingKind.CardOnly && button.Unit != PaymentKeyFor(ItemStyle.StyleTwo))
+            if (CurrentSale.PricingMode == PriceMode.CardOnly && button.Unit != PaymentKeyFor(ItemStyle.StyleTwo))
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             DiscountApplied = false;
@@ -544,17 +544,17 @@ namespace Braviro
                     }
                     if (!CurrentSale.CurrentCustomer.CreditEnabled)
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         return;
                     }
                     if (CurrentSale.CurrentCustomer.Code == MainForm.ReadConfigValue("useClie"))
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         return;
                     }
                     if (CurrentSale.CurrentCustomer.CreditLimit < CurrentSale.CurrentCustomer.CreditUsed + CurrentSale.BalanceDue)
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         return;
                     }
                     if (askDays)
@@ -698,7 +698,7 @@ namespace Braviro
             CurrentSale.NetTotal = 0m;
             CurrentSale.DiscountPercent = 0m;
             ClearCardReference();
-            if (!CanCancelItems && CurrentSale.CodeType != "B" || CurrentSale.Format != DocumentFormat.Default)
+            if (!CanCancelItems && CurrentSale.CodeType != "B" || CurrentSale.Format != Evsalio.ZoneKind.Default)
             {
                 OnRemoveItem(null, null);
             }
@@ -759,13 +759,13 @@ namespace Braviro
             }
             if (CurrentSale.BalanceDue == 0m && !CurrentSale.CurrentCustomer.CreditEnabled && CurrentSale.CodeType != "E")
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 HideOrderPanel();
                 return false;
             }
             if (CurrentSale.Prepayment.ToString("N2", CultureInfo.InvariantCulture) != "0.00" && CurrentSale.HeldAmount == 0m && !CurrentSale.IsNew)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return false;
             }
             if (CurrentSale.ShowEmployeeWarning)
@@ -773,13 +773,13 @@ namespace Braviro
                 CurrentSale.RefreshEmployeeWarning();
                 if (!CurrentSale.ShowEmployeeWarning)
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     return false;
                 }
             }
-            if (Country.GetCurrentCountry() == Country.Venezuela && MainForm.IsSettingEnabled("useSpecialTax") && CurrentSale.PricingMode == PricingKind.Standard && CurrentSale.CurrentCustomer.IsSpecialTaxpayer && CurrentSale.TaxableBase < 200000m && CurrentSale.CashPayments == CurrentSale.PaymentsTotal)
+            if (Country.GetCurrentCountry() == Country.Venezuela && MainForm.IsSettingEnabled("useSpecialTax") && CurrentSale.PricingMode == PriceMode.Standard && CurrentSale.CurrentCustomer.IsSpecialTaxpayer && CurrentSale.TaxableBase < 200000m && CurrentSale.CashPayments == CurrentSale.PaymentsTotal)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 OnClearPaymentsClick(null, null);
                 return false;
             }
@@ -824,7 +824,7 @@ namespace Braviro
                 CurrentSale.CurrentCustomer.ComoMember.PurchaseId = BenefitsService.SubmitPurchase(CurrentSale.BuildSnapshot(true));
                 if (CurrentSale.CurrentCustomer.ComoMember.PurchaseId == "")
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     return;
                 }
             }
@@ -878,12 +878,12 @@ namespace Braviro
             RefundMatchingPayments();
             if (close)
             {
-                RecordEntry(CommonHelpers.ExtraText, CurrentSale.Remarks);
+                RecordEntry(AppHelpers.ScratchText, CurrentSale.Remarks);
             }
             recorder.OpenViewer(CurrentSale.RequiresReceipt(), true);
             if (showSummary)
             {
-                CommonHelpers.ShowFormModal(new PaymentSummaryForm(this));
+                AppHelpers.ShowFormModal(new PaymentSummaryForm(this));
             }
 
             int nextTable = -1;

@@ -645,7 +645,7 @@ namespace Braviro
         extendedFocus = n;
         if (autoSelect) extendedFocus = true;
         isOpen = true;
-        CommonHelpers.ShowFormModal(new SelectClientForm());
+        AppHelpers.ShowFormModal(new SelectClientForm());
         isOpen = false;
         if (lastSelection.Phone != "")
             return lastSelection;
@@ -664,11 +664,11 @@ namespace Braviro
             string compPhoneNumber = txtCustomerPhone.Text;
             string compRUC = txtCustomerRuc.Text;
             string compDirect = txtCustomerDirect.Text.Replace(System.Environment.NewLine, "»");
-            compDirect = CommonHelpers.StripControlChars(compDirect);
+            compDirect = AppHelpers.RemoveControlChars(compDirect);
 
             if (compName.Trim() == "")
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 inputIndex = 0; FocusNext();
                 return false;
             }
@@ -684,7 +684,7 @@ namespace Braviro
             {
                 if (compRUC.Trim().Length < 1 && selectedCode=="")
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     inputIndex = 3; FocusNext();
                     return false;
                 }
@@ -692,7 +692,7 @@ namespace Braviro
 
             bool retV = false;
 
-            System.Data.Common.DbConnection dbDolphinCnn = CommonHelpers.ConnectToDefault();
+            System.Data.Common.DbConnection dbDolphinCnn = AppHelpers.GetSqlConnection();
 
             try
             {
@@ -700,7 +700,7 @@ namespace Braviro
 
                 string compID = selectedCode == "" ? compRUC.Replace(" ", "").ToUpper().Trim() : selectedCode;
                 compID = ReportService.Truncate(compID, 15);
-                if (compID == "") compID = "BRAVIRO" + CommonHelpers.RandomChars(10, '0', '9');
+                if (compID == "") compID = "BRAVIRO" + AppHelpers.RandomChars(10, '0', '9');
 
 
                 if (!useC)
@@ -745,13 +745,13 @@ namespace Braviro
                             int Cc = SelectQueryBuilder.CountColumn.ReadInt(ibClie.Fetch(dbDolphinCnn, null, true));
                             if (Cc > 0)
                             {
-                                CommonHelpers.ShowOrQueueMessage("", true);
+                                AppHelpers.ShowOrDeferMessage("", true);
                                 panelClients.Visible = true;
                                 panelClients.BringToFront();
                             }
                             else
                             {
-                                CommonHelpers.ShowOrQueueMessage("", true);
+                                AppHelpers.ShowOrDeferMessage("", true);
                             }
                             dbDolphinCnn.Close();
                             return false;
@@ -760,7 +760,7 @@ namespace Braviro
                     else
                     {
                         if (!euClie.Execute(dbDolphinCnn, Priority.PorCodigo)) {
-                            CommonHelpers.ShowOrQueueMessage("", true);
+                            AppHelpers.ShowOrDeferMessage("", true);
                             dbDolphinCnn.Close();
                             return false;
                         }
@@ -782,11 +782,11 @@ namespace Braviro
                 if (dbDolphinCnn != null && dbDolphinCnn.State == System.Data.ConnectionState.Open)
                 {
                     dbDolphinCnn.Close();
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                 }
                 else
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                 }
                 retV = false;
             }
@@ -919,7 +919,7 @@ namespace Braviro
                     }
                     else
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         member = null;
                     }
                 }
@@ -940,14 +940,14 @@ namespace Braviro
                 if (selectedCode == "")
                 {
                     string Nombre = PanamaTaxScraper.LookupRuc(txtCustomerRuc.Text);
-                    if (!CommonHelpers.IsNullOrBlank(Nombre))
+                    if (!AppHelpers.IsNullOrEmpty(Nombre))
                         txtCustomerName.Text = Nombre;
                 }
 
                 if (selectedCode == "")
                 {
                     TaxpayerInfo dElectronico = TaxpayerLookup.LookupTaxpayer(txtCustomerRuc.Text);
-                    if (!CommonHelpers.IsNullOrBlank(dElectronico))
+                    if (!AppHelpers.IsNullOrEmpty(dElectronico))
                     {
                         txtCustomerName.Text = dElectronico.FullName;
                         txtCustomerDirect.Text = dElectronico.Address;
@@ -1036,7 +1036,7 @@ namespace Braviro
         selectedCode = "";
         member = null;
         UpdateClientTypeVisibility();
-        CommonHelpers.ShowOrQueueMessage("", false);
+        AppHelpers.ShowOrDeferMessage("", false);
         Text = "Crear Cliente Nuevo";
     }
 
@@ -1074,7 +1074,7 @@ namespace Braviro
             return;
         }
         panelClients.SendToBack();
-        CommonHelpers.ShowOrQueueMessage("", true);
+        AppHelpers.ShowOrDeferMessage("", true);
     }
 
 

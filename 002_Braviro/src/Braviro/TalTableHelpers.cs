@@ -81,7 +81,7 @@ namespace Documents
             lotsByCode.Clear();
             // An empty warehouse loads lots from every location; otherwise only rows whose CodUbic
             // matches.
-            DataTable result = CommonHelpers.QueryTable(dbCon, "SELECT s.CodProd, s.NroUnico, s.NroLote, s.Costo, s.Precio1, s.Precio2, s.Precio3, s.PrecioU1, s.PrecioU2, s.PrecioU3, s.Cantidad,  s.CantidadU, s.CodUbic FROM SALOTE s WITH (NOLOCK)" + (warehouse == "" ? "" : " WHERE s.CodUbic=" + CommonHelpers.ToSqlLiteral(warehouse)));
+            DataTable result = AppHelpers.GetDataTable(dbCon, "SELECT s.CodProd, s.NroUnico, s.NroLote, s.Costo, s.Precio1, s.Precio2, s.Precio3, s.PrecioU1, s.PrecioU2, s.PrecioU3, s.Cantidad,  s.CantidadU, s.CodUbic FROM SALOTE s WITH (NOLOCK)" + (warehouse == "" ? "" : " WHERE s.CodUbic=" + AppHelpers.QuoteSql(warehouse)));
             foreach (DataRow dr in result.Rows)
             {
                 string codeProd = dr["CodProd"].ToString();

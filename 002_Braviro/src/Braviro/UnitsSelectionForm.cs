@@ -226,7 +226,7 @@ namespace Braviro {
             selectedUnits = 0;
             basePrice = k;
 
-            FenviNia.CommonHelpers.ShowFormModal(new UnitsSelectionForm());
+            FenviNia.AppHelpers.ShowFormModal(new UnitsSelectionForm());
             return selectedUnits;
         }
 
@@ -238,7 +238,7 @@ namespace Braviro {
             if (decimal.TryParse(txtUnits.Text, out selectedUnits)) {
                 selectedUnits = Math.Round(selectedUnits, 4);
             } else {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             this.Close();

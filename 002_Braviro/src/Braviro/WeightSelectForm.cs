@@ -94,7 +94,7 @@ namespace Braviro
 			WeightSelectForm.selectedWeight = 0m;
 			if (WeightSelectForm.portOpen)
 			{
-				FenviNia.CommonHelpers.ShowFormModal(new WeightSelectForm());
+				FenviNia.AppHelpers.ShowFormModal(new WeightSelectForm());
 			}
 			return WeightSelectForm.selectedWeight;
 		}
@@ -178,7 +178,7 @@ namespace Braviro
 		}
 		private void StopWithError()
 		{
-			FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+			FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 			this.ctUpdate.Enabled = false;
 		}
 		private bool SendRequest()
@@ -239,7 +239,7 @@ namespace Braviro
 				{
 					text = new string(' ', 255);
 				}
-				text = FenviNia.CommonHelpers.ExtractNumeric(text.Substring(0, (int)WeightSelectForm.readLength)).Replace(".", "");
+				text = FenviNia.AppHelpers.ExtractNumeric(text.Substring(0, (int)WeightSelectForm.readLength)).Replace(".", "");
 				if (decimal.TryParse(text, out num))
 				{
 					num /= (decimal)Math.Pow(10.0, (double)WeightSelectForm.decimalPlaces);

@@ -36,12 +36,12 @@ namespace BraviroUtils {
 		private List<DataGridViewRow> rowsSelected = new List<DataGridViewRow>();
 
 		internal static void ShowBill(ReferenceData ede, AliasEntry _alias, int _mesa, string _seats) {
-			CommonHelpers.ShowFormModal(new BillItemsForm(ede, _alias, _mesa, _seats, false));
+			AppHelpers.ShowFormModal(new BillItemsForm(ede, _alias, _mesa, _seats, false));
 		}
 
 		internal static List<int> SelectItems(ReferenceData ede, AliasEntry _alias, int _mesa) {
 			rowsPrev.Clear();
-			CommonHelpers.ShowFormModal(new BillItemsForm(ede, _alias, _mesa, "", true));
+			AppHelpers.ShowFormModal(new BillItemsForm(ede, _alias, _mesa, "", true));
 			return rowsPrev;
 		}
 
@@ -55,7 +55,7 @@ namespace BraviroUtils {
 			seats = null;
 			if (!_moveItem) {
 				chkMultiSelect.Visible = false;
-				seats = CommonHelpers.SplitNonEmpty(_seats, ":");
+				seats = AppHelpers.SplitNonEmpty(_seats, ":");
 				for (int cq = 0; cq < seats.Length; cq++) {
 					if (seats[cq] == "SSO") {
 						listSeats.Items.Add((cq + 1).ToString());
@@ -88,7 +88,7 @@ namespace BraviroUtils {
 			}
 			eventOrd = Braviro.DocumentFactory.LoadOrder(null, eden, alias, TableNumber, MoveMode ? -1 : int.Parse(listSeats.Text), null);
 			if (eventOrd.Lines.Count == 0) {
-				CommonHelpers.ShowOrQueueMessage("", true);
+				AppHelpers.ShowOrDeferMessage("", true);
 				return;
 			}
 			BillGrid.Rows.Clear();
@@ -120,7 +120,7 @@ namespace BraviroUtils {
 
 		private void btMoveItem_Click(object sender, EventArgs e) {
 			if (BillGrid.SelectedRows.Count == 0) {
-				CommonHelpers.ShowOrQueueMessage("", true);
+				AppHelpers.ShowOrDeferMessage("", true);
 			}
 			btnMoveItem.Visible = false;
 			foreach (DataGridViewRow dat in BillGrid.SelectedRows) {

@@ -147,7 +147,7 @@ internal class ExistenceForm : Form
 
 		// The location name comes from the first SADEPO row with the same code. NOLOCK reads can
 		// include uncommitted data.
-		var table = CommonHelpers.QueryTable(connection, "SELECT s.CodUbic, (SELECT TOP 1 x.Descrip FROM SADEPO x WITH (NOLOCK) WHERE x.CodUbic = s.CodUbic) as NameUbic, s.Existen FROM SAEXIS s WITH (NOLOCK) WHERE s.CodProd = " + CommonHelpers.ToSqlLiteral(productCode));
+		var table = AppHelpers.GetDataTable(connection, "SELECT s.CodUbic, (SELECT TOP 1 x.Descrip FROM SADEPO x WITH (NOLOCK) WHERE x.CodUbic = s.CodUbic) as NameUbic, s.Existen FROM SAEXIS s WITH (NOLOCK) WHERE s.CodProd = " + AppHelpers.QuoteSql(productCode));
 		foreach (DataRow row in table.Rows) {
 			// The value order must match the grid columns: code, location, quantity.
 			this.gridProducts.Rows.Add(row["CodUbic"], row["NameUbic"], row["Existen"]);

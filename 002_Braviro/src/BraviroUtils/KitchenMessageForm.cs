@@ -13,7 +13,6 @@ using Eco;
 using PolimniaRounded;
 
 using Iris;
-using Iris.Fiscal;
 
 namespace BraviroUtils
 {
@@ -179,7 +178,7 @@ namespace BraviroUtils
         /// </summary>
         internal static string ShowKitchenMessage(Cynero.WaiterOrderCatalog catalog, int table, string waiter, string specialName)
         {
-            FenviNia.CommonHelpers.ShowFormModal(new KitchenMessageForm(catalog, table, waiter, specialName));
+            FenviNia.AppHelpers.ShowFormModal(new KitchenMessageForm(catalog, table, waiter, specialName));
             return message;
         }
 
@@ -239,7 +238,7 @@ namespace BraviroUtils
             // Happens when the catalog exported no printers.
             if (listPrinters.SelectedIndex < 0)
             {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("No hay impresora seleccionada", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("No hay impresora seleccionada", true);
                 return;
             }
 
@@ -258,7 +257,7 @@ namespace BraviroUtils
             }
             catch
             {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("Error al imprimir mensaje de comanda", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("Error al imprimir mensaje de comanda", true);
             }
         }
 

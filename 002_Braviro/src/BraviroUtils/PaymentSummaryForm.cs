@@ -273,7 +273,7 @@ namespace BraviroUtils
             if (showOnSecondaryScreen)
                 return;
             // While a message is pending, completion is held back and polling carries on.
-            if (FenviNia.CommonHelpers.HasPendingMessage)
+            if (FenviNia.AppHelpers.HasPendingMessage)
                 return;
             // Polled every 250 ms. When the printer flag clears, polling stops and any pending
             // continue request is carried out.
@@ -310,7 +310,7 @@ namespace BraviroUtils
         /// <param name="e"></param>
         private void ContinueButton_Click(object sender, EventArgs e)
         {
-            if (FenviNia.CommonHelpers.HasPendingMessage)
+            if (FenviNia.AppHelpers.HasPendingMessage)
                 return;
             // This is recorded before the printing check, so a press made during printing is
             // replayed by PrintingTimer_Tick once printing ends.

@@ -49,7 +49,7 @@ namespace BraviroUtils
 
         internal static void ShowPriceSummary (Documents.DocumentProcessor mainform)
         {
-            CommonHelpers.ShowFormModal(new ProductPriceForm(mainform));
+            AppHelpers.ShowFormModal(new ProductPriceForm(mainform));
         }
 
         private void btnOK_Click(object sender, EventArgs e)

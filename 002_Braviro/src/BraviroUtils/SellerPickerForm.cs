@@ -25,7 +25,7 @@ namespace BraviroUtils
         {
             frmSaloRes = null;
 
-            CommonHelpers.ShowFormModal(new SellerPickerForm(_oad));
+            AppHelpers.ShowFormModal(new SellerPickerForm(_oad));
 
             return frmSaloRes;
         }

@@ -14,31 +14,31 @@ namespace Cynero
 			foreach( string column in ColumnNames) {
 				text = text + column + " decimal(28, 4) NOT NULL DEFAULT 0, ";
 			}
-			if(!FenviNia.CommonHelpers.TryExecuteNonQuery(connection, "CREATE TABLE dbo.SACIERRESDECAJA_BRAVIRO (Number INT IDENTITY(1, 1) PRIMARY KEY, CodeMesero varchar(10), CodeEsta varchar(10), FechaApertura datetime, FechaCierre datetime, " +
+			if(!FenviNia.AppHelpers.TryExecute(connection, "CREATE TABLE dbo.SACIERRESDECAJA_BRAVIRO (Number INT IDENTITY(1, 1) PRIMARY KEY, CodeMesero varchar(10), CodeEsta varchar(10), FechaApertura datetime, FechaCierre datetime, " +
 					text + "State varchar(10), CantMesas INT)")) {
-				FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD CantMesas INT;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotCredito decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotDebito decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotCheque decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotFondo decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotAbonoE decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotAbonoT decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotAbonoC decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotTurnoAbono decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotTurnoContado decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotTurnoCredito decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotUsedAbono decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotNumUsedAbono decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotNumCortesia decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotNumEgresos decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotIngreso decimal(28, 4) NOT NULL DEFAULT 0;");
-                FenviNia.CommonHelpers.TryExecuteNonQuery( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotAbonoTotal decimal(28, 4) NOT NULL DEFAULT 0;");
+				FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD CantMesas INT;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotCredito decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotDebito decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotCheque decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotFondo decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotAbonoE decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotAbonoT decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotAbonoC decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotTurnoAbono decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotTurnoContado decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotTurnoCredito decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotUsedAbono decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotNumUsedAbono decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotNumCortesia decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotNumEgresos decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotIngreso decimal(28, 4) NOT NULL DEFAULT 0;");
+                FenviNia.AppHelpers.TryExecute( connection, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD TotAbonoTotal decimal(28, 4) NOT NULL DEFAULT 0;");
 			}
 		} 
 		internal static string GetLastCloseDate(DbConnection connection) {
 			string text = Norletia.MainForm.ReadConfigValue("useEsta");
-			DataRow dataRow = FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT TOP 1 convert(varchar(19), FechaCierre, 120) AS StrDate FROM SACIERRESDECAJA_BRAVIRO s  WITH (NOLOCK) WHERE CodeEsta=" +
-				FenviNia.CommonHelpers.ToSqlLiteral(text) + " ORDER BY Number DESC");
+			DataRow dataRow = FenviNia.AppHelpers.GetFirstRow(connection, "SELECT TOP 1 convert(varchar(19), FechaCierre, 120) AS StrDate FROM SACIERRESDECAJA_BRAVIRO s  WITH (NOLOCK) WHERE CodeEsta=" +
+				FenviNia.AppHelpers.QuoteSql(text) + " ORDER BY Number DESC");
 			if(dataRow == null) {
 				return "20000101 00:00:00.000";
 			}
@@ -46,8 +46,8 @@ namespace Cynero
 		}
 		internal static string GetLastCloseStamp(DbConnection connection) {
 			string text = Norletia.MainForm.ReadConfigValue("useEsta");
-			DataRow dataRow = FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT TOP 1 convert(varchar(19), FechaCierre, 120) AS StrDate FROM SACIERRESDECAJA_BRAVIRO s  WITH (NOLOCK) WHERE CodeEsta=" +
-				FenviNia.CommonHelpers.ToSqlLiteral(text) + " ORDER BY Number DESC");
+			DataRow dataRow = FenviNia.AppHelpers.GetFirstRow(connection, "SELECT TOP 1 convert(varchar(19), FechaCierre, 120) AS StrDate FROM SACIERRESDECAJA_BRAVIRO s  WITH (NOLOCK) WHERE CodeEsta=" +
+				FenviNia.AppHelpers.QuoteSql(text) + " ORDER BY Number DESC");
 			if(dataRow == null) {
 				return "20000101 00:00:00.000";
 			}
@@ -55,8 +55,8 @@ namespace Cynero
 		}
 		internal static decimal GetOpeningFund(DbConnection connection) {
 			string text = Norletia.MainForm.ReadConfigValue("useEsta");
-			DataRow dataRow = FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT TOP 1 TotFondo FROM SACIERRESDECAJA_BRAVIRO s  WITH (NOLOCK) WHERE CodeEsta=" +
-				FenviNia.CommonHelpers.ToSqlLiteral(text) + " AND State=" + FenviNia.CommonHelpers.ToSqlLiteral("OPEN") + " ORDER BY Number DESC");
+			DataRow dataRow = FenviNia.AppHelpers.GetFirstRow(connection, "SELECT TOP 1 TotFondo FROM SACIERRESDECAJA_BRAVIRO s  WITH (NOLOCK) WHERE CodeEsta=" +
+				FenviNia.AppHelpers.QuoteSql(text) + " AND State=" + FenviNia.AppHelpers.QuoteSql("OPEN") + " ORDER BY Number DESC");
 			if(dataRow == null) {
 				return 0m;
 			}
@@ -67,8 +67,8 @@ namespace Cynero
 			return CashDrawerData.GetOpenCashierWithDate(connection, station, out dateTime);
 		}
 		internal static string GetOpenCashierWithDate(DbConnection connection, string station, out DateTime openedAt) {
-			DataRow dataRow = FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT TOP 1 * FROM SACIERRESDECAJA_BRAVIRO s  WITH (NOLOCK) WHERE CodeEsta=" + 
-				FenviNia.CommonHelpers.ToSqlLiteral(station) + " AND State=" + FenviNia.CommonHelpers.ToSqlLiteral("OPEN"));
+			DataRow dataRow = FenviNia.AppHelpers.GetFirstRow(connection, "SELECT TOP 1 * FROM SACIERRESDECAJA_BRAVIRO s  WITH (NOLOCK) WHERE CodeEsta=" + 
+				FenviNia.AppHelpers.QuoteSql(station) + " AND State=" + FenviNia.AppHelpers.QuoteSql("OPEN"));
 			if(dataRow == null) {
 				openedAt = DateTime.MinValue;
 				return "";
@@ -77,8 +77,8 @@ namespace Cynero
 			return dataRow["CodeMesero"].ToString();
 		}
 		internal static void OpenDrawer(DbConnection connection, string cashier, string station, decimal fund) {
-			FenviNia.CommonHelpers.ExecuteNonQuery(connection, string.Concat( new string[] { "INSERT INTO SACIERRESDECAJA_BRAVIRO (CodeMesero, CodeEsta, FechaApertura, FechaCierre, State, TotFondo) VALUES (", 
-				FenviNia.CommonHelpers.ToSqlLiteral(cashier), ", ", FenviNia.CommonHelpers.ToSqlLiteral(station), ", GETDATE(), GETDATE(), ", FenviNia.CommonHelpers.ToSqlLiteral("OPEN"), ", ", fund.ToString(), ")" } ));
+			FenviNia.AppHelpers.ExecuteQuery(connection, string.Concat( new string[] { "INSERT INTO SACIERRESDECAJA_BRAVIRO (CodeMesero, CodeEsta, FechaApertura, FechaCierre, State, TotFondo) VALUES (", 
+				FenviNia.AppHelpers.QuoteSql(cashier), ", ", FenviNia.AppHelpers.QuoteSql(station), ", GETDATE(), GETDATE(), ", FenviNia.AppHelpers.QuoteSql("OPEN"), ", ", fund.ToString(), ")" } ));
 		}
 		internal static void CloseDrawer(DbConnection connection, string station, Dictionary<string, decimal> totals) {
             string text = "";
@@ -90,20 +90,20 @@ namespace Cynero
 			else {
 				string text3 = Norletia.MainForm.ReadConfigValue("useEsta");
 				string text4 = CashDrawerData.GetLastCloseDate(connection);
-				decimal num = (decimal)FenviNia.CommonHelpers.QueryFirstRow( connection, FenviNia.SqlQueries.MtoTotalSum(text3, text4))[0];
-				decimal num2 = (decimal)FenviNia.CommonHelpers.QueryFirstRow( connection, FenviNia.SqlQueries.CancelTipsTotal(text3, text4))[0];
-				int num3 = (int)FenviNia.CommonHelpers.QueryFirstRow( connection, FenviNia.SqlQueries.CountByTypeRange("A", text3, text4))[0];
-				int num4 = (int)FenviNia.CommonHelpers.QueryFirstRow( connection, FenviNia.SqlQueries.CountByTypeRange("B", text3, text4))[0];
+				decimal num = (decimal)FenviNia.AppHelpers.GetFirstRow( connection, FenviNia.SqlQueries.MtoTotalSum(text3, text4))[0];
+				decimal num2 = (decimal)FenviNia.AppHelpers.GetFirstRow( connection, FenviNia.SqlQueries.CancelTipsTotal(text3, text4))[0];
+				int num3 = (int)FenviNia.AppHelpers.GetFirstRow( connection, FenviNia.SqlQueries.CountByTypeRange("A", text3, text4))[0];
+				int num4 = (int)FenviNia.AppHelpers.GetFirstRow( connection, FenviNia.SqlQueries.CountByTypeRange("B", text3, text4))[0];
 				text = string.Concat( new string[] { "TotPropinas =", num2.ToString(), ", TotTurno=", num.ToString(), ", TotFacturas=", num3.ToString(), ", TotNotasCred=", num4.ToString(), ", " } );
 			}
 			int num5 = 0;
 			if (Norletia.MainForm.IsTableMode()) {
 				string text5 = "Info\\BraviroRest.info";
 				if (File.Exists(text5)) {
-					num5 = FenviNia.CommonHelpers.CountOccurrences(File.ReadAllText(text5), "***REST_TABLE**");
+					num5 = FenviNia.AppHelpers.CountOccurrences(File.ReadAllText(text5), "***REST_TABLE**");
 				}
 			}
-			FenviNia.CommonHelpers.ExecuteNonQuery(connection, string.Concat( new string[] { "UPDATE SACIERRESDECAJA_BRAVIRO SET CantMesas = ", num5.ToString(), ",  FechaCierre = GETDATE(), ", text, "State = 'CLOSED' WHERE CodeEsta = ", FenviNia.CommonHelpers.ToSqlLiteral(station), " AND  State = ", FenviNia.CommonHelpers.ToSqlLiteral("OPEN") } ));
+			FenviNia.AppHelpers.ExecuteQuery(connection, string.Concat( new string[] { "UPDATE SACIERRESDECAJA_BRAVIRO SET CantMesas = ", num5.ToString(), ",  FechaCierre = GETDATE(), ", text, "State = 'CLOSED' WHERE CodeEsta = ", FenviNia.AppHelpers.QuoteSql(station), " AND  State = ", FenviNia.AppHelpers.QuoteSql("OPEN") } ));
 		}
 		internal static List<string> ColumnNames = new List<string>(new string[]{ "NumCent1", "NumCent5", "NumCent10", "NumCent25", "NumCent50", "NumCent100", "NumBillete1", "NumBillete5", "NumBillete10", "NumBillete20", "NumBillete50", "NumBillete100",
 			"TotEfectivo",

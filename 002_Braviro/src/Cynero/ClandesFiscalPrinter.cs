@@ -21,7 +21,7 @@ namespace Cynero
         {
         }
 
-        internal override void OpenCashDrawer()
+        internal override void OpenDrawer()
         {
             this.device.abrircajondedinero();
         }
@@ -75,7 +75,7 @@ namespace Cynero
                 this.device.abrircajondedinero();
             }
 
-            // Document type 0 is an invoice and 1 a credit note, the same codes Reprint uses.
+            // Document type 0 is an invoice and 1 a credit note, the same codes ReprintDocument uses.
             byte documentType = 0;
             if (this.Mode == PrintMode.CreditNote)
             {
@@ -189,11 +189,11 @@ namespace Cynero
             // Credit card and transfer map to 2, debit card to 3, check to 8, and any other method
             // to 0.
             string paymentCode = "0";
-            if (method == ReceiptPrinterBase.PaymentMethod.CreditCard)
+            if (method == ReceiptPrinterBase.PaymentMethod.Card)
             {
                 paymentCode = "2";
             }
-            if (method == ReceiptPrinterBase.PaymentMethod.DebitCard)
+            if (method == ReceiptPrinterBase.PaymentMethod.Debit)
             {
                 paymentCode = "3";
             }
@@ -210,7 +210,7 @@ namespace Cynero
             return device.pagocf("1", paymentCode, description, ReportService.FormatMoney(amount)) == 0;
         }
 
-        internal override bool CloseReceipt()
+        internal override bool CloseDocument()
         {
             try
             {
@@ -227,7 +227,7 @@ namespace Cynero
             return this.device.expulsar_papel() == 0;
         }
 
-        internal override bool Reprint(PrintMode mode, string number)
+        internal override bool ReprintDocument(PrintMode mode, string number)
         {
             byte documentType = 0;
             // Modes other than credit note and report reprint as type 0.
@@ -253,7 +253,7 @@ namespace Cynero
             return result == 0 || result == 1;
         }
 
-        internal override bool ClosePort()
+        internal override bool ClosePrinter()
         {
             return this.device.cerrarpuerto() == 0;
         }
@@ -278,7 +278,7 @@ namespace Cynero
             return this.device.ObtenerDatosFiscalizacion(2);
         }
 
-        internal override string GetFooterText()
+        internal override string GetSerialNumber()
         {
             return this.device.ObtenerDatosFiscalizacion(3);
         }

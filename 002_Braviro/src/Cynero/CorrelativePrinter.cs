@@ -14,6 +14,7 @@ namespace Cynero
     class CorrelativePrinter : ReceiptPrinter
     {
         List<string> savedLines = new List<string>();
+        bool IsReprint;
         
         internal CorrelativePrinter()
             : base()
@@ -32,10 +33,10 @@ namespace Cynero
             this.IsCorrelativePrinter = true;
         }
 
-        internal override bool Reprint(ReceiptPrinterBase.PrintMode mode, string number)
+        internal override bool ReprintDocument(ReceiptPrinterBase.PrintMode mode, string number)
         {
             PrintJob job = null;
-            DbConnection connection = CommonHelpers.ConnectToDefault();
+            DbConnection connection = AppHelpers.GetSqlConnection();
             if (connection == null)
             {
                 return false;
@@ -44,7 +45,7 @@ namespace Cynero
             // and is then reused.
             if(OrderDocument.DefaultKey == 0)
             {
-                OrderDocument.DefaultKey = (int)CommonHelpers.QueryFirstRow(connection, "SELECT  s.ValueInt FROM SACORRELSIS s  WITH (NOLOCK) WHERE FieldName = 'LenCorrel'")["ValueInt"];
+                OrderDocument.DefaultKey = (int)AppHelpers.GetFirstRow(connection, "SELECT  s.ValueInt FROM SACORRELSIS s  WITH (NOLOCK) WHERE FieldName = 'LenCorrel'")["ValueInt"];
             }
             // Example: with a length of 8, "123" becomes "00000123".
             number = number.PadLeft(OrderDocument.DefaultKey, '0');
@@ -72,9 +73,9 @@ namespace Cynero
                 return false;
             }
 
-            string[] lines = CommonHelpers.SplitNonEmpty(job.PrintableText.Value, "<br/>");
+            string[] lines = AppHelpers.SplitNonEmpty(job.PrintableText.Value, "<br/>");
             // With IsReprint set, WriteLine and InitializeDocument leave savedLines alone, and
-            // Close does not save another copy.
+            // PrintCopies does not save another copy.
             this.IsReprint = true;
             if (!this.OpenPrinter2())
             {
@@ -111,9 +112,9 @@ namespace Cynero
             return base.InitializeDocument();
         }
 
-        internal override bool Close()
+        internal override bool PrintCopies()
         {
-            bool printed = this.PrintCopies();
+            bool printed = base.PrintCopies();
 
             // Only a printed, ordinary document is stored; fiscal or void mode, courtesy, delivery
             // note, deposit, order and reprint are not.
@@ -121,12 +122,12 @@ namespace Cynero
             {
                 // Keyed by the barcode data, or by VAR_CORREL when there is none.
                 PrintJob job = new PrintJob(BarcodeData != "" ? BarcodeData : "VAR_CORREL", this.Mode == PrintMode.Invoice ? DocumentType.Invoice : this.Mode == PrintMode.CreditNote ? DocumentType.CreditNote : DocumentType.DayClose);
-                job.PrintableText.Value = CommonHelpers.JoinStrings(this.savedLines, "<br/>");
-                // Report mode opens its own connection; if it cannot connect, Close returns false
+                job.PrintableText.Value = AppHelpers.JoinWith(this.savedLines, "<br/>");
+                // Report mode opens its own connection; if it cannot connect, PrintCopies returns false
                 // without saving, even though the copies printed.
                 if(this.Mode == PrintMode.Report)
                 {
-                    DbConnection connection = CommonHelpers.ConnectToDefault();
+                    DbConnection connection = AppHelpers.GetSqlConnection();
                     if (connection == null)
                     {
                         return false;

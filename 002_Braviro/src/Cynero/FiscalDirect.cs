@@ -19,7 +19,7 @@ class ZekaPrinter
 
 
 
-    internal override void OpenCashDrawer()
+    internal override void OpenDrawer()
     {
         printer.OpenTill();
     }
@@ -84,7 +84,7 @@ class ZekaPrinter
 
         byte tipodoc;
         tipodoc = 1;
-        if (Mode == PrintMode.NOTA_DE_CREDITO)
+        if (Mode == PrintMode.CreditNote)
         {
             tipodoc = 02;
 
@@ -199,15 +199,15 @@ class ZekaPrinter
     {
 
         byte paymentType = 0;
-        if (method == PaymentMethod.TARJETA) { paymentType = 1; }
-        if (method == PaymentMethod.CHEQUE) { paymentType = 2; }
-        if (method == PaymentMethod.CREDITO) { paymentType = 3; }
-        if (method == PaymentMethod.T_DEBITO) { paymentType = 2; }
+        if (method == PaymentMethod.Card) { paymentType = 1; }
+        if (method == PaymentMethod.Check) { paymentType = 2; }
+        if (method == PaymentMethod.Credit) { paymentType = 3; }
+        if (method == PaymentMethod.Debit) { paymentType = 2; }
         printer.PaymentEx((double)amount, paymentType, 0, 1, paymentType == 0 ? 0 : 1);
         return printer.errorCode == 0;
     }
 
-    internal override bool CloseFiscalDocument()
+    internal override bool CloseDocument()
     {
         string reply;
 
@@ -215,7 +215,7 @@ class ZekaPrinter
         reply = printer.SendCommandDirect("q");
 
         reply = reply.Substring(reply.IndexOf(';') + 1);
-        if (Mode == PrintMode.NOTA_DE_CREDITO) reply = reply.Substring(reply.IndexOf(';') + 1);
+        if (Mode == PrintMode.CreditNote) reply = reply.Substring(reply.IndexOf(';') + 1);
 
         reply = reply.Substring(0, reply.IndexOf(';'));
 
@@ -233,12 +233,12 @@ class ZekaPrinter
     {
         string command = "";
 
-        if (mode == PrintMode.FACTURA) command = ":NUMBER;3";
-        if (mode == PrintMode.NOTA_DE_CREDITO) command = ":NUMBER;5";
+        if (mode == PrintMode.Invoice) command = ":NUMBER;3";
+        if (mode == PrintMode.CreditNote) command = ":NUMBER;5";
 
-        if (mode == PrintMode.CREDITOFISCAL)
+        if (mode == PrintMode.FiscalCredit)
         {
-            FenviNia.CommonHelpers.ReportMessage("", true);
+            FenviNia.AppHelpers.ReportMessage("", true);
             return false;
         }
 
@@ -248,7 +248,7 @@ class ZekaPrinter
         return printer.errorCode == 0;
     }
 
-    internal override bool ClosePort()
+    internal override bool ClosePrinter()
     {
         printer.CloseSerialPort();
         return printer.errorCode == 0;
@@ -301,7 +301,7 @@ class BematechPrinter
     }
 
 
-    internal override void OpenCashDrawer()
+    internal override void OpenDrawer()
     {
         BemaFI32.Bematech_FI_AccionaGaveta();
     }
@@ -346,7 +346,7 @@ class BematechPrinter
         //imprimir línea, se debe guardar en el gerencial
 
 
-        var chunks = FenviNia.CommonHelpers.SplitIntoChunks(text, 618);
+        var chunks = FenviNia.AppHelpers.SplitIntoChunks(text, 618);
         foreach (string chunk in chunks)
         {
 
@@ -421,7 +421,7 @@ class BematechPrinter
 
 
         if (taxId.Length > 18) { taxId = taxId.Substring(0, 18); }
-        if (Mode == PrintMode.FACTURA)
+        if (Mode == PrintMode.Invoice)
         {
             result = BemaFI32.Bematech_FI_AbreComprobanteDeVentaEx(taxId, customerName, "");
         }
@@ -505,11 +505,11 @@ class BematechPrinter
 
         BemaFI32.Bematech_FI_SubTotalizaCuponMFD();
         string methodName = "Efectivo";
-        if (method == PaymentMethod.CHEQUE) methodName = "Cheque";
-        if (method == PaymentMethod.TARJETA) methodName = "Tarjeta";
-        if (method == PaymentMethod.CREDITO) methodName = "Crédito";
-        if (method == PaymentMethod.T_DEBITO) methodName = "T. Debito";
-        if (Mode == PrintMode.NOTA_DE_CREDITO) return true;
+        if (method == PaymentMethod.Check) methodName = "Cheque";
+        if (method == PaymentMethod.Card) methodName = "Tarjeta";
+        if (method == PaymentMethod.Credit) methodName = "Crédito";
+        if (method == PaymentMethod.Debit) methodName = "T. Debito";
+        if (Mode == PrintMode.CreditNote) return true;
 
 
 
@@ -521,14 +521,14 @@ class BematechPrinter
         return result == 1;
     }
 
-    internal override bool CloseFiscalDocument()
+    internal override bool CloseDocument()
     {
         for (int i = 0; i < 20; i++)
         {
             footerText = footerText.Replace("  ", " ");
         }
 
-        footerText = FenviNia.CommonHelpers.StripControlChars(footerText);
+        footerText = FenviNia.AppHelpers.RemoveControlChars(footerText);
         if (BarcodeData != "") { footerText = Iris.ReportService.byu(footerText, 285); }
         int barcodeHeight;
         barcodeHeight = 250;
@@ -547,7 +547,7 @@ class BematechPrinter
         }
         BarcodeData = "";
         string number = new string(' ', 6);
-        if (Mode == PrintMode.FACTURA)
+        if (Mode == PrintMode.Invoice)
         {
 
             result = BemaFI32.Bematech_FI_NumeroComprobanteFiscal(ref number);
@@ -571,13 +571,13 @@ class BematechPrinter
     internal override bool ReprintDocument(PrintMode mode, string number)
     {
 
-        FenviNia.CommonHelpers.ReportMessage("", true);
+        FenviNia.AppHelpers.ReportMessage("", true);
 
 
         return result == 1;
     }
 
-    internal override bool ClosePort()
+    internal override bool ClosePrinter()
     {
         result = BemaFI32.Bematech_FI_CierraPuertaSerial();
         return result == 1;
@@ -631,7 +631,7 @@ class VmaxPrinter
 
     }
 
-    internal override void OpenCashDrawer()
+    internal override void OpenDrawer()
     {
         vmax.AbrirCajonDinero(1);
     }
@@ -710,7 +710,7 @@ class VmaxPrinter
         }
 
         ushort tipodoc = 0;
-        if (Mode == PrintMode.NOTA_DE_CREDITO)
+        if (Mode == PrintMode.CreditNote)
         {
             tipodoc = 1;
         }
@@ -828,11 +828,11 @@ class VmaxPrinter
         ushort ind = 0;
         string msg = "";
 
-        if (method == PaymentMethod.EFECTIVO) { msg = "Efectivo"; ind = 0; }
-        if (method == PaymentMethod.CHEQUE) { msg = "Cheque"; ind = 3; }
-        if (method == PaymentMethod.TARJETA) { msg = "Tarjeta"; ind = 2; }
-        if (method == PaymentMethod.CREDITO) { msg = "Crédito"; ind = 7; }
-        if (method == PaymentMethod.T_DEBITO) { msg = "Debito"; ind = 2; }
+        if (method == PaymentMethod.Cash) { msg = "Efectivo"; ind = 0; }
+        if (method == PaymentMethod.Check) { msg = "Cheque"; ind = 3; }
+        if (method == PaymentMethod.Card) { msg = "Tarjeta"; ind = 2; }
+        if (method == PaymentMethod.Credit) { msg = "Crédito"; ind = 7; }
+        if (method == PaymentMethod.Debit) { msg = "Debito"; ind = 2; }
 
 
         uint a = vmax.PagoCF(1, ind, msg, (uint)Math.Round(amount * 100));
@@ -842,7 +842,7 @@ class VmaxPrinter
         return a == V_EXITO || a == ERROR_PAPEL;
     }
 
-    internal override bool CloseFiscalDocument()
+    internal override bool CloseDocument()
     {
         try
         {
@@ -884,10 +884,10 @@ class VmaxPrinter
         byte tipoDoc = 0;
 
 
-        if (mode == PrintMode.FACTURA) { tipoDoc = 0; }
-        if (mode == PrintMode.NOTA_DE_CREDITO) { tipoDoc = 1; }
+        if (mode == PrintMode.Invoice) { tipoDoc = 0; }
+        if (mode == PrintMode.CreditNote) { tipoDoc = 1; }
 
-        if (mode == PrintMode.CREDITOFISCAL)
+        if (mode == PrintMode.FiscalCredit)
         {
             tipoDoc = 4;
         }
@@ -902,7 +902,7 @@ class VmaxPrinter
 
     }
 
-    internal override bool ClosePort()
+    internal override bool ClosePrinter()
     {
 
         uint status = vmax.CerrarPuerto();
@@ -959,7 +959,7 @@ class AxVmaxPrinter
         return "";
     }
 
-    internal override void OpenCashDrawer()
+    internal override void OpenDrawer()
     {
         short drawerResult = 0;
 
@@ -1055,7 +1055,7 @@ class AxVmaxPrinter
 
         byte tipodoc = 0;
 
-        if (Mode == PrintMode.NOTA_DE_CREDITO)
+        if (Mode == PrintMode.CreditNote)
         {
             tipodoc = 1;          
         }
@@ -1116,7 +1116,7 @@ class AxVmaxPrinter
         bool a;
 
 
-        if (Mode == PrintMode.FACTURA)
+        if (Mode == PrintMode.Invoice)
         {
             a= axVmax.Item(ref lines[1], ref quantityText, ref priceText, ref taxCode, ref itemCount);
         }
@@ -1167,9 +1167,9 @@ class AxVmaxPrinter
 
 
         string ds = "Desc. Global";
-        string td = FormatAmount(Pricing.cwl[0]);
-        string s1 = FormatAmount(Pricing.cwl[120]);
-        string v = FormatAmount(Pricing.cwl[80]);
+        string td = FormatAmount(Pricing.BaseAmounts[0]);
+        string s1 = FormatAmount(Pricing.BaseAmounts[120]);
+        string v = FormatAmount(Pricing.BaseAmounts[80]);
         string p = FormatAmount(0);
 
         if (discount != 0)
@@ -1200,11 +1200,11 @@ class AxVmaxPrinter
         short ind = 0;
         string msg = "";
 
-        if (method == PaymentMethod.EFECTIVO) { msg = "Efectivo"; ind = 1; }
-        if (method == PaymentMethod.CHEQUE) { msg = "Cheque"; ind = 3; }
-        if (method == PaymentMethod.TARJETA) { msg = "Tarjeta"; ind = 2; }
-        if (method == PaymentMethod.CREDITO) { msg = "Crédito"; ind = 7; }
-        if (method == PaymentMethod.T_DEBITO) { msg = "Débito"; ind = 2; }
+        if (method == PaymentMethod.Cash) { msg = "Efectivo"; ind = 1; }
+        if (method == PaymentMethod.Check) { msg = "Cheque"; ind = 3; }
+        if (method == PaymentMethod.Card) { msg = "Tarjeta"; ind = 2; }
+        if (method == PaymentMethod.Credit) { msg = "Crédito"; ind = 7; }
+        if (method == PaymentMethod.Debit) { msg = "Débito"; ind = 2; }
 
         string t = Iris.ReportService.byl(amount);
 
@@ -1213,7 +1213,7 @@ class AxVmaxPrinter
         return a;
     }
 
-    internal override bool CloseFiscalDocument()
+    internal override bool CloseDocument()
     {
         axVmax.CerrarCF();
 
@@ -1238,10 +1238,10 @@ class AxVmaxPrinter
         short tipodoc = 0;
 
 
-        if (mode == PrintMode.FACTURA) { tipodoc = 0; }
-        if (mode == PrintMode.NOTA_DE_CREDITO) { tipodoc = 1; }
+        if (mode == PrintMode.Invoice) { tipodoc = 0; }
+        if (mode == PrintMode.CreditNote) { tipodoc = 1; }
 
-        if (mode == PrintMode.CREDITOFISCAL)
+        if (mode == PrintMode.FiscalCredit)
         {
             tipodoc = 2;
         }
@@ -1255,7 +1255,7 @@ class AxVmaxPrinter
         return a;
     }
 
-    internal override bool ClosePort()
+    internal override bool ClosePrinter()
     {
 
         axVmax.CerrarPuerto();

@@ -5,7 +5,6 @@ using Eco;
 using DorriNix;
 
 using Iris;
-using Iris.Fiscal;
 
 using Norletia;
 
@@ -45,12 +44,12 @@ namespace Cynero
                     enPrinterDriver = new ReceiptPrinter(enPrinterDriver);
                     enPrinterDriver.IsDeposit = true;
                     enPrinterDriver.DepositAmount = document.HeldAmount;
-                    enPrinterDriver.PreviousBalance = document.CurrentCustomer.Balance;
+                    enPrinterDriver.PreviousDeposits = document.CurrentCustomer.Balance;
 
                     // Counts lines with context code "ST_NEW" for the deposit receipt.
                     foreach (DocumentLine enArticle in document.Lines)
                         if (enArticle.ContextCode == "ST_NEW")
-                            enPrinterDriver.NewItemCount++;
+                            enPrinterDriver.DepositItemCount++;
                 }
                 else if (document.IsPrintable)
                 {
@@ -86,12 +85,12 @@ namespace Cynero
                     // to keep the values inside SQL string literals.
                     if (document.CodeType != "C")
                         FenviNia.PendingQueryCache.Enqueue("UPDATE SAFACT SET Numero" + enPrefijoNumFacturaPrefijo + "F = '" + 
-                            (enPrinterDriver.InvoiceNumber ?? "").Replace("'", "''") + "', NumeroP = " + FenviNia.CommonHelpers.ToSqlLiteral(enPrinterDriver.PrinterSerial) + "  WHERE (NumeroD = 'VAR_CORREL') AND (TipoFac='" + (document.CodeType ?? "").Replace("'", "''") + "')", true);
+                            (enPrinterDriver.InvoiceNumber ?? "").Replace("'", "''") + "', NumeroP = " + FenviNia.AppHelpers.QuoteSql(enPrinterDriver.GetSerialNumber()) + "  WHERE (NumeroD = 'VAR_CORREL') AND (TipoFac='" + (document.CodeType ?? "").Replace("'", "''") + "')", true);
                 }
                 else
                     enSuccessCommand = false;
                 // Closed even when printing failed.
-                enPrinterDriver.Close();
+                enPrinterDriver.ClosePrinter();
                 return enSuccessCommand;
 			}
 			return false;
@@ -113,8 +112,8 @@ namespace Cynero
             if (hvPreCuenta!=null)
             {
                 if (!FiscalPrinter.SendToPrinter(hvPreCuenta, document))
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Operación completada. No hay impresora asociada", false);
-                hvPreCuenta.Close();
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Operación completada. No hay impresora asociada", false);
+                hvPreCuenta.ClosePrinter();
             }
 		}
 
@@ -125,7 +124,7 @@ namespace Cynero
             ReportService.IsFiscalMode = document.IsClosed;
             ReportService.IsVoidMode = document.IsCancelled;
             // Type "B" prints as a credit note, every other type as an invoice.
-            return ReportService.PrintInvoice(printer, (document.CodeType != "B") ? ReceiptPrinterBase.PrintMode.Invoice : ReceiptPrinterBase.PrintMode.CreditNote, document.LoadedDocument, document.SourceRow, document.ReferenceRow, document.SourceTable, document.Payloads, document.CurrentCustomer.IsExempt, "01", document.Context.HeaderTable, document.Context.DetailTable, document.DefaultSeries.Code, printer.PrintCopy, false, document.ServiceRate, true, false, document.PrintSuffix == "FACT");
+            return ReportService.PrintInvoice(printer, (document.CodeType != "B") ? ReceiptPrinterBase.PrintMode.Invoice : ReceiptPrinterBase.PrintMode.CreditNote, document.LoadedDocument, document.SourceRow, document.ReferenceRow, document.SourceTable, document.Payloads, document.CurrentCustomer.IsExempt, "01", document.Context.HeaderTable, document.Context.DetailTable, document.DefaultSeries.Key, printer.OpenDrawerOnPrint, false, document.ServiceRate, true, false, document.PrintSuffix == "FACT");
         }
     }
 }

@@ -25,6 +25,8 @@ namespace Cynero {
         internal string PreCommand = "";
         internal string PostCommand = "";
         internal string ModelCode = "";
+        // Until the port opens.
+        internal bool IsOffline = true;
 
         protected FiscalPrinterBase() {
         }
@@ -61,7 +63,7 @@ namespace Cynero {
             return this.OpenPort(port);
         }
 
-        internal override string GetMachineNumber() {
+        internal override string GetSerialNumber() {
             return (string)this.ReadStatusField(Cynero.PrintMode.MachineNumber);
         }
 
@@ -135,7 +137,7 @@ namespace Cynero {
         }
 
         internal override bool PrintHeader(string customerName, string customerId, string extraInfo, string referenceNumber, DateTime referenceDate, string referenceSerial, string printerOption, bool openDrawer, bool alternateDocument) {
-            this.SkipZeroes = !Norletia.MainForm.IsSettingEnabled("configDoZeroes");
+            this.SkipZeroLines = !Norletia.MainForm.IsSettingEnabled("configDoZeroes");
             if (openDrawer) {
                 this.OpenDrawer();
             }
@@ -156,7 +158,7 @@ namespace Cynero {
 
                 sent = this.SendCommand(this.BuildTotalCommand(referenceNumber));
                 if (this.ItemPrefix[0] == 0x69) {
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     sent = this.SendCommand("iI*" + referenceSerial);
                     sent = this.SendCommand("iD*" + referenceDate.ToString("dd-MM-yyyy"));
                 }
@@ -171,7 +173,7 @@ namespace Cynero {
 
         internal override void WriteLine(string text) {
             if (this.HasPendingLines) {
-                List<string> chunks = FenviNia.CommonHelpers.SplitIntoChunks(text, this.HeaderWidth);
+                List<string> chunks = FenviNia.AppHelpers.SplitIntoChunks(text, this.HeaderWidth);
                 foreach (string chunk in chunks) {
                     if (this.LineNumber < 10) {
                         this.SendCommand(this.BuildFormattedCommand(this.LineNumber.ToString(), chunk.Trim()));
@@ -238,7 +240,7 @@ namespace Cynero {
 
             List<string> wideLines = null;
             if (this.UsesWideLines) {
-                wideLines = FenviNia.CommonHelpers.SplitIntoChunks(descriptionLines[1], 40);
+                wideLines = FenviNia.AppHelpers.SplitIntoChunks(descriptionLines[1], 40);
                 descriptionLines[1] = wideLines[0];
                 wideLines[0] = "";
             }
@@ -292,7 +294,7 @@ namespace Cynero {
             return result;
         }
 
-        internal override bool PrintPayment(ReceiptPrinterBase.PaymentMethod method, string description, decimal amount) {
+        internal override bool AddPayment(ReceiptPrinterBase.PaymentMethod method, string description, decimal amount) {
             short code = 0;
             if (method == ReceiptPrinterBase.PaymentMethod.Cash) {
                 code = this.CashPaymentCode;
@@ -318,7 +320,7 @@ namespace Cynero {
             return sent;
         }
 
-        internal override bool CloseFiscalDocument() {
+        internal override bool CloseDocument() {
             if (this.PreCommand != "") {
                 this.SendCommand(this.PreCommand);
             }
@@ -339,11 +341,11 @@ namespace Cynero {
             return true;
         }
 
-        internal override bool CheckStatus() {
+        internal override bool EjectPaper() {
             return true;
         }
 
-        internal override bool ReprintDocuments(ReceiptPrinterBase.PrintMode mode, string number) {
+        internal override bool ReprintDocument(ReceiptPrinterBase.PrintMode mode, string number) {
             System.Threading.Thread.Sleep(0x3e8);
             string command = "";
             if (mode == ReceiptPrinterBase.PrintMode.Invoice) {
@@ -354,7 +356,7 @@ namespace Cynero {
                 command = "RC";
             }
 
-            if (mode == ReceiptPrinterBase.PrintMode.ZReport) {
+            if (mode == ReceiptPrinterBase.PrintMode.Report) {
                 command = "RZ";
             }
 

@@ -3,12 +3,13 @@ using System;
 
 namespace Cynero
 {
+    // The status fields a fiscal driver reads from its printer (FiscalPrinterBase.ReadStatusField).
     enum PrintMode
     {
-        Standard=0,
-        Draft,
-        Double,
-        Wide
+        LastInvoiceNumber,
+        LastCreditNoteNumber,
+        MachineNumber,
+        TaxId
     }
 
     internal struct TextPrinterValid

@@ -60,7 +60,7 @@ namespace Cynero
             {
                 // If the print spooler cannot be reached, the message is shown and an empty
                 // collection is returned, so callers loop over nothing instead of failing.
-                FenviNia.CommonHelpers.ShowOrQueueMessage("No se pudo encontrar el servicio de cola de impresión", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("No se pudo encontrar el servicio de cola de impresión", true);
                 string[] r = new string[] { };
                 return new System.Drawing.Printing.PrinterSettings.StringCollection(r);
             }

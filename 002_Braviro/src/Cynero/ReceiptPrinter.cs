@@ -44,7 +44,7 @@ namespace Cynero
         private bool barcodePrinted;
 
         internal override void Reset() { }
-        internal override void Prepare() { }
+        internal override void OpenDrawer() { }
         internal override string GetPrinterCode() { return ""; }
         internal override string GetTaxRateLabel(int index) { return index.ToString(); }
         internal override bool IsBuffered() { return true; }
@@ -108,7 +108,7 @@ namespace Cynero
             this.ShowAmounts = this.ShowDetails();
             // Configured header lines are separated by "**ENTER**" markers. The blank spacer is
             // added only when at least one header line exists.
-            string[] headerLines = FenviNia.CommonHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.NoFiscalHeaderKey), "**ENTER**");
+            string[] headerLines = FenviNia.AppHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.NoFiscalHeaderKey), "**ENTER**");
             foreach (string headerLine in headerLines)
             {
                 this.WriteLine(headerLine);
@@ -119,9 +119,9 @@ namespace Cynero
             }
             this.InvoiceNumber = invoiceNumber;
             // Later assignments win, so precedence is: void, pre-bill in fiscal mode, order,
-            // deposit, delivery note, then invoice for Double mode. Single and Triple modes get
+            // deposit, delivery note, then invoice for Invoice mode. Every other mode gets
             // "NOTA DE CRÉDITO".
-            string title = this.Mode == ReceiptPrinterBase.PrintMode.Double ? Norletia.MainForm.GetInvoiceLabel() + (this.IsCourtesy ? " DE CORTESÍA" : "") : "NOTA DE CRÉDITO";
+            string title = this.Mode == ReceiptPrinterBase.PrintMode.Invoice ? Norletia.MainForm.GetInvoiceLabel() + (this.IsCourtesy ? " DE CORTESÍA" : "") : "NOTA DE CRÉDITO";
             if (this.IsDeliveryNote)
             {
                 title = "NOTA DE ENTREGA";
@@ -177,7 +177,7 @@ namespace Cynero
             }
             // The customer name is cut into 40-character pieces, whatever the configured line
             // width.
-            System.Collections.Generic.List<string> customerLines = FenviNia.CommonHelpers.SplitIntoChunks("CLIENTE: " + customerName, 40);
+            System.Collections.Generic.List<string> customerLines = FenviNia.AppHelpers.SplitIntoChunks("CLIENTE: " + customerName, 40);
             foreach (string customerLine in customerLines)
             {
                 this.WriteLine(customerLine);
@@ -199,7 +199,7 @@ namespace Cynero
             if (this.ProxyPrinter == null)
             {
                 // Local output is split to the line width here. A proxy receives the unsplit text.
-                System.Collections.Generic.List<string> chunks = FenviNia.CommonHelpers.SplitIntoChunks(text, Norletia.MainForm.GetNoFiscalLineWidth());
+                System.Collections.Generic.List<string> chunks = FenviNia.AppHelpers.SplitIntoChunks(text, Norletia.MainForm.GetNoFiscalLineWidth());
                 foreach (string chunk in chunks)
                 {
                     this.BufferedLines.Add(chunk);
@@ -233,7 +233,7 @@ namespace Cynero
             }
             if (electronicRate == 0 || !ReportService.IsFiscalMode)
             {
-                this.WriteLine(FenviNia.CommonHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
+                this.WriteLine(FenviNia.AppHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
             }
             else
             {
@@ -328,7 +328,7 @@ namespace Cynero
                 this.RunningTotal += tax;
                 if (!ReportService.IsFiscalMode || !Norletia.MainForm.IsSettingEnabled("configPropinaFactura"))
                 {
-                    this.WriteLine(FenviNia.CommonHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
+                    this.WriteLine(FenviNia.AppHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
                 }
                 // A voluntary tip is printed only outside fiscal mode, under Nicaragua's
                 // tip-invoice setting, and when the tip is not zero.
@@ -342,7 +342,7 @@ namespace Cynero
                     {
                         this.WriteTotalLine("PROPINA VOLUNTARIA:", tip, false);
                     }
-                    // PendingTip is added to the amount printed by the next PrintPayment and
+                    // PendingTip is added to the amount printed by the next AddPayment and
                     // cleared there.
                     if (offerTip) { this.PendingTip = tip; }
                     if (Norletia.Country.GetCurrentCountry() == Norletia.Country.DominicanRepublic && Norletia.MainForm.IsSettingEnabled("askPOSPropina"))
@@ -358,7 +358,7 @@ namespace Cynero
                     if (Norletia.Country.GetCurrentCountry() == Norletia.Country.Honduras)
                     {
                         // Cents are truncated, not rounded: 125.479 prints "CON 47/100".
-                        this.WriteLine("Son L. " + FenviNia.CommonHelpers.NumberToSpanishWords(this.RunningTotal) + " CON " + (int)((RunningTotal - ((int)RunningTotal)) * 100) + "/100");
+                        this.WriteLine("Son L. " + FenviNia.AppHelpers.NumberToSpanishWords(this.RunningTotal) + " CON " + (int)((RunningTotal - ((int)RunningTotal)) * 100) + "/100");
                     }
                 }
                 if (tipAdded)
@@ -376,7 +376,7 @@ namespace Cynero
             }
             if (!ReportService.IsFiscalMode || !Norletia.MainForm.IsSettingEnabled("configPropinaFactura"))
             {
-                this.WriteLine(FenviNia.CommonHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
+                this.WriteLine(FenviNia.AppHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
             }
 
             return 0;
@@ -423,7 +423,7 @@ namespace Cynero
             if (this.itemHeaderPending)
             {
                 this.WriteLine(" ");
-                this.WriteLine((this.ProxyPrinter == null && !ShowAmounts ? "" : "CANT    ") + "DESCRIPCION" + FenviNia.CommonHelpers.RepeatChar(' ', Norletia.MainForm.GetNoFiscalLineWidth() - 19) + (this.ProxyPrinter == null && !ShowAmounts ? "   TOTAL" : ""));
+                this.WriteLine((this.ProxyPrinter == null && !ShowAmounts ? "" : "CANT    ") + "DESCRIPCION" + FenviNia.AppHelpers.RepeatChar(' ', Norletia.MainForm.GetNoFiscalLineWidth() - 19) + (this.ProxyPrinter == null && !ShowAmounts ? "   TOTAL" : ""));
                 this.WriteLine("_____________________________");
                 this.itemHeaderPending = false;
             }
@@ -477,7 +477,7 @@ namespace Cynero
             {
                 this.WriteLine(code);
             }
-            List<string> wrappedLines = FenviNia.CommonHelpers.WrapText(description, 28);
+            List<string> wrappedLines = FenviNia.AppHelpers.WrapText(description, 28);
             for (int line = 0; line < wrappedLines.Count; line++)
             {
                 this.WriteLine(wrappedLines[line]);
@@ -511,7 +511,7 @@ namespace Cynero
             return true;
         }
 
-        internal override bool PrintPayment(ReceiptPrinterBase.PaymentMethod method, string reference, decimal amount)
+        internal override bool AddPayment(ReceiptPrinterBase.PaymentMethod method, string reference, decimal amount)
         {
             // Same skip rule as WriteTotals, but this reports success.
             if (!this.IsCourtesy && this.ProxyPrinter != null && !this.IsDeliveryNote && !ShowAmounts)
@@ -559,10 +559,10 @@ namespace Cynero
             {
                 try
                 {
-                    // With "doCopy" enabled, 2 copies are printed, except in Single mode, which
+                    // With "doCopy" enabled, 2 copies are printed, except in Report mode, which
                     // always prints one.
                     int copies = Norletia.MainForm.IsSettingEnabled("doCopy") ? 2 : 1;
-                    if (this.Mode == PrintMode.Single)
+                    if (this.Mode == PrintMode.Report)
                     {
                         copies = 1;
                     }
@@ -591,7 +591,7 @@ namespace Cynero
 
         internal void PrintTrailer()
         {
-            string[] footerLines = FenviNia.CommonHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.NoFiscalFooterKey), "**ENTER**");
+            string[] footerLines = FenviNia.AppHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.NoFiscalFooterKey), "**ENTER**");
             this.WriteLine(" ");
             foreach (string footerLine in footerLines)
             {
@@ -644,7 +644,7 @@ namespace Cynero
             }
             if (Iris.CurrencyRates.currentRateIndex != -1 && Iris.CurrencyRates.rateDescriptions.Count != 0)
             {
-                this.WriteLine(FenviNia.CommonHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
+                this.WriteLine(FenviNia.AppHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
                 this.WriteLine("TASA CAMBIO: " + Iris.CurrencyRates.rateDescriptions[Iris.CurrencyRates.currentRateIndex]);
             }
             this.PrintTrailer();
@@ -730,20 +730,20 @@ namespace Cynero
             }
         }
 
-        internal override bool IsAvailable()
+        internal override bool EjectPaper()
         {
             return true;
         }
 
-        internal override bool SetMode(ReceiptPrinterBase.PrintMode mode, string text)
+        internal override bool ReprintDocument(ReceiptPrinterBase.PrintMode mode, string number)
         {
             return true;
         }
 
-        internal override bool IsOnline()
+        internal override bool ClosePrinter()
         {
-            // Without a proxy the printer is always treated as online.
-            return this.ProxyPrinter == null || this.ProxyPrinter.IsOnline();
+            // Closes the proxy printer, if there is one.
+            return this.ProxyPrinter == null || this.ProxyPrinter.ClosePrinter();
         }
 
         internal override bool SupportsCut()
@@ -766,7 +766,7 @@ namespace Cynero
             return "";
         }
 
-        internal override string GetPrinterName()
+        internal override string GetSerialNumber()
         {
             return "PRINTER-TESTER";
         }

@@ -14,11 +14,16 @@ namespace Cynero
     /// </summary>
     internal abstract class ReceiptPrinterBase : ReportService
     {
+        /// <summary>
+        /// The kind of document: Report (cash or day close), Invoice, CreditNote, and FiscalCredit
+        /// (crédito fiscal), which some drivers can reprint.
+        /// </summary>
         internal enum PrintMode
         {
-            Single,
-            Double,
-            Triple
+            Report,
+            Invoice,
+            CreditNote,
+            FiscalCredit
         }
 
         internal enum PaymentMethod
@@ -28,7 +33,9 @@ namespace Cynero
             Check,
             Credit,
             Debit,
-            Deposit
+            Deposit,
+            Transfer,
+            Other
         }
 
         internal bool Flag1;
@@ -74,29 +81,49 @@ namespace Cynero
         // Glb Descuento Pie
         internal FiscalTotals Pricing;
 
+        // Layout and capabilities that PrintInvoice asks of a driver.
+        internal bool IsSingleAddressLine;
+        internal bool IsWideFormat;
+        internal bool SkipZeroLines;
+        internal bool PricesIncludeTax;
+        internal bool SuppressTips;
+        // The drawer opens with an invoice when both are set.
+        internal bool OpenDrawerOnPrint = true;
+        internal bool SupportsDuplicate = true;
+        internal bool IsCorrelativePrinter;
+        // A pre-close (cash close that is not final).
+        internal bool IsPartial;
+
+        // Deposits: the amount deposited now, earlier deposits, the lines a deposit receipt prints;
+        // the amount already paid
+        internal decimal DepositAmount;
+        internal decimal PreviousDeposits;
+        internal int DepositItemCount;
+        internal decimal PrepaidAmount;
+
         internal abstract bool IsReady(string name);
         internal abstract string GetPrinterCode();
         internal abstract void Reset();
         internal abstract string GetTaxRateLabel(int index);
-        internal abstract void Prepare();
+        internal abstract void OpenDrawer();
         internal abstract bool PrintHeader(string customerName, string customerTaxId, string text3, string referenceNumber, DateTime date, string text6, string invoiceNumber, bool flag1, bool flag2);
         internal abstract void WriteLine(string text);
         internal abstract bool PrintItem(string code, string[] descriptionParts, System.Collections.Generic.List<string> serials, decimal price, decimal discount, decimal quantity, string unit, decimal taxRate, string extra);
-        internal abstract bool PrintPayment(PaymentMethod method, string reference, decimal amount);
+        internal abstract bool AddPayment(PaymentMethod method, string reference, decimal amount);
         internal abstract bool CloseDocument();
         internal abstract bool OpenPrinter2();
         internal abstract void ForwardLine(string text);
         internal abstract void PrintDocument();
-        internal abstract bool IsAvailable();
+        internal abstract bool EjectPaper();
         internal abstract bool SupportsCut();
         internal abstract bool SupportsBarcode();
         internal abstract bool IsBuffered();
         internal abstract decimal WriteTotals(decimal discount, decimal subtotal, decimal tax, decimal tip, bool serviceOnly, decimal electronicRate);
-        internal abstract bool SetMode(PrintMode mode, string text);
-        internal abstract bool IsOnline();
+        internal abstract bool ReprintDocument(PrintMode mode, string number);
+        internal abstract bool ClosePrinter();
         internal abstract string GetTrailerText();
         internal abstract string GetSubtitle();
-        internal abstract string GetPrinterName();
+        internal abstract string GetSerialNumber();
 
         /// <summary>
         /// Amounts are hidden only when all of these hold: totals are not printed yet, the country
@@ -126,7 +153,7 @@ namespace Cynero
             int index = (int)ReferenceData.IvaRates.IndexOf(rate);
             if (index < 0)
             {
-                FenviNia.CommonHelpers.ReportMessage("Tasa inválida: " + rate, true);
+                FenviNia.AppHelpers.ReportMessage("Tasa inválida: " + rate, true);
                 return 0;
             }
             return index;

@@ -27,7 +27,7 @@ namespace Cynero
         {
         }
 
-        internal override void OpenCashDrawer()
+        internal override void OpenDrawer()
         {
         }
 
@@ -77,7 +77,7 @@ namespace Cynero
             this.customerName = name;
             // Expects "id:correlative"; when no second part is present the correlative prints as
             // ERROR.
-            string[] parts = FenviNia.CommonHelpers.SplitNonEmpty(idAndCorrelative, ":");
+            string[] parts = FenviNia.AppHelpers.SplitNonEmpty(idAndCorrelative, ":");
             this.customerId = parts[0];
             this.correlative = parts.Length == 1 ? "ERROR" : parts[1];
             this.address = customerAddress;
@@ -131,11 +131,11 @@ namespace Cynero
                 // the last receipt takes what is left, so rounding never loses a cent. Example:
                 // discount 10, total 90, subtotals 60 and 40 give round(10*60/100)=6, and the last
                 // receipt gets 4.
-                decimal share = remaining == 1 ? discount : Math.Round((discount * printer.Subtotal) / (total + discount), 2);
+                decimal share = remaining == 1 ? discount : Math.Round((discount * printer.RunningTotal) / (total + discount), 2);
                 discount -= share;
 
-                printer.Pricing.Distribute(share, printer.Subtotal - share);
-                printer.WriteTotals(share, printer.Subtotal - share, printer.Pricing.SumTaxes(), amount, flag, other);
+                printer.Pricing.Distribute(share, printer.RunningTotal - share);
+                printer.WriteTotals(share, printer.RunningTotal - share, printer.Pricing.SumTaxes(), amount, flag, other);
                 index++;
             }
 
@@ -170,9 +170,9 @@ namespace Cynero
                 int remaining = this.printers.Count - index;
                 if (amount > new decimal(0))
                 {
-                    if (printer.Subtotal > new decimal(0) || remaining == 1)
+                    if (printer.RunningTotal > new decimal(0) || remaining == 1)
                     {
-                        decimal part = printer.Subtotal > amount || remaining == 1 ? amount : printer.Subtotal;
+                        decimal part = printer.RunningTotal > amount || remaining == 1 ? amount : printer.RunningTotal;
                         amount -= part;
                         if (part > new decimal(0))
                         {
@@ -185,13 +185,13 @@ namespace Cynero
             return true;
         }
 
-        internal override bool CloseReceipt()
+        internal override bool CloseDocument()
         {
             bool closed = true;
             foreach (ReceiptPrinter printer in this.printers)
             {
                 // With &&, once one receipt fails to close, the receipts after it are not closed.
-                closed = closed && printer.CloseReceipt();
+                closed = closed && printer.CloseDocument();
             }
             return closed;
         }
@@ -201,12 +201,12 @@ namespace Cynero
             return true;
         }
 
-        internal override bool Reprint(ReceiptPrinterBase.PrintMode mode, string number)
+        internal override bool ReprintDocument(ReceiptPrinterBase.PrintMode mode, string number)
         {
             return true;
         }
 
-        internal override bool ClosePort()
+        internal override bool ClosePrinter()
         {
             return true;
         }
@@ -231,7 +231,7 @@ namespace Cynero
             return "";
         }
 
-        internal override string GetFooterText()
+        internal override string GetSerialNumber()
         {
             return "";
         }

@@ -19,7 +19,7 @@ namespace Cynero
             return true;
         }
 
-        internal override bool Close()
+        internal override bool PrintCopies()
         {
             this.writer.Close();
             return true;

@@ -16,9 +16,9 @@ namespace Cynero
 
         internal override void Reset() { }
 
-        internal override bool IsFiscalReceiptOpen() { return true; }
+        internal override bool EjectPaper() { return true; }
 
-        internal override void PrintSubtotal() { }
+        internal override void OpenDrawer() { }
 
         internal override string GetTaxRateLabel(int value) { return ""; }
 
@@ -51,7 +51,7 @@ namespace Cynero
             if (strs.Length == 0) { return true; }
             if (strs[0] == "") { return true; }
 
-            string cadena_final = CommonHelpers.JoinStrings(strs, "\u001c");
+            string cadena_final = AppHelpers.JoinWith(strs, "\u001c");
 
             HasarDriver.Enviar(cadena_final);
             return CheckFiscalStatus();
@@ -65,9 +65,9 @@ namespace Cynero
             if (strs.Length == 0) { return true; }
             if (strs[0] == "") { return true; }
 
-            string cadena_final = "@" + CommonHelpers.JoinStrings(strs, "|");
+            string cadena_final = "@" + AppHelpers.JoinWith(strs, "|");
 
-            CommonHelpers.ReportMessage(cadena_final, true);
+            AppHelpers.ReportMessage(cadena_final, true);
 
             HasarDriver.Enviar(cadena_final);
             return CheckFiscalStatus();
@@ -80,13 +80,13 @@ namespace Cynero
             return base.PrintHeader(type, clientID, clientName, clientAddress, fecha, rezonSocialFiscal, rucFiscal, IsCreditDoc, isCCF);
         }
 
-        internal override bool PrintLineItem(string cod, string[] Nm, List<string> series, decimal Price, decimal pDesc, decimal quantDev, string CodImpIva, decimal alicuota, string pDescDesc)
+        internal override bool PrintItem(string cod, string[] Nm, List<string> series, decimal Price, decimal pDesc, decimal quantDev, string CodImpIva, decimal alicuota, string pDescDesc)
         {
 
 
             for (int i = 2; i < 10; i++)
             {
-                if (!CommonHelpers.IsNullOrBlank(Nm[i])) { Nm[1] += Nm[i]; }
+                if (!AppHelpers.IsNullOrEmpty(Nm[i])) { Nm[1] += Nm[i]; }
 
             }
 
@@ -122,15 +122,15 @@ namespace Cynero
             return base.AddPayment(hf, serieFiscal, FinalAmount);
         }
 
-        internal override bool CloseFiscalReceipt()
+        internal override bool CloseDocument()
         {
-            return base.CloseFiscalReceipt();
+            return base.CloseDocument();
         }
 
-        internal override bool FinishReceipt(ReceiptPrinterBase.PrintMode mode, string text)
+        internal override bool ReprintDocument(ReceiptPrinterBase.PrintMode mode, string text)
         {
 
-            CommonHelpers.ShowOrQueueMessage("", true);
+            AppHelpers.ShowOrDeferMessage("", true);
 
             return true;
         }
@@ -157,7 +157,7 @@ namespace Cynero
 
         internal override string GetPrinterCode() { return ""; }
 
-        internal override void PrintSubtotal()
+        internal override void OpenDrawer()
         {
             fp.AddDataField((char)7 + "" + (char)7);
             fp.AddDataField((char)0 + "" + (char)1);
@@ -223,7 +223,7 @@ namespace Cynero
         }//fin metodo
 
 
-        internal override string QueryPrinterInfo()
+        internal override string GetSerialNumber()
         {
 
             fp.AddDataField((char)0 + "" + (char)5);
@@ -292,7 +292,7 @@ namespace Cynero
             
             }
 
-            List<string> flCadena = CommonHelpers.SplitIntoChunks(extraDesc, 30);
+            List<string> flCadena = AppHelpers.SplitIntoChunks(extraDesc, 30);
 
             for (int add = 0; add < 4; add++) { flCadena.Add(""); }
 
@@ -336,7 +336,7 @@ namespace Cynero
                 for (int idx = 0; idx < 500; idx++)
                 {
 
-                    decimal valueDisc = Pricing.Discounts[idx];
+                    decimal valueDisc = Pricing.BaseAmounts[idx];
                     if (valueDisc != 0)
                     {
 
@@ -363,7 +363,7 @@ namespace Cynero
             return fp.SendCommand();
         }
 
-        internal override bool CloseFiscalReceipt()
+        internal override bool CloseDocument()
         {
 
             fp.AddDataField((char)10 + "" + (char)6);
@@ -378,7 +378,7 @@ namespace Cynero
 
             fp.SendCommand();
 
-            if (Mode == ReceiptPrinterBase.PrintMode.BRAVIRO_EPSON_01)
+            if (Mode == ReceiptPrinterBase.PrintMode.CreditNote)
             {
                 this.InvoiceNumber = fp.GetExtraField(18);
             }
@@ -390,10 +390,10 @@ namespace Cynero
             return retVal;
         }
 
-        internal override bool IsFiscalReceiptOpen() { return true; }
+        internal override bool EjectPaper() { return true; }
 
         
-        internal override bool FinishReceipt(ReceiptPrinterBase.PrintMode mode, string text)
+        internal override bool ReprintDocument(ReceiptPrinterBase.PrintMode mode, string text)
         {
 
 

@@ -34,8 +34,8 @@ namespace Cynero
 
         internal void DispatchOrder(Documents.ItemLineList lines, bool cancelled)
         {
-            DbConnection connection = cancelled ? CommonHelpers.ConnectToDefault() : null;
-            string batchId = CommonHelpers.RandomChars(36, 'A', 'Z');
+            DbConnection connection = cancelled ? AppHelpers.GetSqlConnection() : null;
+            string batchId = AppHelpers.RandomChars(36, 'A', 'Z');
             Documents.OrderDocument pegasusDocument = null;
             Dictionary<string, Documents.OrderDocument> documentsByPrinter = (Norletia.MainForm.IsSettingEnabled("saintFmtComanda") && !cancelled) ? new Dictionary<string, Documents.OrderDocument>() : null;
 
@@ -114,7 +114,7 @@ namespace Cynero
                             {
                                 prefix = ((int)line.Quantity).ToString() + " x ";
                             }
-                            string[] descriptionLines = CommonHelpers.SplitNonEmpty(line.Description, "\n");
+                            string[] descriptionLines = AppHelpers.SplitNonEmpty(line.Description, "\n");
                             string firstLine = (descriptionLines.Length == 0) ? "" : descriptionLines[0];
                             printer.Commands.Add(prefix + firstLine);
                             for (int i = 1; i < descriptionLines.Length; i++)
@@ -146,7 +146,7 @@ namespace Cynero
                     {
                         Braviro.CancelledItemsTable.InsertCancelledItem(connection, line.ProductCode, document.TableId, line.Quantity, document.Series.Key, Norletia.MainForm.ReadConfigValue("useEsta"), document.Series.Alias, line.Description);
                     }
-                    line.Hint = CommonHelpers.JoinStrings(printerNames, ",");
+                    line.Hint = AppHelpers.JoinWith(printerNames, ",");
                 }
             }
             if (connection != null)
@@ -183,11 +183,11 @@ namespace Cynero
                     Documents.InvoiceRecorder pegasusRecorder = new Documents.InvoiceRecorder(pegasusDocument);
                     if (document.SeatNames != null)
                     {
-                        pegasusRecorder.SaveAndPrint(true, document.TableId + ";" + document.SeatNames.Count, "" + CommonHelpers.SecondsSinceEpoch2000());
+                        pegasusRecorder.SaveAndPrint(true, document.TableId + ";" + document.SeatNames.Count, "" + AppHelpers.GetUnixTimeNow());
                     }
                     else
                     {
-                        pegasusRecorder.SaveAndPrint(true, "0;0", "" + CommonHelpers.SecondsSinceEpoch2000());
+                        pegasusRecorder.SaveAndPrint(true, "0;0", "" + AppHelpers.GetUnixTimeNow());
                     }
                 }
             }
@@ -195,7 +195,7 @@ namespace Cynero
 
         private void AppendWrapped(PrinterEntry printer, string text)
         {
-            List<string> chunks = CommonHelpers.SplitIntoChunks(text, Norletia.MainForm.GetNoFiscalComandaWidth());
+            List<string> chunks = AppHelpers.SplitIntoChunks(text, Norletia.MainForm.GetNoFiscalComandaWidth());
             
             foreach (string chunk in chunks)
             {
@@ -222,7 +222,7 @@ namespace Cynero
                     AppendWrapped(printer, " ");
                     AppendWrapped(printer, "CLIENTE: " + document.CurrentCustomer.Name);
                     AppendWrapped(printer, "TELEFONO: " + document.CurrentCustomer.Phone);
-                    string[] addressLines = CommonHelpers.SplitNonEmpty(document.CurrentCustomer.Address, "»");
+                    string[] addressLines = AppHelpers.SplitNonEmpty(document.CurrentCustomer.Address, "»");
                     if (addressLines.Length >= 1)
                     {
                         addressLines[0] = "DIRECCION: " + addressLines[0];
@@ -249,7 +249,7 @@ namespace Cynero
                     }
                     catch
                     {
-                        CommonHelpers.ShowOrQueueMessage("Error al imprimir una comanda", true);
+                        AppHelpers.ShowOrDeferMessage("Error al imprimir una comanda", true);
                     }
                 }
             }

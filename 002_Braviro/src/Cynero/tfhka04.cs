@@ -4,6 +4,7 @@ namespace Cynero {
     internal abstract class LegacyTfhkaDriverBase : FiscalPrinterBase {
         private TFHKADIR.Tfhka LegacyDriver;
         private bool StatusLoaded;
+        internal bool OutOfPaper;
 
         protected LegacyTfhkaDriverBase() {
         }
@@ -98,7 +99,7 @@ namespace Cynero {
 
     internal class ConfiguredLengthDriver : LegacyTfhkaGenericDriver {
         internal ConfiguredLengthDriver() {
-            this.UsesConfiguredLength = true;
+            this.IsWideFormat = true;
         }
 
         internal override bool PrintHeader(string customerName, string customerId, string extraInfo, string referenceNumber, DateTime referenceDate, string referenceSerial, string printerOption, bool openDrawer, bool alternateDocument) {

@@ -115,7 +115,7 @@ namespace Cynero
 			bool fastFood = Norletia.MainForm.IsSettingEnabled(Norletia.MainForm.ConfigFastFoodKey);
 			if (!fastFood)
 			{
-				this.FullServiceMode = true;
+				this.SuppressTips = true;
 			}
 			this.ModelCommand = "PJ320" + (fastFood ? "0" : "1");
 			this.RecordPrefix = "iR0";
@@ -287,6 +287,19 @@ namespace Cynero
 
 	internal class HasarPrinterDriver : ReceiptPrinterBase
 	{
+		/// <summary>
+		/// true drives the PR II E model ("Hasar"), false the 1120. The control's status events add
+		/// to StatusText, which GetPrinterCode reports.
+		/// </summary>
+		internal HasarPrinterDriver(bool modelPrIIE)
+		{
+			this.HasarDriver = new FiscalPrinterLibPA.HASAR_PAClass();
+			this.PrinterModel = modelPrIIE ? ModelosDeImpresoras.FiscalPR_IIE : ModelosDeImpresoras.FiscalP1120;
+			this.HasarDriver.ErrorImpresora += this.OnPrinterStatus;
+			this.HasarDriver.ErrorFiscal += this.OnFiscalStatus;
+			this.HasarDriver.ImpresoraNoResponde += this.OnNoResponse;
+		}
+
 		internal override void Reset()
 		{
 		}
@@ -366,7 +379,7 @@ namespace Cynero
 			return result;
 		}
 
-		internal override string GetMachineNumber()
+		internal override string GetSerialNumber()
 		{
 			object unused = null;
 			object value = null;
@@ -386,7 +399,7 @@ namespace Cynero
 				{
 				}
 			}
-			this.SkipZeroes = true;
+			this.SkipZeroLines = true;
 			this.StatusOk = true;
 			DocumentosFiscales documentosFiscales;
 			if (this.Mode == ReceiptPrinterBase.PrintMode.CreditNote)
@@ -398,7 +411,7 @@ namespace Cynero
 				documentosFiscales = DocumentosFiscales.TiqueteFiscal;
 			}
 			int lineIndex = 1;
-			foreach (string chunk in FenviNia.CommonHelpers.SplitIntoChunks(FenviNia.CommonHelpers.JoinStrings(this.PrintLines, "; "), 45))
+			foreach (string chunk in FenviNia.AppHelpers.SplitIntoChunks(FenviNia.AppHelpers.JoinWith(this.PrintLines, "; "), 45))
 			{
 				this.HasarDriver.set_DatosAdicionalesComprador(lineIndex++, chunk);
 				if (lineIndex == 6)
@@ -433,7 +446,7 @@ namespace Cynero
 			this.HasarDriver.DescripcionesLargas = true;
 			for (int i = 2; i < 10; i++)
 			{
-				if (!FenviNia.CommonHelpers.IsNullOrBlank(descriptionLines[i]))
+				if (!FenviNia.AppHelpers.IsNullOrEmpty(descriptionLines[i]))
 				{
 					descriptionLines[1] = descriptionLines[1] + descriptionLines[i];
 				}
@@ -457,7 +470,7 @@ namespace Cynero
 			}
 			else
 			{
-				foreach (string chunk in FenviNia.CommonHelpers.SplitIntoChunks(descriptionLines[1], 36))
+				foreach (string chunk in FenviNia.AppHelpers.SplitIntoChunks(descriptionLines[1], 36))
 				{
 					this.HasarDriver.ImprimirTextoFiscal(chunk);
 					lineCount++;
@@ -492,7 +505,7 @@ namespace Cynero
 			return result;
 		}
 
-		internal override bool PrintPayment(ReceiptPrinterBase.PaymentMethod method, string description, decimal amount)
+		internal override bool AddPayment(ReceiptPrinterBase.PaymentMethod method, string description, decimal amount)
 		{
 			MediosDePago medios = MediosDePago.ODS;
 			if (method == ReceiptPrinterBase.PaymentMethod.Card)
@@ -515,7 +528,7 @@ namespace Cynero
 			return true;
 		}
 
-		internal override bool CloseFiscalDocument()
+		internal override bool CloseDocument()
 		{
 			this.HasarDriver.CerrarComprobanteFiscal(TiposDeOperacion.Abrir);
 			if (this.Mode == ReceiptPrinterBase.PrintMode.Invoice)
@@ -529,7 +542,7 @@ namespace Cynero
 			return true;
 		}
 
-		internal override bool CheckStatus()
+		internal override bool EjectPaper()
 		{
 			return this.CheckFiscalStatus();
 		}
@@ -551,9 +564,9 @@ namespace Cynero
 			return !this.HasarDriver.HuboErrorFiscal && !this.HasarDriver.HuboErrorMecanico && !this.HasarDriver.HuboFaltaPapel && this.StatusOk;
 		}
 
-		internal override bool ReprintDocuments(ReceiptPrinterBase.PrintMode mode, string number)
+		internal override bool ReprintDocument(ReceiptPrinterBase.PrintMode mode, string number)
 		{
-			FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+			FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 			return this.CheckFiscalStatus();
 		}
 

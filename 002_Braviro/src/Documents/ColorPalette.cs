@@ -46,7 +46,7 @@ namespace Documents {
                     rgb[j] = rgb[j] * rgb[j];
                 }
 
-                int s = FenviNia.CommonHelpers.MaxValue(rgb);
+                int s = FenviNia.AppHelpers.MaxValue(rgb);
 
                 int max_ = ((ic / 6) % 2 == 1 ? 150 : 220);
                 max_ -= (ic / 12) * 25;

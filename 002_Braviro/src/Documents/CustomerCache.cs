@@ -36,7 +36,7 @@ namespace Documents
             }
             // With onlyToday, only customers whose FechaE falls on the server's current day are
             // read; rows with a null FechaE are excluded.
-            System.Data.DataTable secDt = FenviNia.CommonHelpers.QueryTable(connection, "SELECT s.CodClie as Code, s.Descrip as Name, s.DiasCred, (s.Direc1 + s.Direc2) as Direc, s.DirDomicilio, s.CarnetDescuento, s.Telef, s.TipoPVP as Precio, s.TipoCli, s.Descto, s.ID3, s.Email, s.Saldo, s.EsCredito FROM SACLIE s WITH (NOLOCK) WHERE s.Activo = 1 " + (onlyToday ? "AND ISNULL(s.FechaE, 0)!=0 AND DATEDIFF(DAY, s.FechaE, GETDATE()) = 0 " : ""));
+            System.Data.DataTable secDt = FenviNia.AppHelpers.GetDataTable(connection, "SELECT s.CodClie as Code, s.Descrip as Name, s.DiasCred, (s.Direc1 + s.Direc2) as Direc, s.DirDomicilio, s.CarnetDescuento, s.Telef, s.TipoPVP as Precio, s.TipoCli, s.Descto, s.ID3, s.Email, s.Saldo, s.EsCredito FROM SACLIE s WITH (NOLOCK) WHERE s.Activo = 1 " + (onlyToday ? "AND ISNULL(s.FechaE, 0)!=0 AND DATEDIFF(DAY, s.FechaE, GETDATE()) = 0 " : ""));
             if (secDt == null)
             {
                 return;

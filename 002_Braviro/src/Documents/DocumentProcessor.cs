@@ -37,7 +37,7 @@ namespace Documents
             Serials = new SerialTracker(cn, ubicSerials);
             Items = new ProductCatalog(cn, this, IsChild, ubicSerials, cantidad_dias, false);
 
-            object mValor = CommonHelpers.QueryFirstRow(cn, "SELECT  s.ValueInt FROM SACORRELSIS s  WITH (NOLOCK) WHERE FieldName = 'LenCorrel'")["ValueInt"];
+            object mValor = AppHelpers.GetFirstRow(cn, "SELECT  s.ValueInt FROM SACORRELSIS s  WITH (NOLOCK) WHERE FieldName = 'LenCorrel'")["ValueInt"];
 
             // The row must exist and ValueInt must box an int. Any other type, or DBNull, makes
             // the cast throw.
@@ -57,7 +57,7 @@ namespace Documents
             // listed twice makes Add throw.
             if (MainForm.IsSettingEnabled("useAltDepo"))
             {
-                dt = CommonHelpers.QueryTable(cn, sSql);
+                dt = AppHelpers.GetDataTable(cn, sSql);
 
                 if (dt != null)
                 {

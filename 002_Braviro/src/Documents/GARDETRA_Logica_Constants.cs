@@ -89,14 +89,14 @@ namespace Documents
         // Obtener información de cuenta del cliente
         internal void LoadFromDatabase()
         {
-            DbConnection n_obj_Conexion = FenviNia.CommonHelpers.ConnectToDefault();
+            DbConnection n_obj_Conexion = FenviNia.AppHelpers.GetSqlConnection();
             // Without a connection, every field keeps its current value.
             if (n_obj_Conexion == null)
             {
                 return;
             }
 
-            System.Data.DataRow n_obj_Fila = FenviNia.CommonHelpers.QueryFirstRow(n_obj_Conexion, "SELECT s.PagosA, s.Saldo, s.LimiteCred, s.Email, s.Descrip, (s.Direc1 + s.Direc2) as Direc, s.DirDomicilio, s.CarnetDescuento, s.DiasCred  FROM SACLIE s WITH (NOLOCK) WHERE Activo = 1 AND CodClie=" + FenviNia.CommonHelpers.ToSqlLiteral(this.CustomerCode));
+            System.Data.DataRow n_obj_Fila = FenviNia.AppHelpers.GetFirstRow(n_obj_Conexion, "SELECT s.PagosA, s.Saldo, s.LimiteCred, s.Email, s.Descrip, (s.Direc1 + s.Direc2) as Direc, s.DirDomicilio, s.CarnetDescuento, s.DiasCred  FROM SACLIE s WITH (NOLOCK) WHERE Activo = 1 AND CodClie=" + FenviNia.AppHelpers.QuoteSql(this.CustomerCode));
             // Amounts are reset before the lookup. An inactive or unknown code therefore leaves
             // zeros, while Name and the other text fields keep their old values.
             this.Balance = 0;
@@ -145,13 +145,13 @@ namespace Documents
         {
             // Per-product and per-service taxes with Code and Tax columns, the same layout
             // CreateTaxTable builds.
-            ProductTaxes = FenviNia.CommonHelpers.QueryTable(n_obj_Conexion, "SELECT s.CodProd as Code, s.Monto as Tax FROM SATAXPRD s WITH (NOLOCK)");
-            ServiceTaxes = FenviNia.CommonHelpers.QueryTable(n_obj_Conexion, "SELECT s.CodServ as Code, s.Monto as Tax FROM SATAXSRV s WITH (NOLOCK)");
+            ProductTaxes = FenviNia.AppHelpers.GetDataTable(n_obj_Conexion, "SELECT s.CodProd as Code, s.Monto as Tax FROM SATAXPRD s WITH (NOLOCK)");
+            ServiceTaxes = FenviNia.AppHelpers.GetDataTable(n_obj_Conexion, "SELECT s.CodServ as Code, s.Monto as Tax FROM SATAXSRV s WITH (NOLOCK)");
 
             // Fills the static IvaRates, which is shared by all instances.
             LoadVatRates(n_obj_Conexion);
 
-            System.Data.DataTable Palbi = FenviNia.CommonHelpers.QueryTable(n_obj_Conexion, "SELECT s.MtoTax, s.Descrip, s.CodTaxs, s.TipoIVA FROM SATAXES s  WITH (NOLOCK)");
+            System.Data.DataTable Palbi = FenviNia.AppHelpers.GetDataTable(n_obj_Conexion, "SELECT s.MtoTax, s.Descrip, s.CodTaxs, s.TipoIVA FROM SATAXES s  WITH (NOLOCK)");
             for (int i = 0; i < Palbi.Rows.Count; i++)
             {
                 string code = Palbi.Rows[i]["CodTaxs"].ToString();
@@ -176,7 +176,7 @@ namespace Documents
             IvaRates.Add(0);
             for (int i = 1; i < 6; i++)
             {
-                System.Data.DataRow row = FenviNia.CommonHelpers.QueryFirstRow(n_obj_Conexion, "SELECT s.MtoTax FROM SATAXES s  WITH (NOLOCK) WHERE s.MtoTax <> 0 AND s.TipoIVA = " + i);
+                System.Data.DataRow row = FenviNia.AppHelpers.GetFirstRow(n_obj_Conexion, "SELECT s.MtoTax FROM SATAXES s  WITH (NOLOCK) WHERE s.MtoTax <> 0 AND s.TipoIVA = " + i);
 
                 if (row != null)
                 {

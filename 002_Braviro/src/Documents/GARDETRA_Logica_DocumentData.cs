@@ -335,7 +335,7 @@ namespace Documents
             }
 
             // Empty text gives three null entries; otherwise the text is split on "///".
-            Components = n_str_Componentes == "" ? new string[3] : FenviNia.CommonHelpers.SplitNonEmpty(n_str_Componentes, "///");
+            Components = n_str_Componentes == "" ? new string[3] : FenviNia.AppHelpers.SplitNonEmpty(n_str_Componentes, "///");
 
             PriceTiers = new decimal[4];
             for (int n_int_i = 1; n_int_i <= 3; n_int_i++)
@@ -559,7 +559,7 @@ namespace Documents
             if (Gift != null)
             {
                 // Returns true after the message so the caller stops the change.
-                FenviNia.CommonHelpers.ShowOrQueueMessage("Para modificar este item (" + ProductCode + "), remueva el regalo COMO", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("Para modificar este item (" + ProductCode + "), remueva el regalo COMO", true);
                 return true;
             }
             return false;

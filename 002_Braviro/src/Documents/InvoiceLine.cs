@@ -102,7 +102,7 @@ namespace Documents {
                     if (available < quantity) {
                         quantity = available;
                         if (silent == false) {
-                            FenviNia.CommonHelpers.ShowOrQueueMessage("Cantidad ajustada para productos disponibles en el lote '" + lot.lotNumber + "'. Para anexar el siguiente lote, adicione un nuevo item", true);
+                            FenviNia.AppHelpers.ShowOrDeferMessage("Cantidad ajustada para productos disponibles en el lote '" + lot.lotNumber + "'. Para anexar el siguiente lote, adicione un nuevo item", true);
                         }
                     }
                     SelectedLotLimit = lot.cost;

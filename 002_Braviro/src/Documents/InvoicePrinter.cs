@@ -30,12 +30,12 @@ namespace Documents
 		{
 			if (Iris.ReportService.IsCompactMode)
 			{
-				doc.Config.brm();
+				doc.Config.PrintPrinters();
 				return;
 			}
 
 			if (doc.IsCancelled)
-				doc.Config.brm();
+				doc.Config.PrintPrinters();
 
 			FiscalPrinter.PrintPreAccount(doc);
 		}
@@ -43,7 +43,7 @@ namespace Documents
 		void CloseConfig(OrderDocument doc)
 		{
 			if (doc.Config != null)
-				doc.Config.brm();
+				doc.Config.PrintPrinters();
 		}
 
 		static bool PrintFiscal(OrderDocument doc, string reportName)
@@ -59,7 +59,7 @@ namespace Documents
 
 			if (!FiscalPrinter.PrintInvoice(doc))
 			{
-				CommonHelpers.ShowOrQueueMessage("", true);
+				AppHelpers.ShowOrDeferMessage("", true);
 				PendingQueryCache.RemoveLastSet();
 				return false;
 			}
@@ -95,9 +95,9 @@ namespace Documents
 		{
 			// Declarar variables locales
 			OrderDocument curDoc = this.document;
-			CommonHelpers.IsMessageDeferred = true;
+			AppHelpers.DeferMessages = true;
 
-			CommonHelpers.UseDotDecimalCulture();
+			AppHelpers.SetInvariantCulture();
 
 			// Facturas / NC / Devoluciones 
 			// determina e imprime repostes
@@ -126,7 +126,7 @@ namespace Documents
 				// Si es un reimpresion no vuelve a generar correlativo
 				if (curDoc.LoadedDocument == "" || !curDoc.IsTicketKind())
 					if ((curDoc.LoadedDocument = PendingQueryCache.LoadCorrelative(ss)) == "")
-						CommonHelpers.AppendTimelineLog("No se pudo obtener Correlativo Tipo " + ss);
+						AppHelpers.LogToTimeline("No se pudo obtener Correlativo Tipo " + ss);
 
 				if (curDoc.LoadedDocument != "")
 				{
@@ -193,7 +193,7 @@ namespace Documents
 			Norletia.NorletiaCur.ReleaseThreadPointer();
 			isPrinting = false;
 			waitForSubmit = false;
-			CommonHelpers.IsMessageDeferred = false;
+			AppHelpers.DeferMessages = false;
 
 		}
 
@@ -207,7 +207,7 @@ namespace Documents
 			}
 			catch (System.Exception ex)
 			{
-				CommonHelpers.ShowOrQueueMessage("Error al imprimir reporte Saint: " + ex.Message, true);
+				AppHelpers.ShowOrDeferMessage("Error al imprimir reporte Saint: " + ex.Message, true);
 			}
 		}
 	}

@@ -87,14 +87,14 @@ namespace Documents
 						}
 						if (current > last && last != -1)
 						{
-							CommonHelpers.ShowOrQueueMessage("El correlativo especial actual supera el rango asignado", true);
+							AppHelpers.ShowOrDeferMessage("El correlativo especial actual supera el rango asignado", true);
 						}
 						else
 						{
 							this.Context.Observations = MainForm.ReadConfigValue(MainForm.SpecCorrelPrefixKey) + ReportService.PadNumber(current, 6);
 							current++;
 							MainForm.WriteConfigPair(MainForm.SpecCorrelCurrentKey, "" + current);
-							MainForm.ActivateLicense(CommonHelpers.DatabaseCode);
+							MainForm.ActivateLicense(AppHelpers.PrimaryCode);
 						}
 					}
 				}
@@ -167,14 +167,14 @@ namespace Documents
 			this.statement.SetValue("Cambio", this.Context.Overpayment);
 			this.statement.SetValue("Monto", this.Context.GrossTotal);
 			this.statement.SetValue("Cortesia", this.Context.PendingAmount);
-			this.statement.SetValue("CodVend", this.Context.DefaultSeries.Code);
+			this.statement.SetValue("CodVend", this.Context.DefaultSeries.Key);
 			this.statement.Append();
 		}
 		
 		public void DeletePreviousRows()
 		{
-			PendingQueryCache.Enqueue("DELETE FROM SAFACT WHERE NumeroD = 'VAR_CORREL' AND TipoFac = " + CommonHelpers.ToSqlLiteral(this.Context.CodeType), true);
-			PendingQueryCache.Enqueue("DELETE FROM SAITEMFAC WHERE NumeroD = 'VAR_CORREL' AND TipoFac = " + CommonHelpers.ToSqlLiteral(this.Context.CodeType), true);
+			PendingQueryCache.Enqueue("DELETE FROM SAFACT WHERE NumeroD = 'VAR_CORREL' AND TipoFac = " + AppHelpers.QuoteSql(this.Context.CodeType), true);
+			PendingQueryCache.Enqueue("DELETE FROM SAITEMFAC WHERE NumeroD = 'VAR_CORREL' AND TipoFac = " + AppHelpers.QuoteSql(this.Context.CodeType), true);
 			if (this.Context.CodeType == "A")
 			{
 				if (this.Context.CountOccupiedSeats() == 1 && this.Context.LoadedDocument != "")
@@ -186,8 +186,8 @@ namespace Documents
 			{
 				if (current.StaffCode != "")
 				{
-					PendingQueryCache.Enqueue("DELETE FROM SAFACT WHERE NumeroD = " + CommonHelpers.ToSqlLiteral(current.StaffCode) + " AND TipoFac = 'E'", true);
-					PendingQueryCache.Enqueue("DELETE FROM SAITEMFAC WHERE NumeroD = " + CommonHelpers.ToSqlLiteral(current.StaffCode) + " AND TipoFac = 'E'", true);
+					PendingQueryCache.Enqueue("DELETE FROM SAFACT WHERE NumeroD = " + AppHelpers.QuoteSql(current.StaffCode) + " AND TipoFac = 'E'", true);
+					PendingQueryCache.Enqueue("DELETE FROM SAITEMFAC WHERE NumeroD = " + AppHelpers.QuoteSql(current.StaffCode) + " AND TipoFac = 'E'", true);
 					if (current.TableNumber != -1)
 					{
 						PendingQueryCache.Enqueue("DELETE FROM SAORDENES_BRAVIRO WHERE Pedido = " + current.TableNumber, true);
@@ -196,7 +196,7 @@ namespace Documents
 			}
 			if (this.Context.IsStandardKind())
 			{
-				PendingQueryCache.Enqueue("DELETE FROM SATAXITF WHERE NumeroD = 'VAR_CORREL' AND TipoFac = " + CommonHelpers.ToSqlLiteral(this.Context.CodeType), true);
+				PendingQueryCache.Enqueue("DELETE FROM SATAXITF WHERE NumeroD = 'VAR_CORREL' AND TipoFac = " + AppHelpers.QuoteSql(this.Context.CodeType), true);
 			}
 			if (this.Context.IsSeatedMode() && this.Context.IsTableClosing() && this.Context.CodeType != "Ö" && this.Context.CodeType != "Ü")
 			{
@@ -242,7 +242,7 @@ namespace Documents
 					PendingQueryCache.Enqueue("update saserv set FechaUV=GETDATE() WHERE ISNULL((SELECT SUM(s.NroLinea) from SAITEMFAC s WITH (NOLOCK) where codserv=s.Coditem and s.TipoFac = 'A' AND s.EsServ=1 AND s.NumeroD='VAR_CORREL'),0) <> 0", true);
 				}
 				PendingQueryCache.Enqueue("update saprod set existen=isnull((select sum(existen) from saexis WITH (NOLOCK) where saexis.codprod=saprod.codprod),0)", true);
-				PendingQueryCache.Enqueue("UPDATE SAVEND set FechaUV=GETDAY() WHERE CodVend = " + CommonHelpers.ToSqlLiteral(this.Context.Series.Code), true);
+				PendingQueryCache.Enqueue("UPDATE SAVEND set FechaUV=GETDAY() WHERE CodVend = " + AppHelpers.QuoteSql(this.Context.Series.Key), true);
 			}
 			if (this.Context.Memo != "")
 			{
@@ -265,7 +265,7 @@ namespace Documents
 							this.Context.ChangeReturned = -current.Amount;
 							current.Amount = 0m;
 						}
-						PendingQueryCache.Enqueue("INSERT INTO SAIPAVTA (CodSucu,  TipoFac,  NumeroD,              CodPago,         Monto,                  FechaE) VALUES   \t   ('00000',  " + CommonHelpers.ToSqlLiteral(this.Context.CodeType) + ", " + ((this.Context.Memo == "") ? "'VAR_CORREL'" : "''") + ", " + CommonHelpers.ToSqlLiteral(current.TaxCode) + ", " + current.Amount + ", GETDATE() )", true);
+						PendingQueryCache.Enqueue("INSERT INTO SAIPAVTA (CodSucu,  TipoFac,  NumeroD,              CodPago,         Monto,                  FechaE) VALUES   \t   ('00000',  " + AppHelpers.QuoteSql(this.Context.CodeType) + ", " + ((this.Context.Memo == "") ? "'VAR_CORREL'" : "''") + ", " + AppHelpers.QuoteSql(current.TaxCode) + ", " + current.Amount + ", GETDATE() )", true);
 					}
 				}
 			}

@@ -19,7 +19,7 @@ namespace Documents
             idCounter++;
             // Parts joined by ".", then a 12-hour "hh" timestamp, six random letters and the
             // counter.
-            return FenviNia.CommonHelpers.JoinStrings(parts, ".") + DateTime.Now.ToString("yyMMddhhmmss") + FenviNia.CommonHelpers.RandomLetters(6) + idCounter;
+            return FenviNia.AppHelpers.JoinWith(parts, ".") + DateTime.Now.ToString("yyMMddhhmmss") + FenviNia.AppHelpers.RandomLetters(6) + idCounter;
         }
 
         internal LogEntry(LogFileBase _file, string label, LogDefinition attributeBuilder)

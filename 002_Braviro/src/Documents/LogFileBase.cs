@@ -6,7 +6,7 @@ namespace Documents
 {
     abstract class LogFileBase
     {
-        private static string logDirectory = FenviNia.CommonHelpers.AppDirectory + "\\Logs";
+        private static string logDirectory = FenviNia.AppHelpers.ApplicationDirectory + "\\Logs";
 
 
         internal List<LogEntry> Logs = new List<LogEntry>();

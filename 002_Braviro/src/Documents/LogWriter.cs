@@ -7,7 +7,7 @@ namespace Documents
 {
     class LogWriter : LogFileBase
     {
-        static string logDirectory = FenviNia.CommonHelpers.AppDirectory + "\\Logs";
+        static string logDirectory = FenviNia.AppHelpers.ApplicationDirectory + "\\Logs";
         /// <summary>
         /// Evaluated per writer at construction; two writers made in the same second get the same
         /// name.

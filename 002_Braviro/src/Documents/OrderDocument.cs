@@ -237,7 +237,7 @@ namespace Documents
             // Serial rows number lines from 1 within their own document. When merging, they are
             // shifted past the lines source already has.
             int lineOffset = source == null ? 0 : source.Lines.Count;
-            DbConnection connection = CommonHelpers.ConnectToDefault();
+            DbConnection connection = AppHelpers.GetSqlConnection();
             if (connection == null)
             {
                 if (source != null && source.PendingReset)
@@ -254,7 +254,7 @@ namespace Documents
             {
                 documentNumber = ReportService.bys(documentNumber, DefaultKey);
                 // The header is matched on number and type joined into one string.
-                header = CommonHelpers.QueryFirstRow(connection, "SELECT s.CodClie, s.Telef, s.Descrip, s.Direc1, s.Direc2, s.MtoTax, s.NumeroF as refFactura, s.NumeroP as refDataPrinter, s.CancelTips, s.FechaT as refDate, s.Monto, s.Descto1, s.BraviroUsaCarnet, ISNULL(s.ComoID, '') as ComoID FROM SAFACT s  WITH (NOLOCK) WHERE s.NumeroD + s.TipoFac = " + CommonHelpers.ToSqlLiteral(documentNumber + documentType));
+                header = AppHelpers.GetFirstRow(connection, "SELECT s.CodClie, s.Telef, s.Descrip, s.Direc1, s.Direc2, s.MtoTax, s.NumeroF as refFactura, s.NumeroP as refDataPrinter, s.CancelTips, s.FechaT as refDate, s.Monto, s.Descto1, s.BraviroUsaCarnet, ISNULL(s.ComoID, '') as ComoID FROM SAFACT s  WITH (NOLOCK) WHERE s.NumeroD + s.TipoFac = " + AppHelpers.QuoteSql(documentNumber + documentType));
                 if (header == null)
                 {
                     loaded = false;
@@ -275,8 +275,8 @@ namespace Documents
             // NumeroR, and lets the user stop.
             if (loaded && codeType == "B")
             {
-                DataRow existingReturn = CommonHelpers.QueryFirstRow(connection, "SELECT s.NumeroF as refFactura, s.NumeroP as refDataPrinter, s.FechaT as refDate FROM SAFACT s  WITH (NOLOCK) WHERE s.TipoFac = 'B' AND s.NumeroR = " + CommonHelpers.ToSqlLiteral(documentNumber));
-                if (existingReturn != null && CommonHelpers.ConfirmAction("Esta factura ya tiene una devolución. Desea continuar?") == false)
+                DataRow existingReturn = AppHelpers.GetFirstRow(connection, "SELECT s.NumeroF as refFactura, s.NumeroP as refDataPrinter, s.FechaT as refDate FROM SAFACT s  WITH (NOLOCK) WHERE s.TipoFac = 'B' AND s.NumeroR = " + AppHelpers.QuoteSql(documentNumber));
+                if (existingReturn != null && AppHelpers.ConfirmPrompt("Esta factura ya tiene una devolución. Desea continuar?") == false)
                 {
                     loaded = false;
                 }
@@ -307,7 +307,7 @@ namespace Documents
                 DataTable items = null;
                 if (header != null)
                 {
-                    items = CommonHelpers.QueryTable(connection, SqlQueries.InvoiceItemsQuery(documentNumber + documentType, environ.BraviroExtensionsEnabled, false, false, seatFilter));
+                    items = AppHelpers.GetDataTable(connection, SqlQueries.InvoiceItemsQuery(documentNumber + documentType, environ.BraviroExtensionsEnabled, false, false, seatFilter));
                     documentNumber = "";
                 }
 
@@ -451,7 +451,7 @@ namespace Documents
                         line.ExtraText = row["CodMeca"].ToString();
                         line.Hint = row["BraviroCPrinter"].ToString();
                         string uuid = row["BraviroUUID"].ToString();
-                        if (CommonHelpers.IsNullOrBlank(uuid) == false)
+                        if (AppHelpers.IsNullOrEmpty(uuid) == false)
                         {
                             line.DisplayText = uuid;
                         }
@@ -747,7 +747,7 @@ namespace Documents
             {
                 if (TaxableBase > 100000000)
                 {
-                    CommonHelpers.ShowOrQueueMessage("El descuento al impuesto no se aplicará. Cantidad supera " + 100000000 + " bolivares", true);
+                    AppHelpers.ShowOrDeferMessage("El descuento al impuesto no se aplicará. Cantidad supera " + 100000000 + " bolivares", true);
                     taxDiscountNotified = true;
                 }
             }
@@ -880,7 +880,7 @@ namespace Documents
             // kept, so later snapshots reuse it until the customer changes.
             if (DocumentNumber == "")
             {
-                DocumentNumber = "TCM" + CurrentCustomer.Phone + CommonHelpers.RandomChars(12, 'A', 'Z');
+                DocumentNumber = "TCM" + CurrentCustomer.Phone + AppHelpers.RandomChars(12, 'A', 'Z');
             }
 
             return new PurchaseRequest(DocumentNumber, "", CurrentCustomer.Phone, CurrentCustomer.TaxId, Series.Alias, GrossTotal, includeDiscount ? NetTotal : 0, items, aliases, CurrentCustomer.CustomerTerms.SearchPhone, CurrentCustomer.CustomerTerms.SearchRuc, Payments, CurrentCustomer.CustomerTerms.Remarks);
@@ -888,7 +888,7 @@ namespace Documents
 
         private void LoadSerials(DbConnection connection, string documentNumber, string documentType, int lineOffset)
         {
-            DataTable serials = CommonHelpers.QueryTable(connection, SqlQueries.SerialsQuery(documentNumber, documentType));
+            DataTable serials = AppHelpers.GetDataTable(connection, SqlQueries.SerialsQuery(documentNumber, documentType));
             foreach (DataRow row in serials.Rows)
             {
                 int lineIndex = lineOffset + (((int)row["NroLinea"]) - 1);
@@ -901,7 +901,7 @@ namespace Documents
                 {
                     if (Serials.Serials.ddz(line, serial) == false)
                     {
-                        CommonHelpers.ShowOrQueueMessage("No se pudo agregar serial " + serial, true);
+                        AppHelpers.ShowOrDeferMessage("No se pudo agregar serial " + serial, true);
                         line.IsLocked = true;
                     }
                     else
@@ -960,12 +960,12 @@ namespace Documents
             DbConnection connection = null;
             try
             {
-                connection = CommonHelpers.ConnectToDefault();
+                connection = AppHelpers.GetSqlConnection();
                 return connection;
             }
             catch (Exception)
             {
-                CommonHelpers.ReportConnectionError(connection, "actualizar pedidos");
+                AppHelpers.ReportConnectionError(connection, "actualizar pedidos");
                 return null;
             }
         }
@@ -1076,7 +1076,7 @@ namespace Documents
                                 LoadedDocument = PendingQueryCache.LoadCorrelative(GetPrinterName());
                                 PendingQueryCache.NameCurrentSet(LoadedDocument);
                             }
-                            OrderStore.SaveOrder(connection, seatTable, state, TableId, "", "", AmountToPay, Lines.Count, seatStates, HasSeatTable ? CommonHelpers.SecondsSinceEpoch2000() : -1, HasNewLines() ? CommonHelpers.SecondsSinceEpoch2000() : -1, HasSeatTable ? Series.Key : "", HasSeatTable ? Series.Alias : "", CurrentCustomer.CustomerCode, Station, false, false, "", remarks, -1, -1, -1, "", LoadedDocument, false);
+                            OrderStore.SaveOrder(connection, seatTable, state, TableId, "", "", AmountToPay, Lines.Count, seatStates, HasSeatTable ? AppHelpers.GetUnixTimeNow() : -1, HasNewLines() ? AppHelpers.GetUnixTimeNow() : -1, HasSeatTable ? Series.Key : "", HasSeatTable ? Series.Alias : "", CurrentCustomer.CustomerCode, Station, false, false, "", remarks, -1, -1, -1, "", LoadedDocument, false);
                         }
                         else
                         {
@@ -1089,7 +1089,7 @@ namespace Documents
                             }
 
                             OrderStore.SaveOrder(null, seatTable, masterState, -1, "", "", -1, -1, "", -1, -1, "", "", "", "", false, false, "", true);
-                            OrderStore.SaveOrder(null, seatTable, state, TableId, "", state, closing ? 0 : AmountToPay, -1, seatStates, closing ? CommonHelpers.SecondsSinceEpoch2000() : -1, -1, "", "", "", "", true, false, "", true);
+                            OrderStore.SaveOrder(null, seatTable, state, TableId, "", state, closing ? 0 : AmountToPay, -1, seatStates, closing ? AppHelpers.GetUnixTimeNow() : -1, -1, "", "", "", "", true, false, "", true);
                         }
                     }
                     // The correlative is marked for whole-table saves and on closing.
@@ -1269,7 +1269,7 @@ namespace Documents
                 UseManualTotal = false;
                 if (CurrentCustomer.DiscountPercent > 0)
                 {
-                    CommonHelpers.ShowOrQueueMessage("Cliente tiene un descuento de " + Math.Round(CurrentCustomer.DiscountPercent, 2) + " % ", false);
+                    AppHelpers.ShowOrDeferMessage("Cliente tiene un descuento de " + Math.Round(CurrentCustomer.DiscountPercent, 2) + " % ", false);
                 }
             }
         }

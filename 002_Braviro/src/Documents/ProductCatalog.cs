@@ -108,7 +108,7 @@ namespace Documents
         /// </summary>
         private void LoadAlternateCodes(DbConnection connection)
         {
-            DataTable table = FenviNia.CommonHelpers.QueryTable(connection, "SELECT s.CodProd as Code, s.CodAlte as Alte FROM SACODBAR s  WITH (NOLOCK) WHERE s.CodProd != s.CodAlte");
+            DataTable table = FenviNia.AppHelpers.GetDataTable(connection, "SELECT s.CodProd as Code, s.CodAlte as Alte FROM SACODBAR s  WITH (NOLOCK) WHERE s.CodProd != s.CodAlte");
             foreach (DataRow row in table.Rows)
             {
                 string code = row["Code"].ToString();
@@ -134,13 +134,13 @@ namespace Documents
             string instanceCode;
             while (true)
             {
-                line = (InvoiceLine)FenviNia.CommonHelpers.GetValueOrNull(this.productsByCode, code);
+                line = (InvoiceLine)FenviNia.AppHelpers.GetDictionaryValue(this.productsByCode, code);
                 // Parsed as (refresh && setting) ? true : forceRefresh. So forceRefresh refreshes
                 // even when the setting is off, while plain refresh also needs the setting.
                 refresh = refresh && Norletia.MainForm.IsSettingEnabled("useProductUpdater") ? true : forceRefresh;
                 if (line == null && this.AlternateCodes.ContainsKey(code))
                 {
-                    line = (InvoiceLine)FenviNia.CommonHelpers.GetValueOrNull(this.productsByCode, this.AlternateCodes[code]);
+                    line = (InvoiceLine)FenviNia.AppHelpers.GetDictionaryValue(this.productsByCode, this.AlternateCodes[code]);
                 }
                 if (line != null)
                 {
@@ -165,7 +165,7 @@ namespace Documents
                 }
                 retried = true;
             }
-            DbConnection connection = FenviNia.CommonHelpers.ConnectToDefault();
+            DbConnection connection = FenviNia.AppHelpers.GetSqlConnection();
             // line.Note holds "Prod" or "Serv" as set by BuildLine and selects the table to
             // requery. An empty result, such as for a product no longer active, returns the cached
             // line unchanged.
@@ -189,11 +189,11 @@ namespace Documents
         /// </summary>
         private static string FindInstanceCode(string code)
         {
-            DbConnection connection = FenviNia.CommonHelpers.ConnectToDefault();
-            DataRow row = FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT s.CodProd, s.CodInst FROM SAPROD s WITH (NOLOCK) WHERE s.CodProd = " + FenviNia.CommonHelpers.ToSqlLiteral(code));
+            DbConnection connection = FenviNia.AppHelpers.GetSqlConnection();
+            DataRow row = FenviNia.AppHelpers.GetFirstRow(connection, "SELECT s.CodProd, s.CodInst FROM SAPROD s WITH (NOLOCK) WHERE s.CodProd = " + FenviNia.AppHelpers.QuoteSql(code));
             if (row == null)
             {
-                row = FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT s.CodServ, s.CodInst FROM SASERV s WITH (NOLOCK) WHERE s.CodServ = " + FenviNia.CommonHelpers.ToSqlLiteral(code));
+                row = FenviNia.AppHelpers.GetFirstRow(connection, "SELECT s.CodServ, s.CodInst FROM SASERV s WITH (NOLOCK) WHERE s.CodServ = " + FenviNia.AppHelpers.QuoteSql(code));
             }
             connection.Close();
             if (row == null)
@@ -237,14 +237,14 @@ namespace Documents
             {
                 if (!allInstances)
                 {
-                    sql = sql + " AND s.CodInst = " + FenviNia.CommonHelpers.ToSqlLiteral(instanceCode);
+                    sql = sql + " AND s.CodInst = " + FenviNia.AppHelpers.QuoteSql(instanceCode);
                 }
             }
             else
             {
-                sql = sql + " AND s.Cod" + tableKind + " = " + FenviNia.CommonHelpers.ToSqlLiteral(productCode);
+                sql = sql + " AND s.Cod" + tableKind + " = " + FenviNia.AppHelpers.QuoteSql(productCode);
             }
-            DataTable table = FenviNia.CommonHelpers.QueryTable(connection, sql);
+            DataTable table = FenviNia.AppHelpers.GetDataTable(connection, sql);
             if (table == null)
             {
                 return null;
@@ -273,15 +273,15 @@ namespace Documents
                     codesByDepot[depot].Add(code);
                 }
             }
-            string codeList = FenviNia.CommonHelpers.ToSqlInList(result.Keys);
-            string componentList = FenviNia.CommonHelpers.ToSqlInList(componentCodes);
+            string codeList = FenviNia.AppHelpers.ToSqlList(result.Keys);
+            string componentList = FenviNia.AppHelpers.ToSqlList(componentCodes);
             if (codeList != "" && !quickMode)
             {
                 string taxTable = (tableKind == "Prod" ? "SATAXPRD" : "SATAXSRV");
                 // allInstances is true whenever instanceCode is empty, including single-code
                 // refreshes, and the tax table is then read unfiltered. Rows for codes outside
                 // result are skipped below, as are zero amounts.
-                DataTable taxes = FenviNia.CommonHelpers.QueryTable(connection, "SELECT d.Cod" + tableKind + " as Code, d.Monto as Tax, d.CodTaxs as codeTax FROM " + taxTable + " d WITH (NOLOCK) " + (allInstances ? "" : " WHERE d.Cod" + tableKind + " IN " + codeList));
+                DataTable taxes = FenviNia.AppHelpers.GetDataTable(connection, "SELECT d.Cod" + tableKind + " as Code, d.Monto as Tax, d.CodTaxs as codeTax FROM " + taxTable + " d WITH (NOLOCK) " + (allInstances ? "" : " WHERE d.Cod" + tableKind + " IN " + codeList));
                 foreach (DataRow taxRow in taxes.Rows)
                 {
                     string taxedCode = (string)taxRow["Code"];
@@ -297,7 +297,7 @@ namespace Documents
                 {
                     if (componentList != "")
                     {
-                        DataTable parts = FenviNia.CommonHelpers.QueryTable(connection, "SELECT s.CodProd, s.CodAlte, s.EsUnid, s.Cantidad FROM SAPART s WITH (NOLOCK) WHERE s.CodProd IN " + componentList);
+                        DataTable parts = FenviNia.AppHelpers.GetDataTable(connection, "SELECT s.CodProd, s.CodAlte, s.EsUnid, s.Cantidad FROM SAPART s WITH (NOLOCK) WHERE s.CodProd IN " + componentList);
                         foreach (DataRow partRow in parts.Rows)
                         {
                             string parentCode = (string)partRow["CodProd"];
@@ -308,12 +308,12 @@ namespace Documents
                     {
                         foreach (KeyValuePair<string, List<string>> depotCodes in codesByDepot)
                         {
-                            string depotList = FenviNia.CommonHelpers.ToSqlInList(depotCodes.Value);
+                            string depotList = FenviNia.AppHelpers.ToSqlList(depotCodes.Value);
                             // When loading everything, the default depot is read whole instead of
                             // through a long IN list. The Contains check below then drops codes
                             // that belong to other depots or are absent from result.
                             bool wholeDepot = allInstances && defaultDepot == depotCodes.Key;
-                            DataTable stock = FenviNia.CommonHelpers.QueryTable(connection, "SELECT s.CodProd, (s.Existen) as Existen, (s.ExUnidad) as ExUnidad FROM SAEXIS s  WITH (NOLOCK) WHERE s.CodUbic = " + FenviNia.CommonHelpers.ToSqlLiteral(depotCodes.Key) + (wholeDepot ? "" : " AND s.CodProd IN " + depotList));
+                            DataTable stock = FenviNia.AppHelpers.GetDataTable(connection, "SELECT s.CodProd, (s.Existen) as Existen, (s.ExUnidad) as ExUnidad FROM SAEXIS s  WITH (NOLOCK) WHERE s.CodUbic = " + FenviNia.AppHelpers.QuoteSql(depotCodes.Key) + (wholeDepot ? "" : " AND s.CodProd IN " + depotList));
                             foreach (DataRow stockRow in stock.Rows)
                             {
                                 string stockCode = (string)stockRow["CodProd"];
@@ -331,7 +331,7 @@ namespace Documents
 
         internal CategoryNode GetCategory(DbConnection connection, int id)
         {
-            return (CategoryNode)FenviNia.CommonHelpers.GetValueOrNull(this.categories, id + "");
+            return (CategoryNode)FenviNia.AppHelpers.GetDictionaryValue(this.categories, id + "");
         }
 
         private void LoadCategories(DbConnection connection)
@@ -339,7 +339,7 @@ namespace Documents
             Norletia.ItemTreeNode.ResetTree(0);
             // Ordered by InsPadre so siblings arrive consecutively. The CodInst and TipoIns casts
             // require int and smallint columns.
-            DataTable table = FenviNia.CommonHelpers.QueryTable(connection, "SELECT  s.CodInst, s.Descrip, s.InsPadre, s.TipoIns FROM SAINSTA s WITH (NOLOCK) ORDER BY s.InsPadre");
+            DataTable table = FenviNia.AppHelpers.GetDataTable(connection, "SELECT  s.CodInst, s.Descrip, s.InsPadre, s.TipoIns FROM SAINSTA s WITH (NOLOCK) ORDER BY s.InsPadre");
             RootNode = new CategoryNode(0, "", -1, "");
             foreach (DataRow row in table.Rows)
             {
@@ -391,7 +391,7 @@ namespace Documents
             bool ownsConnection = false;
             if (connection == null)
             {
-                connection = FenviNia.CommonHelpers.ConnectToDefault();
+                connection = FenviNia.AppHelpers.GetSqlConnection();
                 ownsConnection = true;
             }
             LoadProductGroup(connection, "Prod", "");
@@ -428,7 +428,7 @@ namespace Documents
                     }
                     catch (Exception)
                     {
-                        FenviNia.CommonHelpers.ShowOrQueueMessage("test", true);
+                        FenviNia.AppHelpers.ShowOrDeferMessage("test", true);
                     }
                 }
             }
@@ -445,7 +445,7 @@ namespace Documents
             List<int> ids = new List<int>();
             if (connection == null)
             {
-                connection = FenviNia.CommonHelpers.ConnectToDefault();
+                connection = FenviNia.AppHelpers.GetSqlConnection();
                 if (connection == null)
                 {
                     return ids;
@@ -463,8 +463,8 @@ namespace Documents
 
         private void AddMatchingInstances(DbConnection connection, List<int> ids, string tableKind, string text)
         {
-            string sql = "SELECT TOP 15 s.CodInst as Code FROM SA" + tableKind.ToUpper() + " s WHERE s.Activo = 1 AND s.Descrip LIKE " + FenviNia.CommonHelpers.ToSqlLiteral("%" + text + "%") + " COLLATE Latin1_General_CI_AI";
-            DataTable table = FenviNia.CommonHelpers.QueryTable(connection, sql);
+            string sql = "SELECT TOP 15 s.CodInst as Code FROM SA" + tableKind.ToUpper() + " s WHERE s.Activo = 1 AND s.Descrip LIKE " + FenviNia.AppHelpers.QuoteSql("%" + text + "%") + " COLLATE Latin1_General_CI_AI";
+            DataTable table = FenviNia.AppHelpers.GetDataTable(connection, sql);
             if (table != null)
             {
                 foreach (DataRow row in table.Rows)
@@ -592,7 +592,7 @@ namespace Documents
                 // its stock filled.
                 if (this.productsByCode.ContainsKey(code))
                 {
-                    FenviNia.CommonHelpers.AppendTimelineLog("ERROR: Código: " + code + " está repetido, o tiene demasiados impuestos");
+                    FenviNia.AppHelpers.LogToTimeline("ERROR: Código: " + code + " está repetido, o tiene demasiados impuestos");
                 }
                 else
                 {
@@ -636,11 +636,11 @@ namespace Documents
                 {
                     if (componentCode == line.ProductCode)
                     {
-                        FenviNia.CommonHelpers.ShowInfoDialog(null, "Producto " + line.ProductCode + " tiene una autoreferencia", true);
+                        FenviNia.AppHelpers.ShowMessageBox(null, "Producto " + line.ProductCode + " tiene una autoreferencia", true);
                     }
                     else
                     {
-                        InvoiceLine component = (InvoiceLine)FenviNia.CommonHelpers.GetValueOrNull(this.productsByCode, componentCode);
+                        InvoiceLine component = (InvoiceLine)FenviNia.AppHelpers.GetDictionaryValue(this.productsByCode, componentCode);
                         if (component == null || component.Bindings != null)
                         {
                             break;

@@ -70,10 +70,10 @@ namespace Documents
             AvailableSerials.Clear();
             AssignedSerials.Clear();          
 
-            DataTable serials = FenviNia.CommonHelpers.QueryTable(_cnn,
+            DataTable serials = FenviNia.AppHelpers.GetDataTable(_cnn,
                 "SELECT s.CodProd, s.NroSerial, s.CodUbic " +
                 "FROM SASERI s WITH (NOLOCK)" +
-                (LocationFilter == "" ? "" : (" WHERE s.CodUbic=" + FenviNia.CommonHelpers.ToSqlLiteral(LocationFilter))));
+                (LocationFilter == "" ? "" : (" WHERE s.CodUbic=" + FenviNia.AppHelpers.QuoteSql(LocationFilter))));
 
             string prodcode, serialnum, ubiccode;
             foreach (DataRow REG in serials.Rows)

@@ -19,7 +19,7 @@ namespace Documents
             // carries them.
             _saleSerials = new SqlStatementBuilder2(Result.None, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
             // The location is read from configuration once, when this writer is built.
-            _stockSerials = new SqlStatementBuilder2(Result.None, "SASERI", "CodProd,NroSerial,CodUbic=" + CommonHelpers.ToSqlLiteral(MainForm.ReadConfigValue("useUbic")));
+            _stockSerials = new SqlStatementBuilder2(Result.None, "SASERI", "CodProd,NroSerial,CodUbic=" + AppHelpers.QuoteSql(MainForm.ReadConfigValue("useUbic")));
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Documents
                     // Type "A" removes every serial from stock. Type "C" removes only those of
                     // inventoried lines.
                     if (_document.CodeType == "A" || (_document.CodeType == "C" && det.IsInventoried))
-                        PendingQueryCache.Enqueue("DELETE FROM SASERI WHERE CodProd = " + CommonHelpers.ToSqlLiteral(det.ProductCode) + " AND NroSerial=" + CommonHelpers.ToSqlLiteral(serial) + " AND CodUbic=" + CommonHelpers.ToSqlLiteral(MainForm.ReadConfigValue("useUbic")), true);
+                        PendingQueryCache.Enqueue("DELETE FROM SASERI WHERE CodProd = " + AppHelpers.QuoteSql(det.ProductCode) + " AND NroSerial=" + AppHelpers.QuoteSql(serial) + " AND CodUbic=" + AppHelpers.QuoteSql(MainForm.ReadConfigValue("useUbic")), true);
                 }
             }
             foreach (SerialRecord pet in _document.Serials.Batch.Records)

@@ -40,7 +40,7 @@ namespace Documents
                     // is. A component uses line quantity times component quantity, e.g. 3 × 2 = 6.
                     decimal mCantidad = (object)part == (object)item ? part.Quantity : item.Quantity * part.Quantity;
                     // Queued before any UPDATE for the part, so those updates have a row to hit.
-                    PendingQueryCache.Enqueue("INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES (" + CommonHelpers.ToSqlLiteral(part.ProductCode) + ", " + CommonHelpers.ToSqlLiteral(part.GroupName) + ", 0)", false);  // Por si el producto no tiene existencias
+                    PendingQueryCache.Enqueue("INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES (" + AppHelpers.QuoteSql(part.ProductCode) + ", " + AppHelpers.QuoteSql(part.GroupName) + ", 0)", false);  // Por si el producto no tiene existencias
 
                     if (part.IsInventoried)
                     {
@@ -51,13 +51,13 @@ namespace Documents
                             if (part.ExpandedLines == null)
                             {
                                 if (part.SellsByUnit)
-                                    PendingQueryCache.Enqueue("UPDATE SAEXIS set UnidCom=(UnidCom" + SIGN_EXIS + mCantidad + ") WHERE CodProd=" + CommonHelpers.ToSqlLiteral(part.ProductCode) + " AND CodUbic=" + CommonHelpers.ToSqlLiteral(part.GroupName), true);
+                                    PendingQueryCache.Enqueue("UPDATE SAEXIS set UnidCom=(UnidCom" + SIGN_EXIS + mCantidad + ") WHERE CodProd=" + AppHelpers.QuoteSql(part.ProductCode) + " AND CodUbic=" + AppHelpers.QuoteSql(part.GroupName), true);
                                 else
-                                    PendingQueryCache.Enqueue("UPDATE SAEXIS set CantCom=(CantCom" + SIGN_EXIS + mCantidad + ") WHERE CodProd=" + CommonHelpers.ToSqlLiteral(part.ProductCode) + " AND CodUbic=" + CommonHelpers.ToSqlLiteral(part.GroupName), true);
+                                    PendingQueryCache.Enqueue("UPDATE SAEXIS set CantCom=(CantCom" + SIGN_EXIS + mCantidad + ") WHERE CodProd=" + AppHelpers.QuoteSql(part.ProductCode) + " AND CodUbic=" + AppHelpers.QuoteSql(part.GroupName), true);
                             }
                             if (part.SourceLine == null && !part.SellsByUnit)
                             {
-                                PendingQueryCache.Enqueue("UPDATE SAPROD set Compro=(Compro" + SIGN_EXIS + mCantidad + ") WHERE CodProd=" + CommonHelpers.ToSqlLiteral(part.ProductCode), true);
+                                PendingQueryCache.Enqueue("UPDATE SAPROD set Compro=(Compro" + SIGN_EXIS + mCantidad + ") WHERE CodProd=" + AppHelpers.QuoteSql(part.ProductCode), true);
                             }
                         }
                         else  if (part.BreakIndex != -1) // Comandas y Facturas de Venta y Pedidos, utilizan Existencias de Productos_Lote_Serial
@@ -76,7 +76,7 @@ namespace Documents
                             // becomes "2". "-" with 5 stays "-5", and "+" with 5 becomes "5".
                             string param =  SIGN_EXIS + mCantidad;
                             param = param.Replace("--", "+").Replace("+-", "-").Replace("++", "").Replace("+", "");
-                            PendingQueryCache.Enqueue("EXEC TR_ADM_UPDATE_EXISTENCIAS " + CommonHelpers.ToSqlLiteral(part.ProductCode) + ", " + CommonHelpers.ToSqlLiteral(part.GroupName) + "," + param + "," + (part.SellsByUnit ? "1" : "0") + "," + CommonHelpers.ToSqlLiteral(DateTime.Now.ToString("yyyy-MM-dd")), true);
+                            PendingQueryCache.Enqueue("EXEC TR_ADM_UPDATE_EXISTENCIAS " + AppHelpers.QuoteSql(part.ProductCode) + ", " + AppHelpers.QuoteSql(part.GroupName) + "," + param + "," + (part.SellsByUnit ? "1" : "0") + "," + AppHelpers.QuoteSql(DateTime.Now.ToString("yyyy-MM-dd")), true);
                         }
                     }
                     // Runs whether or not the part is inventoried. For "A" and "C" it always
@@ -86,11 +86,11 @@ namespace Documents
                         if (part.IsNonStock)
                         {
                             if (part.SellsByUnit)
-                                PendingQueryCache.Enqueue("UPDATE SAEXIS set UnidCom=(UnidCom-" + mCantidad + ") WHERE CodProd=" + CommonHelpers.ToSqlLiteral(part.ProductCode) + " AND CodUbic=" + CommonHelpers.ToSqlLiteral(part.GroupName), true);
+                                PendingQueryCache.Enqueue("UPDATE SAEXIS set UnidCom=(UnidCom-" + mCantidad + ") WHERE CodProd=" + AppHelpers.QuoteSql(part.ProductCode) + " AND CodUbic=" + AppHelpers.QuoteSql(part.GroupName), true);
                             else
                             {
-                                PendingQueryCache.Enqueue("UPDATE SAEXIS set CantCom=(CantCom-" + mCantidad + ") WHERE CodProd=" + CommonHelpers.ToSqlLiteral(part.ProductCode) + " AND CodUbic=" + CommonHelpers.ToSqlLiteral(part.GroupName), true);
-                                PendingQueryCache.Enqueue("UPDATE SAPROD set Compro=(Compro-" + mCantidad + ") WHERE CodProd=" + CommonHelpers.ToSqlLiteral(part.ProductCode), true);
+                                PendingQueryCache.Enqueue("UPDATE SAEXIS set CantCom=(CantCom-" + mCantidad + ") WHERE CodProd=" + AppHelpers.QuoteSql(part.ProductCode) + " AND CodUbic=" + AppHelpers.QuoteSql(part.GroupName), true);
+                                PendingQueryCache.Enqueue("UPDATE SAPROD set Compro=(Compro-" + mCantidad + ") WHERE CodProd=" + AppHelpers.QuoteSql(part.ProductCode), true);
                             }
                         }
                     }

@@ -153,7 +153,7 @@ namespace Documents
 
 			if (currentDoc.TableId != -1 && currentDoc.SeatIndex == -1)
 				if (currentDoc.CodeType != "Ö" && currentDoc.CodeType != "Ü")
-					PendingQueryCache.Enqueue("UPDATE SAORDENES_BRAVIRO SET CID = " + CommonHelpers.ToSqlLiteral(CommonHelpers.RandomChars(2, 'A', 'Z') + System.DateTime.Now.ToString("MMddHHssmm") + Math.Abs(currentDoc.TableId) % 10000) + " WHERE Pedido = " + currentDoc.TableId, true);
+					PendingQueryCache.Enqueue("UPDATE SAORDENES_BRAVIRO SET CID = " + AppHelpers.QuoteSql(AppHelpers.RandomChars(2, 'A', 'Z') + System.DateTime.Now.ToString("MMddHHssmm") + Math.Abs(currentDoc.TableId) % 10000) + " WHERE Pedido = " + currentDoc.TableId, true);
 		}
 
 		public void ClearComponents()
@@ -202,7 +202,7 @@ namespace Documents
 
 			itemStatement.SetValue("CodItem", line.ProductCode).SetValue("Refere", currentDoc.CodeType != "B" && !flag ? line.ProductCode : "**NULL**");
 
-			List<string> list = CommonHelpers.SplitIntoChunks(line.Description, 40);
+			List<string> list = AppHelpers.SplitIntoChunks(line.Description, 40);
 
 			itemStatement.SetValue("Descrip1", list.Count > 0 ? list[0] : "");
 			itemStatement.SetValue("Descrip2", list.Count > 1 ? list[1] : "");
@@ -219,7 +219,7 @@ namespace Documents
 			decimal valor = !flag ? line.OriginalPrice : line.dst;
 			itemStatement.SetValue("PriceO", valor).SetValue("MtoTax", !flag ? Math.Round(line.dst * (decimal)line.GetTaxPercent() / 100m, 4) : 0m);
 
-			itemStatement.SetValue("CodVend", line.Reference == null ? currentDoc.Series.fhm : line.Reference);
+			itemStatement.SetValue("CodVend", line.Reference == null ? currentDoc.Series.Key : line.Reference);
 
 			for (int i = 2; i <= 3; i++)
 			{

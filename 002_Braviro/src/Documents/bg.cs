@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Norletia;
 using System.Data.Common;
 using FenviNia;
-using FiscalPrinterExtensions;
 using Documents;
 
 namespace Documents

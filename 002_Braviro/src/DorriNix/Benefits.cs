@@ -222,7 +222,7 @@ namespace DorriNix
              Cashier = parms.Environment.Cashier;
              BranchID = parms.Environment.BranchID;
              TimeStamp = parms.Environment.TimeStamp;
-             PosID = CommonHelpers.ExtraText;
+             PosID = AppHelpers.ScratchText;
      }
 
         public decimal TotalSum { get; set; }
@@ -243,6 +243,59 @@ namespace DorriNix
         }
         public List<Item> Items { get; set; }
         public decimal TotalGeneralDiscount { get; set; }
+    }
+
+    /// <summary>
+    /// The cashier, the configured branch and the time (Unix seconds) that every loyalty call
+    /// carries.
+    /// </summary>
+    public class ComoEnvironment
+    {
+        public ComoEnvironment(string cashier)
+        {
+            Cashier = cashier;
+            BranchID = Norletia.MainForm.ReadConfigValue(Norletia.MainForm.ComoBranchIdKey);
+            TimeStamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+        }
+        public string Cashier { get; set; }
+        public string BranchID { get; set; }
+        public long TimeStamp { get; set; }
+    }
+
+    public class ParamBaseRedeemDocument : ParamDocument
+    {
+        public ParamBaseRedeemDocument(PurchaseRequest parms, string[] redeemCodes): base(parms)
+        {
+            RedeemCodes = new List<string>(redeemCodes);
+        }
+        public List<string> RedeemCodes { get; set; }
+    }
+
+    /// <summary>
+    /// The purchase as submitted: the redeemed codes and the payments, in whole cents.
+    /// </summary>
+    public class ParamRedeemDocument : ParamBaseRedeemDocument
+    {
+        public ParamRedeemDocument(PurchaseRequest parms, string[] redeemCodes): base(parms, redeemCodes)
+        {
+            Payments = new List<Payment>();
+            foreach (Documents.ItemTax payment in parms.Payments)
+            {
+                Payments.Add(new Payment(payment.TaxCode, (int)(payment.Amount * 100)));
+            }
+        }
+        public List<Payment> Payments { get; set; }
+    }
+
+    public class Payment
+    {
+        public Payment(string code, int sum)
+        {
+            Code = code;
+            Sum = sum;
+        }
+        public string Code { get; set; }
+        public int Sum { get; set; }
     }
 
     public class ParamCancelBudget

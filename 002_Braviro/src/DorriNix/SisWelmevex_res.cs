@@ -2,16 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Web.Services;
-using k=KSistem.k;
 
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using KSistem;
 using DorriNix;
-using DorriNix.my;
-using DorriNix.Net;
-using DorriNix.s;
 using Norletia;
 
 namespace DorriNix

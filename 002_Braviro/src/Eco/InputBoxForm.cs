@@ -150,7 +150,7 @@ namespace Eco
 
         internal static string ShowTextInput(string text, int n, string _defText)
         {
-            CommonHelpers.ShowFormModal(new InputBoxForm(text, n, bc.none, _defText));
+            AppHelpers.ShowFormModal(new InputBoxForm(text, n, bc.none, _defText));
             return result;
         }
 
@@ -161,13 +161,13 @@ namespace Eco
 
         internal static string ShowNumericInput(string text, int n)
         {
-            CommonHelpers.ShowFormModal(new InputBoxForm(text, n, bc.number, ""));
+            AppHelpers.ShowFormModal(new InputBoxForm(text, n, bc.number, ""));
             return result;
         }
 
         internal static string ShowNumericInput(string text, int n, bool flag, string _defText)
         {
-            CommonHelpers.ShowFormModal(new InputBoxForm(text, n, flag ? bc.onlybig : bc.number, _defText));
+            AppHelpers.ShowFormModal(new InputBoxForm(text, n, flag ? bc.onlybig : bc.number, _defText));
             return result;
         }
 

@@ -156,7 +156,7 @@ namespace Eco
         {
             // Reset first so a value left by an earlier prompt never carries over.
             result = 0;
-            CommonHelpers.ShowFormModal(new TextInputBox(message, prefil, okText, optionText));
+            AppHelpers.ShowFormModal(new TextInputBox(message, prefil, okText, optionText));
             return result;
         }
 

@@ -95,7 +95,7 @@ namespace Eco
                 }
                 else
                 {
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     indexOfText--;
                 }
                 TargetText.SelectionStart = indexOfText + 1;

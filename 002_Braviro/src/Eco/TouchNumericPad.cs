@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using DorriNix;
-using KBase;
 
 namespace Eco
 {

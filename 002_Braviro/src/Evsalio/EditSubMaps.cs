@@ -25,7 +25,7 @@ namespace Evsalio
         internal static SubMapResult ShowEditor(TableMapForm form, string zone)   
         {
             result = null;
-            CommonHelpers.ShowFormModal(new SubMapEditorForm(form, zone));
+            AppHelpers.ShowFormModal(new SubMapEditorForm(form, zone));
             return result;
         }
         internal SubMapEditorForm(TableMapForm form, string zone)          
@@ -82,12 +82,12 @@ namespace Evsalio
             string name = InputBoxForm.ShowTextInput("Entre el nombre del sub-mapa").ToUpper();
             if (name == "")   return;
 
-            name = CommonHelpers.StripNonAlphanumeric(name);
+            name = AppHelpers.CleanText(name);
             string displayName = name;
 
             if (listMaps.Items.IndexOf(displayName) >= 0)                 // Para q no admita el mismo nombre de submapa, ya q se corrompe la tabla zonas
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
             if (sender == btnNewSubMapDelivery)    name = "DLV::" + name;
@@ -107,12 +107,12 @@ namespace Evsalio
             if (listMaps.SelectedItem != null)
             {
                 string name = GetSelectedMap();
-                if (name == TableMapForm.FirstZone)      { CommonHelpers.ShowOrQueueMessage("", true); return; }
+                if (name == TableMapForm.FirstZone)      { AppHelpers.ShowOrDeferMessage("", true); return; }
 
                 result = new SubMapResult(SubMapResult.SubMapAction.Select, name);
                 Close();
             }
-            else CommonHelpers.ShowOrQueueMessage("", true);
+            else AppHelpers.ShowOrDeferMessage("", true);
         }
         #endregion
 
@@ -134,7 +134,7 @@ namespace Evsalio
 
                if (listMaps.Items.IndexOf(newName) >= 0) // Para q no admita el mismo nombre de submapa, ya q se corrompe la tabla zonas
                {
-                   CommonHelpers.ShowOrQueueMessage("", true);
+                   AppHelpers.ShowOrDeferMessage("", true);
                    return;
                }
 
@@ -145,7 +145,7 @@ namespace Evsalio
 
                Close();
             }
-            else CommonHelpers.ShowOrQueueMessage("", true);
+            else AppHelpers.ShowOrDeferMessage("", true);
         }
         #region get Flags
         private void listMaps_SelectedIndexChanged(object sender, EventArgs e)
@@ -532,7 +532,8 @@ namespace Evsalio
 
         internal enum SubMapAction
         {
-            View, Assign, Rename, Select, Create
+            View, Assign, Rename, Select, Create,
+            Open = View, Delete = Select
         }
     }
 }

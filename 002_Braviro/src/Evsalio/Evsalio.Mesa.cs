@@ -338,16 +338,16 @@ namespace Evsalio {
 						//OBTIENE EL NUEVO SALDO DISPONIBLE
 						bool found = true;
 						if (!eden.ActiveWorkflow.Customers.ContainsKey(CustomerId)) {
-							DbConnection db = CommonHelpers.ConnectToDefault();
+							DbConnection db = AppHelpers.GetSqlConnection();
 							if (db == null) {
-								CommonHelpers.ShowOrQueueMessage("Error, Cliente " + CustomerId + " no encontrado!", true);
+								AppHelpers.ShowOrDeferMessage("Error, Cliente " + CustomerId + " no encontrado!", true);
 								found = false;
 							}
 							else {
 								eden.ActiveWorkflow.LoadCustomers(db, true, MainForm.GetPriceLevel());
 								db.Close();
 								if (!eden.ActiveWorkflow.Customers.ContainsKey(CustomerId)) {
-									CommonHelpers.ShowOrQueueMessage("Error, Cliente " + CustomerId + " no encontrado!", true);
+									AppHelpers.ShowOrDeferMessage("Error, Cliente " + CustomerId + " no encontrado!", true);
 									found = false;
 								}
 							}

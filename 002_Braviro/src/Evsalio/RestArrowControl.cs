@@ -5,7 +5,6 @@ using System.Data.Common;
 
 using System.Drawing.Drawing2D;
 
-using KUtility;
 using FenviNia;
 
 using Norletia;

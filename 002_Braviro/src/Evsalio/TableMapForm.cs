@@ -993,7 +993,7 @@ namespace Evsalio
         {
             result = new FiscalItem();
 
-            CommonHelpers.ShowFormModal(new TableMapForm(k, _comanInfo, _my));
+            AppHelpers.ShowFormModal(new TableMapForm(k, _comanInfo, _my));
 
             return result;
         }
@@ -1073,7 +1073,7 @@ namespace Evsalio
         {
             if (PendingAction != 14 && thI.OrderState == "ORD_OPENED")
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return true;
             }
 
@@ -1081,13 +1081,13 @@ namespace Evsalio
             {
                 if (thI.OrderState == "ORD_ROADING")
                 {
-                    CommonHelpers.ShowOrQueueMessage("", false);
+                    AppHelpers.ShowOrDeferMessage("", false);
                     return false;
                 }
 
                 if (thI.OrderState == "ORD_CONFIRMABLE")
                 {
-                    CommonHelpers.ShowOrQueueMessage("", false);
+                    AppHelpers.ShowOrDeferMessage("", false);
                     return false;
                 }
 
@@ -1106,7 +1106,7 @@ namespace Evsalio
                     }
                     if (thI.OrderState != "ORD_OPENABLE")
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         return true;
                     }
                     movedItemIndexes = BillItemsForm.SelectItems(referenceData, moveItemUser, thI.TableNumber);
@@ -1130,7 +1130,7 @@ namespace Evsalio
                 {
                     if (thI.OrderState == "ORD_RECYCLE" || thI.OrderState == "ORD_SLAVE")
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         return true;
                     }
                 }
@@ -1142,7 +1142,7 @@ namespace Evsalio
                         AliasEntry user = SellerPickerForm.PickSeller(referenceData);
                         if (user != null)
                         {
-                            DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                            DbConnection dbConfig = AppHelpers.GetSqlConnection();
                             if (dbConfig != null)
                             {
                                 OrderStore.SaveOrder(dbConfig, thI.TableNumber, "", -1, "", "", -1m, -1, "", -1, -1, user.Key, user.Alias, "", "", false, false, "");
@@ -1153,7 +1153,7 @@ namespace Evsalio
                     }
                     else
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                     }
                 }
                 else if (PendingAction == 4) // view bill
@@ -1179,10 +1179,10 @@ namespace Evsalio
                                 {
                                     break;
                                 }
-                                CommonHelpers.ShowOrQueueMessage("", true);
+                                AppHelpers.ShowOrDeferMessage("", true);
                             }
 
-                            DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                            DbConnection dbConfig = AppHelpers.GetSqlConnection();
                             if (dbConfig != null)
                             {
                                 ReservationDocument reservation = new ReservationDocument(thI.TableNumber, client.Phone, actingUser.Key, ReservationState.Active);
@@ -1214,11 +1214,11 @@ namespace Evsalio
                 {
                     if (thI.OrderState == "ORD_ROADING")
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                     }
                     else if (thI.OrderState == "ORD_CONFIRMABLE")
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                     }
                     else if (thI.OrderState != "ORD_RECYCLE")
                     {
@@ -1231,7 +1231,7 @@ namespace Evsalio
                                 PrintCancelledOrder(tn, thI);
                             }
 
-                            DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                            DbConnection dbConfig = AppHelpers.GetSqlConnection();
                             if (dbConfig != null)
                             {
                                 CancelledFactLog.InsertCancelled(dbConfig, SelectedTable.TableNumber, thI.Remarks, MainForm.ReadConfigValue("useEsta"), thI.Description, thI.Amount);
@@ -1239,8 +1239,8 @@ namespace Evsalio
                                 OrderStore.SaveOrder(dbConfig, SelectedTable.TableNumber, "ORD_RECYCLE", -1, "", "ORD_RECYCLE", -1m, -1, "", -1, -1, "", "", "", "", false, true, "ORD_SLAVE"); // slave
                                 LogSchema.StartRound(dbConfig, SelectedTable.TableNumber, SelectedTable.OrderState != "ORD_SLAVE");
 
-                                CommonHelpers.TryExecuteNonQuery(dbConfig, "DELETE FROM SAFACT  WHERE NumeroD = " + CommonHelpers.ToSqlLiteral(SelectedTable.ServiceZone) + " AND TipoFac = 'E'", null);
-                                CommonHelpers.TryExecuteNonQuery(dbConfig, "DELETE FROM SAITEMFAC WHERE NumeroD = " + CommonHelpers.ToSqlLiteral(SelectedTable.ServiceZone) + " AND TipoFac = 'E'", null);
+                                AppHelpers.TryExecuteWithParams(dbConfig, "DELETE FROM SAFACT  WHERE NumeroD = " + AppHelpers.QuoteSql(SelectedTable.ServiceZone) + " AND TipoFac = 'E'", null);
+                                AppHelpers.TryExecuteWithParams(dbConfig, "DELETE FROM SAITEMFAC WHERE NumeroD = " + AppHelpers.QuoteSql(SelectedTable.ServiceZone) + " AND TipoFac = 'E'", null);
 
                                 dbConfig.Close();
                             }
@@ -1263,15 +1263,15 @@ namespace Evsalio
                 {
                     if (thI.OrderState != "ORD_ROADING")
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                     }
                     else
                     {
-                        DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                        DbConnection dbConfig = AppHelpers.GetSqlConnection();
                         if (dbConfig != null)
                         {
                             IsBusy = true;
-                            OrderStore.SaveOrder(dbConfig, thI.TableNumber, "ORD_OPENED", -1, CommonHelpers.ExtraText, "ORD_ROADING", -1m, -1, "", -1, -1, "", "", "", "", false, false, "");
+                            OrderStore.SaveOrder(dbConfig, thI.TableNumber, "ORD_OPENED", -1, AppHelpers.ScratchText, "ORD_ROADING", -1m, -1, "", -1, -1, "", "", "", "", false, false, "");
                             dbConfig.Close();
                             result.Description = thI.ServiceZone;
                             result.Position = thI.TableNumber;
@@ -1285,11 +1285,11 @@ namespace Evsalio
                 {
                     if (thI.OrderState != "ORD_ROADING")
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                     }
                     else
                     {
-                        DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                        DbConnection dbConfig = AppHelpers.GetSqlConnection();
                         if (dbConfig != null)
                         {
                             OrderStore.SaveOrder(dbConfig, SelectedTable.TableNumber, "ORD_RECYCLE", -1, "", "ORD_RECYCLE", -1m, -1, "", -1, -1, "", "", "", "", false, false, ""); // recycle
@@ -1304,11 +1304,11 @@ namespace Evsalio
                 {
                     if (thI.OrderState != "ORD_CONFIRMABLE")
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                     }
                     else
                     {
-                        DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                        DbConnection dbConfig = AppHelpers.GetSqlConnection();
                         if (dbConfig != null)
                         {
                             OrderStore.SaveOrder(dbConfig, SelectedTable.TableNumber, "ORD_RECYCLE", -1, "", "ORD_RECYCLE", -1m, -1, "", -1, -1, "", "", "", "", false, false, ""); // recycle
@@ -1336,17 +1336,17 @@ namespace Evsalio
                 }
                 if (SelectedTable.OrderState != "ORD_OPENABLE")
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     return true;
                 }
                 if (thI.OrderState != "ORD_RECYCLE" && thI.OrderState != "ORD_OPENABLE")
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     return true;
                 }
                 if (SelectedTable.ServiceZone == thI.ServiceZone)
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     return true;
                 }
 
@@ -1397,7 +1397,7 @@ namespace Evsalio
 
             if (IsDeliveryZone)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return true;
             }
 
@@ -1408,24 +1408,24 @@ namespace Evsalio
                     thI = TableSlots[thI.JoinedTableNumber];
                     if (thI == SelectedTable)
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         return true;
                     }
                 }
                 if (thI.OrderState != "ORD_OPENABLE")
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     return true;
                 }
 
                 // ficha esclava en mesa esclava
                 if (SelectedTable.OrderState == "ORD_SLAVE" && SelectedTable.JoinedTableNumber == thI.TableNumber)
                 {
-                    CommonHelpers.ShowOrQueueMessage("", true);
+                    AppHelpers.ShowOrDeferMessage("", true);
                     return true;
                 }
 
-                DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                DbConnection dbConfig = AppHelpers.GetSqlConnection();
                 if (dbConfig != null)
                 {
                     if (SelectedTable.OrderState == "ORD_OPENABLE") // unir fichas de trabajo
@@ -1435,7 +1435,7 @@ namespace Evsalio
 
                         OrderStore.ReassignMaster(dbConfig, SelectedTable.TableNumber, thI.TableNumber);
 
-                        string[] sea1 = CommonHelpers.SplitNonEmpty(SelectedTable.Waiter, Separator.ToString());
+                        string[] sea1 = AppHelpers.SplitNonEmpty(SelectedTable.Waiter, Separator.ToString());
                         string wh = "";
                         for (int i = 0; i < sea1.Length; i++)
                         {
@@ -1445,7 +1445,7 @@ namespace Evsalio
                             }
                         }
 
-                        string[] sea2 = CommonHelpers.SplitNonEmpty(thI.Waiter, Separator.ToString());
+                        string[] sea2 = AppHelpers.SplitNonEmpty(thI.Waiter, Separator.ToString());
                         int seatNo = 0;
                         for (int i = 0; i < sea2.Length; i++)
                         {
@@ -1463,11 +1463,11 @@ namespace Evsalio
                         }
                         else if (SelectedTable.AlarmSeconds > 0)
                         {
-                            CommonHelpers.ExecuteNonQuery(dbConfig, "UPDATE SAITEMFAC SET NumeroD=" + CommonHelpers.ToSqlLiteral(thI.ServiceZone) +
+                            AppHelpers.ExecuteQuery(dbConfig, "UPDATE SAITEMFAC SET NumeroD=" + AppHelpers.QuoteSql(thI.ServiceZone) +
                                 ", NroLinea = NroLinea + " + thI.AlarmSeconds +
                                 ", BraviroMesa = 'Mesa " + thI.TableNumber + "'" +
                                 ", BraviroSeat = " + seatNo +
-                                " WHERE NumeroD = " + CommonHelpers.ToSqlLiteral(SelectedTable.ServiceZone) + " AND TipoFac = 'E' " + wh);
+                                " WHERE NumeroD = " + AppHelpers.QuoteSql(SelectedTable.ServiceZone) + " AND TipoFac = 'E' " + wh);
                         }
                         thI.Waiter = String.Join(Separator.ToString(), sea2);
                         SelectedTable.Waiter = "";
@@ -1478,7 +1478,7 @@ namespace Evsalio
                     }
 
                     string newState = isTransfer ? "ORD_RECYCLE" : "ORD_SLAVE";
-                    OrderStore.SaveOrder(dbConfig, SelectedTable.TableNumber, newState, thI.TableNumber, CommonHelpers.ExtraText, // unirmesa
+                    OrderStore.SaveOrder(dbConfig, SelectedTable.TableNumber, newState, thI.TableNumber, AppHelpers.ScratchText, // unirmesa
                         newState, -1m, -1, "", -1, -1, "", "", "", "", false, false, "");
 
                     LogSchema.CloseTable(dbConfig, thI.TableNumber, SelectedTable.TableNumber);
@@ -1496,7 +1496,7 @@ namespace Evsalio
 
             if (PendingAction == 2)
             {
-                DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                DbConnection dbConfig = AppHelpers.GetSqlConnection();
                 if (dbConfig != null)
                 {
                     int newtt = SelectedTable.TableNumber + 20000;
@@ -1566,14 +1566,14 @@ namespace Evsalio
                     {
                         if (SelectedTable.AlarmSeconds != 0)
                         {
-                            CommonHelpers.ExecuteNonQuery(dbConfig, "UPDATE SAITEMFAC SET BraviroMesa = 'Mesa " + SelectedTable.TableNumber + "' WHERE NumeroD = " + CommonHelpers.ToSqlLiteral(SelectedTable.ServiceZone) + " AND TipoFac = 'E' ");
+                            AppHelpers.ExecuteQuery(dbConfig, "UPDATE SAITEMFAC SET BraviroMesa = 'Mesa " + SelectedTable.TableNumber + "' WHERE NumeroD = " + AppHelpers.QuoteSql(SelectedTable.ServiceZone) + " AND TipoFac = 'E' ");
                         }
                     }
                     if (thI.JoinedTableNumber == -1)
                     {
                         if (thI.AlarmSeconds != 0)
                         {
-                            CommonHelpers.ExecuteNonQuery(dbConfig, "UPDATE SAITEMFAC SET BraviroMesa = 'Mesa " + thI.TableNumber + "' WHERE NumeroD = " + CommonHelpers.ToSqlLiteral(thI.ServiceZone) + " AND TipoFac = 'E' ");
+                            AppHelpers.ExecuteQuery(dbConfig, "UPDATE SAITEMFAC SET BraviroMesa = 'Mesa " + thI.TableNumber + "' WHERE NumeroD = " + AppHelpers.QuoteSql(thI.ServiceZone) + " AND TipoFac = 'E' ");
                         }
                     }
 
@@ -1668,16 +1668,16 @@ namespace Evsalio
                         }
                         else
                         {
-                            CommonHelpers.ShowOrQueueMessage("", true);
+                            AppHelpers.ShowOrDeferMessage("", true);
                             return false;
                         }
 
                         result.Tariff = new MemberState();
-                        if (CommonHelpers.ConfirmAction("", true))
+                        if (AppHelpers.ConfirmQuestion("", true))
                         {
                             if (oP.Balance > oP.CreditLimit)
                             {
-                                CommonHelpers.ShowOrQueueMessage("", true);
+                                AppHelpers.ShowOrDeferMessage("", true);
                                 return false;
                             }
                             result.Tariff.Code = "CredCliente";
@@ -1706,7 +1706,7 @@ namespace Evsalio
                 {
                     if (thI.Remarks != result.Product.Key)
                     {
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                         return false;
                     }
                 }
@@ -1732,7 +1732,7 @@ namespace Evsalio
                 return;
             }
             SelectedItems.Clear();
-            string[] tipiv = CommonHelpers.SplitNonEmpty(n.Waiter, ":");
+            string[] tipiv = AppHelpers.SplitNonEmpty(n.Waiter, ":");
             List<DocumentLine> tm = new List<DocumentLine>(template2.Lines);
             foreach (DocumentLine i2 in tm)
             {
@@ -1900,7 +1900,7 @@ namespace Evsalio
                 DraggableLabel.SelectedItems.Clear();
                 DraggableLabel.SelectedItems.Add(g);
                 DeleteButton_Click(null, null);
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
 
@@ -2103,7 +2103,7 @@ namespace Evsalio
             _it.Top = ScaleToPixels(braviroRest_Main1.Height / 2 + (random.Next(200) - 100), TableShape.Vertical);
             braviroRest_Main1.Controls.Add(_it);
 
-            string id = CommonHelpers.RandomLetters(36);
+            string id = AppHelpers.RandomLetters(36);
             _it.Tag = id;
             _it.XField = Config.Add("REST_X", id, ScaleFromPixels(_it.Left, TableShape.Horizontal).ToString());
             _it.YField = Config.Add("REST_Y", id, ScaleFromPixels(_it.Top, TableShape.Vertical).ToString());
@@ -2326,7 +2326,7 @@ namespace Evsalio
                 {
                     RefreshTables(actingUser, false);
 
-                    DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+                    DbConnection dbConfig = AppHelpers.GetSqlConnection();
                     if (dbConfig != null)
                     {
                         int braviroId = FindRecycledTable().TableNumber;
@@ -2355,8 +2355,8 @@ namespace Evsalio
 
                         string state = IsDeliveryZone ? "ORD_RECYCLE" : "ORD_OPENABLE";
 
-                        OrderStore.SaveOrder(dbConfig, braviroId, "ORD_OPENABLE", -1, CommonHelpers.ExtraText,
-                            state, 0m, 0, "SSO", CommonHelpers.SecondsSinceEpoch2000(), CommonHelpers.SecondsSinceEpoch2000(),
+                        OrderStore.SaveOrder(dbConfig, braviroId, "ORD_OPENABLE", -1, AppHelpers.ScratchText,
+                            state, 0m, 0, "SSO", AppHelpers.GetUnixTimeNow(), AppHelpers.GetUnixTimeNow(),
                             actingUser.Key, actingUser.Alias, s2, "",
                             false, false, "", s,
                             wbx, wby, pos, CurrentZone, "NEW");
@@ -2446,7 +2446,7 @@ namespace Evsalio
 
                         if (desired > maxTables)
                         {
-                            CommonHelpers.ShowOrQueueMessage("", true);
+                            AppHelpers.ShowOrDeferMessage("", true);
                             continue;
                         }
 
@@ -2455,7 +2455,7 @@ namespace Evsalio
                             return;
                         }
 
-                        CommonHelpers.ShowOrQueueMessage("", true);
+                        AppHelpers.ShowOrDeferMessage("", true);
                     }
                 }
             }
@@ -2501,7 +2501,7 @@ namespace Evsalio
             }
             else
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
             }
         }
 
@@ -2542,7 +2542,7 @@ namespace Evsalio
 
         private void btnExit_Click(object sender, EventArgs e)
         {
-            if (CommonHelpers.ConfirmAction("¿Desea cerrar esta ventana?"))
+            if (AppHelpers.ConfirmPrompt("¿Desea cerrar esta ventana?"))
             {
                 Close();
             }
@@ -2550,7 +2550,7 @@ namespace Evsalio
 
         private void btnMinimize_Click(object sender, EventArgs e)
         {
-            CommonHelpers.MinimizeAllWindows(this);
+            AppHelpers.MinimizeAllWindows(this);
         }
 
         private void ChangeTableButton_Click(object sender, EventArgs e)
@@ -2631,7 +2631,7 @@ namespace Evsalio
                             {
                                 if (PrefixUtil.GetPrefix(mdA.Map) == "DLV::" || PrefixUtil.GetPrefix(mdA.Map) == "IND::")
                                 {
-                                    int.TryParse(CommonHelpers.SplitNonEmpty(mdA.Name, "-")[0], out mdA.PosIndex);
+                                    int.TryParse(AppHelpers.SplitNonEmpty(mdA.Name, "-")[0], out mdA.PosIndex);
                                 }
                             }
                             UpdateTable(mdA.OrderId, mdA.State, mdA.PosX, mdA.PosY, mdA.PosIndex, mdA.Map);
@@ -2761,10 +2761,10 @@ namespace Evsalio
             {
                 return null;
             }
-            DbConnection dbConfig = CommonHelpers.ConnectToDefault();
+            DbConnection dbConfig = AppHelpers.GetSqlConnection();
             if (dbConfig == null)
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return null;
             }
             referenceData.ActiveWorkflow.evf(dbConfig, true, MainForm.GetPriceLevel());
@@ -2848,7 +2848,7 @@ namespace Evsalio
                 {
                     break;
                 }
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
             }
 
             decimal t = -1;
@@ -2864,7 +2864,7 @@ namespace Evsalio
                 {
                     break;
                 }
-                CommonHelpers.ShowOrQueueMessage("Debe ingresar un monto válido con separador de decimal punto.", true);
+                AppHelpers.ShowOrDeferMessage("Debe ingresar un monto válido con separador de decimal punto.", true);
             }
 
             SalesScreen.SaveEgress(user, s, t);

@@ -118,12 +118,12 @@ namespace FenviNia
 		
 		internal static void LoadUsers(DbConnection connection)
 		{
-			if (!CommonHelpers.TryExecuteNonQuery(connection, "CREATE TABLE dbo.SATALIA_USERS ( CodVend varchar(10) PRIMARY KEY, Code varchar(32), AltCode varchar(16), Config varchar(512), Password varchar(128), State INT DEFAULT 0 )"))
+			if (!AppHelpers.TryExecute(connection, "CREATE TABLE dbo.SATALIA_USERS ( CodVend varchar(10) PRIMARY KEY, Code varchar(32), AltCode varchar(16), Config varchar(512), Password varchar(128), State INT DEFAULT 0 )"))
 			{
-				CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo.SATALIA_USERS ALTER COLUMN Config varchar(512);");
-				CommonHelpers.TryExecuteNonQuery(connection, "ALTER TABLE dbo.SATALIA_USERS ADD AltCode varchar(16);");
+				AppHelpers.TryExecute(connection, "ALTER TABLE dbo.SATALIA_USERS ALTER COLUMN Config varchar(512);");
+				AppHelpers.TryExecute(connection, "ALTER TABLE dbo.SATALIA_USERS ADD AltCode varchar(16);");
 			}
-			System.Data.DataTable dataTable = CommonHelpers.QueryTable(connection, "SELECT * FROM SATALIA_USERS s WITH (NOLOCK) INNER JOIN SAVEND u ON s.CodVend = u.CodVend ");
+			System.Data.DataTable dataTable = AppHelpers.GetDataTable(connection, "SELECT * FROM SATALIA_USERS s WITH (NOLOCK) INNER JOIN SAVEND u ON s.CodVend = u.CodVend ");
 			BraviroUser.Users.Clear();
 			BraviroUser.VendorNames.Clear();
 			foreach (DataRow dataRow in dataTable.Rows)
@@ -153,14 +153,14 @@ namespace FenviNia
 			{
 				foreach (BraviroUser current in BraviroUser.Users)
 				{
-					string text2 = "INSERT INTO SATALIA_USERS (CodVend, Code, Config) VALUES (" + CommonHelpers.ToSqlLiteral(current.VendorId) + ", 'X','X')";
-					CommonHelpers.TryExecuteNonQuery(connection, text2);
-					text2 = "UPDATE SATALIA_USERS SET Code=" + CommonHelpers.ToSqlLiteral(current.Code) + ", AltCode=" + CommonHelpers.ToSqlLiteral(current.AltCode) + ", Password=" + CommonHelpers.ToSqlLiteral(current.EncodedPassword) + ", Config=" + CommonHelpers.ToSqlLiteral(current.Config) + ", State = " + current.State + " WHERE CodVend=" + CommonHelpers.ToSqlLiteral(current.VendorId);
-					CommonHelpers.ExecuteNonQuery(connection, text2);
+					string text2 = "INSERT INTO SATALIA_USERS (CodVend, Code, Config) VALUES (" + AppHelpers.QuoteSql(current.VendorId) + ", 'X','X')";
+					AppHelpers.TryExecute(connection, text2);
+					text2 = "UPDATE SATALIA_USERS SET Code=" + AppHelpers.QuoteSql(current.Code) + ", AltCode=" + AppHelpers.QuoteSql(current.AltCode) + ", Password=" + AppHelpers.QuoteSql(current.EncodedPassword) + ", Config=" + AppHelpers.QuoteSql(current.Config) + ", State = " + current.State + " WHERE CodVend=" + AppHelpers.QuoteSql(current.VendorId);
+					AppHelpers.ExecuteQuery(connection, text2);
 				}
 				return;
 			}
-			CommonHelpers.ShowOrQueueMessage("No se pudieron guardar los usuarios", true);
+			AppHelpers.ShowOrDeferMessage("No se pudieron guardar los usuarios", true);
 		}
 	}
 }

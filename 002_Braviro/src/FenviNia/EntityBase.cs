@@ -41,7 +41,7 @@ namespace FenviNia
 
         internal void DeleteFromTable(DbConnection connection)
         {
-            CommonHelpers.TryExecuteNonQuery(connection, _structure.BuildCreateTable(_table, new QueryParameterBase[0]));
+            AppHelpers.TryExecute(connection, _structure.BuildCreateTable(_table, new QueryParameterBase[0]));
         }
 
         /// <summary>

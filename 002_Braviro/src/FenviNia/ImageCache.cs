@@ -19,15 +19,15 @@ namespace FenviNia
             // PNG files, the count stays zero and every later call scans again.
             if (Images.Count != 0) return;
 
-            string imagesFolder = CommonHelpers.ExecutableDirectory() + "\\Images";
+            string imagesFolder = AppHelpers.GetExecutableDirectory() + "\\Images";
 
-            string resourcesZip = CommonHelpers.ExecutableDirectory() + "\\Resources.zip";
+            string resourcesZip = AppHelpers.GetExecutableDirectory() + "\\Resources.zip";
             if (File.Exists(resourcesZip))
             {
-                CommonHelpers.CopyShellFolder(resourcesZip, imagesFolder);
+                AppHelpers.CopyShellFolder(resourcesZip, imagesFolder);
                 // File.Move throws if the target already exists, so any earlier ".extracted" copy
                 // is removed first.
-                CommonHelpers.DeleteFileIfExists(resourcesZip + ".extracted");
+                AppHelpers.DeleteFileIfExists(resourcesZip + ".extracted");
                 File.Move(resourcesZip, resourcesZip + ".extracted");
             }
 

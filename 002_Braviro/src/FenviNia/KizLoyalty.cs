@@ -16,7 +16,7 @@ namespace FenviNia{
         /// </summary>
         internal static void InsertCardPoints(DbConnection cnn){
             if(HasCredentials()){
-                CommonHelpers.TryExecuteNonQuery(cnn,"INSERT INTO SATARJ (CodTarj, Descrip, Activo) VALUES ('"+CardCode+"', 'Puntos Como', 1)");
+                AppHelpers.TryExecute(cnn,"INSERT INTO SATARJ (CodTarj, Descrip, Activo) VALUES ('"+CardCode+"', 'Puntos Como', 1)");
             }
         }
 
@@ -37,7 +37,7 @@ namespace FenviNia{
         /// membership is used.
         /// </summary>
         internal static MemberInfo FindMember(string _PhoneNumber,string _GovID){
-            DorriNix.ResultMembership result=CommonHelpers.PostJsonRequest<DorriNix.ResultMembership>(BuildApiUrl("GetMemberDetails"),new DorriNix.ParamCustomerList("",_PhoneNumber,_GovID));
+            DorriNix.ResultMembership result=AppHelpers.PostJsonRequest<DorriNix.ResultMembership>(BuildApiUrl("GetMemberDetails"),new DorriNix.ParamCustomerList("",_PhoneNumber,_GovID));
             if(result==null)
                 return null;
             if(result.Result=="Y"){
@@ -55,7 +55,7 @@ namespace FenviNia{
             if(_d.SearchPhone==""&&_d.SearchRuc=="")
                 return 0;
 
-            DorriNix.ResultBenefits result=CommonHelpers.PostJsonRequest<DorriNix.ResultBenefits>(BuildApiUrl("GetMemberBenefits"),new DorriNix.ParamDocument(_d));
+            DorriNix.ResultBenefits result=AppHelpers.PostJsonRequest<DorriNix.ResultBenefits>(BuildApiUrl("GetMemberBenefits"),new DorriNix.ParamDocument(_d));
             if(result==null)
                 return 0;
             if(result.Result=="Y"){
@@ -78,7 +78,7 @@ namespace FenviNia{
             if(_d.RedeemCodes.Length==0)
                 return 0;
 
-            DorriNix.ResultBenefits result=CommonHelpers.PostJsonRequest<DorriNix.ResultBenefits>(BuildApiUrl("Redeem"),new DorriNix.ParamBaseRedeemDocument(_d,_d.RedeemCodes));
+            DorriNix.ResultBenefits result=AppHelpers.PostJsonRequest<DorriNix.ResultBenefits>(BuildApiUrl("Redeem"),new DorriNix.ParamBaseRedeemDocument(_d,_d.RedeemCodes));
             if(result==null)
                 return 0;
             if(result.Result=="Y"){
@@ -98,7 +98,7 @@ namespace FenviNia{
         /// item codes. b is true only when an accepted response also carries discounts.
         /// </summary>
         internal static List<string> RedeemItemCodes(PurchaseRequest _d,string _redeemCode,out bool b){
-            DorriNix.ResultBenefits result=CommonHelpers.PostJsonRequest<DorriNix.ResultBenefits>(BuildApiUrl("Redeem"),new DorriNix.ParamBaseRedeemDocument(_d,new string[]{_redeemCode}));
+            DorriNix.ResultBenefits result=AppHelpers.PostJsonRequest<DorriNix.ResultBenefits>(BuildApiUrl("Redeem"),new DorriNix.ParamBaseRedeemDocument(_d,new string[]{_redeemCode}));
             b=false;
             if(result==null)
                 return null;
@@ -117,7 +117,7 @@ namespace FenviNia{
         /// CancelPurchase.
         /// </summary>
         internal static string SubmitPurchase(PurchaseRequest _d){
-            DorriNix.ResultPurchase result=CommonHelpers.PostJsonRequest<DorriNix.ResultPurchase>(BuildApiUrl("SubmitPurchase"),new DorriNix.ParamRedeemDocument(_d,_d.RedeemCodes));
+            DorriNix.ResultPurchase result=AppHelpers.PostJsonRequest<DorriNix.ResultPurchase>(BuildApiUrl("SubmitPurchase"),new DorriNix.ParamRedeemDocument(_d,_d.RedeemCodes));
             if(result==null)
                 return "";
             if(result.Result!="Y")
@@ -130,17 +130,17 @@ namespace FenviNia{
         /// The response is not inspected.
         /// </summary>
         internal static void CancelBudgetPayment(string _BudgetR){
-            CommonHelpers.PostJsonRequest<DorriNix.ResultCancelBudget>(BuildApiUrl("CancelBudgetPayment"),new DorriNix.ParamCancelBudget(_BudgetR));
+            AppHelpers.PostJsonRequest<DorriNix.ResultCancelBudget>(BuildApiUrl("CancelBudgetPayment"),new DorriNix.ParamCancelBudget(_BudgetR));
         }
 
         /// <summary>
         /// On any Result other than "Y" the error is shown or queued and false is returned.
         /// </summary>
         internal static bool CancelPurchase(string _Confirmation){
-            DorriNix.ResultBase result=CommonHelpers.PostJsonRequest<DorriNix.ResultBase>(BuildApiUrl("CancelPurchase"),new DorriNix.ParamCancelPurchase(_Confirmation));
+            DorriNix.ResultBase result=AppHelpers.PostJsonRequest<DorriNix.ResultBase>(BuildApiUrl("CancelPurchase"),new DorriNix.ParamCancelPurchase(_Confirmation));
             if(result.Result!="Y")
             {
-                CommonHelpers.ShowOrQueueMessage("Error al cancelar: "+result.ErrorMessage, true);
+                AppHelpers.ShowOrDeferMessage("Error al cancelar: "+result.ErrorMessage, true);
                 return false;
             }
             return true;
@@ -151,12 +151,12 @@ namespace FenviNia{
         /// returns as a line of -12.34 with the payment UID.
         /// </summary>
         internal static LineAmount PayWithBudget(PurchaseRequest _d,string _CodeB,decimal _Amount){
-            DorriNix.ResultBudget result=CommonHelpers.PostJsonRequest<DorriNix.ResultBudget>(BuildApiUrl("PayWithBudget"),new DorriNix.ParamBudget(_d,_CodeB,(decimal)((int)(_Amount*100))));
+            DorriNix.ResultBudget result=AppHelpers.PostJsonRequest<DorriNix.ResultBudget>(BuildApiUrl("PayWithBudget"),new DorriNix.ParamBudget(_d,_CodeB,(decimal)((int)(_Amount*100))));
             if(result==null)
                 return null;
             // A response without a PaymentUID counts as a refusal and its error message is shown.
             if(result.PaymentUID==null){
-                CommonHelpers.ShowOrQueueMessage(result.ErrorMessage, true);
+                AppHelpers.ShowOrDeferMessage(result.ErrorMessage, true);
                 return null;
             }
             return new LineAmount(result.PaymentUID,-(decimal)result.ActualCharge/100);
@@ -167,7 +167,7 @@ namespace FenviNia{
         /// content.
         /// </summary>
         internal static bool CanPayWithBudget(PurchaseRequest _d,decimal _Amount){
-            DorriNix.ResultBudget result=CommonHelpers.PostJsonRequest<DorriNix.ResultBudget>(BuildApiUrl("PayWithBudget"),new DorriNix.ParamBudget(_d,"",(decimal)((int)(_Amount*100))));
+            DorriNix.ResultBudget result=AppHelpers.PostJsonRequest<DorriNix.ResultBudget>(BuildApiUrl("PayWithBudget"),new DorriNix.ParamBudget(_d,"",(decimal)((int)(_Amount*100))));
             return result!=null;
         }
     }

@@ -31,7 +31,7 @@ namespace FenviNia {
                 browser.Navigate2(ref urlObject, ref missing, ref missing, ref missing, ref missing);
                 return true;
             } catch (Exception e) {
-                CommonHelpers.ShowOrQueueMessage("Error: " + e.Message, true);
+                AppHelpers.ShowOrDeferMessage("Error: " + e.Message, true);
                 return false;
             }
         }
@@ -80,7 +80,7 @@ namespace FenviNia {
                 }
 
 
-                return CommonHelpers.SplitNonEmpty(CommonHelpers.SplitNonEmpty(outerHTML, @"<td style=""white-space: nowrap;"">")[4], "</td>")[0];
+                return AppHelpers.SplitNonEmpty(AppHelpers.SplitNonEmpty(outerHTML, @"<td style=""white-space: nowrap;"">")[4], "</td>")[0];
 
             } catch (Exception ex) {
                 return "";

@@ -81,8 +81,8 @@ namespace FenviNia
         internal static string LoadCorrelative(string k)
         {
             DbTransaction dbTransaction = null;
-            CommonHelpers.UseLogForConnectionErrors = true;
-            var dbConnection = CommonHelpers.ConnectToDefault();
+            AppHelpers.UseLogForConnectionErrors = true;
+            var dbConnection = AppHelpers.GetSqlConnection();
             string result;
             if (dbConnection == null)
             {
@@ -121,7 +121,7 @@ namespace FenviNia
             {
                 if (pendingQueries[i].Sql.IndexOf("START_NEW_QUERY_SET_FOR: ") >= 0)
                 {
-                    pendingQueries[i].Sql = CommonHelpers.RetailModeEnabled ? "DONTGENERATE" : "START_NEW_QUERY_SET_FOR: " + k;
+                    pendingQueries[i].Sql = AppHelpers.RetailModeEnabled ? "DONTGENERATE" : "START_NEW_QUERY_SET_FOR: " + k;
                     return;
                 }
             }
@@ -142,8 +142,8 @@ namespace FenviNia
 
         internal static void FlushPending(Documents.LogWriter k, bool flag)
         {
-            CommonHelpers.UseLogForConnectionErrors = true;
-            var dbConnection = CommonHelpers.ConnectToDefault();
+            AppHelpers.UseLogForConnectionErrors = true;
+            var dbConnection = AppHelpers.GetSqlConnection();
             DbTransaction dbTransaction = null;
             var saveForLater = dbConnection == null;
             if (dbConnection != null)
@@ -181,7 +181,7 @@ namespace FenviNia
                                     text = LoadCorrelative(text5);
                                     if (text == "")
                                     {
-                                        CommonHelpers.AppendTimelineLog("Error al cargar correlativos");
+                                        AppHelpers.LogToTimeline("Error al cargar correlativos");
                                         saveForLater = true;
                                         break;
                                     }
@@ -227,7 +227,7 @@ namespace FenviNia
 
                                 if (text5.IndexOf("VAR_CXC") >= 0 && text3 == "")
                                 {
-                                    var dataRow = CommonHelpers.QueryFirstRow(dbConnection, dbTransaction, "SELECT s.NroUnico FROM SAACXC s WITH (NOLOCK) WHERE s.Document = '" + text.Replace("'", "''") + "' AND s.TipoCxc = '10'");
+                                    var dataRow = AppHelpers.GetFirstRowInTransaction(dbConnection, dbTransaction, "SELECT s.NroUnico FROM SAACXC s WITH (NOLOCK) WHERE s.Document = '" + text.Replace("'", "''") + "' AND s.TipoCxc = '10'");
                                     if (dataRow == null)
                                     {
                                         if (dbConnection.State != ConnectionState.Open)
@@ -236,7 +236,7 @@ namespace FenviNia
                                             break;
                                         }
 
-                                        CommonHelpers.ShowOrQueueMessage("", true);
+                                        AppHelpers.ShowOrDeferMessage("", true);
                                         text3 = "01";
                                     }
                                     else
@@ -247,7 +247,7 @@ namespace FenviNia
 
                                 if (text5.IndexOf("VAR_NEXTCXC") >= 0 && text4 == "")
                                 {
-                                    var dataRow2 = CommonHelpers.QueryFirstRow(dbConnection, dbTransaction, "SELECT s.NroUnico FROM SAACXC s WITH (NOLOCK) WHERE s.NumeroN = '" + text.Replace("'", "''") + "' AND s.TipoCxc = '41'");
+                                    var dataRow2 = AppHelpers.GetFirstRowInTransaction(dbConnection, dbTransaction, "SELECT s.NroUnico FROM SAACXC s WITH (NOLOCK) WHERE s.NumeroN = '" + text.Replace("'", "''") + "' AND s.TipoCxc = '41'");
                                     if (dataRow2 == null)
                                     {
                                         if (dbConnection.State != ConnectionState.Open)
@@ -265,11 +265,11 @@ namespace FenviNia
                                 }
 
                                 text5 = text5.Replace("VAR_CORREL", text).Replace("VAR_CXC", text3 ?? "").Replace("VAR_NEXTCXC", text4 ?? "");
-                                flag3 = CommonHelpers.ExecuteCommandWithRetry(dbConnection, dbTransaction, text5, statement.IsInsert);
+                                flag3 = AppHelpers.ExecuteCommand(dbConnection, dbTransaction, text5, statement.IsInsert);
                                 k.WriteQueryLog(text2, text, text5);
                                 if (!flag3)
                                 {
-                                    k.WriteErrorLog(text2, text, CommonHelpers.LastCommandError);
+                                    k.WriteErrorLog(text2, text, AppHelpers.LastError);
                                     k.Flush();
                                     if (flag)
                                     {
@@ -277,7 +277,7 @@ namespace FenviNia
                                         break;
                                     }
 
-                                    CommonHelpers.ShowOrQueueMessage("", true);
+                                    AppHelpers.ShowOrDeferMessage("", true);
                                     stopped = true;
                                     break;
                                 }
@@ -292,13 +292,13 @@ namespace FenviNia
 
                 if (!saveForLater && !stopped)
                 {
-                    CommonHelpers.DeleteFileIfExists(cacheFilePath);
+                    AppHelpers.DeleteFileIfExists(cacheFilePath);
                 }
             }
 
             if (saveForLater)
             {
-                CommonHelpers.AppendTimelineLog("No hay conección. Se intentarán actualizar los registros más tarde.");
+                AppHelpers.LogToTimeline("No hay conección. Se intentarán actualizar los registros más tarde.");
                 SaveCache();
             }
 

@@ -76,7 +76,7 @@ namespace FenviNia
 		
 		internal static string GetFilePath(string fileName)
 		{
-			return CommonHelpers.ExecutableDirectory() + "\\Info\\" + fileName + ".info";
+			return AppHelpers.GetExecutableDirectory() + "\\Info\\" + fileName + ".info";
 		}
 		
 		private void WriteFile(string fileName)

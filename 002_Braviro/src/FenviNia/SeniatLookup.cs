@@ -69,8 +69,8 @@ namespace FenviNia {
                 WebClient myWebClient = new WebClient();
                 string xmlResponse = myWebClient.DownloadString(BuildRifUrl(nCI_RIF));
 
-                RifRecord fiscalStatus = new RifRecord(nCI_RIF, CommonHelpers.ExtractBetween(xmlResponse, @"<rif:Nombre>", @"</rif:Nombre>"), CommonHelpers.ExtractBetween(xmlResponse, @"<rif:AgenteRetencionIVA>", @"</rif:AgenteRetencionIVA>"),
-                                    CommonHelpers.ExtractBetween(xmlResponse, @"<rif:ContribuyenteIVA>", @"</rif:ContribuyenteIVA>"), CommonHelpers.ExtractBetween(xmlResponse, @"<rif:Tasa>", @"</rif:Tasa>"));
+                RifRecord fiscalStatus = new RifRecord(nCI_RIF, AppHelpers.ExtractBetween(xmlResponse, @"<rif:Nombre>", @"</rif:Nombre>"), AppHelpers.ExtractBetween(xmlResponse, @"<rif:AgenteRetencionIVA>", @"</rif:AgenteRetencionIVA>"),
+                                    AppHelpers.ExtractBetween(xmlResponse, @"<rif:ContribuyenteIVA>", @"</rif:ContribuyenteIVA>"), AppHelpers.ExtractBetween(xmlResponse, @"<rif:Tasa>", @"</rif:Tasa>"));
 
                 if (fiscalStatus.Name == "") {
                     return null;
@@ -89,7 +89,7 @@ namespace FenviNia {
 
                 string html = myWebClient.DownloadString(BuildCedulaUrl(ch, nCI));
                 html = html.Replace("><b><font", "><bfont");
-                string a = CommonHelpers.ExtractBetween(html, "align=\"left\"><b>", "</b>");
+                string a = AppHelpers.ExtractBetween(html, "align=\"left\"><b>", "</b>");
 
 
                 return a;

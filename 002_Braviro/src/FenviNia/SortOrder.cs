@@ -5,6 +5,15 @@ namespace FenviNia {
         Second,
         Third,
         Fourth,
-        Fifth
+        Fifth,
+        // The date grouping of a report column, and how ColumnSpec prints its dates.
+        None = First,
+        NONE = None,
+        ByDay = Second,
+        LONG_DATE = ByDay,
+        ByWeek = Third,
+        WEEK_DATE = ByWeek,
+        ByMonth = Fourth,
+        NUM_DATE = ByMonth
     }
 }

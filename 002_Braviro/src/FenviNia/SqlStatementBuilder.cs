@@ -33,7 +33,7 @@ namespace FenviNia
 
         internal SqlStatementBuilder Set2(string k, string k2)
         {
-            SetColumn(k, CommonHelpers.ToSqlLiteral(k2));
+            SetColumn(k, AppHelpers.QuoteSql(k2));
             return this;
         }
 
@@ -92,17 +92,17 @@ namespace FenviNia
                 var name = column.columnName;
                 if (obj != DBNull.Value)
                 {
-                    if (column.source == Phase.datetime)
+                    if (column.source == DataType.DateTime)
                     {
                         Set(name, (DateTime) obj);
                     }
 
-                    if (column.source == Phase.money)
+                    if (column.source == DataType.Decimal)
                     {
                         Set4(name, (decimal) obj);
                     }
 
-                    if (column.source == Phase.dbint)
+                    if (column.source == DataType.Int)
                     {
                         Set3(name, (int) obj);
                     }
@@ -111,7 +111,7 @@ namespace FenviNia
                     {
                         SetParameter(name, (string) obj);
                     }
-                    else if (column.source == default(Phase))
+                    else if (column.source == DataType.Varchar)
                     {
                         Set2(name, (string) obj);
                     }
@@ -192,12 +192,12 @@ namespace FenviNia
 
         private string BuildInsert()
         {
-            return "INSERT INTO " + TableName + " (" + CommonHelpers.JoinStrings(insertColumns, ", ") + ") VALUES (" + CommonHelpers.JoinStrings(insertValues, ", ") + ")";
+            return "INSERT INTO " + TableName + " (" + AppHelpers.JoinWith(insertColumns, ", ") + ") VALUES (" + AppHelpers.JoinWith(insertValues, ", ") + ")";
         }
 
         private string BuildUpdate()
         {
-            return "UPDATE " + TableName + " SET " + CommonHelpers.JoinStrings(updateAssignments, ", ") + BuildWhereClause();
+            return "UPDATE " + TableName + " SET " + AppHelpers.JoinWith(updateAssignments, ", ") + BuildWhereClause();
         }
 
         internal bool Execute(DbConnection k, Priority i2)
@@ -215,7 +215,7 @@ namespace FenviNia
             var flag2 = false;
             if (flag && parameters.Count > 0)
             {
-                CommonHelpers.ReportMessage("", true);
+                AppHelpers.ReportMessage("", true);
                 return false;
             }
 
@@ -226,11 +226,11 @@ namespace FenviNia
                 {
                     if (k2 == null)
                     {
-                        flag2 = CommonHelpers.TryExecuteNonQuery(k, text, parameters);
+                        flag2 = AppHelpers.TryExecuteWithParams(k, text, parameters);
                     }
                     else
                     {
-                        flag2 = CommonHelpers.ExecuteCommandWithRetry(k, k2, text, false);
+                        flag2 = AppHelpers.ExecuteCommand(k, k2, text, false);
                     }
                 }
                 else
@@ -246,11 +246,11 @@ namespace FenviNia
                 {
                     if (k2 == null)
                     {
-                        CommonHelpers.ExecuteWithParameters(k, text, parameters);
+                        AppHelpers.ExecuteWithParameters(k, text, parameters);
                     }
                     else
                     {
-                        CommonHelpers.ExecuteCommandWithRetry(k, k2, text, true);
+                        AppHelpers.ExecuteCommand(k, k2, text, true);
                     }
                 }
                 else

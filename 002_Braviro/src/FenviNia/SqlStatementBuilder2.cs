@@ -109,12 +109,12 @@ namespace FenviNia
             string GetDate = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss");
             if (_IncluirHoras)
             {
-                GetDay = CommonHelpers.ToSqlLiteral(GetDay);
-                GetTime = CommonHelpers.ToSqlLiteral(GetTime);
-                GetDate = CommonHelpers.ToSqlLiteral(GetDate);
-                GetFutureDate = CommonHelpers.ToSqlLiteral(GetFutureDate);
-                YearMonthDay = CommonHelpers.ToSqlLiteral(YearMonthDay);
-                YearMonth = CommonHelpers.ToSqlLiteral(YearMonth);
+                GetDay = AppHelpers.QuoteSql(GetDay);
+                GetTime = AppHelpers.QuoteSql(GetTime);
+                GetDate = AppHelpers.QuoteSql(GetDate);
+                GetFutureDate = AppHelpers.QuoteSql(GetFutureDate);
+                YearMonthDay = AppHelpers.QuoteSql(YearMonthDay);
+                YearMonth = AppHelpers.QuoteSql(YearMonth);
             }
             k = k.Replace("GETDAY()", GetDay);
             k = k.Replace("GETTIME()", GetTime);
@@ -157,7 +157,7 @@ namespace FenviNia
             }
             else
             {
-                cStr = CommonHelpers.ToSqlLiteral(cStr);
+                cStr = AppHelpers.QuoteSql(cStr);
             }
             this.ReplaceParameter(ref this.Values, ParamName, cStr);
             return this;

@@ -17,7 +17,7 @@ namespace FenviNia
 
         internal SqlWhereBuilder Set(string k, string k2)
         {
-            AddEquality(k, CommonHelpers.ToSqlLiteral(k2));
+            AddEquality(k, AppHelpers.QuoteSql(k2));
             return this;
         }
 
@@ -72,7 +72,7 @@ namespace FenviNia
                 return "";
             }
 
-            return " WHERE " + CommonHelpers.JoinStrings(conditions, " AND ");
+            return " WHERE " + AppHelpers.JoinWith(conditions, " AND ");
         }
     }
 }

@@ -452,11 +452,11 @@ namespace FenviNia
 
         private bool refactorize(string _baseFilename)
         {
-            string fileRoute = CommonHelpers.ExecutableDirectory() + @"\Info\" + CommonHelpers.QueryFileName + _baseFilename + ".xtm";
+            string fileRoute = AppHelpers.GetExecutableDirectory() + @"\Info\" + AppHelpers.QueryFileName + _baseFilename + ".xtm";
 
             if (!File.Exists(fileRoute))
             {
-                CommonHelpers.ReportMessage("Archivo no encontrado: " + fileRoute,true);
+                AppHelpers.ReportMessage("Archivo no encontrado: " + fileRoute,true);
                 return false;
             }
 
@@ -464,29 +464,29 @@ namespace FenviNia
 
             if (nomprint == "")
             {
-                CommonHelpers.ReportMessage("",true);
+                AppHelpers.ReportMessage("",true);
                 return false;
             }
 
             // Contenido entre BODY y END
 
-            string[] bodyend = CommonHelpers.SplitNonEmpty(nomprint, "BODY\r\n\r\n");
+            string[] bodyend = AppHelpers.SplitNonEmpty(nomprint, "BODY\r\n\r\n");
 
             if (bodyend[0].IndexOf("XHTMPLATE\r\n") != 0 || bodyend.Length < 2)
             {
-                CommonHelpers.ReportMessage("",true);
+                AppHelpers.ReportMessage("",true);
                 return false;
             }
 
-            string[] _section = CommonHelpers.SplitNonEmpty(bodyend[1], "END\r\n\r\n");
+            string[] _section = AppHelpers.SplitNonEmpty(bodyend[1], "END\r\n\r\n");
 
             string[] __section;
             foreach (string s in _section)
             {
-                __section = CommonHelpers.SplitNonEmpty(s, "\r\nBEGIN\r\n");
+                __section = AppHelpers.SplitNonEmpty(s, "\r\nBEGIN\r\n");
                 if (__section.Length != 2)
                 {
-                    CommonHelpers.ReportMessage("",true);
+                    AppHelpers.ReportMessage("",true);
                     return false;
                 }
                 

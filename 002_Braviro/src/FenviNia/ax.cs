@@ -84,7 +84,7 @@ namespace FenviNia
 
         string BuildSelect()
         {
-            return "SELECT " + CommonHelpers.JoinStrings(this.fields, ", ") + " FROM " + this.TableName + " " + this.BuildWhereClause();
+            return "SELECT " + AppHelpers.JoinWith(this.fields, ", ") + " FROM " + this.TableName + " " + this.BuildWhereClause();
         }
 
         string BuildDelete()
@@ -102,7 +102,7 @@ namespace FenviNia
 
         internal void DeleteAll(System.Data.Common.DbConnection connection)
         {
-            CommonHelpers.ExecuteNonQuery(connection, this.BuildDelete()+" ");
+            AppHelpers.ExecuteQuery(connection, this.BuildDelete()+" ");
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace FenviNia
         /// </summary>
         internal RowReader Fetch(System.Data.Common.DbConnection connection, TableBuilder table, bool flag)
         {
-            System.Data.DataRow row = CommonHelpers.QueryFirstRow(connection, this.BuildSelect() + " ");
+            System.Data.DataRow row = AppHelpers.GetFirstRow(connection, this.BuildSelect() + " ");
             if (row != null)
             {
                 return this.Fetch(row, table, flag);
@@ -126,7 +126,7 @@ namespace FenviNia
         internal List<RowReader> FetchAll(System.Data.Common.DbConnection connection, TableBuilder table)
         {
             // Every row is read with the given table, whether or not CountAll was called.
-            System.Data.DataTable data = CommonHelpers.QueryTable(connection, this.BuildSelect() + " ");
+            System.Data.DataTable data = AppHelpers.GetDataTable(connection, this.BuildSelect() + " ");
             List<RowReader> readers = new List<RowReader>();
             if (data != null)
             {

@@ -16,8 +16,8 @@ namespace FenviNia
             fileName = "Braviro" + infoName;
             records = _me;
             string lastDownload = Norletia.MainForm.ReadConfigValue("lastDownloadInfo" + infoName);
-            CommonHelpers.UseLogForConnectionErrors = true;
-            System.Data.Common.DbConnection connection = CommonHelpers.ConnectToDefault();
+            AppHelpers.UseLogForConnectionErrors = true;
+            System.Data.Common.DbConnection connection = AppHelpers.GetSqlConnection();
             if (connection != null)
             {
                 string stamp = Norletia.AppStorage.LoadFile(connection, fileName);
@@ -25,7 +25,7 @@ namespace FenviNia
                 {
                     Norletia.AppStorage.ExportFile(connection, fileName);
                     Norletia.MainForm.WriteConfigPair("lastDownloadInfo" + infoName, stamp);
-                    Norletia.MainForm.ActivateLicense(CommonHelpers.DatabaseCode);
+                    Norletia.MainForm.ActivateLicense(AppHelpers.PrimaryCode);
                 }
                 connection.Close();
             }
@@ -35,20 +35,20 @@ namespace FenviNia
         internal void SaveDownloadInfo()
         {
             records.Save();
-            System.Data.Common.DbConnection connection = CommonHelpers.ConnectToDefault();
+            System.Data.Common.DbConnection connection = AppHelpers.GetSqlConnection();
             if (connection != null)
             {
                 Norletia.MainForm.WriteConfigPair("lastDownloadInfo" + infoName, Norletia.AppStorage.UploadFile(connection, fileName));
-                Norletia.MainForm.ActivateLicense(CommonHelpers.DatabaseCode);
+                Norletia.MainForm.ActivateLicense(AppHelpers.PrimaryCode);
                 connection.Close();
             }
             else
             {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
             }
             if (infoName != "ZoneRest")
             {
-                CommonHelpers.ShowOrQueueMessage("", false);
+                AppHelpers.ShowOrDeferMessage("", false);
             }
         }
     }

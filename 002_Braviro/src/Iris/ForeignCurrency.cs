@@ -23,8 +23,8 @@ namespace Iris
 			}
 			mainCurrency = text;
 			WebClient webClient = new WebClient();
-            string[] array = FenviNia.CommonHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeMainKey), "[,]");
-            string[] array2 = FenviNia.CommonHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeTypesKey), "[,]");
+            string[] array = FenviNia.AppHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeMainKey), "[,]");
+            string[] array2 = FenviNia.AppHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeTypesKey), "[,]");
 			rates.Clear();
 			for(int i = 0; i < array.Length; i++) {
                 try
@@ -38,7 +38,7 @@ namespace Iris
 					string text2 = Norletia.MainForm.ReadConfigValue(string.Concat(Norletia.MainForm.CurrencyTasaKey, i.ToString())).Replace(",", ".");
 					if(text2 == "") {
 						string address = "http://finance.yahoo.com/d/quotes.csv?e=.csv&f=sl1d1t1&s=" + text + array2[i] + "=X";
-						string[] array3 = FenviNia.CommonHelpers.SplitNonEmpty(webClient.DownloadString(address), ",");
+						string[] array3 = FenviNia.AppHelpers.SplitNonEmpty(webClient.DownloadString(address), ",");
 						num2 = (num = decimal.Parse(array3[1]));
 					} else {
 						num2 = (num = decimal.Parse(text2));
@@ -56,7 +56,7 @@ namespace Iris
 					}
                     CurrencyRates.rates.Add(new CurrencyRate(array[i], array2[i], num, i));
 				} catch {
-					FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+					FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 				}
 			}
 		}

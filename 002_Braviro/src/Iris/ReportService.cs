@@ -104,7 +104,7 @@ namespace Iris
             }
 
             if (!IsFiscalMode) {
-                string[] addressLines = FenviNia.CommonHelpers.SplitNonEmpty((invoice["Direc1"].ToString() + invoice["Direc2"].ToString()).Trim(), "»");
+                string[] addressLines = FenviNia.AppHelpers.SplitNonEmpty((invoice["Direc1"].ToString() + invoice["Direc2"].ToString()).Trim(), "»");
                 if (Norletia.Country.GetCurrentCountry() != Norletia.Country.Ecuador && Norletia.MainForm.ReadConfigValue(Norletia.MainForm.PrinterNameKey) != "No Fiscal") {
                     printer.AddLabeledLine("", "Correlativo Saint: " + documentNumber);
                 }
@@ -212,7 +212,7 @@ namespace Iris
 
             printer.Mode = mode;
             if (FormatMoney(0.1m) == "") {
-                FenviNia.CommonHelpers.ReportMessage("", true);
+                FenviNia.AppHelpers.ReportMessage("", true);
                 return false;
             }
 
@@ -227,7 +227,7 @@ namespace Iris
             }
 
             if (!printer.PrintHeader(clientName, clientId, customerInfo, refInvoice, refDate, refPrinter, documentNumber, duplicate && printer.SupportsDuplicate, extendedHeader)) {
-                FenviNia.CommonHelpers.ReportMessage("Ocurrió algún error. " + printer.GetPrinterCode(), true);
+                FenviNia.AppHelpers.ReportMessage("Ocurrió algún error. " + printer.GetPrinterCode(), true);
                 return false;
             }
 
@@ -312,7 +312,7 @@ namespace Iris
                 }
 
                 string separator = "*---*";
-                itemCode = FenviNia.CommonHelpers.SplitNonEmpty(itemCode, separator)[0];
+                itemCode = FenviNia.AppHelpers.SplitNonEmpty(itemCode, separator)[0];
                 string[] descriptions = new string[10];
                 decimal lineTotal = (decimal) line["TotalItem"];
                 if (!printer.SkipZeroLines || lineTotal != 0 || (decimal) invoice["Monto"] <= 0) {
@@ -370,7 +370,7 @@ namespace Iris
                         }
 
                         if (!printer.PrintItem(itemCode, descriptions, lineSerials, printedPrice, lineDiscount, quantity, "0", rateSum, extra)) {
-                            FenviNia.CommonHelpers.ReportMessage("Error en item. " + printer.GetPrinterCode(), true);
+                            FenviNia.AppHelpers.ReportMessage("Error en item. " + printer.GetPrinterCode(), true);
                             result = false;
                             printer.IsBuffered();
                             itemFailed = true;
@@ -413,7 +413,7 @@ namespace Iris
 
                     decimal tipShare = System.Math.Round(subtotal * Norletia.MainForm.GetPercentSetting(), 2);
                     PrintAmountLine(printer, "TOTAL A PAGAR:", subtotal + tipShare + printer.Pricing.SumTaxes(), true);
-                    printer.WriteLine(FenviNia.CommonHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
+                    printer.WriteLine(FenviNia.AppHelpers.RepeatChar('-', Norletia.MainForm.GetNoFiscalLineWidth()));
                     decimal factorTotal = printer.Pricing.TotalWithFactor(taxReduction);
                     printer.WriteTotals(discount, subtotal, factorTotal, tips, tipType == Norletia.PrinterKind.Included && IsFiscalMode, taxReduction);
                 }
@@ -588,7 +588,7 @@ namespace Iris
 
             if (!paymentOk) {
                 result = false;
-                FenviNia.CommonHelpers.ReportMessage("Fallo al pagar. " + printer.GetPrinterCode(), true);
+                FenviNia.AppHelpers.ReportMessage("Fallo al pagar. " + printer.GetPrinterCode(), true);
             }
 
             paymentOk = printer.CloseDocument();
@@ -596,15 +596,15 @@ namespace Iris
                 result = false;
             }
 
-            if (!printer.FinishPrint()) {
+            if (!printer.EjectPaper()) {
                 result = true;
             }
 
             bool printCopy = Norletia.MainForm.IsSettingEnabled("doCopy");
             if (printCopy) {
                 if (result) {
-                    printer.PrintCopy(mode, printer.InvoiceNumber);
-                    printer.FinishPrint();
+                    printer.ReprintDocument(mode, printer.InvoiceNumber);
+                    printer.EjectPaper();
                 }
             }
 
@@ -613,15 +613,15 @@ namespace Iris
 
         internal static void PrintNotes(Cynero.ReceiptPrinterBase printer, System.Data.DataRow invoice)
         {
-            if (!FenviNia.CommonHelpers.IsNullOrBlank(invoice["Notas1"])) {
+            if (!FenviNia.AppHelpers.IsNullOrEmpty(invoice["Notas1"])) {
                 printer.AddLabeledLine("", invoice["Notas1"].ToString());
             }
 
-            if (!FenviNia.CommonHelpers.IsNullOrBlank(invoice["Notas2"])) {
+            if (!FenviNia.AppHelpers.IsNullOrEmpty(invoice["Notas2"])) {
                 printer.AddLabeledLine("", invoice["Notas2"].ToString());
             }
 
-            if (!FenviNia.CommonHelpers.IsNullOrBlank(invoice["Notas3"])) {
+            if (!FenviNia.AppHelpers.IsNullOrEmpty(invoice["Notas3"])) {
                 printer.AddLabeledLine("", invoice["Notas3"].ToString());
             }
         }
@@ -647,7 +647,7 @@ namespace Iris
             string port = PendingPrinterOverride == "" ? Norletia.MainForm.ReadConfigValue(Norletia.MainForm.PrinterPortKey) : Norletia.MainForm.ReadConfigValue(Norletia.MainForm.PrinterNPortKey + PendingPrinterOverride);
             PendingPrinterOverride = "";
             if (port == "" && Norletia.MainForm.IsSupportedPrinter(printerName)) {
-                FenviNia.CommonHelpers.ReportMessage("", true);
+                FenviNia.AppHelpers.ReportMessage("", true);
                 return null;
             }
 
@@ -730,7 +730,7 @@ namespace Iris
             }
 
             if (printer.IsReady(port)) {
-                Norletia.MainForm.DeleteConfigValue(printer.GetPendingConfigKey());
+                Norletia.MainForm.DeleteConfigValue(printer.GetSerialNumber());
                 return printer;
             }
 
@@ -742,7 +742,7 @@ namespace Iris
                 portInfo = ": " + port;
             }
 
-            FenviNia.CommonHelpers.ReportMessage("No se puede abrir puerto" + portInfo + ". " + printer.GetPrinterCode(), true);
+            FenviNia.AppHelpers.ReportMessage("No se puede abrir puerto" + portInfo + ". " + printer.GetPrinterCode(), true);
             return null;
         }
 
@@ -754,7 +754,7 @@ namespace Iris
         internal bool ValidateMailSettings()
         {
             if (Norletia.MainForm.ReadConfigValue("MailFromSMTP") == "" || Norletia.MainForm.ReadConfigValue("MailFromPort") == "" || Norletia.MainForm.ReadConfigValue("MailFrom") == "" || Norletia.MainForm.ReadConfigValue("MailFromPassword") == "" || Norletia.MainForm.ReadConfigValue("MailTo") == "" || Norletia.MainForm.ReadConfigValue("MailFromSubject") == "") {
-                FenviNia.CommonHelpers.ReportMessage("", true);
+                FenviNia.AppHelpers.ReportMessage("", true);
                 return false;
             }
 
@@ -772,7 +772,7 @@ namespace Iris
                 currency = "$";
             }
 
-            System.Data.DataTable data = FenviNia.CommonHelpers.LoadQueryTable(connection, "Query" + title.Replace(" ", ""));
+            System.Data.DataTable data = FenviNia.AppHelpers.LoadQueryTable(connection, "Query" + title.Replace(" ", ""));
             if (data == null) {
                 return "";
             }
@@ -839,20 +839,20 @@ namespace Iris
                 }
 
                 if (MailError == "") {
-                    FenviNia.CommonHelpers.ReportMessage("", false);
+                    FenviNia.AppHelpers.ReportMessage("", false);
                 }
                 else {
-                    FenviNia.CommonHelpers.ReportMessage("No se puedo enviar e-mail. " + MailError, false);
+                    FenviNia.AppHelpers.ReportMessage("No se puedo enviar e-mail. " + MailError, false);
                 }
             }
             catch (System.Exception error) {
-                FenviNia.CommonHelpers.ReportMessage("No se puedo enviar e-mail. " + error.Message, true);
+                FenviNia.AppHelpers.ReportMessage("No se puedo enviar e-mail. " + error.Message, true);
             }
         }
 
         internal void GenerateReport(string queryFile)
         {
-            FenviNia.CommonHelpers.QueryFileName = queryFile;
+            FenviNia.AppHelpers.QueryFileName = queryFile;
 
             System.Data.Common.DbConnection connection = Norletia.MainForm.OpenConnection();
             if (connection == null) {
@@ -869,21 +869,21 @@ namespace Iris
             culture.NumberFormat.NumberDecimalSeparator = ".";
             culture.NumberFormat.NumberGroupSeparator = "";
             System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-            if (!FenviNia.CommonHelpers.LoadQueryFile()) {
+            if (!FenviNia.AppHelpers.LoadQueryFile()) {
                 connection.Close();
-                FenviNia.CommonHelpers.ReportMessage("", true);
+                FenviNia.AppHelpers.ReportMessage("", true);
                 return;
             }
 
             ReportBody = "";
             FenviNia.HtmlTemplate.Default = new FenviNia.HtmlTemplate("Base");
             if (Norletia.MainForm.IsSettingEnabled("extCierre")) {
-                Norletia.MainForm.WriteConfigPair("paramSeconds", FenviNia.CommonHelpers.ToSqlLiteral(System.DateTime.Now.ToString("yyyyMMdd")));
+                Norletia.MainForm.WriteConfigPair("paramSeconds", FenviNia.AppHelpers.QuoteSql(System.DateTime.Now.ToString("yyyyMMdd")));
                 ReportBody += FenviNia.HtmlTemplate.Default.RenderTitle("VENDEDORES");
                 ReportBody += BuildSection(connection, "Vendedores", true, FenviNia.SortOrder.ByDay, "");
-                Norletia.MainForm.WriteConfigPair("paramSeconds", FenviNia.CommonHelpers.ToSqlLiteral(MonthKey));
+                Norletia.MainForm.WriteConfigPair("paramSeconds", FenviNia.AppHelpers.QuoteSql(MonthKey));
                 ReportBody += BuildSection(connection, "Vendedores", true, FenviNia.SortOrder.ByDay, "Vendedores por Mes");
-                Norletia.MainForm.WriteConfigPair("paramSeconds", FenviNia.CommonHelpers.ToSqlLiteral(System.DateTime.Now.ToString("yyyyMMdd")));
+                Norletia.MainForm.WriteConfigPair("paramSeconds", FenviNia.AppHelpers.QuoteSql(System.DateTime.Now.ToString("yyyyMMdd")));
                 ReportBody += FenviNia.HtmlTemplate.Default.RenderTitle("FACTURACIÓN POR TIPO");
                 HasSalesData = false;
                 System.Collections.Generic.Dictionary<string, string> categories = LoadCategories(connection);
@@ -901,7 +901,7 @@ namespace Iris
                 }
             }
             else {
-                Norletia.MainForm.WriteConfigPair("paramSeconds", FenviNia.CommonHelpers.ToSqlLiteral(this.GetReportStartDate(connection)));
+                Norletia.MainForm.WriteConfigPair("paramSeconds", FenviNia.AppHelpers.QuoteSql(this.GetReportStartDate(connection)));
                 if (IsReportEnabled("Ventas")) {
                     ReportBody += FenviNia.HtmlTemplate.Default.RenderTitle("VENTAS");
                     ReportBody += BuildSection(connection, "Ventas Diarias", true, FenviNia.SortOrder.ByDay, "");
@@ -927,12 +927,12 @@ namespace Iris
             }
 
             connection.Close();
-            FenviNia.CommonHelpers.AppShell.PrependCancellations();
+            FenviNia.AppHelpers.AppShell.PrependCancellations();
         }
 
         private System.Collections.Generic.Dictionary<string, string> LoadCategories(System.Data.Common.DbConnection connection)
         {
-            System.Data.DataTable table = FenviNia.CommonHelpers.QueryTable(connection, "SELECT r.CodInst, r.Descrip FROM SAINSTA r WHERE (SELECT COUNT(n.CodInst) FROM SAPROD n WHERE n.CodInst = r.CodInst) != 0 ORDER BY r.Descrip");
+            System.Data.DataTable table = FenviNia.AppHelpers.GetDataTable(connection, "SELECT r.CodInst, r.Descrip FROM SAINSTA r WHERE (SELECT COUNT(n.CodInst) FROM SAPROD n WHERE n.CodInst = r.CodInst) != 0 ORDER BY r.Descrip");
             System.Collections.Generic.Dictionary<string, string> categories = new System.Collections.Generic.Dictionary<string, string>();
             foreach (System.Data.DataRow row in table.Rows) {
                 categories.Add((int) row["CodInst"] + "", (string) row["Descrip"]);
@@ -1031,7 +1031,7 @@ namespace Iris
 
         private void PrependCancellations()
         {
-            System.Data.Common.DbConnection connection = FenviNia.CommonHelpers.ConnectToDefault();
+            System.Data.Common.DbConnection connection = FenviNia.AppHelpers.GetSqlConnection();
             if (connection != null) {
                 string symbol = Norletia.MainForm.ReadConfigValue("currencyMainSymbol");
                 string html = "<br/><h2><b>Anulaciones</b></h2><hr/>";

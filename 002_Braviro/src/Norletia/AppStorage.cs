@@ -25,7 +25,7 @@ namespace Norletia
 
         internal static void RunSchemaQuery(DbConnection connection)
         {
-            FenviNia.CommonHelpers.TryExecuteNonQuery(connection, AppStorage.CreateTableQuery);
+            FenviNia.AppHelpers.TryExecute(connection, AppStorage.CreateTableQuery);
         }
 
         internal static SqlStatementBuilder GetTableSet()
@@ -35,7 +35,7 @@ namespace Norletia
 
         private static string NewUpdateId()
         {
-            return "TALIAINFOBLOB1_5_" + FenviNia.CommonHelpers.RandomChars(3, 'A', 'Z') + DateTime.Now.ToString("yyyyMMddHHmm") + FenviNia.CommonHelpers.RandomChars(3, 'A', 'Z');
+            return "TALIAINFOBLOB1_5_" + FenviNia.AppHelpers.RandomChars(3, 'A', 'Z') + DateTime.Now.ToString("yyyyMMddHHmm") + FenviNia.AppHelpers.RandomChars(3, 'A', 'Z');
         }
 
         internal static string UploadFile(DbConnection connection, string fileName)

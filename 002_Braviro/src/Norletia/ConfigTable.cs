@@ -20,7 +20,7 @@ namespace Norletia
 
         internal static void RunConfigScript(DbConnection connection)
         {
-            CommonHelpers.TryExecuteNonQuery(connection, ConfigSchema);
+            AppHelpers.TryExecute(connection, ConfigSchema);
         }
 
         internal static SqlStatementBuilder GetConfigTable()
@@ -33,7 +33,7 @@ namespace Norletia
         /// </summary>
         internal static void DeleteByType(DbConnection connection, string type)
         {
-            CommonHelpers.ExecuteNonQuery(connection, "DELETE FROM "+ConfigTableName+" WHERE Tipo = "+CommonHelpers.ToSqlLiteral(type));
+            AppHelpers.ExecuteQuery(connection, "DELETE FROM "+ConfigTableName+" WHERE Tipo = "+AppHelpers.QuoteSql(type));
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using Iris;
 using PolimniaRounded;
 using System.Data.Common;
 using DorriNix;
-using KentUtil;
 
 namespace Norletia
 {
@@ -50,7 +49,7 @@ namespace Norletia
 		}
 		internal static DiscountRange ParseRange(string text)
 		{
-			string[] array = FenviNia.CommonHelpers.SplitNonEmpty(text, "-");
+			string[] array = FenviNia.AppHelpers.SplitNonEmpty(text, "-");
 			decimal value;
 			decimal.TryParse(array[0], out value);
 			decimal min;

@@ -27,7 +27,7 @@ namespace Norletia
 
 	    internal static void EnsureTable(DbConnection connection)
 	    {
-	        CommonHelpers.TryExecuteNonQuery(connection, DiscountTableSql);
+	        AppHelpers.TryExecute(connection, DiscountTableSql);
 	    }
 
 	    //--------------------------------------------------------------------------
@@ -42,13 +42,13 @@ namespace Norletia
 
 	    internal static bool HasDiscountToday(string clientCode)
 	    {
-	        DbConnection    connection = CommonHelpers.ConnectToDefault();
+	        DbConnection    connection = AppHelpers.GetSqlConnection();
 	        if (connection == null)
 	        {
-                CommonHelpers.ShowOrQueueMessage("", true);
+                AppHelpers.ShowOrDeferMessage("", true);
                 return true;
 	        }
-	        DataRow          row = CommonHelpers.QueryFirstRow(connection, "SELECT * FROM " + DiscountTable + " WHERE CodClie = " + CommonHelpers.ToSqlLiteral(clientCode) + " AND CONVERT(date, Fecha) = " + CommonHelpers.ToSqlLiteral(DateTime.Now.ToString("yyyy-MM-dd")));
+	        DataRow          row = AppHelpers.GetFirstRow(connection, "SELECT * FROM " + DiscountTable + " WHERE CodClie = " + AppHelpers.QuoteSql(clientCode) + " AND CONVERT(date, Fecha) = " + AppHelpers.QuoteSql(DateTime.Now.ToString("yyyy-MM-dd")));
 			connection.Close();
 	        return  !(row == null);
 	    }

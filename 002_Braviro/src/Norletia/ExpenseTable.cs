@@ -21,7 +21,7 @@ namespace Norletia {
         internal static string CreateTableSql = Schema.BuildCreateTable(TableName, CodeColumn, TimeColumn, DescriptionColumn);
 
         internal static void CreateTable (DbConnection k) {
-            CommonHelpers.TryExecuteNonQuery(k, CreateTableSql);
+            AppHelpers.TryExecute(k, CreateTableSql);
         }
 
         internal static FenviNia.SqlStatementBuilder NewQuery() {
@@ -29,7 +29,7 @@ namespace Norletia {
         }
 
         internal static string BuildTotalSql(string codeStation, string dt) {
-            return @"SELECT ISNULL(SUM(s.Value),0) FROM  " + TableName + @"  s WITH (NOLOCK) WHERE s.Value > 0 AND s.CodEsta=" + CommonHelpers.ToSqlLiteral(codeStation) + " AND s.TimeEmision > " + CommonHelpers.ToSqlLiteral(dt);
+            return @"SELECT ISNULL(SUM(s.Value),0) FROM  " + TableName + @"  s WITH (NOLOCK) WHERE s.Value > 0 AND s.CodEsta=" + AppHelpers.QuoteSql(codeStation) + " AND s.TimeEmision > " + AppHelpers.QuoteSql(dt);
         }
 
         internal static string BuildCountSql(string codeStation, string dt) {

@@ -31,7 +31,7 @@ namespace Norletia
 
             InfoRecord dKeys = FindValidItem(cn);
             // Only entries beginning with ItemPrefix are returned.
-            string[] items = CommonHelpers.SplitNonEmpty(dKeys.Value, ItemSelectionBase.CodeSeparator);
+            string[] items = AppHelpers.SplitNonEmpty(dKeys.Value, ItemSelectionBase.CodeSeparator);
             foreach (string item in items)
             {
                 if (item.IndexOf(ItemPrefix) == 0)
@@ -71,7 +71,7 @@ namespace Norletia
         /// </summary>
         internal static string FirstPart(string value)
         {
-            string[] items = CommonHelpers.SplitNonEmpty(value, "**,**");
+            string[] items = AppHelpers.SplitNonEmpty(value, "**,**");
             if (items.Length == 2)
             {
                 return items[0];
@@ -81,7 +81,7 @@ namespace Norletia
 
         internal static string SecondPart(string value)
         {
-            string[] items = CommonHelpers.SplitNonEmpty(value, "**,**");
+            string[] items = AppHelpers.SplitNonEmpty(value, "**,**");
             if (items.Length == 2)
             {
                 return items[1];

@@ -68,8 +68,8 @@ namespace Norletia
 
     private void OnModelSelectionChanged(object sender, EventArgs e)
     {
-      portLabel.Visible = portHintLabel.Visible = portComboBox.Visible = IsSupportedPrinter(printerCombo.SelectedItem.ToString());
-      doZeroesCheck.Visible = printerCombo.SelectedItem.ToString().IndexOf("TFHKA") >= 0;
+      portLabel.Visible = portHintLabel.Visible = portComboBox.Visible = IsSupportedPrinter(printerModelCombo.SelectedItem.ToString());
+      doZeroesCheck.Visible = printerModelCombo.SelectedItem.ToString().IndexOf("TFHKA") >= 0;
     }
 
     private void OnConnectionUnvalidated(object sender, EventArgs e)
@@ -148,7 +148,7 @@ namespace Norletia
     {
       if (configOpen) return;
       bool granted = false;
-      currentUser = null;
+      configUser = null;
       if (!IsSettingEnabled(PassConfigDbKey))
       {
         string password = ReadConfigValue(PassConfigKey);
@@ -157,14 +157,14 @@ namespace Norletia
       }
       else
       {
-        DbConnection dbs = CommonHelpers.ConnectToDefault();
+        DbConnection dbs = AppHelpers.GetSqlConnection();
         if (dbs != null)
         {
           BraviroUser.LoadUsers(dbs);
           AliasEntry entry = permissionChecker.FindAlias("ConfigApp");
-          CommonHelpers.CloseConnection(dbs);
+          AppHelpers.CloseConnection(dbs);
           if (entry == null) return;
-          currentUser = BraviroUser.FindUser(entry.Key, false);
+          configUser = BraviroUser.FindUser(entry.Key, false);
           granted = true;
         }
       }
@@ -196,17 +196,17 @@ namespace Norletia
       ReceiptPrinterBase printer = ReportService.OpenPrinter();
       if (printer != null)
       {
-        CommonHelpers.ShowOrQueueMessage("Impresora detectada", false);
-        printer.Close();
+        AppHelpers.ShowOrDeferMessage("Impresora detectada", false);
+        printer.ClosePrinter();
       }
       FillPortSelection();
     }
 
     private void OnSendCloseClicked(object sender, EventArgs e)
     {
-      if (sendingInProgress)
+      if (sendingMail)
       {
-        CommonHelpers.ShowOrQueueMessage("La operación de envio no hay finalizado", true);
+        AppHelpers.ShowOrDeferMessage("La operación de envio no hay finalizado", true);
         return;
       }
       Close();
@@ -214,16 +214,16 @@ namespace Norletia
 
     private void OnTableSetupClicked(object sender, EventArgs e)
     {
-      DbConnection dbs = CommonHelpers.ConnectToDefault();
+      DbConnection dbs = AppHelpers.GetSqlConnection();
       if (dbs != null)
       {
         BraviroUser.LoadUsers(dbs);
         if (!permissionChecker.HasAccess("MesaFact"))
         {
-          CommonHelpers.CloseConnection(dbs);
+          AppHelpers.CloseConnection(dbs);
           return;
         }
-        CommonHelpers.CloseConnection(dbs);
+        AppHelpers.CloseConnection(dbs);
         tablesPanel.BringToFront();
         SetPanelVisible(false);
       }
@@ -231,7 +231,7 @@ namespace Norletia
 
     private void OnKeyPressed(object sender, KeyPressEventArgs e)
     {
-      CommonHelpers.FilterDigitKey(e);
+      AppHelpers.RestrictToDigits(e);
     }
 
     private void OnFilterKeyPress(object sender, KeyPressEventArgs e)
@@ -258,7 +258,7 @@ namespace Norletia
       if (!HasPermission("ConfigComandas")) return;
       SaveAllSettings(false);
       ApplyModeLayout(PanelKind.Commands);
-      FillPrinterLists(commandPrinterBox.Text, extraPrinterBox.Text);
+      FillPrinterLists(printerCombo.Text, pcPrinterCombo.Text);
     }
 
     private void OnBordersClicked(object sender, EventArgs e)
@@ -271,8 +271,8 @@ namespace Norletia
     private bool HasPermission(string option)
     {
       if (!IsSettingEnabled(PassConfigDbKey)) return true;
-      bool allowed = ContainsOption(currentUser.Config, option);
-      if (!allowed) CommonHelpers.ShowOrQueueMessage("Permisos insuficientes", true);
+      bool allowed = ContainsOption(configUser.Config, option);
+      if (!allowed) AppHelpers.ShowOrDeferMessage("Permisos insuficientes", true);
       return allowed;
     }
 
@@ -299,11 +299,11 @@ namespace Norletia
 
     private void OnPatternChanged(object sender, EventArgs e)
     {
-      int priceStart = ReadIntFromTextBox(priceStartBox) - 1;
-      int priceLength = ReadIntFromTextBox(priceLengthBox);
-      int weightStart = ReadIntFromTextBox(weightStartBox) - 1;
-      int weightLength = ReadIntFromTextBox(weightLengthBox);
-      int decimals = ReadIntFromTextBox(decimalsBox);
+      int priceStart = ReadIntFromTextBox(scaleProductStartBox) - 1;
+      int priceLength = ReadIntFromTextBox(scaleProductLengthBox);
+      int weightStart = ReadIntFromTextBox(scaleMeasureStartBox) - 1;
+      int weightLength = ReadIntFromTextBox(scaleMeasureLengthBox);
+      int decimals = ReadIntFromTextBox(scaleMeasureDecimalsBox);
       if (priceStart < 0) priceStart = 0;
       if (weightStart < 0) weightStart = 0;
       string pattern = new string('X', 64);
@@ -311,7 +311,7 @@ namespace Norletia
       if (weightLength <= decimals)
       {
         weightLength = decimals + 1;
-        weightLengthBox.Text = weightLength.ToString();
+        scaleMeasureLengthBox.Text = weightLength.ToString();
       }
       string weightMask = new string('M', weightLength - decimals) + new string('D', decimals);
       if (noWeightCheck.Checked)
@@ -347,9 +347,9 @@ namespace Norletia
 
     private void LoadSelectedConfig()
     {
-      if (userList.SelectedIndex < 0) return;
-      lastMessage = userList.SelectedItem.ToString();
-      string[] parts = CommonHelpers.SplitNonEmpty(lastMessage, " - ");
+      if (vendorListCombo.SelectedIndex < 0) return;
+      lastMessage = vendorListCombo.SelectedItem.ToString();
+      string[] parts = AppHelpers.SplitNonEmpty(lastMessage, " - ");
       lastMessage = parts[parts.Length - 1];
       BraviroUser user = BraviroUser.FindUser(lastMessage, false);
       foreach (TranslatedCheckBox check in permissionsPanel.Controls)
@@ -424,10 +424,10 @@ namespace Norletia
 
     private void OnPreviewPatternChanged(object sender, EventArgs e)
     {
-      int unitStart = ReadIntFromTextBox(unitStartBox) - 1;
-      int unitLength = ReadIntFromTextBox(unitLengthBox);
-      int priceStart = ReadIntFromTextBox(pricePositionBox) - 1;
-      int priceLength = ReadIntFromTextBox(priceDigitsBox);
+      int unitStart = ReadIntFromTextBox(accessUserStartBox) - 1;
+      int unitLength = ReadIntFromTextBox(accessUserLengthBox);
+      int priceStart = ReadIntFromTextBox(accessPassStartBox) - 1;
+      int priceLength = ReadIntFromTextBox(accessPassLengthBox);
       if (unitStart < 0) unitStart = 0;
       if (priceStart < 0) priceStart = 0;
       string pattern = new string('X', 64);
@@ -436,21 +436,21 @@ namespace Norletia
       if (unitStart < priceStart) pattern = pattern.Insert(unitStart, unitMask);
       pattern = pattern.Insert(priceStart, priceMask);
       if (unitStart >= priceStart) pattern = pattern.Insert(unitStart, unitMask);
-      pattern = pattern.Insert(0, prefixBox.Text);
+      pattern = pattern.Insert(0, accessFirstCharBox.Text);
       if (pattern.Length > 1) pattern = pattern.Remove(1, 1);
       previewPatternBox.Text = pattern.TrimEnd();
     }
 
     private void OnTestServerClicked(object sender, EventArgs e)
     {
-      DbConnection dbs = CommonHelpers.OpenConnection(serverAddressBox.Text);
+      DbConnection dbs = AppHelpers.OpenConnection(serverAddressBox.Text);
       if (dbs != null)
       {
-        CommonHelpers.ShowOrQueueMessage("Servidor encontrado", false);
+        AppHelpers.ShowOrDeferMessage("Servidor encontrado", false);
         dbs.Close();
         return;
       }
-      CommonHelpers.ShowOrQueueMessage("Error: Servidor no encontrado", true);
+      AppHelpers.ShowOrDeferMessage("Error: Servidor no encontrado", true);
     }
 
     private void OnEmailClicked(object sender, EventArgs e)
@@ -461,31 +461,31 @@ namespace Norletia
     private void OnAddCurrencyClicked(object sender, EventArgs e)
     {
       if (currencyCombo.SelectedItem == null) return;
-      string[] parts = CommonHelpers.SplitNonEmpty(currencyCombo.SelectedItem.ToString(), " ");
+      string[] parts = AppHelpers.SplitNonEmpty(currencyCombo.SelectedItem.ToString(), " ");
       if (parts.Length < 2) return;
       string symbol = parts[1];
       string code = parts[0];
       string entry = ReportService.PadToWidth(code, 9, " ") + symbol;
-      if (currencyList.Items.Count >= 12)
+      if (currencyCodesList.Items.Count >= 12)
       {
-        CommonHelpers.ShowOrQueueMessage("No se pueden agregar más moneadas", true);
+        AppHelpers.ShowOrDeferMessage("No se pueden agregar más moneadas", true);
         return;
       }
-      if (currencyList.Items.IndexOf(entry) < 0) currencyList.Items.Add(entry);
+      if (currencyCodesList.Items.IndexOf(entry) < 0) currencyCodesList.Items.Add(entry);
       UpdateExchangeLabel(null, null);
     }
 
     private void OnRemoveCurrencyClicked(object sender, EventArgs e)
     {
-      if (currencyList.SelectedIndex == -1) return;
-      currencyList.Items.RemoveAt(currencyList.SelectedIndex);
+      if (currencyCodesList.SelectedIndex == -1) return;
+      currencyCodesList.Items.RemoveAt(currencyCodesList.SelectedIndex);
       UpdateExchangeLabel(null, null);
     }
 
     private void OnExchangeToggled(object sender, EventArgs e)
     {
       OnPatternChanged(null, null);
-      weightStartBox.Enabled = decimalsBox.Enabled = weightLengthBox.Enabled = !noWeightCheck.Checked;
+      scaleMeasureStartBox.Enabled = scaleMeasureDecimalsBox.Enabled = scaleMeasureLengthBox.Enabled = !noWeightCheck.Checked;
     }
 
     private void OnBorderOptionsClicked(object sender, EventArgs e)
@@ -513,7 +513,7 @@ namespace Norletia
 
     private void OnHelpClicked(object sender, EventArgs e)
     {
-      CommonHelpers.MinimizeAllWindows(this);
+      AppHelpers.MinimizeAllWindows(this);
     }
 
     private void OnHomePanelClicked(object sender, EventArgs e)
@@ -566,9 +566,9 @@ namespace Norletia
       }
       else
       {
-        CommonHelpers.ShowOrQueueMessage("No se pudo encontrar una balanza", true);
+        AppHelpers.ShowOrDeferMessage("No se pudo encontrar una balanza", true);
       }
-      FillPortList(scalePortCombo, scalePortCombo.Text);
+      FillPortList(scalePortSelector, scalePortSelector.Text);
     }
 
     private void OnCommandSettingsClicked(object sender, EventArgs e)
@@ -614,7 +614,7 @@ namespace Norletia
         venezuelaPanel.Visible = countryCombo.SelectedItem.ToString() == Country.Venezuela.GetCountryName();
         peruPanel.Visible = countryCombo.SelectedItem.ToString() == Country.Peru.GetCountryName();
         ecuadorPanel.BringToFront();
-        ecuadorPanel.Visible = ecuadorLabel.Visible = extraPrinterBox.Visible = ecuadorCheck.Visible = countryCombo.SelectedItem.ToString() == Country.Ecuador.GetCountryName();
+        ecuadorPanel.Visible = ecuadorLabel.Visible = pcPrinterCombo.Visible = ecuadorCheck.Visible = countryCombo.SelectedItem.ToString() == Country.Ecuador.GetCountryName();
         dominicanPanel.BringToFront();
         dominicanPanel.Visible = countryCombo.SelectedItem.ToString() == Country.DominicanRepublic.GetCountryName();
       }
@@ -627,11 +627,11 @@ namespace Norletia
       string typeName = GetSelectedTypeName();
       tipTitleLabel.Text = typeName + "s";
       autoAddCheck.Text = "Auto Agregar";
-      creditCheck.Text = typeName + " Crédito";
-      creditCheck.Visible = !(tipItemBox.Visible = typeName != "Propina");
+      askCreditTipCheck.Text = typeName + " Crédito";
+      askCreditTipCheck.Visible = !(tipItemBox.Visible = typeName != "Propina");
       tipItemBox.lbText = "Item " + typeName + ":";
       UpdateAddButtonState(null, null);
-      tipItemBox.RefreshLayout(null, null);
+      tipItemBox.UpdateDecorations(null, null);
     }
 
     private void UpdateAddButtonState(object sender, EventArgs e)
@@ -655,21 +655,21 @@ namespace Norletia
       int time;
       if (timeBox.Text.Length != 5 || !int.TryParse(timeBox.Text.Replace(":", ""), out time) || time > 2399 || time % 100 > 59)
       {
-        CommonHelpers.ShowOrQueueMessage("No se puede guardar: Formato de hora inválido", true);
+        AppHelpers.ShowOrDeferMessage("No se puede guardar: Formato de hora inválido", true);
         return;
       }
-      if (timeList.Items.Count >= 5)
+      if (scheduleList.Items.Count >= 5)
       {
-        CommonHelpers.ShowOrQueueMessage("Demasiadas horas", true);
+        AppHelpers.ShowOrDeferMessage("Demasiadas horas", true);
         return;
       }
-      timeList.Items.Add(timeBox.Text);
+      scheduleList.Items.Add(timeBox.Text);
       timeBox.Text = "";
     }
 
     private void RemoveSelectedTime()
     {
-      if (timeList.SelectedIndex >= 0) timeList.Items.RemoveAt(timeList.SelectedIndex);
+      if (scheduleList.SelectedIndex >= 0) scheduleList.Items.RemoveAt(scheduleList.SelectedIndex);
     }
 
     private void OnRemoveTimeClicked(object sender, EventArgs e)
@@ -680,24 +680,24 @@ namespace Norletia
     private void OnAnnualClicked(object sender, EventArgs e)
     {
       SaveAllSettings(false);
-      CommonHelpers.AppShell.GenerateReport("Braviro.Annual");
+      AppHelpers.AppShell.GenerateReport("Braviro.Annual");
       SendReportByEmail();
     }
 
     private void UpdateExchangeLabel(object sender, EventArgs e)
     {
-      if (currencyList.SelectedIndex != -1)
+      if (currencyCodesList.SelectedIndex != -1)
       {
-        rowNames[currencyList.SelectedIndex] = exchangeRateBox.Text;
+        rowNames[currencyCodesList.SelectedIndex] = exchangeRateBox.Text;
         decimal rate = 0;
         decimal.TryParse(exchangeRateBox.Text, out rate);
         if (rate != 0)
         {
-          string currency = currencyList.Items[currencyList.SelectedIndex].ToString().Replace("\t", " ").Replace("  ", " ").Replace("  ", " ").Replace("  ", " ");
-          if (!invertRateCheck.Checked)
-            exchangeLabel.Text = "1 " + baseCurrencyBox.Text + " equivale a " + rate + " " + currency;
+          string currency = currencyCodesList.Items[currencyCodesList.SelectedIndex].ToString().Replace("\t", " ").Replace("  ", " ").Replace("  ", " ").Replace("  ", " ");
+          if (!currencyRateInvertCheck.Checked)
+            exchangeLabel.Text = "1 " + mainCurrencyCombo.Text + " equivale a " + rate + " " + currency;
           else
-            exchangeLabel.Text = rate + " " + baseCurrencyBox.Text + " equivale a 1 " + currency;
+            exchangeLabel.Text = rate + " " + mainCurrencyCombo.Text + " equivale a 1 " + currency;
         }
       }
       else
@@ -708,7 +708,7 @@ namespace Norletia
 
     private void OnCurrencySelected(object sender, EventArgs e)
     {
-      if (currencyList.SelectedIndex != -1) exchangeRateBox.Text = rowNames[currencyList.SelectedIndex];
+      if (currencyCodesList.SelectedIndex != -1) exchangeRateBox.Text = rowNames[currencyCodesList.SelectedIndex];
     }
 
     private void OnOthersClicked(object sender, EventArgs e)
@@ -728,19 +728,19 @@ namespace Norletia
 
     private void OnShowCalendarClicked(object sender, EventArgs e)
     {
-      calendar.Visible = true;
-      calendar.BringToFront();
+      noFiscalDomVsCalendar.Visible = true;
+      noFiscalDomVsCalendar.BringToFront();
     }
 
     private void OnHideCalendarClicked(object sender, EventArgs e)
     {
-      calendar.Visible = false;
+      noFiscalDomVsCalendar.Visible = false;
     }
 
     private void OnCalendarDateChanged(object sender, DateRangeEventArgs e)
     {
-      calendar.Visible = false;
-      dateBox.Text = calendar.SelectionStart.ToString("dd/MM/yyyy");
+      noFiscalDomVsCalendar.Visible = false;
+      noFiscalDomVsBox.Text = noFiscalDomVsCalendar.SelectionStart.ToString("dd/MM/yyyy");
     }
 
     private void OnDiscountSettingsClicked(object sender, EventArgs e)
@@ -765,7 +765,7 @@ namespace Norletia
       decimal.TryParse(discountValueBox.Text, out value);
       if (minAmountBox.Text == "" || maxAmountBox.Text == "" || discountValueBox.Text == "" || max == 0 || value == 0)
       {
-        CommonHelpers.ShowOrQueueMessage("Valores Incompletos", true);
+        AppHelpers.ShowOrDeferMessage("Valores Incompletos", true);
         return;
       }
       int index = rangeList.SelectedIndex;
@@ -785,7 +785,7 @@ namespace Norletia
       DiscountRange range = new DiscountRange(min, max, value);
       if (range.OverlapsAny(ReadRangeItems()))
       {
-        CommonHelpers.ShowOrQueueMessage("Rango inválido", true);
+        AppHelpers.ShowOrDeferMessage("Rango inválido", true);
         if (sender == editRangeButton) rangeList.Items.Insert(index, previous);
         return;
       }
@@ -814,7 +814,7 @@ namespace Norletia
     private static List<DiscountRange> ParseRanges(string text)
     {
       List<DiscountRange> ranges = new List<DiscountRange>();
-      string[] parts = CommonHelpers.SplitNonEmpty(text, ";");
+      string[] parts = AppHelpers.SplitNonEmpty(text, ";");
       foreach (string part in parts)
       {
         ranges.Add(DiscountRange.ParseRange(part));
@@ -963,12 +963,12 @@ namespace Norletia
       if (GetIntSettingWithDefault("configPrecio", 3) == 0) WriteConfigPair("configPrecio", "3");
       if (PrinterModels.GetModelList().IndexOf(ReadConfigValue(PrinterNameKey)) < 0)
       {
-        CommonHelpers.ShowOrQueueMessage("No hay impresora de facturas configurada", true);
+        AppHelpers.ShowOrDeferMessage("No hay impresora de facturas configurada", true);
         return false;
       }
       if (ReadConfigValue("configCountry") == "")
       {
-        CommonHelpers.ShowOrQueueMessage("Seleccione una país", true);
+        AppHelpers.ShowOrDeferMessage("Seleccione una país", true);
         return false;
       }
       return true;
@@ -987,10 +987,10 @@ namespace Norletia
         PlatoTypeTable.ExecuteSave(dbs);
         PlatoTable.ExecuteSave(dbs);
         ConfigTable.RunConfigScript(dbs);
-        CommonHelpers.TryExecuteNonQuery(dbs, "ALTER TABLE dbo.SAFACT ADD Cortesia decimal(28,4)");
+        AppHelpers.TryExecute(dbs, "ALTER TABLE dbo.SAFACT ADD Cortesia decimal(28,4)");
         WriteConfigPair("NorletiaCreateProc", "TCT_1.5.68.b9");
-        if (CommonHelpers.QueryFirstRow(dbs, "SELECT FieldName FROM dbo.SACORRELSIS WHERE FieldName = 'PrxBraviroCierre'") == null) CommonHelpers.TryExecuteNonQuery(dbs, "INSERT INTO dbo.SACORRELSIS (CodSucu, FieldName, ValueInt) VALUES ('00000', 'PrxBraviroCierre', 1)");
-        if (CommonHelpers.QueryFirstRow(dbs, "SELECT FieldName FROM dbo.SACORRELSIS WHERE FieldName = 'PrxVisor'") == null) CommonHelpers.TryExecuteNonQuery(dbs, "INSERT INTO dbo.SACORRELSIS (CodSucu, FieldName, ValueInt) VALUES ('00000', 'PrxVisor', 1)");
+        if (AppHelpers.GetFirstRow(dbs, "SELECT FieldName FROM dbo.SACORRELSIS WHERE FieldName = 'PrxBraviroCierre'") == null) AppHelpers.TryExecute(dbs, "INSERT INTO dbo.SACORRELSIS (CodSucu, FieldName, ValueInt) VALUES ('00000', 'PrxBraviroCierre', 1)");
+        if (AppHelpers.GetFirstRow(dbs, "SELECT FieldName FROM dbo.SACORRELSIS WHERE FieldName = 'PrxVisor'") == null) AppHelpers.TryExecute(dbs, "INSERT INTO dbo.SACORRELSIS (CodSucu, FieldName, ValueInt) VALUES ('00000', 'PrxVisor', 1)");
       }
     }
 
@@ -1004,15 +1004,15 @@ namespace Norletia
       string version = GetConfigVersion();
       if (version == "")
       {
-        CommonHelpers.ShowOrQueueMessage("Instalación inválida. Contacte su administrador", true);
+        AppHelpers.ShowOrDeferMessage("Instalación inválida. Contacte su administrador", true);
         return;
       }
       
       DateTime expiry = (sender == renewButton) ? DateTime.ParseExact(installIdBox.Text, "yyyy-MM-dd", null) : DateTime.MinValue;
       CheckUpdateConnection();
-      serverBox.Text = RequestActivationKey("", "", "", "", "", "", version, CommonHelpers.DatabaseName, expiry, 4417);
+      serverBox.Text = RequestActivationKey("", "", "", "", "", "", version, AppHelpers.SecondaryCode, expiry, 4417);
       if (serverBox.Text == "") return;
-      CommonHelpers.LicenseId = CommonHelpers.LicenseHolder = "";
+      AppHelpers.LicenseId = AppHelpers.LicenseHolder = "";
       if (ConnectToServer(false, false, true))
       {
         WriteConfigPair("specialCode", "");
@@ -1022,7 +1022,7 @@ namespace Norletia
       {
         IsSaving = true;
         SaveAllSettings(true);
-        CommonHelpers.ShowOrQueueMessage("Vuelva abrir la aplicación para renovar la licencia", false);
+        AppHelpers.ShowOrDeferMessage("Vuelva abrir la aplicación para renovar la licencia", false);
         ServiceEnabled = false;
         Close();
       }
@@ -1039,38 +1039,38 @@ namespace Norletia
         update = welmevex.GetUpdate("BRAVIRO", lastUpdate);
       }
       catch { 
-        CommonHelpers.ShowOrQueueMessage("Error de comunicación", true);
+        AppHelpers.ShowOrDeferMessage("Error de comunicación", true);
         return;
       }
       if (update.upl_URL != null)
       {
-        update.upl_URL = CommonHelpers.ShiftBackward(update.upl_URL);
+        update.upl_URL = AppHelpers.DecodeText(update.upl_URL);
         // update needed, lets do dat stuff
         WebClient wc = new WebClient();
 
-        CommonHelpers.DeleteFileIfExists("upload.zip");
-        CommonHelpers.DeleteFileIfExists("update.exe");
+        AppHelpers.DeleteFileIfExists("upload.zip");
+        AppHelpers.DeleteFileIfExists("update.exe");
         try
         {
           wc.DownloadFile(update.upl_URL, "upload.zip");                  // download latest update
         }
         catch {
-          CommonHelpers.ShowOrQueueMessage("Error al tratar de actualizar", true);
+          AppHelpers.ShowOrDeferMessage("Error al tratar de actualizar", true);
           return; 
         }
-        CommonHelpers.CopyShellFolder(CommonHelpers.AppDirectory + "\\upload.zip", CommonHelpers.AppDirectory + "\\UPDATE");   // extract update
+        AppHelpers.CopyShellFolder(AppHelpers.ApplicationDirectory + "\\upload.zip", AppHelpers.ApplicationDirectory + "\\UPDATE");   // extract update
         System.IO.File.Delete("upload.zip");                        // erase used update
-        System.IO.File.Move("UPDATE\\" + CommonHelpers.AppFileName, "update.exe");    // get latest updater
+        System.IO.File.Move("UPDATE\\" + AppHelpers.ApplicationFileName, "update.exe");    // get latest updater
         WriteConfigPair("lastUpdateWelmevex", update.upl_ID);
         SaveAllSettings(true);
-        CommonHelpers.StartProcess("", "update.exe", CommonHelpers.FinishUploadCommand + " " + CommonHelpers.AppFileName.Replace(" ", "%SPC%"), false);
+        AppHelpers.StartProcess("", "update.exe", AppHelpers.UploadFinishedText + " " + AppHelpers.ApplicationFileName.Replace(" ", "%SPC%"), false);
         ServiceEnabled = false;
         Close();
         return;                                                     // exit
       }
       else
       {
-        CommonHelpers.ShowOrQueueMessage("No se encontraron nuevas actualizaciones", false);
+        AppHelpers.ShowOrDeferMessage("No se encontraron nuevas actualizaciones", false);
         // no updates found
         return;
       }

@@ -22,7 +22,7 @@ namespace Norletia
 		{
 			string data = GetConfigFileName();
 			
-			string db = FenviNia.CommonHelpers.DatabaseName;
+			string db = FenviNia.AppHelpers.SecondaryCode;
 			if (db == "") return "";
 			if (data != "")
 			{
@@ -34,9 +34,9 @@ namespace Norletia
 			{
 				// In background mode no online activation is attempted, so a database that is not
 				// yet activated simply fails.
-				if (FenviNia.CommonHelpers.IsBackgroundMode) return "";
+				if (FenviNia.AppHelpers.SuppressUi) return "";
 				
-				data = FetchActivationCode(FenviNia.CommonHelpers.DatabaseCode, FenviNia.CommonHelpers.DatabaseName);
+				data = FetchActivationCode(FenviNia.AppHelpers.PrimaryCode, FenviNia.AppHelpers.SecondaryCode);
 				
 				// The fetched code must equal the database name. A failed fetch returns an empty
 				// string, which never matches here because db is not empty.
@@ -45,7 +45,7 @@ namespace Norletia
 				// Activar braviro ya que se comprobó que está instalado y corresponde debidamente
 				SetConfigFlag(data);
 				// Activation only happens after the fetched code has matched the database name.
-				ActivateLicense(FenviNia.CommonHelpers.DatabaseCode);
+				ActivateLicense(FenviNia.AppHelpers.PrimaryCode);
 			}
 				
 			// Success echoes the caller's key back, and every failure returns an empty string, so
@@ -73,7 +73,7 @@ namespace Norletia
 				
 				if (msgError != "")
 				{
-					FenviNia.CommonHelpers.ReportMessage(msgError + ". Contacte el administrador", true);
+					FenviNia.AppHelpers.ReportMessage(msgError + ". Contacte el administrador", true);
 					return "";
 				}
 				
@@ -85,7 +85,7 @@ namespace Norletia
 			}
 			catch
 			{
-				FenviNia.CommonHelpers.ReportMessage("Error al tratar de conectar al servicio", true);
+				FenviNia.AppHelpers.ReportMessage("Error al tratar de conectar al servicio", true);
 				return "";
 			}
 		}
@@ -94,11 +94,11 @@ namespace Norletia
 		{
 			// Returns null both when no connection opens and when the product is not licensed for
 			// this database. The license is only checked when a connection exists.
-			DbConnection db = FenviNia.CommonHelpers.ConnectToDatabase("");
+			DbConnection db = FenviNia.AppHelpers.OpenDatabaseConnection("");
 			
 			if (db != null && ValidateLicense("BRAVIRO") != "BRAVIRO")
 			{
-				FenviNia.CommonHelpers.ReportMessage("Producto no instalado en esta base de datos", true);
+				FenviNia.AppHelpers.ReportMessage("Producto no instalado en esta base de datos", true);
 				return null;
 			}
 			
@@ -200,7 +200,7 @@ namespace Norletia
 			additionItemsList.Items.Clear();
 			currencySelector.Items.Clear();
 			availablePrintersList.Items.Clear();
-			currencyTree.SelectedNodes.Clear();
+			currencyTree.selectedNodes.Clear();
 			
 			suppressCheckEvents = true;
 			currencyEdited = false;
@@ -441,7 +441,7 @@ namespace Norletia
 				return true;
 			}
 			
-			CommonHelpers.ShowOrQueueMessage("No se pudieron cargar los productos", true);
+			AppHelpers.ShowOrDeferMessage("No se pudieron cargar los productos", true);
 			discountSelector.SendToBack();
 			return false;
 		}
@@ -629,11 +629,11 @@ namespace Norletia
 			List<string> nodes = new List<string>();
 			TreeNode parent = node.Parent;
 			
-			CheckState isChecked = table.ResolveItem(combo, node.Name, null);
+			ResolveResult isChecked = table.ResolveItem(combo, node.Name, null);
 			
-			if (isChecked != CheckState.Partial)
+			if (isChecked != ResolveResult.NOTEXIST)
 			{
-				return (isChecked == CheckState.Checked);
+				return (isChecked == ResolveResult.EXIST_VALID);
 			}
 
 			// When it is partially checked
@@ -643,7 +643,7 @@ namespace Norletia
 				parent = parent.Parent;
 			}
 			
-			return (table.ResolveItem(combo, node.Name, nodes) == CheckState.Checked);
+			return (table.ResolveItem(combo, node.Name, nodes) == ResolveResult.EXIST_VALID);
 		}
 		#endregion
 		/// <summary>
@@ -702,7 +702,7 @@ namespace Norletia
 				
 				if (printers.Count > 0)
 				{
-					DbConnection cnn = CommonHelpers.ConnectToDefault();
+					DbConnection cnn = AppHelpers.GetSqlConnection();
 					if (cnn != null)
 					{
 						ConfigTable.DeleteByType(cnn, "Printer");
@@ -740,7 +740,7 @@ namespace Norletia
 			
 			if (hasError)
 			{
-				CommonHelpers.ShowOrQueueMessage("No pueden haber campos vacios", true);
+				AppHelpers.ShowOrDeferMessage("No pueden haber campos vacios", true);
 				
 				return true;
 			}
@@ -778,7 +778,7 @@ namespace Norletia
 				classList.Items.Add(newItem);
 				classList.SelectedIndex = classList.Items.Count - 1;
 			}
-			else CommonHelpers.ShowOrQueueMessage("Clase ya existe", true);	// A message here says item already exists
+			else AppHelpers.ShowOrDeferMessage("Clase ya existe", true);	// A message here says item already exists
 		}
 		private void OnClassSelected(object sender, EventArgs e)
 		{
@@ -830,7 +830,7 @@ namespace Norletia
 			{	// If there's no class
 				if (classList.SelectedIndex == -1)
 				{
-					CommonHelpers.ShowOrQueueMessage("No hay clase seleccionada", true);
+					AppHelpers.ShowOrDeferMessage("No hay clase seleccionada", true);
 					return;
 				}
 			}
@@ -841,7 +841,7 @@ namespace Norletia
 				
 				if (idx < 0)
 				{
-					CommonHelpers.ShowOrQueueMessage("No hay impresora seleccionada", true);
+					AppHelpers.ShowOrDeferMessage("No hay impresora seleccionada", true);
 					return;
 				}
 				
@@ -865,7 +865,7 @@ namespace Norletia
 				
 				if (configStore.Find("", posConfigKey).Count != 0)
 				{
-					CommonHelpers.ShowOrQueueMessage("Nombre ya existe", true);
+					AppHelpers.ShowOrDeferMessage("Nombre ya existe", true);
 					return;
 				}
 			}
@@ -984,7 +984,7 @@ namespace Norletia
 			if (currencyList.SelectedIndex < 0)
 			{
 				currencyTree.Enabled = false;
-				if (currencyEdited) CommonHelpers.ShowOrQueueMessage("No hay selección", true);
+				if (currencyEdited) AppHelpers.ShowOrDeferMessage("No hay selección", true);
 				
 				UncheckAllNodes(currencyTree.Nodes);
 				
@@ -1021,7 +1021,7 @@ namespace Norletia
 		{
 			if (HasNoSelection()) return;
 			
-			foreach (TreeNode node in currencyTree.SelectedNodes)
+			foreach (TreeNode node in currencyTree.selectedNodes)
 			{
 				if (node.Name.IndexOf("ITEM::") != 0) return; // Only items throught here
 				
@@ -1034,7 +1034,7 @@ namespace Norletia
 				}
 			}
 			
-			currencyTree.SelectedNodes.Clear();
+			currencyTree.selectedNodes.Clear();
 		}
 		private void OnRemoveItemClick(object sender, EventArgs e)
 		{
@@ -1192,7 +1192,7 @@ namespace Norletia
 			
 			if (currentKind == PanelKind.tbUnits)	// Additions
 			{
-				CommonHelpers.SelectComboItem(sideDishTypeCombo, configStore.FindOrAdd("CONTORNO", posConfigKey).Value);
+				AppHelpers.SelectComboItem(sideDishTypeCombo, configStore.FindOrAdd("CONTORNO", posConfigKey).Value);
 				
 				List<InfoRecord> items = configStore.Find("ADICITEMOBJ", "VALUE", "", posConfigKey);
 				
@@ -1253,7 +1253,7 @@ namespace Norletia
 				
 				InfoRecord wM = configStore.FindOrAdd("WEEKDAYS", posConfigKey);
 				string w = wM.Value;
-				string[] days = CommonHelpers.SplitNonEmpty(w, ";");
+				string[] days = AppHelpers.SplitNonEmpty(w, ";");
 				
 				foreach (int i in weekDaysList.CheckedIndices)
 				{
@@ -1428,7 +1428,7 @@ namespace Norletia
 		{
 			if (copiedIncluded == null)
 			{
-				CommonHelpers.ShowOrQueueMessage("No hay lista válida", true);
+				AppHelpers.ShowOrDeferMessage("No hay lista válida", true);
 				return;
 			}
 			
@@ -1484,7 +1484,7 @@ namespace Norletia
 			
 			if (value % 100 > 59 || value > 2400)
 			{
-				CommonHelpers.ShowOrQueueMessage("Hora fuera de rango", true);
+				AppHelpers.ShowOrDeferMessage("Hora fuera de rango", true);
 				return "0000";
 			}
 			

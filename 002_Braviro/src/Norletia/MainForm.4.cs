@@ -81,7 +81,7 @@ namespace Norletia
             List<string> pbv = new List<string>();
             foreach (PriceItem pb in pbfl)
                 pbv.Add(pb.ToKey());
-            string valueString = FenviNia.CommonHelpers.JoinStrings(pbv, ";");
+            string valueString = FenviNia.AppHelpers.JoinWith(pbv, ";");
             configStore.FindOrAdd("PRONSTACONFIG", posConfigKey).Value = valueString;
         }
         private void SaveDenominationEntry(object sender, EventArgs e)
@@ -92,7 +92,7 @@ namespace Norletia
             decimal.TryParse(amountBox.Text, out nDec);
             if (quantityBox.Text == "" || amountBox.Text == "" || nInt == 0 || nDec == new decimal(0))
             {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("Valores Incompletos", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("Valores Incompletos", true);
                 return;
             }
 
@@ -112,7 +112,7 @@ namespace Norletia
 
             if (p.ExistsIn(ReadDenominationEntries()))
             {
-                FenviNia.CommonHelpers.ShowOrQueueMessage("Cantidad ya existe", true);
+                FenviNia.AppHelpers.ShowOrDeferMessage("Cantidad ya existe", true);
                 if (sender == updateEntryButton)
                     denominationList.Items.Insert(nextIndex, removedItemToRestore);
                 return;
@@ -141,7 +141,7 @@ namespace Norletia
         internal static List<PriceItem> ParseDenominationList(string text)
         {
             List<PriceItem> list = new List<PriceItem>();
-            string[] parts = FenviNia.CommonHelpers.SplitNonEmpty(text, ";");
+            string[] parts = FenviNia.AppHelpers.SplitNonEmpty(text, ";");
             foreach (string part in parts)
                 list.Add(PriceItem.ParseKey(part));
             return list;
@@ -173,7 +173,7 @@ namespace Norletia
             if (ecr != null)
             {
                 ecr.IsBuffered();
-                ecr.EndSelfControl();
+                ecr.ClosePrinter();
             }
         }
         private void CloseFiscalSession(object sender, EventArgs e)
@@ -181,36 +181,36 @@ namespace Norletia
             Cynero.ReceiptPrinterBase ecr = Iris.ReportService.OpenPrinter();
             if (ecr != null)
             {
-                ecr.PrintReporte();
-                ecr.EndSelfControl();
+                ecr.OpenDrawer();
+                ecr.ClosePrinter();
             }
         }
         private void PrintXClosure(object sender, EventArgs e)
         {
-            if (!FenviNia.CommonHelpers.ConfirmAction("imprimir el cierre X")) { return; }
+            if (!FenviNia.AppHelpers.ConfirmPrompt("imprimir el cierre X")) { return; }
             Cynero.ReceiptPrinterBase ecr = Iris.ReportService.OpenPrinter();
             if (ecr != null)
             {
                 if (ecr.SupportsCut())
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Reporte ha sido Impreso", false);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Reporte ha sido Impreso", false);
                 else
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Error al imprimir reporte", true);
-                ecr.Cajero();
-                ecr.EndSelfControl();
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Error al imprimir reporte", true);
+                ecr.EjectPaper();
+                ecr.ClosePrinter();
             }
         }
         private void PrintZClosure(object sender, EventArgs e)
         {
-            if (!FenviNia.CommonHelpers.ConfirmAction("imprimir el cierre Z")) { return; }
+            if (!FenviNia.AppHelpers.ConfirmPrompt("imprimir el cierre Z")) { return; }
             Cynero.ReceiptPrinterBase ecr = Iris.ReportService.OpenPrinter();
             if (ecr != null)
             {
                 if (ecr.SupportsBarcode())
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Reporte ha sido Impreso", false);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Reporte ha sido Impreso", false);
                 else
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Error al imprimir reporte", true);
-                ecr.Cajero();
-                ecr.EndSelfControl();
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Error al imprimir reporte", true);
+                ecr.EjectPaper();
+                ecr.ClosePrinter();
             }
         }
 
@@ -219,39 +219,39 @@ namespace Norletia
             Cynero.ReceiptPrinterBase ecr = Iris.ReportService.OpenPrinter();
             if (ecr != null)
             {
-                Cynero.ReceiptPrinterBase.PrintMode ticket = Cynero.ReceiptPrinterBase.PrintMode.NOTA_CREDITO;
+                Cynero.ReceiptPrinterBase.PrintMode ticket = Cynero.ReceiptPrinterBase.PrintMode.CreditNote;
                 string filterText = "";
                 if (paymentTypeCombo.SelectedIndex == 0)
-                    ticket = Cynero.ReceiptPrinterBase.PrintMode.VENTA;
+                    ticket = Cynero.ReceiptPrinterBase.PrintMode.Invoice;
                 if (paymentTypeCombo.SelectedIndex == 1)
-                    ticket = Cynero.ReceiptPrinterBase.PrintMode.AVANCE;
+                    ticket = Cynero.ReceiptPrinterBase.PrintMode.Report;
                 if (paymentTypeCombo.SelectedIndex == 3)
-                    ticket = Cynero.ReceiptPrinterBase.PrintMode.NOTA_CREDITO;
+                    ticket = Cynero.ReceiptPrinterBase.PrintMode.CreditNote;
                 bool result = false;
 
                 if (reprintNumberBox.Text != "")
                 {
                     filterText = reprintNumberBox.Text;
-                    bool reprintResult = ecr.Reimprimir(ticket, filterText);
+                    bool reprintResult = ecr.ReprintDocument(ticket, filterText);
                     if (copyCheckBox != null)
                     {
                         if (reprintResult && copyCheckBox.Checked)
                         {
-                            ecr.Cajero();
-                            reprintResult = ecr.Reimprimir(ticket, filterText);
+                            ecr.EjectPaper();
+                            reprintResult = ecr.ReprintDocument(ticket, filterText);
                         }
                     }
-                    ecr.Cajero();
+                    ecr.EjectPaper();
                     if (reprintResult) { result = true; }
                 }
 
                 if (result)
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Reimpresión ha sido completada", false);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Reimpresión ha sido completada", false);
                 else
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Error al reimprimir", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Error al reimprimir", true);
 
-                ecr.Cajero();
-                ecr.EndSelfControl();
+                ecr.EjectPaper();
+                ecr.ClosePrinter();
             }
         }
         private void HandlePreCloseRequest(object sender, EventArgs e)
@@ -261,7 +261,7 @@ namespace Norletia
         }
         private void SaveCurrencySettings(object sender, EventArgs e)
         {
-            DbConnection db = FenviNia.CommonHelpers.ConnectToDefault();
+            DbConnection db = FenviNia.AppHelpers.GetSqlConnection();
             if (db == null) { return; }
             bool anyValid = false;
             string newValues = sender == restoreDefaultsButton
@@ -269,7 +269,7 @@ namespace Norletia
                 : Eco.InputBoxForm.ShowTextInput("Entre los valores de moneda (separados por punto y coma ;)", 600, currencyValues);
             if (currencyValues != newValues)
             {
-                string[] parts = FenviNia.CommonHelpers.SplitNonEmpty(newValues, ";");
+                string[] parts = FenviNia.AppHelpers.SplitNonEmpty(newValues, ";");
                 decimal valNum = new decimal(0);
                 if (parts.Length != 0)
                 {
@@ -280,7 +280,7 @@ namespace Norletia
                             anyValid = true;
                             string columnName = ToCurrencyKey(part);
                             if (Cynero.CashDrawerData.ColumnNames.IndexOf(columnName) < 0)
-                                FenviNia.CommonHelpers.TryExecuteNonQuery(db, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD " + columnName + " decimal(28, 4) NOT NULL DEFAULT 0;");
+                                FenviNia.AppHelpers.TryExecute(db, "ALTER TABLE dbo.SACIERRESDECAJA_BRAVIRO ADD " + columnName + " decimal(28, 4) NOT NULL DEFAULT 0;");
                         }
                     }
                 }
@@ -288,7 +288,7 @@ namespace Norletia
                 {
                     AppStorage.StoreFile(db, "BraviroCurrencyValues", newValues);
                     buttonManualCobro_Click(null, null);
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Cambios completados", false);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Cambios completados", false);
                 }
             }
             db.Close();
@@ -357,17 +357,17 @@ namespace Norletia
                 if (IsSettingEnabled("hideCierre")) 
                     totalsGrid.Height = 110;
 
-                FenviNia.CommonHelpers.UseDotDecimalCulture();
+                FenviNia.AppHelpers.SetInvariantCulture();
                 denominationGrid.ColumnHeadersDefaultCellStyle.Font = new Font(denominationGrid.ColumnHeadersDefaultCellStyle.Font, FontStyle.Bold);
                 totalsGrid.ColumnHeadersDefaultCellStyle.Font = new Font(totalsGrid.ColumnHeadersDefaultCellStyle.Font, FontStyle.Bold);
                 currencySymbol = ReadConfigValue("currencyMainSymbol").Trim(); if (currencySymbol == "") currencySymbol = "$";
                 currencyColumn.HeaderText = amountColumn.HeaderText = currencySymbol + " Total";
 
-                connection = FenviNia.CommonHelpers.ConnectToDefault();
+                connection = FenviNia.AppHelpers.GetSqlConnection();
                 if (connection == null) { return; }
                 if (Cynero.CashDrawerData.GetOpenCashier(connection, ReadConfigValue("useEsta")) == "")
                 {
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("No se ha abierto un turno", false);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("No se ha abierto un turno", false);
                     connection.Close(); return;
                 }
                 Cynero.CashDrawerData.CreateTable(connection);
@@ -379,7 +379,7 @@ namespace Norletia
 
                 if (currencyValues == "") { if (retried) break; retried = true; continue; }
 
-                string[] cArr = FenviNia.CommonHelpers.SplitNonEmpty(currencyValues, ";");
+                string[] cArr = FenviNia.AppHelpers.SplitNonEmpty(currencyValues, ";");
 
                 decimal valNum = new decimal(0);
                 amounts.Clear();
@@ -450,12 +450,12 @@ namespace Norletia
                 differenceRow = AddReportRow("DIFERENCIA", "DifGavetaTurno", false, true);
                 rowColor = Color.LightYellow;
 
-                int salesInt = (int)FenviNia.CommonHelpers.QueryFirstRow(connection, FenviNia.SqlQueries.CountByTypeRange("A", useEsta, dateReady))[0];
+                int salesInt = (int)FenviNia.AppHelpers.GetFirstRow(connection, FenviNia.SqlQueries.CountByTypeRange("A", useEsta, dateReady))[0];
                 invoiceCountBox.Text = salesInt.ToString();
-                ticketCountBox.Text = FenviNia.CommonHelpers.QueryFirstRow(connection, FenviNia.SqlQueries.CountByTypeRange("B", useEsta, dateReady))[0].ToString();
-                sumTotalBox.Text = FenviNia.CommonHelpers.QueryFirstRow(connection, FenviNia.SqlQueries.CancelledCount(useEsta, dateReady))[0].ToString();
-                cardTotalBox.Text = FenviNia.CommonHelpers.QueryFirstRow(connection, FenviNia.SqlQueries.CourtesyCount(useEsta, dateReady))[0].ToString();
-                chequeTotalBox.Text = FenviNia.CommonHelpers.QueryFirstRow(connection, ExpenseTable.BuildCountSql(useEsta, dateReady))[0].ToString();
+                ticketCountBox.Text = FenviNia.AppHelpers.GetFirstRow(connection, FenviNia.SqlQueries.CountByTypeRange("B", useEsta, dateReady))[0].ToString();
+                sumTotalBox.Text = FenviNia.AppHelpers.GetFirstRow(connection, FenviNia.SqlQueries.CancelledCount(useEsta, dateReady))[0].ToString();
+                cardTotalBox.Text = FenviNia.AppHelpers.GetFirstRow(connection, FenviNia.SqlQueries.CourtesyCount(useEsta, dateReady))[0].ToString();
+                chequeTotalBox.Text = FenviNia.AppHelpers.GetFirstRow(connection, ExpenseTable.BuildCountSql(useEsta, dateReady))[0].ToString();
 
                 activeGrid = summaryGrid;
 
@@ -464,11 +464,11 @@ namespace Norletia
                 string today = DateTime.Now.ToString("yyyyMMdd");
                 AddReportRowWithValue("Venta Neta", "", true, true, ref netSales, FenviNia.SqlQueries.TodayNetTotal(useEsta));
                 AddReportRowWithValue("Venta Bruta", "", true, true, ref grossSales, FenviNia.SqlQueries.TodayTotal(useEsta));
-                AddReportRowWithQuery("Venta Neta " + DateTime.Now.ToString("dddd") + " Anterior", "", true, true, FenviNia.SqlQueries.NetTotalSince(useEsta, FenviNia.CommonHelpers.ToSqlLiteral(DateTime.Now.AddDays(-7).ToString("yyyyMMdd"))));
+                AddReportRowWithQuery("Venta Neta " + DateTime.Now.ToString("dddd") + " Anterior", "", true, true, FenviNia.SqlQueries.NetTotalSince(useEsta, FenviNia.AppHelpers.QuoteSql(DateTime.Now.AddDays(-7).ToString("yyyyMMdd"))));
                 AddSpacerRow();
 
                 AddReportRowWithQuery("Transacciones", "", true, true, FenviNia.SqlQueries.CountRange(useEsta, today));
-                int tran = (int)FenviNia.CommonHelpers.QueryFirstRow(connection, FenviNia.SqlQueries.CountByTypeRange("A", useEsta, today))[0];
+                int tran = (int)FenviNia.AppHelpers.GetFirstRow(connection, FenviNia.SqlQueries.CountByTypeRange("A", useEsta, today))[0];
                 decimal avg = tran == 0 ? new decimal(0) : grossSales / tran;
                 AddReportRowWithValue("Promedio X Factura", "", true, true, ref avg, "");
                 AddSpacerRow();
@@ -492,7 +492,7 @@ namespace Norletia
 
                 string ucv = monthDate.ToString("yyyyMMdd");
                 Iris.ReportService.MonthKey = ucv;
-                decimal avgSales2 = (decimal)FenviNia.CommonHelpers.QueryFirstRow(connection, FenviNia.SqlQueries.MtoTotalSum(useEsta, ucv))[0];
+                decimal avgSales2 = (decimal)FenviNia.AppHelpers.GetFirstRow(connection, FenviNia.SqlQueries.MtoTotalSum(useEsta, ucv))[0];
                 decimal dayTotal = this.CountWorkDays(monthDate, new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
                 decimal avgDaySales = avgSales2 / dayTotal;
                 DateTime monthDatestart = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
@@ -577,7 +577,7 @@ namespace Norletia
             bool ts = title == "Transacciones";
             if (basedef != "")
                     decCholo = ts ? 
-                    (decimal)(int)FenviNia.CommonHelpers.QueryFirstRow(connection, basedef)[0] : (decimal)FenviNia.CommonHelpers.QueryFirstRow(connection, basedef)[0];
+                    (decimal)(int)FenviNia.AppHelpers.GetFirstRow(connection, basedef)[0] : (decimal)FenviNia.AppHelpers.GetFirstRow(connection, basedef)[0];
 
             if (decCholo != new decimal(-1))
                 row.Cells[1].Value = ts ? 
@@ -600,12 +600,12 @@ namespace Norletia
             while (!int.TryParse(str1, out valInt))
             {
                 if (str1 != "")
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Introduzca un valor numérico entero", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Introduzca un valor numérico entero", true);
                 str1 = Eco.InputBoxForm.ShowTextInput("Introduzca la cantidad de unidades de este tipo");
                 if (str1 == "") 
                 {
                     if (row.Cells[2].Value != null && row.Cells[2].Value.ToString() != "")
-                        if (FenviNia.CommonHelpers.ConfirmAction("Vaciar celda?"))
+                        if (FenviNia.AppHelpers.ConfirmPrompt("Vaciar celda?"))
                         {
                             row.Cells[1].Value = "";
                             row.Cells[2].Value = "";
@@ -648,12 +648,12 @@ namespace Norletia
             while (!decimal.TryParse(str1, out valInt))
             {
                 if (str1 != "")
-                    FenviNia.CommonHelpers.ShowOrQueueMessage("Introduzca un valor numérico con 2 decimales", true);
+                    FenviNia.AppHelpers.ShowOrDeferMessage("Introduzca un valor numérico con 2 decimales", true);
                 str1 = Eco.InputBoxForm.ShowTextInput("Introduzca el " + row.Cells[0].Value.ToString());
                 if (str1 == "")
                 {
                     if (row.Cells[1].Value != null && row.Cells[1].Value.ToString() != "")
-                        if (FenviNia.CommonHelpers.ConfirmAction("Vaciar celda?"))
+                        if (FenviNia.AppHelpers.ConfirmPrompt("Vaciar celda?"))
                             row.Cells[1].Value = "";
                     break;
                 }

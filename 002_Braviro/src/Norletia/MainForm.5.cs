@@ -23,7 +23,7 @@ namespace Norletia
       if (printer != null)
         opened = printer.OpenPrinter2();
       printer.IsPartial = !finalClose;
-      printer.Mode = Cynero.ReceiptPrinterBase.PrintMode.Cliente;
+      printer.Mode = Cynero.ReceiptPrinterBase.PrintMode.Report;
       cachedValues.Clear();
       printer.BarcodeData = "";
       if (finalClose)
@@ -31,13 +31,13 @@ namespace Norletia
 
       System.DateTime openedAt = System.DateTime.MinValue;
       string cashier = "";
-      connection = FenviNia.CommonHelpers.ConnectToDefault();
+      connection = FenviNia.AppHelpers.GetSqlConnection();
       if (connection != null)
       {
         string cashierCode = Cynero.CashDrawerData.GetOpenCashierWithDate(connection, ReadConfigValue("useEsta"), out openedAt);
         if (cashierCode != "")
         {
-          System.Data.DataRow vendorRow = FenviNia.CommonHelpers.QueryFirstRow(connection, "SELECT s.Descrip FROM SAVEND s WHERE s.CodVend = " + FenviNia.CommonHelpers.ToSqlLiteral(cashierCode));
+          System.Data.DataRow vendorRow = FenviNia.AppHelpers.GetFirstRow(connection, "SELECT s.Descrip FROM SAVEND s WHERE s.CodVend = " + FenviNia.AppHelpers.QuoteSql(cashierCode));
           if (vendorRow != null)
             cashier = cashierCode + " " + (string) (vendorRow["Descrip"]);
         }
@@ -54,7 +54,7 @@ namespace Norletia
         printer.ForwardLine("");
         printer.ForwardLine("         CANTI.    " + currencySymbol);
         Iris.ReportService.ReportHeader = "";
-        FenviNia.CommonHelpers.QueryFileName = "Braviro.Annual";
+        FenviNia.AppHelpers.QueryFileName = "Braviro.Annual";
         if (IsSettingEnabled("extCierre"))
         {
           FenviNia.HtmlTemplate.Default = new FenviNia.HtmlTemplate("Ext");
@@ -74,17 +74,17 @@ namespace Norletia
         foreach (DataGridViewRow row in denominationGrid.Rows)
         {
           string denomination = row.Cells[0].Value.ToString();
-          string line = FenviNia.CommonHelpers.PadText(denomination, 6, false);
+          string line = FenviNia.AppHelpers.PadText(denomination, 6, false);
           string quantity = row.Cells[1].Value != null ? row.Cells[1].Value.ToString() : "";
-          line += "|" + FenviNia.CommonHelpers.PadText(quantity, 7, true) + " |";
+          line += "|" + FenviNia.AppHelpers.PadText(quantity, 7, true) + " |";
           string amount = row.Cells[2].Value != null ? row.Cells[2].Value.ToString() : "";
-          line += FenviNia.CommonHelpers.PadText(amount, 8, true) + " |";
+          line += FenviNia.AppHelpers.PadText(amount, 8, true) + " |";
           printer.ForwardLine(line);
           Iris.ReportService.ReportHeader = Iris.ReportService.ReportHeader + "<tr>" + Iris.ReportService.BuildCell(denomination, "bold") + Iris.ReportService.BuildCell(quantity, "right") + Iris.ReportService.BuildCell(symbol, "20%;right") + Iris.ReportService.BuildCell(amount, "right") + "</tr>";
           if (cachedValues.ContainsKey(rowKeys[row]))
-            FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+            FenviNia.AppHelpers.ShowOrDeferMessage("", true);
           else
-            cachedValues.Add(rowKeys[row], !FenviNia.CommonHelpers.IsNullOrBlank(row.Cells[1].Value) ? decimal.Parse(row.Cells[1].Value.ToString()) : 0m);
+            cachedValues.Add(rowKeys[row], !FenviNia.AppHelpers.IsNullOrEmpty(row.Cells[1].Value) ? decimal.Parse(row.Cells[1].Value.ToString()) : 0m);
         }
         Iris.ReportService.ReportHeader += "</table>";
         printer.ForwardLine(new string('—', 27));
@@ -97,14 +97,14 @@ namespace Norletia
         {
           string label = row.Cells[0].Value.ToString();
 
-          string line = FenviNia.CommonHelpers.PadText(label, 15, false) + "|";
+          string line = FenviNia.AppHelpers.PadText(label, 15, false) + "|";
           string value = row.Cells[1].Value != null ? row.Cells[1].Value.ToString() : "";
-          line = line + FenviNia.CommonHelpers.PadText(value, 8, true) + " |";
+          line = line + FenviNia.AppHelpers.PadText(value, 8, true) + " |";
           printer.ForwardLine(line);
           Iris.ReportService.ReportHeader = Iris.ReportService.ReportHeader + "<tr>" + Iris.ReportService.BuildCell(label, "bold") + Iris.ReportService.BuildCell(symbol, "20%;right") + Iris.ReportService.BuildCell(value, "right") + "</tr>";
 
           if ((label != "") && (rowKeys[row] != ""))
-            cachedValues.Add(rowKeys[row], !FenviNia.CommonHelpers.IsNullOrBlank(row.Cells[1].Value) ? decimal.Parse(row.Cells[1].Value.ToString()) : 0m);
+            cachedValues.Add(rowKeys[row], !FenviNia.AppHelpers.IsNullOrEmpty(row.Cells[1].Value) ? decimal.Parse(row.Cells[1].Value.ToString()) : 0m);
         }
         Iris.ReportService.ReportHeader += "</table>";
 
@@ -134,11 +134,11 @@ namespace Norletia
         printer.PrintDocument();
         printer.ClosePrinter();
 
-        FenviNia.CommonHelpers.ShowOrQueueMessage("", false);
-        FenviNia.CommonHelpers.AppShell.GenerateReport("Braviro.Annual");
+        FenviNia.AppHelpers.ShowOrDeferMessage("", false);
+        FenviNia.AppHelpers.AppShell.GenerateReport("Braviro.Annual");
         return true;
       }
-      FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+      FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 
       return false;
     }
@@ -147,7 +147,7 @@ namespace Norletia
     {
       if (RunCashClose(true))
       {
-        DbConnection db = FenviNia.CommonHelpers.ConnectToDefault();
+        DbConnection db = FenviNia.AppHelpers.GetSqlConnection();
         if (db == null)
           return;
         Cynero.CashDrawerData.CloseDrawer(db, ReadConfigValue("useEsta"), cachedValues);
@@ -163,14 +163,14 @@ namespace Norletia
       {
         try
         {
-          FenviNia.CommonHelpers.AppShell.SendReportMail();
+          FenviNia.AppHelpers.AppShell.SendReportMail();
         }
         catch (System.Exception ex)
         {
           Iris.ReportService.MailError = ex.Message;
         }
         if (Iris.ReportService.MailError != "")
-          FenviNia.CommonHelpers.ShowOrQueueMessage("Error al enviar e-mail: " + Iris.ReportService.MailError, true);
+          FenviNia.AppHelpers.ShowOrDeferMessage("Error al enviar e-mail: " + Iris.ReportService.MailError, true);
       }
     }
     void OnClearNoteClick(object sender, System.EventArgs e)
@@ -185,7 +185,7 @@ namespace Norletia
     }
     bool ConnectAndLoad(bool reload)
     {
-      FenviNia.CommonHelpers.BeginWaitCursor();
+      FenviNia.AppHelpers.BeginWaitCursor();
       System.Data.Common.DbConnection db = null;
       db = GetConnection();
       bool loaded = false;
@@ -199,18 +199,18 @@ namespace Norletia
         loaded = true;
       }
       else
-        FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
-      FenviNia.CommonHelpers.EndWaitCursor();
+        FenviNia.AppHelpers.ShowOrDeferMessage("", true);
+      FenviNia.AppHelpers.EndWaitCursor();
       return loaded;
     }
     static void CheckUpdateConnection()
     {
-      if (FenviNia.CommonHelpers.DatabaseName == "")
+      if (FenviNia.AppHelpers.SecondaryCode == "")
       {
-        string connectText = FenviNia.CommonHelpers.ReadFileText(FenviNia.CommonHelpers.ExecutableDirectory() + "\\Update\\Connect.update");
+        string connectText = FenviNia.AppHelpers.ReadFileText(FenviNia.AppHelpers.GetExecutableDirectory() + "\\Update\\Connect.update");
         if (connectText != "")
         {
-          System.Data.Common.DbConnection db = FenviNia.CommonHelpers.ConnectToDatabase(connectText);
+          System.Data.Common.DbConnection db = FenviNia.AppHelpers.OpenDatabaseConnection(connectText);
           if (db != null)
             db.Close();
         }
@@ -281,19 +281,19 @@ namespace Norletia
       if (mainCurrency == " ")
         mainCurrency = "";
       SelectComboItem(mainCurrencyCombo, mainCurrency);
-      string[] codes = FenviNia.CommonHelpers.SplitNonEmpty(ReadConfigValue(CurrencyCodeMainKey), "[,]");
-      string[] types = FenviNia.CommonHelpers.SplitNonEmpty(ReadConfigValue(CurrencyCodeTypesKey), "[,]");
-      currencyList.Items.Clear();
+      string[] codes = FenviNia.AppHelpers.SplitNonEmpty(ReadConfigValue(CurrencyCodeMainKey), "[,]");
+      string[] types = FenviNia.AppHelpers.SplitNonEmpty(ReadConfigValue(CurrencyCodeTypesKey), "[,]");
+      currencyCodesList.Items.Clear();
       for (index = 0; index < codes.Length; index++)
-        currencyList.Items.Add(Iris.ReportService.PadRightText(types[index], 9, " ") + codes[index]);
+        currencyCodesList.Items.Add(Iris.ReportService.PadRightText(types[index], 9, " ") + codes[index]);
       rowNames.Clear();
       for (index = 0; index < 12; index++)
         rowNames.Add(ReadConfigValue(CurrencyTasaKey + index));
-      FenviNia.CommonHelpers.ShowErrorDialogs = false;
+      FenviNia.AppHelpers.ShowDetailedErrors = false;
       FillComboFromQuery(db, stationCombo, "Esta", "ESTA", "", "", "");
       FillComboFromQuery(db, depotCombo, "Ubic", "DEPO", "", "", "");
       FillComboFromQuery(db, vendorCombo, "Vend", "VEND", "", "Activo", "1");
-      System.Data.DataTable vendors = FenviNia.CommonHelpers.QueryTable(db, "SELECT s.CodVend, s.Descrip FROM SAVEND s WITH (NOLOCK) ");
+      System.Data.DataTable vendors = FenviNia.AppHelpers.GetDataTable(db, "SELECT s.CodVend, s.Descrip FROM SAVEND s WITH (NOLOCK) ");
       rowValues.Clear();
       foreach (System.Data.DataRow vendor in vendors.Rows)
         rowValues.Add(vendor["CodVend"].ToString(), vendor["Descrip"].ToString());
@@ -372,9 +372,9 @@ namespace Norletia
       scaleBaudRateCombo.SelectedIndex = scaleBaudRateCombo.Items.IndexOf(GetStringSetting("balanConfigBytesRate", "9600"));
       {
         List<DiscountRange> discounts = ParseRanges(ReadConfigValue("listDescuentos"));
-        discountList.Items.Clear();
+        rangeList.Items.Clear();
         foreach (DiscountRange discount in discounts)
-          discountList.Items.Add(discount.ToText());
+          rangeList.Items.Add(discount.ToText());
       }
       specialDiscountBox.Text = ReadConfigValue("amountSpecDesc");
       scaleActivationByteBox.Text = ReadConfigValue("balanConfigActivationByte");
@@ -395,7 +395,7 @@ namespace Norletia
         vendorTypeBox.Text = vendorType == "" ? "VENDEDOR" : ReadConfigValue("tipoVend");
       }
       priceCombo.SelectedIndex = GetIntSettingWithDefault("configPrecio", 1) - 1;
-      tipCombo.SelectedIndex = GetIntSetting("configPropina");
+      tipTypeCombo.SelectedIndex = GetIntSetting("configPropina");
       stockCombo.SelectedIndex = GetIntSetting("configExis");
       languageCombo.SelectedIndex = GetIntSetting("configLang");
       workDaysCombo.SelectedIndex = GetIntSetting("configWorkDays");
@@ -425,7 +425,7 @@ namespace Norletia
       freeQuantityCheck.Checked = IsSettingEnabled("useFreeCant");
       useBBsCheck.Checked = IsSettingEnabled("useBBs");
       disableReceivablesCheck.Checked = IsSettingEnabled("disableCXC");
-      addTipCheck.Checked = IsSettingEnabled("addPropina");
+      autoAddCheck.Checked = IsSettingEnabled("addPropina");
       askCreditTipCheck.Checked = IsSettingEnabled("askCreditPropina");
       tipOnInvoiceCheck.Checked = IsSettingEnabled("configPropinaFactura");
       askPosTipCheck.Checked = IsSettingEnabled("askPOSPropina");
@@ -464,13 +464,13 @@ namespace Norletia
 
       SaveMailSettings();
       SaveParamSettings();
-      string[] mainCurrency = mainCurrencyCombo.SelectedItem != null ? FenviNia.CommonHelpers.SplitNonEmpty(mainCurrencyCombo.SelectedItem.ToString(), " ") : new string[0];
+      string[] mainCurrency = mainCurrencyCombo.SelectedItem != null ? FenviNia.AppHelpers.SplitNonEmpty(mainCurrencyCombo.SelectedItem.ToString(), " ") : new string[0];
       WriteConfigPair(CurrencyMainKey, mainCurrency.Length == 0 ? "" : mainCurrency[0]);
       WriteConfigPair("currencyMainSymbol", mainCurrency.Length == 0 ? "" : mainCurrency[1]);
       {
         string codes = "";
         string types = "";
-        foreach (string item in currencyList.Items)
+        foreach (string item in currencyCodesList.Items)
         {
           types += item.Substring(0, 9).Trim() + "[,]";
           codes += item.Substring(9).Trim() + "[,]";
@@ -489,16 +489,16 @@ namespace Norletia
       {
         WriteConfigPair("colorAlarmReserva", "" + reserveAlarmColorCombo.SelectedItem);
       }
-      WriteConfigPair("reservaAlert", FenviNia.CommonHelpers.SplitNonEmpty(reserveAlertBox.Text, ":")[0].PadLeft(2, '0') + FenviNia.CommonHelpers.SplitNonEmpty(reserveAlertBox.Text, ":")[1].PadLeft(2, '0'));
-      WriteConfigPair("reserveMaxTime", FenviNia.CommonHelpers.SplitNonEmpty(reserveMaxTimeBox.Text, ":")[0].PadLeft(2, '0') + FenviNia.CommonHelpers.SplitNonEmpty(reserveMaxTimeBox.Text, ":")[1].PadLeft(2, '0'));
-      WriteConfigPair("reserveMinTime", FenviNia.CommonHelpers.SplitNonEmpty(reserveMinTimeBox.Text, ":")[0].PadLeft(2, '0') + FenviNia.CommonHelpers.SplitNonEmpty(reserveMinTimeBox.Text, ":")[1].PadLeft(2, '0'));
+      WriteConfigPair("reservaAlert", FenviNia.AppHelpers.SplitNonEmpty(reserveAlertBox.Text, ":")[0].PadLeft(2, '0') + FenviNia.AppHelpers.SplitNonEmpty(reserveAlertBox.Text, ":")[1].PadLeft(2, '0'));
+      WriteConfigPair("reserveMaxTime", FenviNia.AppHelpers.SplitNonEmpty(reserveMaxTimeBox.Text, ":")[0].PadLeft(2, '0') + FenviNia.AppHelpers.SplitNonEmpty(reserveMaxTimeBox.Text, ":")[1].PadLeft(2, '0'));
+      WriteConfigPair("reserveMinTime", FenviNia.AppHelpers.SplitNonEmpty(reserveMinTimeBox.Text, ":")[0].PadLeft(2, '0') + FenviNia.AppHelpers.SplitNonEmpty(reserveMinTimeBox.Text, ":")[1].PadLeft(2, '0'));
       {
         List<DiscountRange> discounts = ReadRangeItems();
         {
           List<string> stored = new List<string>();
           foreach (DiscountRange discount in discounts)
             stored.Add(discount.ToStorageString());
-          WriteConfigPair("listDescuentos", FenviNia.CommonHelpers.JoinStrings(stored, ";"));
+          WriteConfigPair("listDescuentos", FenviNia.AppHelpers.JoinWith(stored, ";"));
         }
       }
       WriteConfigPair("poleCom", polePortSelector.Text);
@@ -553,7 +553,7 @@ namespace Norletia
       WriteConfigPair(NoFiscalFontSizeKey, noFiscalFontSizeBox.Text);
       WriteConfigPair("configLang", "" + languageCombo.SelectedIndex);
       WriteConfigPair("configExis", "" + stockCombo.SelectedIndex);
-      WriteConfigPair("configPropina", "" + tipCombo.SelectedIndex);
+      WriteConfigPair("configPropina", "" + tipTypeCombo.SelectedIndex);
       WriteConfigPair("configPrecio", "" + (priceCombo.SelectedIndex + 1));
       WriteConfigPair("evsalioX", evsalioXBox.Text);
       WriteConfigPair("evsalioY", evsalioYBox.Text);
@@ -577,7 +577,7 @@ namespace Norletia
       SetSettingFlag("sendPegasus", sendPegasusCheck.Checked);
       SetSettingFlag("extractSENIAT", extractSeniatCheck.Checked);
       SetSettingFlag("useUrania", useUraniaCheck.Checked);
-      SetSettingFlag("addPropina", addTipCheck.Checked);
+      SetSettingFlag("addPropina", autoAddCheck.Checked);
       SetSettingFlag("configPropinaFactura", tipOnInvoiceCheck.Checked);
       SetSettingFlag("askCreditPropina", askCreditTipCheck.Checked);
       SetSettingFlag("askPOSPropina", askPosTipCheck.Checked);
@@ -612,7 +612,7 @@ namespace Norletia
           FenviNia.BraviroUser.SaveUsers(db);
           if (clientCombo.SelectedItem == null)
           {
-            FenviNia.CommonHelpers.TryExecuteNonQuery(db, "INSERT INTO SACLIE (FechaUV,   CodClie, Descrip,   ID3,   Activo, TipoCli)VALUES (GETDATE(), 'CONTADO', 'Contado', '000', 1,       0)");
+            FenviNia.AppHelpers.TryExecute(db, "INSERT INTO SACLIE (FechaUV,   CodClie, Descrip,   ID3,   Activo, TipoCli)VALUES (GETDATE(), 'CONTADO', 'Contado', '000', 1,       0)");
             clientCombo.Items.Add("CONTADO");
             clientCombo.SelectedIndex = 0;
           }
@@ -620,7 +620,7 @@ namespace Norletia
           db.Dispose();
         }
         else
-          FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+          FenviNia.AppHelpers.ShowOrDeferMessage("", true);
         WriteConfigPair("useClie", clientCombo.Text);
         WriteConfigPair("usePrinters", printerCombo.Text);
         WriteConfigPair("usePCPrinters", pcPrinterCombo.Text);

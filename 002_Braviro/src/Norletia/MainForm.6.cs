@@ -7,25 +7,15 @@ using System.Reflection;
 using System.Windows.Forms;
 using PolimniaRounded;
 using Polimnia;
-using Tasa;
 using Iris;
 using System.Data.Common;
-using Theta;
-using KentUtil;
-using KVale.BancaData;
 
 using System.IO;
 using System.Security.Cryptography;
 using AxWMPLib;
 using Cynero;
-using KDATA;
-using Pineappple;
 using DorriNix;
 using Braviro;
-using Chloris;
-using Polimnia.Chart;
-using ZAerisControl;
-using SoftwareDataSystem;
 
 namespace Norletia
 {
@@ -64,9 +54,9 @@ namespace Norletia
 			Instance = this;
 			this.PrepareStartup();
 
-			if (!File.Exists(this.GetLicensePath()) && FenviNia.CommonHelpers.LicenseId == "")
+			if (!File.Exists(this.GetLicensePath()) && FenviNia.AppHelpers.LicenseId == "")
 			{
-				FenviNia.CommonHelpers.DatabaseName = MainForm.GetConfigFileName();
+				FenviNia.AppHelpers.SecondaryCode = MainForm.GetConfigFileName();
 				this.setupPanel.Visible = true;
 			}
 			else
@@ -120,7 +110,7 @@ namespace Norletia
 		{
 			string selected = MainForm.ReadConfigValue("use" + codeName);
 			DbConnection conn = connection;
-			DataTable table = FenviNia.CommonHelpers.QueryTable(conn, "SELECT s.Cod" + codeName + " as Code FROM SA" + tableName + " s WITH (NOLOCK) " + ((filterColumn != "") ? (" WHERE s." + filterColumn + " = " + filterValue) : ""));
+			DataTable table = FenviNia.AppHelpers.GetDataTable(conn, "SELECT s.Cod" + codeName + " as Code FROM SA" + tableName + " s WITH (NOLOCK) " + ((filterColumn != "") ? (" WHERE s." + filterColumn + " = " + filterValue) : ""));
 			comboBox.Items.Clear();
 			int index = 0;
 			if (firstItem != "")
@@ -254,14 +244,14 @@ namespace Norletia
 			return "Servicio";
 		}
 
-		internal static TipType GetTipType(bool ignoreAutoTip)
+		internal static PrinterKind GetTipType(bool ignoreAutoTip)
 		{
 			int num = MainForm.GetIntSettingWithDefault("configPropina", 1);
 			if (num == 3 && MainForm.HasAutoTip() && !ignoreAutoTip)
 			{
-				return TipType.ServiceItem;
+				return PrinterKind.ServiceItem;
 			}
-			return (TipType)num;
+			return (PrinterKind)num;
 		}
 
 		private static bool HasAutoTip()
@@ -271,7 +261,7 @@ namespace Norletia
 
 		internal DbConnection GetConnection()
 		{
-			DbConnection result = FenviNia.CommonHelpers.ConnectToDatabase(this.connectionBox.Text);
+			DbConnection result = FenviNia.AppHelpers.OpenDatabaseConnection(this.connectionBox.Text);
 			return result;
 		}
 
@@ -300,7 +290,7 @@ namespace Norletia
 		private void SaveConfigFields()
 		{
 			MainForm.WriteConfigPair(MainForm.PrinterPortKey, this.portComboBox.Text);
-			MainForm.WriteConfigPair(MainForm.PrinterNameKey, this.printerCombo.Text);
+			MainForm.WriteConfigPair(MainForm.PrinterNameKey, this.printerModelCombo.Text);
 			MainForm.WriteConfigPair("configCountry", this.countryCombo.Text);
 			MainForm.SetSettingFlag(MainForm.ConfigFastFoodKey, this.fastFoodCheck.Checked);
 			MainForm.SetSettingFlag("configDoZeroes", this.doZeroesCheck.Checked);
@@ -314,7 +304,7 @@ namespace Norletia
 			{
 				MainForm.WriteConfigPair(MainForm.PrinterNameKey, MainForm.PendingPrinterSetting);
 			}
-			this.FillComboFromSetting(Cynero.PrinterModels.ModelNames, this.printerCombo, MainForm.PrinterNameKey);
+			this.FillComboFromSetting(Cynero.PrinterModels.ModelNames, this.printerModelCombo, MainForm.PrinterNameKey);
 			this.FillComboFromSetting(Country.CountryNames, this.countryCombo, "configCountry");
 			this.FillPortSelection();
 			this.copyCheckBox.Checked = MainForm.IsSettingEnabled("doCopy");
@@ -394,7 +384,7 @@ namespace Norletia
 				string text = MainForm.TranslateError(result.infoError);
 				if (text != "")
 				{
-					FenviNia.CommonHelpers.ShowOrQueueMessage(text + "Contacte el administrador", true);
+					FenviNia.AppHelpers.ShowOrDeferMessage(text + "Contacte el administrador", true);
 				}
 			}
 			return result;
@@ -422,13 +412,13 @@ namespace Norletia
 				}
 				if (text2 != "")
 				{
-					FenviNia.CommonHelpers.ShowOrQueueMessage(text2 + "." + (flag ? " Contacte el administrador" : ""), flag);
+					FenviNia.AppHelpers.ShowOrDeferMessage(text2 + "." + (flag ? " Contacte el administrador" : ""), flag);
 					return "";
 				}
 			}
 			catch (Exception ex)
 			{
-				FenviNia.CommonHelpers.ShowOrQueueMessage("Error al tratar de conectar al servicio web. " + ex.Message, true);
+				FenviNia.AppHelpers.ShowOrDeferMessage("Error al tratar de conectar al servicio web. " + ex.Message, true);
 				return "";
 			}
 			return key;
@@ -513,7 +503,7 @@ namespace Norletia
 		}
 		private void LoadParamSettings()
 		{
-			this.daysBox.Text = MainForm.ReadConfigValue("paramDiasAProcesar");
+			this.paramDaysBox.Text = MainForm.ReadConfigValue("paramDiasAProcesar");
 			this.weeksBox.Text = MainForm.ReadConfigValue("paramSemanasAProcesar");
 			this.monthsBox.Text = MainForm.ReadConfigValue("paramMesesAProcesar");
 			this.yearsBox.Text = MainForm.ReadConfigValue("paramAniosAProcesar");
@@ -525,7 +515,7 @@ namespace Norletia
 		}
 		private void SaveParamSettings()
 		{
-			MainForm.WriteConfigPair("paramDiasAProcesar", this.daysBox.Text);
+			MainForm.WriteConfigPair("paramDiasAProcesar", this.paramDaysBox.Text);
 			MainForm.WriteConfigPair("paramSemanasAProcesar", this.weeksBox.Text);
 			MainForm.WriteConfigPair("paramMesesAProcesar", this.monthsBox.Text);
 			MainForm.WriteConfigPair("paramAniosAProcesar", this.yearsBox.Text);
@@ -622,10 +612,10 @@ namespace Norletia
 			MainForm.WriteConfigPair("ConnectionString", this.connectionBox.Text);
 			if (activate)
 			{
-				MainForm.ActivateLicense(FenviNia.CommonHelpers.DatabaseCode);
+				MainForm.ActivateLicense(FenviNia.AppHelpers.PrimaryCode);
 				if (!this.IsSaving)
 				{
-					FenviNia.CommonHelpers.ShowOrQueueMessage("", false);
+					FenviNia.AppHelpers.ShowOrDeferMessage("", false);
 					this.IsSaving = false;
 				}
 			}
@@ -633,11 +623,11 @@ namespace Norletia
 
 		private bool ConnectToServer(bool useDefault, bool forceLoad, bool hideSetup)
 		{
-			if (FenviNia.CommonHelpers.LicenseId != "")
+			if (FenviNia.AppHelpers.LicenseId != "")
 			{
 				useDefault = false;
-				this.serverBox.Text = FenviNia.CommonHelpers.LicenseId;
-				this.connectionBox.Text = FenviNia.CommonHelpers.LicenseHolder;
+				this.serverBox.Text = FenviNia.AppHelpers.LicenseId;
+				this.connectionBox.Text = FenviNia.AppHelpers.LicenseHolder;
 			}
 			bool connected;
 			string server = this.serverBox.Text;
@@ -655,7 +645,7 @@ namespace Norletia
 				{
 					return false;
 				}
-				if (FenviNia.CommonHelpers.LicenseId != "")
+				if (FenviNia.AppHelpers.LicenseId != "")
 				{
 					this.setupPanel.Visible = false;
 					this.IsSaving = true;
@@ -670,16 +660,16 @@ namespace Norletia
 			else
 			{
 				this.setupPanel.Visible = true;
-				FenviNia.CommonHelpers.DatabaseName = MainForm.GetConfigFileName();
-				FenviNia.CommonHelpers.ShowOrQueueMessage("", true);
+				FenviNia.AppHelpers.SecondaryCode = MainForm.GetConfigFileName();
+				FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 			}
-			FenviNia.CommonHelpers.LicenseId = "";
+			FenviNia.AppHelpers.LicenseId = "";
 			return connected;
 		}
 
 		internal static string GetTipItemName()
 		{
-			if (MainForm.GetTipType(false) != TipType.ServiceItem)
+			if (MainForm.GetTipType(false) != PrinterKind.ServiceItem)
 			{
 				return "";
 			}
@@ -733,7 +723,7 @@ namespace Norletia
 			PrinterNameAltKey = "configFPrintName";
 			PrinterNPortKey = "configFPrintNPort";
 			ProductVersion = System.Diagnostics.FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).ProductVersion;
-			InteropPath = FenviNia.CommonHelpers.AddToPathVariable(new string[] { "Interop", "Fiscal" });
+			InteropPath = FenviNia.AppHelpers.AppendToPath(new string[] { "Interop", "Fiscal" });
 		}
 	}
 }

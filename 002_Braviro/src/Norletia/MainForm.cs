@@ -774,7 +774,7 @@ namespace Norletia
 
 		private bool settingsLoaded;
 		private bool settingsChanged;
-		private BraviroUser currentUser;
+		private BraviroUser configUser;
 		private bool userVerified;
 		public Button defaultButton;
 		public Color highlightColor;
@@ -799,6 +799,20 @@ namespace Norletia
 		private ListBox activeList;
 		private string currentKey;
 		private string currentValue;
+		private TextBox maxItemsBox;
+		private MaskedTextBox hourStartBox;
+		private MaskedTextBox hourEndBox;
+		private CheckedListBox weekDaysList;
+		private string copiedIncluded;
+		private string copiedExcluded;
+		private Type itemType;
+		private PanelKind currentKind;
+		private Button activeButton;
+		private Color activeButtonColor;
+		private bool configOpen;
+		private bool layoutDone;
+		private bool sendingMail;
+		private bool suppressCheckEvents;
 		private static List<string> CachedNames;
 		internal string currencyValues;
 		private DataGridViewRow fundRow;
@@ -872,59 +886,59 @@ namespace Norletia
 		private static string InteropPath;
 		internal bool IsSaving;
 
-		[DllImport("Confx.dll", EntryPoint = "", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
 		[return: MarshalAs(UnmanagedType.LPStr)]
 		internal static extern string GetLicenseKey([MarshalAs(UnmanagedType.BStr)] string name, [MarshalAs(UnmanagedType.BStr)] string code);
 
-		[DllImport("Confx.dll", EntryPoint = "", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
 		[return: MarshalAs(UnmanagedType.LPStr)]
 		internal static extern string GetMachineId();
 
-		[DllImport("Confx.dll", EntryPoint = "", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
 		[return: MarshalAs(UnmanagedType.LPStr)]
 		internal static extern string GetLicenseKey();
 
-		[DllImport("Confx.dll", EntryPoint = "", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
 		internal static extern bool CheckConfigFlag([MarshalAs(UnmanagedType.BStr)] string flag);
 
-		[DllImport("Confx.dll", EntryPoint = "", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
 		internal static extern void WriteConfigValue([MarshalAs(UnmanagedType.BStr)] string value);
 
-		[DllImport("Confx.dll", EntryPoint = "", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
 		internal static extern void DeleteConfigValue([MarshalAs(UnmanagedType.BStr)] string key);
 
-		[DllImport("Confx.dll", EntryPoint = "", CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
 		internal static extern bool CheckConnection();
 
-		[DllImport("Confx.dll", EntryPoint = "", CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
 		[return: MarshalAs(UnmanagedType.LPStr)]
 		internal static extern string GetConfigPath();
 
-		[DllImport("Confx.dll", EntryPoint = "", CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
 		internal static extern void ReloadConfig();
 
-		[DllImport("Confx.dll", EntryPoint = "", CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
 		internal static extern void ActivateLicense([MarshalAs(UnmanagedType.BStr)] string license);
 
-		[DllImport("Confx.dll", EntryPoint = "", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
 		[return: MarshalAs(UnmanagedType.LPStr)]
 		internal static extern string ReadConfigValue([MarshalAs(UnmanagedType.BStr)] string key);
 
-		[DllImport("Confx.dll", EntryPoint = "", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
 		internal static extern void WriteConfigPair([MarshalAs(UnmanagedType.BStr)] string key, [MarshalAs(UnmanagedType.BStr)] string value);
 
-		[DllImport("Confx.dll", EntryPoint = "", CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
 		[return: MarshalAs(UnmanagedType.LPStr)]
 		internal static extern string GetConfigVersion();
 
-		[DllImport("Confx.dll", EntryPoint = "\u000B\u0006\t\u000C\u000B\u0002\t", CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
 		[return: MarshalAs(UnmanagedType.LPStr)]
 		internal static extern string GetConfigFileName();
 
-		[DllImport("Confx.dll", EntryPoint = "", CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
 		internal static extern void SetConfigFlag([MarshalAs(UnmanagedType.BStr)] string flag);
 
-		[DllImport("Confx.dll", EntryPoint = "", CallingConvention = CallingConvention.StdCall)]
+		[DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
 		internal static extern void ResetConfig();
 	}
 }

@@ -29,11 +29,11 @@ namespace Norletia
         }
 
         /// <summary>
-        /// Runs the create statement through TryExecuteNonQuery.
+        /// Runs the create statement through TryExecute.
         /// </summary>
         internal static void ExecuteSave(DbConnection connection)
         {
-            CommonHelpers.TryExecuteNonQuery(connection, PlatoTable.SaveCommand);
+            AppHelpers.TryExecute(connection, PlatoTable.SaveCommand);
         }
 
         internal static SqlStatementBuilder CreateQuery()
@@ -46,7 +46,7 @@ namespace Norletia
         /// </summary>
         internal static void DeleteAll(DbConnection connection)
         {
-            CommonHelpers.ExecuteNonQuery(connection, "DELETE FROM " + TableName);
+            AppHelpers.ExecuteQuery(connection, "DELETE FROM " + TableName);
         }
 
         /// <summary>

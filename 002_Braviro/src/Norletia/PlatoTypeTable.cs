@@ -30,7 +30,7 @@ namespace Norletia
 
         internal static void ExecuteSave(DbConnection connection)
         {
-            CommonHelpers.TryExecuteNonQuery(connection, PlatoTypeTable.SaveCommand);
+            AppHelpers.TryExecute(connection, PlatoTypeTable.SaveCommand);
         }
 
         internal static SqlStatementBuilder CreateQuery()
@@ -43,7 +43,7 @@ namespace Norletia
         /// </summary>
         internal static void DeleteAll(DbConnection connection)
         {
-            CommonHelpers.ExecuteNonQuery(connection, "DELETE FROM " + TableName);
+            AppHelpers.ExecuteQuery(connection, "DELETE FROM " + TableName);
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace Norletia
         }
         internal static PriceItem ParseKey(string _s)
         {
-            string[] vars = FenviNia.CommonHelpers.SplitNonEmpty(_s, "-");
+            string[] vars = FenviNia.AppHelpers.SplitNonEmpty(_s, "-");
 
             int _vcount = 0;
             int.TryParse(vars[0], out _vcount);

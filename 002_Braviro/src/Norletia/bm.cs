@@ -30,7 +30,7 @@ namespace Norletia
         }
 
         /// <summary>
-        /// Both constructors share this. UniqueCode is taken from BuildNumber on every
+        /// Both constructors share this. UniqueCode is taken from GetUnixTimeNow on every
         /// construction, including the parameterless one.
         /// </summary>
         private void Initialize(int tableIndex, string customerCode, string sellerCode, ReservationState state)
@@ -39,7 +39,7 @@ namespace Norletia
             this.TableIndex = DefineInteger("MesaIndex", true, tableIndex);
             this.CustomerCode = DefineText("CodeCliente", 16, true, customerCode);
             this.SellerCode = DefineText("CodeSeller", 16, true, sellerCode);
-            this.UniqueCode = DefineInteger("CodeUnique", true, CommonHelpers.BuildNumber());
+            this.UniqueCode = DefineInteger("CodeUnique", true, AppHelpers.GetUnixTimeNow());
             this.StartDate = DefineFlag("FechaInicio");
             this.EndDate = DefineFlag("FechaFinal");
             this.GuestCount = DefineInteger("CantComensales");

@@ -104,7 +104,7 @@ namespace PolimniaRounded
 		void FilterKey(object sender, KeyPressEventArgs e)
 		{
 			if (OnlyNumbers)
-				CommonHelpers.FilterKeyPress(e, AllowDecimalDot);
+				AppHelpers.FilterKeyPress(e, AllowDecimalDot);
 		}
 
 		void HideCustomCaret(object sender, EventArgs e)

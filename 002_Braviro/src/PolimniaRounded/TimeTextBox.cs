@@ -23,7 +23,7 @@ namespace PolimniaRounded
 
 		void FilterKey(object sender, KeyPressEventArgs e)
 		{
-			FenviNia.CommonHelpers.FilterDigitKey(e);
+			FenviNia.AppHelpers.RestrictToDigits(e);
 		}
 	}
 }

@@ -19,7 +19,7 @@ using Shell32;
 
 namespace FenviNia
 {
-	internal static class AppHelpers
+	internal static partial class AppHelpers
 	{
 		internal const bool DisabledFlag = false;
 		internal const string NullMarker = "**NULL**";
@@ -41,9 +41,9 @@ namespace FenviNia
 		internal static string ScratchText;
 		internal static string PrimaryCode = "";
 		internal static string SecondaryCode = "";
-		internal static string ReservedValueA = "";
-		internal static string ReservedValueB = "";
-		internal static bool ReservedFlag = false;
+		internal static string LicenseId = "";
+		internal static string LicenseHolder = "";
+		internal static bool RetailModeEnabled = false;
 		internal static string UploadFinishedText = "finishUpload";
 		internal static bool SuppressUi = false;
 		internal static Random RandomSource = new Random();
@@ -52,6 +52,7 @@ namespace FenviNia
 		internal static string LastError;
 		private static bool EscapeBackslashes = false;
 		internal static bool ShowDetailedErrors = false;
+		internal static bool UseLogForConnectionErrors = false;
 		
 		[DllImport("gdi32.dll", EntryPoint = "AddFontResourceW", SetLastError=true)]
 		internal static extern int AddFontResource([In,MarshalAs(UnmanagedType.LPWStr)]string lpszFileName);
@@ -369,8 +370,15 @@ namespace FenviNia
 		
 		internal static SqlConnection GetSqlConnection()
 		{
-			return null;
+			string connectionString = "";
+			AppHelpers.ReadConfiguredConnection(ref connectionString);
+			if( connectionString == "" )
+				return null;
+			return (SqlConnection)AppHelpers.OpenConnection(connectionString);
 		}
+		
+		// The program that has a stored connection string fills it in; without one there is no connection.
+		static partial void ReadConfiguredConnection( ref string connectionString );
 		
 		internal static object GetDictionaryValue<TElement>( Dictionary<string, TElement> dictionary, string key )
 		{
@@ -988,10 +996,14 @@ namespace FenviNia
 			}
 			catch( Exception ex )
 			{
+				if( AppHelpers.UseLogForConnectionErrors )
+					AppHelpers.LogToTimeline("SPEC ERROR: " + ex.Message);
+				else
 				AppHelpers.ShowOrDeferMessage("SPEC ERROR: " + ex.Message, true);
 				AppHelpers.LastConnectionError = ex.Message;
 				connection = null;
 			}
+			AppHelpers.UseLogForConnectionErrors = false;
 			return connection;
 		}
 		

@@ -48,7 +48,7 @@ namespace FenviNia
     /// <param name="value">Field content</param>
     internal QueryBuilder Set(IntColumn column, int value)
     {
-      return this.Set(column.Name, value);
+      return this.Set(column.columnName, value);
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ namespace FenviNia
     /// <param name="value">Field content</param>
     internal QueryBuilder Set(DateColumn column, DateTime value)
     {
-      return this.Set(column.Name, value);
+      return this.Set(column.columnName, value);
     }
 
     /// <summary>
@@ -68,7 +68,7 @@ namespace FenviNia
     /// <param name="value">Field content</param>
     internal QueryBuilder Set(StringColumn column, string value)
     {
-      return this.Set(column.Name, value);
+      return this.Set(column.columnName, value);
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ namespace FenviNia
     /// <param name="value">Field content</param>
     internal QueryBuilder Set(MaxStringColumn column, string value)
     {
-      return SetParameter(column.Name, value);
+      return SetParameter(column.columnName, value);
     }
 
     /// <summary>
@@ -86,9 +86,9 @@ namespace FenviNia
     /// </summary>
     /// <param name="column">Field</param>
     /// <param name="value">Field content</param>
-    internal QueryBuilder Set(EnumColumn column, RegistryBase value)
+    internal QueryBuilder Set(StringEnumField column, LookupItem value)
     {
-      return this.Set(column.Name, value.GetName());
+      return this.Set(column.columnName, value.GetName());
     }
 
     internal QueryBuilder Merge(QueryBuilder other)
@@ -106,30 +106,30 @@ namespace FenviNia
       return this;
     }
 
-    internal QueryBuilder SetFromRecord(RowBinding record)
+    internal QueryBuilder SetFromRecord(RowReader record)
     {
       object value;
       string name;
 
-      foreach (Column column in record.boundColumns)
+      foreach (QueryParameterBase column in record.loadedColumns)
       {
-        value = column.GetValue(record);
-        name = column.Name;
+        value = column.Get(record);
+        name = column.columnName;
 
         // Types
         if (value != DBNull.Value)
         {
-          if (column.Type == DataType.DateTime)
+          if (column.source == DataType.DateTime)
             this.Set(name, (DateTime)value);
-          if (column.Type == DataType.Decimal)
+          if (column.source == DataType.Decimal)
             this.Set(name, (decimal)value);
-          if (column.Type == DataType.Int32)
+          if (column.source == DataType.Int32)
             this.Set(name, (int)value);
 
           // Unescaped strings
-          if (column.Size == -1)
+          if (column.startIndex == -1)
             this.SetParameter(name, (string)value);
-          else if (column.Type == DataType.String)
+          else if (column.source == DataType.String)
             this.Set(name, (string)value);
         }
       }
@@ -144,7 +144,7 @@ namespace FenviNia
     /// <param name="value">Field content</param>
     internal QueryBuilder Set(DecimalColumn column, decimal value)
     {
-      return this.Set(column.Name, value);
+      return this.Set(column.columnName, value);
     }
 
     /// <summary>

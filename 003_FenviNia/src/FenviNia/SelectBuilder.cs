@@ -6,7 +6,7 @@ namespace FenviNia
 {
     class SelectBuilder : WhereBuilder
     {
-        internal static SchemaBuilder DefaultSchema = new SchemaBuilder();
+        internal static TableBuilder DefaultSchema = new TableBuilder();
         internal static IntColumn CountColumn = new IntColumn(DefaultSchema, "Count");
         bool _countOnly;
 
@@ -19,16 +19,16 @@ namespace FenviNia
             return new SelectBuilder(table);
         }
 
-        internal SelectBuilder SelectColumns(params Column[] visibleCols)
+        internal SelectBuilder SelectColumns(params QueryParameterBase[] visibleCols)
         {
-            foreach (Column k in visibleCols)
-                _visible.Add(k.Name);
+            foreach (QueryParameterBase k in visibleCols)
+                _visible.Add(k.columnName);
             return this;
         }
-        internal SelectBuilder SelectAllColumns(SchemaBuilder mother)
+        internal SelectBuilder SelectAllColumns(TableBuilder mother)
         {
-            foreach (Column k in mother.columns)
-                _visible.Add(k.Name);
+            foreach (QueryParameterBase k in mother.columns)
+                _visible.Add(k.columnName);
             return this;
         }
 
@@ -49,7 +49,7 @@ namespace FenviNia
             return "DELETE FROM " + TableName + " " + BuildWhereClause();
         }
 
-        internal RowBinding FetchOne(DbConnection conn, SchemaBuilder mother)
+        internal RowReader FetchOne(DbConnection conn, TableBuilder mother)
         {
             return FetchOne(conn, mother, false);
         }
@@ -59,7 +59,7 @@ namespace FenviNia
             AppHelpers.ExecuteQuery(conn, BuildDelete() + " ");
         }
 
-        internal RowBinding FetchOne(DbConnection conn, SchemaBuilder mother, bool _deleteAfterRead)
+        internal RowReader FetchOne(DbConnection conn, TableBuilder mother, bool _deleteAfterRead)
         {
             DataRow r = AppHelpers.GetFirstRow(conn, BuildSelect() + " ");
             if (r != null)
@@ -67,20 +67,20 @@ namespace FenviNia
             return null;
         }
 
-        internal RowBinding CreateRow(DataRow row, SchemaBuilder mother, bool _deleteAfterRead)
+        internal RowReader CreateRow(DataRow row, TableBuilder mother, bool _deleteAfterRead)
         {
-            return new RowBinding(_countOnly ? DefaultSchema : mother, row, _deleteAfterRead);
+            return new RowReader(_countOnly ? DefaultSchema : mother, row, _deleteAfterRead);
         }
 
-        internal List<RowBinding> FetchAll(DbConnection conn, SchemaBuilder mother)
+        internal List<RowReader> FetchAll(DbConnection conn, TableBuilder mother)
         {
             DataTable t = AppHelpers.GetDataTable(conn, BuildSelect() + " ");
-            List<RowBinding> res = new List<RowBinding>();
+            List<RowReader> res = new List<RowReader>();
 
             if (t != null)
             {
                 foreach (DataRow r in t.Rows)
-                    res.Add(new RowBinding(mother, r));
+                    res.Add(new RowReader(mother, r));
             }
             return res;
         }

@@ -23,7 +23,7 @@ namespace FenviNia
         }
         internal static int GetErrorNumber(DbException e)
         {
-            return 0;
+            return (e is System.Data.SqlClient.SqlException) ? ((System.Data.SqlClient.SqlException)e).Number : 0;
         }
         internal static void AddParameter(DbCommand c, string info, int type, int size, object value)
         {

@@ -3,47 +3,47 @@ using System.Collections.Generic;
 
 namespace FenviNia
 {
-    class RegistryBase
+    class LookupItem
     {
-        private static Dictionary<Type, Dictionary<string, RegistryBase>> _allEnumValues = new Dictionary<Type, Dictionary<string, RegistryBase>>();
+        private static Dictionary<Type, Dictionary<string, LookupItem>> _allEnumValues = new Dictionary<Type, Dictionary<string, LookupItem>>();
 
         private string _name;
         internal string GetName() { return _name; }
 
-        protected RegistryBase() { }
+        protected LookupItem() { }
 
         protected void Register(Type t, string name)
         {
-            Dictionary<string, RegistryBase> mine;
+            Dictionary<string, LookupItem> mine;
 
             if (_allEnumValues.ContainsKey(t))
                 mine = _allEnumValues[t];
             else
             {
-                mine = new Dictionary<string, RegistryBase>();
+                mine = new Dictionary<string, LookupItem>();
                 _allEnumValues.Add(t, mine);
             }
             _name = name;
             mine.Add(name, this);
         }
 
-        static internal RegistryBase Find(Type t, string name)
+        static internal LookupItem Find(Type t, string name)
         {
             return _allEnumValues[t][name];
         }
     }
 
 
-    class TypedRegistry<T> : RegistryBase where T : TypedRegistry<T>, new()
+    class TypedLookupItem<T> : LookupItem where T : TypedLookupItem<T>, new()
     {
 
-        protected static T Create(string name)
+        protected static T CreateNamed(string name)
         {
             T enm = new T();
             enm.Register(typeof(T), name);
             return enm;
         }
-        protected TypedRegistry() { }
+        protected TypedLookupItem() { }
 
         static internal T Get(string name)
         {

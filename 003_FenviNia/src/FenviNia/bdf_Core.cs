@@ -4,48 +4,48 @@ using System.Collections.Generic;
 namespace FenviNia
 {
     // all specific columns extend this class
-    abstract class Column
+    abstract class QueryParameterBase
     {
-        public void SetValue(RowBinding row, object val)
+        public void Set(RowReader row, object val)
         {
             _cache.Add(row, val);
         }
 
-        public void ClearValue(RowBinding row)
+        public void Unset(RowReader row)
         {
             _cache.Remove(row);
         }
 
-        public object GetValue(RowBinding row)
+        public object Get(RowReader row)
         {
-            return GetValue(row, false);
+            return Get(row, false);
         }
 
-        public object GetValue(RowBinding row, bool optRemoveRow)
+        public object Get(RowReader row, bool optRemoveRow)
         {
             object res = _cache[row];
             if (row.deleteAfterRead)
             {
                 if (optRemoveRow)
-                    row.Unbind();
+                    row.Commit();
             }
             return res;
         }
 
-        private Dictionary<RowBinding, object> _cache = new Dictionary<RowBinding, object>();
+        private Dictionary<RowReader, object> _cache = new Dictionary<RowReader, object>();
 
-        internal string Name;   // a name for the field, used when building the sql statements
-        internal DataType Type;       // the type of the item
-        internal int Size;      // the total n of  digits in a numeric type
-        internal int Scale; // the total n of decimal digits in a numeric type
+        internal string columnName;   // a name for the field, used when building the sql statements
+        internal DataType source;      // the type of the item
+        internal int startIndex;     // the total n of  digits in a numeric type
+        internal int endIndex; // the total n of decimal digits in a numeric type
 
-        public Column Attach(SchemaBuilder mother, string id, DataType _l, int n1, int n2)
+        public QueryParameterBase Attach(TableBuilder mother, string id, DataType _l, int n1, int n2)
         {
             mother.columns.Add(this);
-            Name = id;
-            Type = _l;
-            Size = n1;
-            Scale = n2;
+            columnName = id;
+            source = _l;
+            startIndex = n1;
+            endIndex = n2;
             // n1 is the string length for char types, or the total size for numeric types
             // n2 is the n of digits after the point
             return this;
@@ -53,28 +53,28 @@ namespace FenviNia
     }
 
     // column holding the name of a registered enum value
-    class EnumColumn : Column
+    class StringEnumField : QueryParameterBase
     {
         protected Type enumType;
 
-        internal EnumColumn(SchemaBuilder mother, string id, int n, Type strenum_type)
+        internal StringEnumField(TableBuilder mother, string id, int n, Type strenum_type)
         {
             mother.AddColumn(this, id, DataType.Varchar, n);
             enumType = strenum_type;
         }
-        internal RegistryBase GetEnumValue(RowBinding row)
+        internal LookupItem GetItem(RowReader row)
         {
-            return RegistryBase.Find(enumType, (string)GetValue(row));
+            return LookupItem.Find(enumType, (string)Get(row));
         }
     }
 
-    class TypedEnumColumn<T> : EnumColumn where T : TypedRegistry<T>, new()
+    class EnumField<T> : StringEnumField where T : TypedLookupItem<T>, new()
     {
-        internal TypedEnumColumn(SchemaBuilder mother, string id, int n) : base(mother, id, n, typeof(T)) { }
+        internal EnumField(TableBuilder mother, string id, int n) : base(mother, id, n, typeof(T)) { }
 
-        internal T GetTypedValue(RowBinding row)
+        internal T GetEnum(RowReader row)
         {
-            return (T)(object)GetEnumValue(row);
+            return (T)(object)GetItem(row);
         }
     }
 }

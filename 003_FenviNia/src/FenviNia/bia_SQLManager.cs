@@ -5,41 +5,41 @@ using System.Data;
 
 namespace FenviNia
 {
-    class SchemaBuilder
+    class TableBuilder
     {
-        internal List<Column> columns = new List<Column>();
+        internal List<QueryParameterBase> columns = new List<QueryParameterBase>();
         internal List<string> primaryKeyColumns = new List<string>();
 
-        public void AddPrimaryKey(params Column[] pk)
+        public void AddKeyColumns(params QueryParameterBase[] pk)
         {
-            foreach (Column k in pk) primaryKeyColumns.Add(k.Name);
+            foreach (QueryParameterBase k in pk) primaryKeyColumns.Add(k.columnName);
         }
 
-        public string CreateTableSql(string name, params Column[] pk)
+        public string BuildCreateTable(string name, params QueryParameterBase[] pk)
         {
-            AddPrimaryKey(pk);
+            AddKeyColumns(pk);
             bool needAutoUID = (primaryKeyColumns.Count == 0);
 
             List<string> config = new List<string>();
 
-            foreach (Column k in columns)
+            foreach (QueryParameterBase k in columns)
             {
-                string s = k.Name + " " + GetSqlType(k.Type);
+                string s = k.columnName + " " + GetSqlType(k.source);
 
-                if (k.Size + k.Scale != 0)
+                if (k.startIndex + k.endIndex != 0)
                 {
                     string sMax = "";
-                    if (k.Size == -1)
+                    if (k.startIndex == -1)
                         sMax = "MAX";
                     else
-                        sMax = k.Size.ToString();
+                        sMax = k.startIndex.ToString();
 
                     s += " (" + sMax;
-                    if (k.Scale > 0)
-                        s += ", " + k.Scale;
+                    if (k.endIndex > 0)
+                        s += ", " + k.endIndex;
                     s += ")";
                 }
-                if (k.Type == DataType.Decimal || k.Type == DataType.Int)
+                if (k.source == DataType.Decimal || k.source == DataType.Int)
                     s += " DEFAULT 0";
                 config.Add(s);
 
@@ -64,108 +64,108 @@ namespace FenviNia
             return "";
         }
 
-        internal Column AddColumn(Column t, string id, DataType _l, int n1, int n2)
+        internal QueryParameterBase AddColumn(QueryParameterBase t, string id, DataType _l, int n1, int n2)
         {
             return t.Attach(this, id, _l, n1, n2);
         }
-        internal Column AddColumn(Column t, string id, DataType _l, int n1)
+        internal QueryParameterBase AddColumn(QueryParameterBase t, string id, DataType _l, int n1)
         {
             return AddColumn(t, id, _l, n1, 0);
         }
-        internal Column AddColumn(Column t, string id, DataType _l)
+        internal QueryParameterBase AddColumn(QueryParameterBase t, string id, DataType _l)
         {
             return AddColumn(t, id, _l, 0);
         }
 
     }
 
-    class RowBinding
+    class RowReader
     {
         internal bool deleteAfterRead;
-        internal RowBinding(SchemaBuilder mother, DataRow row) : this(mother, row, false) { }
-        internal List<Column> boundColumns = new List<Column>();
+        internal RowReader(TableBuilder mother, DataRow row) : this(mother, row, false) { }
+        internal List<QueryParameterBase> loadedColumns = new List<QueryParameterBase>();
 
-        internal RowBinding(SchemaBuilder mother, DataRow row, bool deleteAfterRead)
+        internal RowReader(TableBuilder mother, DataRow row, bool deleteAfterRead)
         {
             this.deleteAfterRead = deleteAfterRead;
             
-            foreach (Column k in mother.columns)
+            foreach (QueryParameterBase k in mother.columns)
             {
-                if (row.Table.Columns.Contains(k.Name))
+                if (row.Table.Columns.Contains(k.columnName))
                 {
-                    boundColumns.Add(k);
-                    k.SetValue(this, row[k.Name]);
+                    loadedColumns.Add(k);
+                    k.Set(this, row[k.columnName]);
                 }
             }
         }
 
-        internal void Unbind()
+        internal void Commit()
         {
-            foreach (Column k in boundColumns)
+            foreach (QueryParameterBase k in loadedColumns)
             {
-                k.ClearValue(this);
+                k.Unset(this);
             }
         }
     }
 
-    class StringColumn : Column // for string value
+    class StringColumn : QueryParameterBase // for string value
     {
 
-        internal StringColumn(SchemaBuilder mother, string id, int n) 
+        internal StringColumn(TableBuilder mother, string id, int n) 
 		{mother.AddColumn(this, id, DataType.Varchar, n);}
 
-        public string GetString(RowBinding row)
+        public string ReadString(RowReader row)
         {
-            if (AppHelpers.IsNullOrEmpty(GetValue(row, false)))
+            if (AppHelpers.IsNullOrEmpty(Get(row, false)))
                 return "";
-            return (string)GetValue(row);
+            return (string)Get(row);
         }
 
     }
 
-    class IntColumn : Column // for integer value
+    class IntColumn : QueryParameterBase // for integer value
     {
-        internal IntColumn(SchemaBuilder mother, string id) { mother.AddColumn(this, id, DataType.Int); }
+        internal IntColumn(TableBuilder mother, string id) { mother.AddColumn(this, id, DataType.Int); }
 
-        public int GetInt(RowBinding row)
+        public int ReadInt(RowReader row)
         {
-            object o = GetValue(row);
+            object o = Get(row);
             if (o == null || o == DBNull.Value)
                 return 0;
             return (int)(o);
         }
     }
 
-    class DecimalColumn : Column // for decimal value
+    class DecimalColumn : QueryParameterBase // for decimal value
     {
 
-        internal DecimalColumn(SchemaBuilder mother, string id, int n, int n2) { mother.AddColumn(this, id, DataType.Decimal, n, n2); }
+        internal DecimalColumn(TableBuilder mother, string id, int n, int n2) { mother.AddColumn(this, id, DataType.Decimal, n, n2); }
 
-        internal DecimalColumn(SchemaBuilder mother, string id) { mother.AddColumn(this, id, DataType.Decimal, 28, 4); }
+        internal DecimalColumn(TableBuilder mother, string id) { mother.AddColumn(this, id, DataType.Decimal, 28, 4); }
 
-        public decimal GetDecimal(RowBinding row)
+        public decimal ReadDecimal(RowReader row)
         {
-            object o = GetValue(row);
+            object o = Get(row);
             if (o == DBNull.Value || o == null)
                 return 0.00m;
             return (decimal)o;
         }
 
     }
-    class DateColumn : Column // for date value
+    class DateColumn : QueryParameterBase // for date value
     {
 
-        public DateColumn(SchemaBuilder mother, string id) { mother.AddColumn(this, id, DataType.DateTime); }
+        public DateColumn(TableBuilder mother, string id) { mother.AddColumn(this, id, DataType.DateTime); }
 
-        public DateTime GetDate(RowBinding row)
+        public DateTime ReadDate(RowReader row)
         {
-            return (DateTime)GetValue(row);
+            return (DateTime)Get(row);
         }
     }
 
     class MaxStringColumn : StringColumn // for VARCHAR(MAX) value
     {
-        public MaxStringColumn(SchemaBuilder mother, string id) : base(mother, id, -1) { }
+        public MaxStringColumn(TableBuilder mother, string id) : base(mother, id, -1) { }
     }
 
     class Placeholder

@@ -55,20 +55,20 @@ namespace FenviNia
         }
         internal WhereBuilder Where(StringColumn _k, string _val)
         {
-            return Where(_k.Name, _val);
+            return Where(_k.columnName, _val);
         }
-        internal WhereBuilder Where(EnumColumn _k, RegistryBase _val)
+        internal WhereBuilder Where(StringEnumField _k, LookupItem _val)
         {
-            return Where(_k.Name, _val.GetName());
+            return Where(_k.columnName, _val.GetName());
         }
         internal WhereBuilder Where(IntColumn _k, int _val)
         {
-            return Where(_k.Name, _val);
+            return Where(_k.columnName, _val);
         }
 
         internal WhereBuilder Where(DecimalColumn _k, decimal _val)
         {
-            return Where(_k.Name, _val);
+            return Where(_k.columnName, _val);
         }
         internal WhereBuilder AddCondition(string _key, string _val)
         {
