@@ -273,6 +273,11 @@ void ResetConfig(void)
 {
 }
 
+/* Called after a fiscal printer's port opens (ClandesFiscalPrinter); the stand-in has nothing to set up. */
+void InitializeNative(void)
+{
+}
+
 /* ---- MainForm: the licence record ---- */
 
 /* Records the database code and saves the settings and the record to the file. */
@@ -385,18 +390,30 @@ static char *u128_text(unsigned __int128 v)
     return strdup(p);
 }
 
-/* Fiscal printer amounts: the absolute value in hundredths, rounded half away from zero, digits only
-   ("12.5" gives "1250"); the callers pad it to the field width and add the sign. */
-char *FormatAmount(decimal_t value)
+/* The absolute value in units of 1/factor, rounded half away from zero, digits only. */
+static char *scaled_digits(decimal_t value, unsigned factor)
 {
     unsigned __int128 m = ((unsigned __int128)value.hi << 64) | ((uint64_t)value.mid << 32) | value.lo;
     unsigned scale = (value.flags >> 16) & 0xFF;
     unsigned __int128 divisor = 1;
     for (unsigned i = 0; i < scale; i++) divisor *= 10;
-    m *= 100;
+    m *= factor;
     unsigned __int128 q = m / divisor, r = m % divisor;
     if (r * 2 >= divisor && r != 0) q++;
     return u128_text(q);
+}
+
+/* Fiscal printer amounts: the absolute value in hundredths, rounded half away from zero, digits only
+   ("12.5" gives "1250"); the callers pad it to the field width and add the sign. */
+char *FormatAmount(decimal_t value)
+{
+    return scaled_digits(value, 100);
+}
+
+/* The same in thousandths ("1.5" gives "1500"): quantities of the fiscal printers that take three decimals. */
+char *FormatAmountShort(decimal_t value)
+{
+    return scaled_digits(value, 1000);
 }
 
 /* An amount (NorletiaCur: value * 10000) with two decimals, '.' and no grouping, rounded half away from zero. */
@@ -412,23 +429,43 @@ static char *money(const int64_t *scaled)
 
 char *FormatMoney(const int64_t *value) { return money(value); }
 char *CursorToTextAlt(const int64_t *value) { return money(value); }
+char *FormatCurrency(const int64_t *value) { return money(value); }
+
+/* A quantity (NorletiaCur) with its four decimals less trailing zeros, keeping one ("2" gives "2.0", "2.5" "2.5");
+   the receipt drops a ".0" itself. */
+char *FormatMoneyPlain(const int64_t *value)
+{
+    int64_t v = value ? *value : 0;
+    uint64_t a = v < 0 ? (uint64_t)0 - (uint64_t)v : (uint64_t)v;
+    char buf[32];
+    int n = sprintf(buf, "%s%llu.%04llu", v < 0 ? "-" : "", (unsigned long long)(a / 10000), (unsigned long long)(a % 10000));
+    while (buf[n - 1] == '0' && buf[n - 2] != '.') buf[--n] = 0;
+    return strdup(buf);
+}
 
 /* ---- ReportService / NativeConfig: text ---- */
 
-/* The text padded on the right with the first character of padChar (a space if empty) to newsize. */
+/* The text padded on the right with the first character of padChar (a space if empty) to newsize; a "0" fill goes
+   before the text, as leading zeros of a number. */
 char *PadText(const uint16_t *value, int newsize, const uint16_t *padChar)
 {
     char *fill = from_bstr(padChar);
     fill[char_offset(fill, 1)] = 0;
-    char *result = pad(from_bstr(value), newsize, *fill ? fill : " ", 0);
+    char *result = pad(from_bstr(value), newsize, *fill ? fill : " ", strcmp(fill, "0") == 0);
     free(fill);
     return result;
 }
 
-/* The text padded on the right with spaces to newsize. */
+/* The text padded on the left with spaces to newsize (amounts aligned right in a printer column). */
+char *PadLeftText(const uint16_t *value, int newsize)
+{
+    return pad(from_bstr(value), newsize, " ", 1);
+}
+
+/* A number or document number with leading zeros to newsize characters (ResizeText's work). */
 char *PadRightText(const uint16_t *value, int newsize)
 {
-    return pad(from_bstr(value), newsize, " ", 0);
+    return pad(from_bstr(value), newsize, "0", 1);
 }
 
 /* The number with leading zeros to newsize digits ("7", 2 gives "07"). */
@@ -440,12 +477,12 @@ char *FormatNumber(int value, int newsize)
 }
 
 /* The first newsize characters of the text. */
-char *TruncateText(const uint16_t *value, int newsize)
+char *FitText(const uint16_t *value, int newsize)
 {
     return truncate_to(from_bstr(value), newsize);
 }
 
-char *FitText(const uint16_t *value, int newsize)
+char *CenterText(const uint16_t *value, int newsize)
 {
     return truncate_to(from_bstr(value), newsize);
 }

@@ -191,7 +191,7 @@ namespace Braviro
 
                 idx++;
 
-                pks.Add(FindOrAdd(PlatoObject.PlatoCodeTag, POS).IntValue());
+                pks.Add(FindOrAdd(PlatoObject.PlatoCodeTag, POS).ValueAsInt());
 
             }
 
@@ -249,7 +249,7 @@ namespace Braviro
                 foreach (string PLTD in this.ValidCodes)
                 {
 
-                    int PLTDx = FindOrAdd(PlatoObject.PlatoCodeTag, PLTD).IntValue();
+                    int PLTDx = FindOrAdd(PlatoObject.PlatoCodeTag, PLTD).ValueAsInt();
 
                     Norletia.PlatoTypeTable.Insert(dbConn, PLTDx, PLTD);
 
@@ -361,7 +361,7 @@ namespace Braviro
                 if (IsItemAllowed(code,option))
                 {
 
-                    int cantidad = this.Find(DiscountObject.QuantityKey, code)[0].IntValue();
+                    int cantidad = this.Find(DiscountObject.QuantityKey, code)[0].ValueAsInt();
 
                     if (IsDiscountActive(code) && ((int)qty%cantidad)==0)
                     {
@@ -370,7 +370,7 @@ namespace Braviro
                         decimal.TryParse(this.Find(DiscountObject.PercentKey, code)[0].Value, out pct);
                         decimal.TryParse(this.Find(DiscountObject.PriceKey, code)[0].Value, out price);
 
-                        DiscountInfo rt = new DiscountInfo(pct, price, cantidad, this.Find(DiscountObject.PromoKey, code)[0].IntValue());
+                        DiscountInfo rt = new DiscountInfo(pct, price, cantidad, this.Find(DiscountObject.PromoKey, code)[0].ValueAsInt());
 
                         return rt;
 

@@ -214,7 +214,7 @@ namespace Braviro
 			globalDiscountText = salesScreen.GlobalDiscountBox.Text;
 			taxText = salesScreen.BaseAmountBox.Text;
 			itemsText = salesScreen.LinesTotalBox.Text;
-			extraText = salesScreen.sq.Text;
+			extraText = salesScreen.DiscountedBox.Text;
 			cardText = salesScreen.TaxBox.Text;
 			cashText = salesScreen.AdjustmentBox.Text;
 			chequeText = salesScreen.SurchargeBox.Text;

@@ -202,7 +202,7 @@ internal void SetSaleData(OrderDocument adx, bool mod, bool order, bool onlyItem
 	globalDiscountText = salesScreen.GlobalDiscountBox.Text;
 	baseAmountText = salesScreen.BaseAmountBox.Text;
 	linesTotalText = salesScreen.LinesTotalBox.Text;
-	auxText = salesScreen.sq.Text;
+	auxText = salesScreen.DiscountedBox.Text;
 	taxText = salesScreen.TaxBox.Text;
 	adjustmentText = salesScreen.AdjustmentBox.Text;
 	surchargeText = salesScreen.SurchargeBox.Text;

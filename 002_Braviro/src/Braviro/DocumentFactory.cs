@@ -13,7 +13,7 @@ namespace Braviro
 			if(dbConnection == null) {
 				return null;
 			}
-			if(!OrderStore.IsNumberAvailable(dbConnection, Iris.ReportService.FormatNumber(number, Documents.OrderDocument.DefaultKey))) {
+			if(!OrderStore.IsNumberAvailable(dbConnection, Iris.ReportService.PadRightText(number, Documents.OrderDocument.DefaultKey))) {
 				FenviNia.AppHelpers.ShowOrDeferMessage("", true);
 				dbConnection.Close();
 				return null;
@@ -101,7 +101,7 @@ namespace Braviro
 				text = text3;
 			}
 			if(text2 != "NEW") {
-				text2 = Iris.ReportService.FormatNumber(text2, Documents.OrderDocument.DefaultKey);
+				text2 = Iris.ReportService.PadRightText(text2, Documents.OrderDocument.DefaultKey);
 			}
 			string str_ = dataRow["CodeCliente"].ToString();
 			Documents.OrderDocument document = Documents.OrderDocument.CreateDocument(baseDocument, referenceData, alias, text2, subIndex == -1 ? "E" : "A", text2, "E", text, orderNumber, subIndex, seats, str_);

@@ -65,7 +65,7 @@ namespace Braviro
 	    {
 	        if (!Orders.ContainsKey(number))
 	        {
-	            Orders.Add(number, new TableOrder(number, "", "ORD_RECYCLE", number, "", 0, "", 0, 0, -1, entry.Key, entry.Alias, reference.CurrentCustomer.dtx, "", null, 0, 0, -1, TableMapForm.CurrentZone, null, ""));
+	            Orders.Add(number, new TableOrder(number, "", "ORD_RECYCLE", number, "", 0, "", 0, 0, -1, entry.Key, entry.Alias, reference.CurrentCustomer.CustomerCode, "", null, 0, 0, -1, TableMapForm.CurrentZone, null, ""));
 
 	        }
 
@@ -241,9 +241,9 @@ namespace Braviro
 
             foreach (ReservationDocument reservation in reservations)
             {
-                if (reservation.State.fbx == ReservationState.Active && reservation.TableIndex.fbx == tableIndex)
+                if (reservation.State.Value == ReservationState.Active && reservation.TableIndex.Value == tableIndex)
                 {
-                    if (DateTime.Now >= reservation.StartDate.fbx  &&  DateTime.Now <= reservation.EndDate.fbx)
+                    if (DateTime.Now >= reservation.StartDate.Value  &&  DateTime.Now <= reservation.EndDate.Value)
                     {
                         reservation.IsActive = true;
                         return reservation;
@@ -251,9 +251,9 @@ namespace Braviro
                     string alert = MainForm.GetStringSetting("reservaAlert", "0100");
                     List<string> parts = AppHelpers.SplitIntoChunks(alert, 2);
 
-                    if (reservation.EndDate.fbx > DateTime.Now)
+                    if (reservation.EndDate.Value > DateTime.Now)
                     {
-                        if (reservation.StartDate.fbx < DateTime.Now.AddHours(int.Parse(parts[0])).AddMinutes(int.Parse(parts[1])))      upcoming = reservation;
+                        if (reservation.StartDate.Value < DateTime.Now.AddHours(int.Parse(parts[0])).AddMinutes(int.Parse(parts[1])))      upcoming = reservation;
                     }
                 }
             }

@@ -78,7 +78,7 @@ namespace Braviro
 
       private void ShowNotice()
       {
-         this.SendToSerialPort("ESTE MENSAJE", "DEMOICONKULO");
+         SalesScreen.SendToSerialPort("ESTE MENSAJE", "DEMOICONKULO");
          this.OpenCategoryByCode(this.SellerButton.Code);
          this.DiscountPanel.BringToFront();
       }
@@ -135,7 +135,7 @@ namespace Braviro
       {
          if (redeem)
          {
-            this.CurrentSale.CurrentCustomer.dup.bux = true;
+            this.CurrentSale.CurrentCustomer.CustomerTerms.IsValid = true;
          }
          this.CurrentSale.PendingAdjustment = (redeem ? BenefitsService.GetMemberDiscount(this.CurrentSale.BuildSnapshot(false)) : 0m) + BenefitsService.RedeemBenefits(this.CurrentSale.BuildSnapshot(false));
       }
@@ -186,7 +186,7 @@ namespace Braviro
          {
             if (text.IndexOf("ITEM::") == 0)
             {
-               InvoiceLine line = this.ClientSource.dut.erx.egj(text.Replace("ITEM::", ""), true);
+               InvoiceLine line = this.ClientSource.Company.Items.GetProduct(text.Replace("ITEM::", ""), true);
                if (line != null)
                {
                   this.AddProduct(line);
@@ -243,7 +243,7 @@ namespace Braviro
          {
             if (text.IndexOf("ITEM::") == 0)
             {
-               InvoiceLine line = this.ClientSource.dut.erx.egj(text.Replace("ITEM::", ""), true);
+               InvoiceLine line = this.ClientSource.Company.Items.GetProduct(text.Replace("ITEM::", ""), true);
                if (line == null)
                {
                   AppHelpers.ShowOrDeferMessage("La promo " + tile.Unit.Replace("PROMO::", "") + " contiene ítems inválidos", true);
@@ -275,7 +275,7 @@ namespace Braviro
          InvoicePrinter.isPrinting = false;
          this.InputBox2.GetValueBox().KeyUp += new KeyEventHandler(this.OnItemKeyDown);
          this.InputBox2.GetValueBox().TextChanged += new EventHandler(this.OnNumericClick);
-         this.companyLabel.Text = Norletia.TaxLabelSets.TaxRateNames.fhf() + ":";
+         this.companyLabel.Text = Norletia.TaxLabelSets.TaxRateNames.GetLabel() + ":";
          Polimnia.LanguageSelector.ApplyLanguage(this.Controls, true);
          if (!this.LoadSession())
          {
@@ -285,7 +285,7 @@ namespace Braviro
          this.Connection.Close();
          if (Norletia.MainForm.IsSettingEnabled("useCWEB"))
          {
-            this.OpenComandaWeb();
+            SalesScreen.OpenComandaWeb();
          }
          if (!WeightSelectForm.OpenPort() && WeightSelectForm.configLoaded)
          {
@@ -295,7 +295,7 @@ namespace Braviro
          this.LoadSessionDates();
          if (Norletia.MainForm.IsSettingEnabled("useUrania"))
          {
-            this.LaunchUrania();
+            SalesScreen.LaunchUrania();
          }
          if (Norletia.MainForm.IsSettingEnabled("useSecondWindow"))
          {
@@ -399,7 +399,7 @@ namespace Braviro
             string text3 = Norletia.MainForm.ReadConfigValue("useVend");
             if (text3.Trim() != "")
             {
-               this.ClientSource.duy = (this.altSource = new AliasEntry(this.ClientSource, text3));
+               this.ClientSource.Terminal = (this.altSource = new AliasEntry(this.ClientSource, text3));
             }
             else
             {
@@ -416,7 +416,7 @@ namespace Braviro
          this.InitializeGrid(this.numericBaseCategory, this.toolbarPanel, new EventHandler(this.HandleBack), new MouseEventHandler(this.HandleButtonRightClick));
          this.BuildScreen();
          string text4 = Norletia.MainForm.ReadConfigValue("useVend");
-         this.defaultSource = new AliasEntry(text4, this.ClientSource.dvc[text4]);
+         this.defaultSource = new AliasEntry(text4, this.ClientSource.Translations[text4]);
          PendingQueryCache.LoadCache();
          this.LoadRestaurantMap();
          foreach (object obj in this.ItemsGrid.Columns)
@@ -530,7 +530,7 @@ namespace Braviro
          {
             return "";
          }
-         this.ClientSource.duy = (this.bigSource = entry);
+         this.ClientSource.Terminal = (this.bigSource = entry);
          return entry.Key;
       }
 
@@ -714,7 +714,7 @@ namespace Braviro
 
       private void BuildScreen()
       {
-         this.ClientSource.dvg(this.Connection);
+         this.ClientSource.LoadReferenceTables(this.Connection);
          this.LoadButtonLayout();
          this.BuildPaymentMenus();
          this.BuildPromoPanel();
@@ -922,14 +922,14 @@ namespace Braviro
       private MenuItem BuildSellerPanel()
       {
          DataTable data = AppHelpers.GetDataTable(this.Connection, "SELECT s.CodVend as Code, s.Descrip as Name FROM SAVEND s WITH (NOLOCK) WHERE Activo = 1");
-         this.ClientSource.dvc = new Dictionary<string, string>();
+         this.ClientSource.Translations = new Dictionary<string, string>();
          MenuItem menu = new MenuItem();
          foreach (object obj in data.Rows)
          {
             DataRow dataRow = (DataRow)obj;
             string text = dataRow["Code"].ToString();
             string text2 = dataRow["Name"].ToString();
-            this.ClientSource.dvc.Add(text, text2);
+            this.ClientSource.Translations.Add(text, text2);
             this.AddButtonEntry(menu, "SELLER::" + text, text2 + "\n\n" + text, new EventHandler(this.SelectSeller), ButtonKind.Standard);
          }
          this.AddEntries(this.SellerButton.Code, menu);

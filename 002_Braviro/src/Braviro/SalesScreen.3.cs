@@ -53,7 +53,7 @@ namespace Braviro
                 if (CurrentSale.TipLine != null) 
                 {
                     CurrentSale.PendingRefresh = true;
-                    CurrentSale.TipLine.dst = amount;
+                    CurrentSale.TipLine.UnitPrice = amount;
                     CurrentSale.TipLine.IsPrinted = false;
                 }
                 else 
@@ -181,7 +181,7 @@ namespace Braviro
                     IndexList.Clear();
                 int appliedCount = 0;
                 if (ItemEditor != null && IndexList.Count == 0)
-                    IndexList.Add(ItemEditor.yp);
+                    IndexList.Add(ItemEditor.RowIndex);
                 foreach (int rowIndex in IndexList) // conjunto de celdas en que se van a aplicar procesos (en los del Item ocuras)
                 {
                     amount = enteredAmount;
@@ -204,7 +204,7 @@ namespace Braviro
                             if (related.LineType == "Prod" && amount > available && stockMode != 0)
                                 if (stockMode == 2 || !allowsShortage)
                                 {
-                                    FenviNia.AppHelpers.ShowOrDeferMessage("Cantidad mayor que el máximo de " + Iris.ReportService.bym(available) + (stockMode == 2 ? ". No se puede continuar" : ""), true);
+                                    FenviNia.AppHelpers.ShowOrDeferMessage("Cantidad mayor que el máximo de " + Iris.ReportService.FormatCurrency(available) + (stockMode == 2 ? ". No se puede continuar" : ""), true);
                                     if (stockMode == 2)
                                     {
                                         this.AmountInput.ValueText = "";
@@ -243,15 +243,15 @@ namespace Braviro
                         if (!isDollarAmount)
                         {
                             percent = amount;
-                            amount = Math.Round(line.dst * amount / 100, 3);
+                            amount = Math.Round(line.UnitPrice * amount / 100, 3);
                         }
-                        else if (line.dst > 0)
-                            percent = Math.Round(amount * 100 / line.dst, 2);
+                        else if (line.UnitPrice > 0)
+                            percent = Math.Round(amount * 100 / line.UnitPrice, 2);
                         else
                             percent = 0;
                         if (percent > DiscountAmount)
                         {
-                            FenviNia.AppHelpers.ShowOrDeferMessage("Descuento no puede ser mayor de " + DiscountAmount + " % o " + Iris.CurrencyRates.mainSymbol + " " + Iris.ReportService.FormatMoney(DiscountAmount / 100m * line.dst), true);
+                            FenviNia.AppHelpers.ShowOrDeferMessage("Descuento no puede ser mayor de " + DiscountAmount + " % o " + Iris.CurrencyRates.mainSymbol + " " + Iris.ReportService.FormatMoney(DiscountAmount / 100m * line.UnitPrice), true);
                             AmountInput.ValueText = "";
                             continue;
                         }
@@ -276,7 +276,7 @@ namespace Braviro
                                 taxFactor += tax.Value / 100;
                             amount = amount / taxFactor;
                         }
-                        line.dst = Math.Round(amount, Documents.ReferenceData.DecimalPlaces);
+                        line.UnitPrice = Math.Round(amount, Documents.ReferenceData.DecimalPlaces);
                     }
                     OrderGridRows.AddRow(ItemsGrid, rowIndex, line, false);
                     if (line.ChildLines != null)
@@ -420,7 +420,7 @@ namespace Braviro
         private void RefreshTotals()
         {
             ComputeAmountDue(); // Escribe Información de División de Cuenta
-            LinesTotalBox.Text = Iris.ReportService.FormatMoney(CurrentSale.Lines.drd());
+            LinesTotalBox.Text = Iris.ReportService.FormatMoney(CurrentSale.Lines.SumLineAmounts());
             InputBox.Text = Iris.ReportService.FormatMoney(CurrentSale.Prepayment);
             PendingBox.Text = Iris.ReportService.FormatMoney(CurrentSale.NetTotal);
             GlobalDiscountBox.Text = Iris.ReportService.FormatMoney(CurrentSale.DiscountPercent);
@@ -455,7 +455,7 @@ namespace Braviro
 
         internal bool OpenSelectedScreen(bool askName, bool allowNew)
         {
-            if (this.ClientSource.ActiveWorkflow.eve)
+            if (this.ClientSource.ActiveWorkflow.IsPaused)
                 return false;
             LoadSessionData(this.ClientSource, this.Connection, true);
             this.PollAsyncLoad();
@@ -562,13 +562,13 @@ namespace Braviro
                 if (Norletia.MainForm.IsSettingEnabled("useBBs"))
                 {
                     SalesScreen.ErrorInfo result = CallPaymentTerminal(decimal.Parse(this.InputBox.Text));
-                    if (result.yh == "{}")
+                    if (result.Message == "{}")
                         FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     else
                     {
-                        if (result.yi == 0)
+                        if (result.Code == 0)
                             return;
-                        FenviNia.AppHelpers.ShowOrDeferMessage("Error. Código: " + result.yi, true);
+                        FenviNia.AppHelpers.ShowOrDeferMessage("Error. Código: " + result.Code, true);
                     }
                     return;
                 }
@@ -583,7 +583,7 @@ namespace Braviro
                 else
                     ShowBillButtons();
             }
-            if (tile.Unit == this.PaymentKeyFor(Documents.ItemStyle.StyleTwo) || tile.Unit == this.PaymentKeyFor(Documents.ItemStyle.StyleThree))
+            if (tile.Unit == SalesScreen.PaymentKeyFor(Documents.ItemStyle.StyleTwo) || tile.Unit == SalesScreen.PaymentKeyFor(Documents.ItemStyle.StyleThree))
             {
                 if (CurrentSale.Payments.Count == 0)
                     AmountInput.ValueText = TotalBox.Text.Replace(",", "");
@@ -619,7 +619,7 @@ namespace Braviro
 
         private void AddSearchedItem(string customerCode, string name, bool copy, FenviNia.MemberInfo member)
         {
-            Documents.Customer2 customer = this.ClientCatalog.evd[customerCode];
+            Documents.Customer2 customer = this.ClientCatalog.Customers[customerCode];
             if (copy)
                 customer = customer.CreateCopy();
             CurrentSale.SetCustomer(customer, member);
@@ -649,10 +649,10 @@ namespace Braviro
 
         internal static void LoadSessionData(Documents.ReferenceData data, DbConnection connection, bool fullSync) // sincronización de tablas
         {
-            data.ActiveWorkflow.evf(connection, fullSync, Norletia.MainForm.GetPriceLevel());
+            data.ActiveWorkflow.LoadCustomers(connection, fullSync, Norletia.MainForm.GetPriceLevel());
             string customerCode = Norletia.MainForm.ReadConfigValue("useClie");
-            if (data.ActiveWorkflow.evd.ContainsKey(customerCode))
-                data.CurrentCustomer = data.ActiveWorkflow.evd[customerCode];
+            if (data.ActiveWorkflow.Customers.ContainsKey(customerCode))
+                data.CurrentCustomer = data.ActiveWorkflow.Customers[customerCode];
             else
                 FenviNia.AppHelpers.ShowOrDeferMessage("", true);
         }
@@ -660,11 +660,11 @@ namespace Braviro
         private void PollAsyncLoad() // Sincroniza
         {
             FenviNia.AppHelpers.LogToTimeline("EL ASINC HA INICIADO");
-            ClientSource.ActiveWorkflow.eve = true;
+            ClientSource.ActiveWorkflow.IsPaused = true;
             while(this.LoadClientButtons())
                 if(this.ClientSource.IsLoaded)
                     break;
-            this.ClientSource.ActiveWorkflow.eve = false;
+            this.ClientSource.ActiveWorkflow.IsPaused = false;
             FenviNia.AppHelpers.LogToTimeline("EL ASINC HA TERMINADO");
         }
 
@@ -781,7 +781,7 @@ namespace Braviro
                         this.ReturnPanel.Visible = false;
                     if (selection.Description == "")
                         selection.Description = Eco.InputBoxForm.ShowTextInput("Ingrese el Correlativo para esta Devolución");
-                    this.CurrentSale = Documents.OrderDocument.CreateBlankDocument(this.ClientSource, selection.Product, Iris.ReportService.bys(selection.Description, Documents.OrderDocument.DefaultKey));
+                    this.CurrentSale = Documents.OrderDocument.CreateBlankDocument(this.ClientSource, selection.Product, Iris.ReportService.PadRightText(selection.Description, Documents.OrderDocument.DefaultKey));
                     if (this.CurrentSale == null)
                         return Direction.PassZero;
                     if (selection.Position != -1)
@@ -929,7 +929,7 @@ namespace Braviro
 
             if (this.CurrentSale.CodeType != "B" && tipItem != "" && this.CurrentSale.TipLine == null)
             {
-                List<Documents.DocumentLine> tipLines = this.CurrentSale.Lines.dre(tipItem);
+                List<Documents.DocumentLine> tipLines = this.CurrentSale.Lines.FindByCode(tipItem);
                 if (tipLines.Count >= 1)
                 {
                     this.CurrentSale.TipLine = tipLines[0];
@@ -937,7 +937,7 @@ namespace Braviro
                     this.RefreshOrderTotals();
                     return;
                 }
-                Documents.InvoiceLine tipProduct = this.CurrentSale.Serials.erx.egj(tipItem, true);
+                Documents.InvoiceLine tipProduct = this.CurrentSale.Serials.Items.GetProduct(tipItem, true);
                 if (tipProduct != null)
                     this.CurrentSale.TipLine = this.AddItemByCode(tipProduct);
                 if (this.CurrentSale.TipLine == null)

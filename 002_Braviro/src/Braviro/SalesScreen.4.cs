@@ -151,14 +151,14 @@ namespace Braviro
             SearchHit @and = null;
             if (this.ActivePanel.Owner != null)
             {
-                on = this.ActivePanel.Owner.SourceLine;
-                @and = this.ActivePanel.Owner.GetSearchHit();
+                on = this.ActivePanel.Owner.item;
+                @and = this.ActivePanel.Owner.Current();
                 @or = @and.suppressPrice;
                 st = @and.suppressQuantity;
                 @add = @and.description;
             }
             q.Initialize(k, MainForm.ReadConfigValue("useUbic"), @as, @do, @if, true, 1, "ST_NEW", Documents.ItemStatus.NotRead, on, "", @or, st, this.CurrentSale.Series.Key, @add, !MainForm.IsTableMode() || !this.CurrentSale.IsTicketKind(), false, Evsalio.TableMapForm.CurrentZone, this.PriceIndexByName, -1, this.PackModeValue == SalesScreen.PackMode.Package, @is);
-            this.SendToSerialPort(q.Description, ReportService.FormatMoney(q.GetRoundedAmount(false)));
+            SalesScreen.SendToSerialPort(q.Description, ReportService.FormatMoney(q.GetRoundedAmount(false)));
             if (this.LinkedItems != null)
             {
                 q.Description = q.Description + "\n" + this.ExtraNote;
@@ -201,7 +201,7 @@ namespace Braviro
         private void CreateProductButton(Documents.InvoiceLine k, int n, MenuItem q)
         {
             // Products with a 22 % tax rate get no button, only a message.
-            if (k.Prices.HasTaxRate(22M))
+            if (k.Prices.ContainsAmount(22M))
             {
                 AppHelpers.ShowOrDeferMessage("El producto " + k.ProductCode + " " + k.ProductAlias + " no puedo ser cargado. El programa no soporta impuesto de 22 %", true);
             }
@@ -236,7 +236,7 @@ namespace Braviro
                 bool cf = false;
                 if (this.ActivePanel.Owner != null)
                 {
-                    by = this.ActivePanel.Owner.GetSearchHit();
+                    by = this.ActivePanel.Owner.Current();
                     if (by != null)
                     {
                         cf = by.suppressPrice;
@@ -252,7 +252,7 @@ namespace Braviro
                 }
                 // suppressPrice shows 0. With showFullPrice, tax is added: 10.00 at 12 % shows
                 // 11.20.
-                decimal @do = cf ? 0M : (num2 + (MainForm.IsSettingEnabled("showFullPrice") ? ((num2 * @as.Prices.GetTaxPercent()) / 100M) : 0M));
+                decimal @do = cf ? 0M : (num2 + (MainForm.IsSettingEnabled("showFullPrice") ? ((num2 * @as.Prices.Total()) / 100M) : 0M));
                 q.PriceText = CurrencyRates.mainSymbol + " " + ReportService.FormatMoney(@do);
                 // The text must fit in 9 characters. The last two characters are dropped first,
                 // and if it is still too long only the part after the first space is kept. A
@@ -278,7 +278,7 @@ namespace Braviro
             {
                 if ((k.ExisText == "") || MainForm.IsSettingEnabled("useExistencesUpdater"))
                 {
-                    decimal num = this.ClientSource.Company.GetStock(this.CurrentSale, k.Unit.Replace("PROD::", ""), n);
+                    decimal num = this.ClientSource.Company.ComputePrice(this.CurrentSale, k.Unit.Replace("PROD::", ""), n);
                     // -999999 means no stock figure, and the text stays unchanged. The cast drops
                     // the fraction, so 2.75 shows as 2.
                     if (num != new decimal(-999999))
@@ -333,7 +333,7 @@ namespace Braviro
             // keys (1 to 3) work.
             int index = int.Parse(cActivePanel.Unit.Substring(11, 1));
             Documents.DocumentLine cFilaPedido = this.ItemEditor.Line;
-            cFilaPedido.Price = Math.Round(cFilaPedido.PriceTiers[index], Documents.ReferenceData.DecimalPlaces);
+            cFilaPedido.UnitPrice = Math.Round(cFilaPedido.PriceTiers[index], Documents.ReferenceData.DecimalPlaces);
             cFilaPedido.SetCost(0M);
             OrderGridRows.AddRow(this.ItemsGrid, this.ItemEditor.RowIndex, cFilaPedido, false);
             this.RefreshOrderTotals();
@@ -350,7 +350,7 @@ namespace Braviro
                 Documents.DocumentLine cFilaPedido = this.CurrentSale.Lines[row.Index];
                 // "ChangeExtPrice" is 14 characters, so index 14 is the tier digit.
                 int index = int.Parse(cActivePanel.Unit.Substring(14, 1));
-                cFilaPedido.Price = Math.Round(cFilaPedido.PriceTiers[index], Documents.ReferenceData.DecimalPlaces);
+                cFilaPedido.UnitPrice = Math.Round(cFilaPedido.PriceTiers[index], Documents.ReferenceData.DecimalPlaces);
                 cFilaPedido.SetCost(0M);
                 OrderGridRows.AddRow(this.ItemsGrid, row.Index, cFilaPedido, false);
             }
@@ -554,7 +554,7 @@ namespace Braviro
                     // Cleared before lookup so a value from an earlier scan cannot carry over to
                     // this product.
                     this.PendingPrice = 0;
-                    Documents.InvoiceLine eSelectedProd = this.ClientSource.Company.Products.FindProduct(this.InputBox2.ValueText, true);
+                    Documents.InvoiceLine eSelectedProd = this.ClientSource.Company.Items.GetProduct(this.InputBox2.ValueText, true);
                     if (eSelectedProd == null)
                     {
                         // The configured positions are 1-based and become 0-based here. The "0"
@@ -587,11 +587,11 @@ namespace Braviro
                         if ((this.InputBox2.ValueText.Length >= (num + num2)) && (this.InputBox2.ValueText.Length >= (num5 + num4)))
                         {
                             string index = this.InputBox2.ValueText.Substring(num, num2).TrimEnd(new char[0]);
-                            if (this.ClientSource.Company.Products.Aliases.ContainsKey(index))
+                            if (this.ClientSource.Company.Items.AlternateCodes.ContainsKey(index))
                             {
-                                index = this.ClientSource.Company.Products.Aliases[index];
+                                index = this.ClientSource.Company.Items.AlternateCodes[index];
                             }
-                            eSelectedProd = this.ClientSource.Company.Products.FindProduct(index, true);
+                            eSelectedProd = this.ClientSource.Company.Items.GetProduct(index, true);
                             if (eSelectedProd != null)
                             {
                                 if (num4 == 0)
@@ -611,10 +611,10 @@ namespace Braviro
                     }
                     // Aliases are followed repeatedly, and each step rewrites the input box, until
                     // a product is found or no alias remains.
-                    while ((eSelectedProd == null) && this.ClientSource.Company.Products.Aliases.ContainsKey(this.InputBox2.ValueText))
+                    while ((eSelectedProd == null) && this.ClientSource.Company.Items.AlternateCodes.ContainsKey(this.InputBox2.ValueText))
                     {
-                        this.InputBox2.ValueText = this.ClientSource.Company.Products.Aliases[this.InputBox2.ValueText];
-                        eSelectedProd = this.ClientSource.Company.Products.FindProduct(this.InputBox2.ValueText, true);
+                        this.InputBox2.ValueText = this.ClientSource.Company.Items.AlternateCodes[this.InputBox2.ValueText];
+                        eSelectedProd = this.ClientSource.Company.Items.GetProduct(this.InputBox2.ValueText, true);
                     }
                     if (eSelectedProd != null)
                     {
@@ -630,7 +630,7 @@ namespace Braviro
                     if (str.Length >= 3)
                     {
                         str = str.Replace(" ", "");
-                        List<int> list = this.ClientSource.Company.Products.SearchFolders(null, str);
+                        List<int> list = this.ClientSource.Company.Items.FindInstitutionIds(null, str);
                         foreach (int num8 in list)
                         {
                             this.LoadFolderItems(num8);
@@ -928,7 +928,7 @@ namespace Braviro
                     }
                 }
             }
-            this.FindButton(this.PaymentKeyFor(Documents.ItemStyle.StyleFive)).IsLocked = !flag;
+            this.FindButton(SalesScreen.PaymentKeyFor(Documents.ItemStyle.StyleFive)).IsLocked = !flag;
             if (MainForm.IsSettingEnabled("useCarnet"))
             {
                 this.FindButton("ClienteActionCarnet").IsLocked = !flag;
@@ -1189,7 +1189,7 @@ namespace Braviro
                                 }
                                 str = eItemToRemove.ContextCode;
                                 // Lot stock is released before the line leaves the sale.
-                                this.ClientSource.Company.LotManager.ReleaseLine(eItemToRemove, "", this.CurrentSale.CodeType == "B");
+                                this.ClientSource.Company.Serials.Release(eItemToRemove, "", this.CurrentSale.CodeType == "B");
                                 this.CurrentSale.Lines.RemoveAt(row2.Index);
                                 // Lines that were not new and have no parent are kept in
                                 // ArchivedLines after deletion.

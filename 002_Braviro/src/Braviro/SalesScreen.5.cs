@@ -65,7 +65,7 @@ namespace Braviro
             }
             if (this.CurrentSale.PendingActions.Count == 1)
             {
-                this.CurrentSale.LoadedDocument = this.CurrentSale.PendingActions[0].Document; 
+                this.CurrentSale.LoadedDocument = this.CurrentSale.PendingActions[0].StaffCode; 
             }
             foreach (DocumentLine line in this.CurrentSale.Lines)
             {
@@ -131,7 +131,7 @@ namespace Braviro
                 if (this.PermissionChecker.HasAccess("PermDev"))
                 {
                     string number = InputBoxForm.ShowTextInput("Ingrese el Correlativo para esta Devolución");
-                    OrderDocument document = OrderDocument.CreateBlankDocument(this.ClientSource, series, Iris.ReportService.ToDocumentNumber(number, OrderDocument.DefaultKey));
+                    OrderDocument document = OrderDocument.CreateBlankDocument(this.ClientSource, series, Iris.ReportService.PadRightText(number, OrderDocument.DefaultKey));
                     if (document != null)
                     {
                         this.ClearOrderState(false, true);
@@ -220,7 +220,7 @@ namespace Braviro
                 this.StatusLabel2.Text = "Ocupado...";
                 this.StatusLabel2.ForeColor = Color.FromArgb(155, 155, 155);
             }
-            else if (this.ClientSource.Company.Catalog.IsLoaded && !this.ClientSource.ActiveWorkflow.IsLoading)
+            else if (this.ClientSource.Company.Items.LoadComplete && !this.ClientSource.ActiveWorkflow.IsPaused)
             {
                 int pending = PendingQueryCache.CountEnds();
                 if (pending == 0)
@@ -237,7 +237,7 @@ namespace Braviro
             }
             else
             {
-                if (!this.ClientSource.Company.Catalog.IsLoaded)
+                if (!this.ClientSource.Company.Items.LoadComplete)
                 {
                     this.StatusLabel2.Text = "Cargando Productos...";
                 }
@@ -328,7 +328,7 @@ namespace Braviro
             this.ClientSource.IsLoaded = true;
             if (MainForm.IsSettingEnabled("useUrania"))
             {
-                this.OpenLicenseFile();
+                SalesScreen.OpenLicenseFile();
             }
             WeightSelectForm.ClosePort();
         }
@@ -379,7 +379,7 @@ namespace Braviro
                         this.CurrentSale.Notes.Add(newGroup);
                         foreach (string key in codes)
                         {
-                            InvoiceLine product = this.ClientSource.Company.Catalog.FindProduct(key, true);
+                            InvoiceLine product = this.ClientSource.Company.Items.GetProduct(key, true);
                             if (product != null)
                             {
                                 DocumentLine line = this.AddProduct(product);
@@ -612,7 +612,7 @@ namespace Braviro
                 printer.ForwardLine("         " + customer.CustomerCode);
                 printer.ForwardLine("FECHA: " + DateTime.Now.ToString("dd/MM/yy hh:mm"));
                 printer.ForwardLine(" ");
-                printer.ForwardLine("SALDO          : " + text + " " + ReportService.PadLeft(ReportService.FormatMoney(customer.OnAccountPayments), 10));
+                printer.ForwardLine("SALDO          : " + text + " " + ReportService.PadLeftText(ReportService.FormatMoney(customer.OnAccountPayments), 10));
                 printer.PrintDocument();
                 printer.ClosePrinter();
                 return;
@@ -644,9 +644,9 @@ namespace Braviro
                     printer.ForwardLine("         " + customer.CustomerCode);
                     printer.ForwardLine("FECHA: " + DateTime.Now.ToString("dd/MM/yy hh:mm"));
                     printer.ForwardLine(" ");
-                    printer.ForwardLine("MONTO DE COMPRA: " + text + " " + ReportService.PadLeft(ReportService.FormatMoney(invoice.Amount), 10));
-                    printer.ForwardLine("ABONO:           " + text + " " + ReportService.PadLeft(ReportService.FormatMoney(customer.OnAccountPayments), 10));
-                    printer.ForwardLine("SALDO PENDIENTE: " + text + " " + ReportService.PadLeft(ReportService.FormatMoney(invoice.Amount - customer.OnAccountPayments), 10));
+                    printer.ForwardLine("MONTO DE COMPRA: " + text + " " + ReportService.PadLeftText(ReportService.FormatMoney(invoice.Amount), 10));
+                    printer.ForwardLine("ABONO:           " + text + " " + ReportService.PadLeftText(ReportService.FormatMoney(customer.OnAccountPayments), 10));
+                    printer.ForwardLine("SALDO PENDIENTE: " + text + " " + ReportService.PadLeftText(ReportService.FormatMoney(invoice.Amount - customer.OnAccountPayments), 10));
                     printer.ForwardLine(" ");
                     printer.ForwardLine("#PEDIDO: " + invoice.Name);
                     printer.PrintDocument();
@@ -694,13 +694,13 @@ namespace Braviro
                     printer.ForwardLine("         " + customer.CustomerCode);
                     printer.ForwardLine("FECHA: " + DateTime.Now.ToString("dd/MM/yy hh:mm"));
                     printer.ForwardLine(" ");
-                    printer.ForwardLine("MONTO ABONO:    " + text + " " + ReportService.PadLeft(ReportService.FormatMoney(customer.OnAccountPayments), 10));
-                    printer.ForwardLine("CARGA:          " + text + " " + ReportService.PadLeft(ReportService.FormatMoney(amount), 10));
+                    printer.ForwardLine("MONTO ABONO:    " + text + " " + ReportService.PadLeftText(ReportService.FormatMoney(customer.OnAccountPayments), 10));
+                    printer.ForwardLine("CARGA:          " + text + " " + ReportService.PadLeftText(ReportService.FormatMoney(amount), 10));
                     if (d != 0m)
                     {
-                        printer.ForwardLine("BONO X RECARGA: " + text + " " + ReportService.PadLeft(ReportService.FormatMoney(d), 10));
+                        printer.ForwardLine("BONO X RECARGA: " + text + " " + ReportService.PadLeftText(ReportService.FormatMoney(d), 10));
                     }
-                    printer.ForwardLine("NUEVO MONTO:    " + text + " " + ReportService.PadLeft(ReportService.FormatMoney(customer.OnAccountPayments + amount + d), 10));
+                    printer.ForwardLine("NUEVO MONTO:    " + text + " " + ReportService.PadLeftText(ReportService.FormatMoney(customer.OnAccountPayments + amount + d), 10));
                     printer.ForwardLine(" ");
                     printer.ForwardLine("AUTORIZADO POR: ");
                     printer.ForwardLine("  _____________________");
@@ -728,10 +728,10 @@ namespace Braviro
             {
                 return null;
             }
-            data.ActiveWorkflow.Load(connection, true, MainForm.GetPriceLevel());
+            data.ActiveWorkflow.LoadCustomers(connection, true, MainForm.GetPriceLevel());
             Customer2 customer = data.ActiveWorkflow.Customers[member.Phone];
             customer.LoadFromDatabase();
-            string cmdText = ReceivableWriter.BuildAdvanceEntry(customer, data.Terminal, note, amount, false).CommandText;
+            string cmdText = ReceivableWriter.BuildAdvanceEntry(customer, data.Terminal, note, amount, false).Sql;
             string cmdText2 = ReceivableWriter.BuildPaidUpdate(customer, amount);
             if (AppHelpers.TryExecute(connection, cmdText) && AppHelpers.TryExecute(connection, cmdText2))
             {
@@ -777,7 +777,7 @@ namespace Braviro
                 printer.ForwardLine("ASUNTO:         " + reason);
                 printer.ForwardLine("FECHA:          " + DateTime.Now.ToString("dd/MM/yy hh:mm"));
                 printer.ForwardLine(" ");
-                printer.ForwardLine("MONTO EGRESADO: " + ReportService.PadLeft(ReportService.FormatMoney(amount), 10));
+                printer.ForwardLine("MONTO EGRESADO: " + ReportService.PadLeftText(ReportService.FormatMoney(amount), 10));
                 printer.ForwardLine(" ");
                 printer.ForwardLine("RECIBIDO POR ___________________________");
                 printer.PrintDocument();

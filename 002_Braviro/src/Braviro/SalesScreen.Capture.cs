@@ -251,7 +251,7 @@ namespace Braviro
                 foreach (string itemNroList in list)
                 {
                     string itemNro = itemNroList.Replace("ITEM::", "");
-                    InvoiceLine oReplace = ClientSource.Processor.Items.FindItem(itemNro, true);
+                    InvoiceLine oReplace = ClientSource.Company.Items.GetProduct(itemNro, true);
                     if (oReplace != null)
                     {
                         // The item's folder is loaded before FindProductButton, which otherwise
@@ -272,12 +272,12 @@ namespace Braviro
         }
         private void InitializeDataSource()
         {
-            ClientSource.Processor = new DocumentProcessor(ClientSource, Connection, false, MainForm.ReadConfigValue("useUbic"), MainForm.GetPriceLevel());
+            ClientSource.Company = new DocumentProcessor(ClientSource, Connection, false, MainForm.ReadConfigValue("useUbic"), MainForm.GetPriceLevel());
             BuildFolderMenu(0);
         }
         private void BuildFolderMenu(int folderId)
         {
-            CategoryNode folder = folderId == 0 ? ClientSource.Processor.Items.Root : ClientSource.Processor.Items.LoadFolder(Connection, folderId);
+            CategoryNode folder = folderId == 0 ? ClientSource.Company.Items.RootNode : ClientSource.Company.Items.GetCategory(Connection, folderId);
             MenuItem oFolderButtonDefinition = new MenuItem();
             string panelCode = "FOLDER::" + folder.Id;
             string title = folder.Alias;
@@ -300,9 +300,9 @@ namespace Braviro
                     AddButtonEntryFlagged(oFolderButtonDefinition, parentCode + "::" + folder.Id, "VOLVER", OnFolderSelected, ButtonKind.ReturnButton, true);
                 }
             }
-            if (ClientSource.Processor.Items.NeedsRefresh("" + folder.Id))
+            if (ClientSource.Company.Items.Prioritize("" + folder.Id))
             {
-                ClientSource.Processor.Items.Refresh("" + folder.Id);
+                ClientSource.Company.Items.WaitUntilLoaded("" + folder.Id);
             }
             foreach (InvoiceLine folderItem in folder.Items)
             {
@@ -331,10 +331,10 @@ namespace Braviro
                 BuildFolderMenu(folderId);
                 return;
             }
-            CategoryNode folder = folderId == 0 ? ClientSource.Processor.Items.Root : ClientSource.Processor.Items.LoadFolder(Connection, folderId);
+            CategoryNode folder = folderId == 0 ? ClientSource.Company.Items.RootNode : ClientSource.Company.Items.GetCategory(Connection, folderId);
             foreach (InvoiceLine folderItem in folder.Items)
             {
-                ClientSource.Processor.Items.FindItem(folderItem.ProductCode, true);
+                ClientSource.Company.Items.GetProduct(folderItem.ProductCode, true);
             }
         }
         private void OnRefreshRequested(object sender, EventArgs e)
@@ -379,7 +379,7 @@ namespace Braviro
         private void ShowLineOptions(DocumentLine orderLine, bool resetChildren, string groupCode, string startGroup)
         {
             bool started = startGroup == "";
-            InvoiceLine product = ClientSource.Processor.Items.FindItem(orderLine.ProductCode, true);
+            InvoiceLine product = ClientSource.Company.Items.GetProduct(orderLine.ProductCode, true);
             int folderId = product == null ? 0 : product.FolderId;
             ItemCursor cursor = new ItemCursor("FOLDER::" + folderId, orderLine);
             List<string> groups = new List<string>();
@@ -408,7 +408,7 @@ namespace Braviro
                     }
                     else
                     {
-                        List<string> combos = comboMembers.GetCombos(orderLine.ProductCode, group);
+                        List<string> combos = comboMembers.ListComboKeys(orderLine.ProductCode, group);
                         foreach (string combo in combos)
                         {
                             List<string> comboOption = new List<string>();
@@ -420,7 +420,7 @@ namespace Braviro
                 else
                 {
                     source = adicGroups;
-                    List<string> options = adicGroups.GetOptions(orderLine.ProductCode, group);
+                    List<string> options = adicGroups.GetAddItemKeys(orderLine.ProductCode, group);
                     optionSets.Add(options);
                 }
                 foreach (List<string> options in optionSets)
@@ -510,7 +510,7 @@ namespace Braviro
         }
         private void StartComoSale()
         {
-            if (CurrentSale.CurrentCustomer.Member == null)
+            if (CurrentSale.CurrentCustomer.CustomerTerms == null)
             {
                 AppHelpers.ShowOrDeferMessage("Seleccione un cliente COMO primero", true);
                 return;
@@ -623,7 +623,7 @@ namespace Braviro
             OnlineIndicator.BringToFront();
             LayoutActionButtons(false);
             // Clearing IsValid makes the next ProceedToPayment ask for the COMO customer again.
-            if (null != CurrentSale.CurrentCustomer.Member) { CurrentSale.CurrentCustomer.Member.IsValid = false; }
+            if (null != CurrentSale.CurrentCustomer.CustomerTerms) { CurrentSale.CurrentCustomer.CustomerTerms.IsValid = false; }
             ResetPaymentState();
             CurrentSale.PricingMode = PriceMode.Nothing;
             CurrentSale.NeedsTipRecalc = true;
@@ -635,8 +635,8 @@ namespace Braviro
             if (CurrentSale.TipLine == null)
                 return;
 
-            // TipLine is used as an order code and cleared after use, so it is added once.
-            AddOrderByCode(CurrentSale.TipLine);
+            // The tip line is taken out of the sale and cleared; PreselectLineFromSession adds it again.
+            RemoveItem(CurrentSale.TipLine);
             CurrentSale.TipLine = null;
         }
         private bool CanShowTableOption()
@@ -662,8 +662,8 @@ namespace Braviro
             saveInvoiceButton.Enabled = CurrentSale.CodeType == "A";
             ReturnPanel.Visible = CurrentSale.IsSeatedMode() && CanShowTableOption();
             PaymentPanel.Visible = true;
-            PaymentPanel.Text = CurrentSale.SendsToKitchen() ? "COMANDAR\nF1" : "COBRAR\nF1";
-            orderButton.Visible = (!CurrentSale.SendsToKitchen() || MainForm.IsSettingEnabled("doPedidoSaint")) && !CurrentSale.IsSeatedMode();
+            PaymentPanel.Text = CurrentSale.IsTicketKind() ? "COMANDAR\nF1" : "COBRAR\nF1";
+            orderButton.Visible = (!CurrentSale.IsTicketKind() || MainForm.IsSettingEnabled("doPedidoSaint")) && !CurrentSale.IsSeatedMode();
 
             if (CurrentSale.IsSeatedMode())
             {
@@ -716,7 +716,7 @@ namespace Braviro
             orderButton.RectTop = PaymentPanel.Visible || getOrderButton.Visible;
             editOrderButton.RectTop = itemOptionsButton.Visible;
 
-            assignClientButton.Text = CurrentSale.CurrentCustomer == ClientSource.DefaultCustomer ? "ASIGNAR CLIENTE" : "REMOVER CLIENTE";
+            assignClientButton.Text = CurrentSale.CurrentCustomer == ClientSource.CurrentCustomer ? "ASIGNAR CLIENTE" : "REMOVER CLIENTE";
             summaryPanel.Refresh();
         }
         private void ResetOrderView()
@@ -753,19 +753,19 @@ namespace Braviro
             RebuildOrderLines();
             CurrentSale.Recalculate();
             RefreshTotals();
-            comoCreditsLabel.Visible = comoCreditsBox.Visible = comoPointsBox.Visible = comoPointsLabel.Visible = CurrentSale.CurrentCustomer.Member != null && CurrentSale.CurrentCustomer.Member.Membership.Points != null;
-            if (CurrentSale.CurrentCustomer.Member != null && CurrentSale.CurrentCustomer.Member.Membership.Points != null)
+            comoCreditsLabel.Visible = comoCreditsBox.Visible = comoPointsBox.Visible = comoPointsLabel.Visible = CurrentSale.CurrentCustomer.CustomerTerms != null && CurrentSale.CurrentCustomer.CustomerTerms.Membership.Points != null;
+            if (CurrentSale.CurrentCustomer.CustomerTerms != null && CurrentSale.CurrentCustomer.CustomerTerms.Membership.Points != null)
             {
                 // Points are stored in hundredths, so "12345" shows as 123.45. A non-numeric value
                 // makes decimal.Parse throw.
-                comoPointsBox.Text = ReportService.FormatMoney(decimal.Parse(CurrentSale.CurrentCustomer.Member.Membership.Points) / 100);
-                comoCreditsBox.Text = ReportService.FormatMoney(decimal.Parse(CurrentSale.CurrentCustomer.Member.Membership.WeightedPoints) / 100);
+                comoPointsBox.Text = ReportService.FormatMoney(decimal.Parse(CurrentSale.CurrentCustomer.CustomerTerms.Membership.Points) / 100);
+                comoCreditsBox.Text = ReportService.FormatMoney(decimal.Parse(CurrentSale.CurrentCustomer.CustomerTerms.Membership.WeightedPoints) / 100);
                 comoCreditsBox.BringToFront();
                 comoCreditsLabel.BringToFront();
             }
             linesBox.Text = CurrentSale.Lines.Count.ToString();
-            piecesBox.Text = CurrentSale.Lines.CountUnits().ToString();
-            PaymentPanel.Text = CurrentSale.CodeType == "B" ? "PAGAR" : !CurrentSale.IsKitchenOrder() ? "COBRAR\nF1" : "COMANDAR\nF1";
+            piecesBox.Text = CurrentSale.Lines.SumLineAmounts().ToString();
+            PaymentPanel.Text = CurrentSale.CodeType == "B" ? "PAGAR" : !CurrentSale.IsTicketKind() ? "COBRAR\nF1" : "COMANDAR\nF1";
             getOrderButton.BringToFront();
             openArchiveButton.BringToFront();
             // The assignments inside these expressions set the load buttons' visibility and use
@@ -778,7 +778,7 @@ namespace Braviro
         private bool IsOrderEmpty()
         {
             // Counts as empty only with no lines, an editable order and the default customer.
-            return CurrentSale.Lines.Count == 0 && CurrentSale.CanEditOrder() && CurrentSale.CurrentCustomer == ClientSource.DefaultCustomer;
+            return CurrentSale.Lines.Count == 0 && CurrentSale.CanEditOrder() && CurrentSale.CurrentCustomer == ClientSource.CurrentCustomer;
         }
         private void RebuildOrderLines()
         {
@@ -836,12 +836,12 @@ namespace Braviro
                 // ...)" text.
                 if (oPM.IsClosed)
                 {
-                    oPM.Price = oPM.OriginalPrice;
+                    oPM.UnitPrice = oPM.OriginalPrice;
                     oPM.IsClosed = false;
                     oPM.Comment = "";
                     oPM.IsPrinted = false;
                 }
-                List<PriceItem> promoScale = pronstaItems.GetPromoScale(oPM.ProductCode, 0);
+                List<PriceItem> promoScale = pronstaItems.FindPronstaItems(oPM.ProductCode, 0);
                 if (promoScale != null)
                 {
                     if (!promoScales.ContainsKey(promoScale[0].Description))
@@ -862,7 +862,7 @@ namespace Braviro
                 // The group's scale is requested with its total quantity truncated to whole units
                 // and the first line's product code. For example, lines of 2, 1.5 and 1 units ask
                 // for a scale at 4.
-                List<PriceItem> promoScale = pronstaItems.GetPromoScale(promoEntry.Value[0].ProductCode, (int)Math.Truncate(totalScale));
+                List<PriceItem> promoScale = pronstaItems.FindPronstaItems(promoEntry.Value[0].ProductCode, (int)Math.Truncate(totalScale));
                 if (promoScale != null)
                 {
                     decimal carriedOver = 0;
@@ -910,22 +910,22 @@ namespace Braviro
                             // new to promo pricing starts again from zero.
                             if (carriedOver != 0)
                             {
-                                oCurrentPM.Price -= carriedOver * oCurrentPM.OriginalPrice / oCurrentPM.Quantity;
+                                oCurrentPM.UnitPrice -= carriedOver * oCurrentPM.OriginalPrice / oCurrentPM.Quantity;
                             }
                             else
                             {
-                                oCurrentPM.Price = 0;
+                                oCurrentPM.UnitPrice = 0;
                             }
                             // Worked example: rule 3 for 10, OriginalPrice 5, lines A (2 units)
                             // and B (2 units). A: 0 + 3.3333×2/2 → 3.33. B: 3.3333×1/2 + 1×5/2 =
                             // 4.1667 → 4.17, with 1 unit carried to the next rule, if there is
                             // one.
-                            oCurrentPM.Price += promoRuleUnitPrince * currentAmount / oCurrentPM.Quantity;
-                            oCurrentPM.Price += remanentAmount * oCurrentPM.OriginalPrice / oCurrentPM.Quantity;
+                            oCurrentPM.UnitPrice += promoRuleUnitPrince * currentAmount / oCurrentPM.Quantity;
+                            oCurrentPM.UnitPrice += remanentAmount * oCurrentPM.OriginalPrice / oCurrentPM.Quantity;
                             // Rounding is applied to the unit price, so Price × Quantity can
                             // differ from the rule total by a few cents. In the example, A totals
                             // 6.66 where the rule share is 6.6667.
-                            oCurrentPM.Price = Math.Round(oCurrentPM.Price, 2);
+                            oCurrentPM.UnitPrice = Math.Round(oCurrentPM.UnitPrice, 2);
                             oCurrentPM.IsPrinted = false;
                             oCurrentPM.IsClosed = true;
                             oCurrentPM.Comment += "(PROMO " + promoRule.Quantity + " X " + promoRule.Price + ")";
@@ -956,9 +956,9 @@ namespace Braviro
                 }
             }
             if (receiptView != null)
-                receiptView.ShowDocument(CurrentSale, asAPresupuestoMode, clearHeaders, IsLocked);
+                receiptView.ShowBill(CurrentSale, asAPresupuestoMode, clearHeaders, IsLocked);
             if (summaryView != null)
-                summaryView.ShowDocument(CurrentSale, asAPresupuestoMode, clearHeaders, IsLocked);
+                summaryView.SetSaleData(CurrentSale, asAPresupuestoMode, clearHeaders, IsLocked);
             LayoutActionButtons(false);
         }
         private void RefreshOrderTitle(bool setButton)
@@ -990,7 +990,7 @@ namespace Braviro
 
             buyerLabel.Text += ": " + CurrentSale.CurrentCustomer.Name;
             // The title, including the customer name, is cut to 35 characters.
-            buyerLabel.Text = ReportService.Shorten(buyerLabel.Text, 35);
+            buyerLabel.Text = ReportService.CenterText(buyerLabel.Text, 35);
             if (setButton)
                 RefreshOrderTotals();
             LayoutActionButtons(false);
@@ -1075,9 +1075,9 @@ namespace Braviro
             }
             if (PaymentStarted)
             {
-                // After payment starts, a tax category other than VNT or PRE is chosen first.
+                // After payment starts, a tax category other than Exempt or Maximum is chosen first.
                 // PaymentStarted is cleared only when no choice is needed.
-                if (CurrentSale.GetTaxCategory() != OrderDocument.TaxCategory.VNT && CurrentSale.GetTaxCategory() != OrderDocument.TaxCategory.PRE)
+                if (CurrentSale.GetTaxCategory() != OrderDocument.TaxCategory.Exempt && CurrentSale.GetTaxCategory() != OrderDocument.TaxCategory.Maximum)
                 {
                     OpenCategoryByCode(TaxComboBox.Code);
                     return;
@@ -1098,10 +1098,10 @@ namespace Braviro
             // skipped.
             if (BenefitsService.HasCredentials() && CurrentSale.CodeType != "B")
             {
-                if (null == CurrentSale.CurrentCustomer.Member)
-                    CurrentSale.CurrentCustomer.Member = new MemberInfo(new DorriNix.Membership(), "", "");
+                if (null == CurrentSale.CurrentCustomer.CustomerTerms)
+                    CurrentSale.CurrentCustomer.CustomerTerms = new MemberInfo(new DorriNix.Membership(), "", "");
 
-                if (null != CurrentSale.CurrentCustomer.Member && !CurrentSale.CurrentCustomer.Member.IsValid)
+                if (null != CurrentSale.CurrentCustomer.CustomerTerms && !CurrentSale.CurrentCustomer.CustomerTerms.IsValid)
                 {
                     OpenCategoryByCode(comoPanel.Code);
                     RefreshComoButtons();
@@ -1258,7 +1258,7 @@ namespace Braviro
             }
             if (!dxOnly && !nuUriaTamanos)
             {
-                foreach (InvoiceLine saFile in ClientSource.Processor.ItemLines)
+                foreach (InvoiceLine saFile in ClientSource.Company.ItemLines)
                 {
                     ProductTile itemButton = FindProductButton(saFile.ProductCode);
                     if (itemButton != null && itemButton.ExisText != "" && saFile.Note != "Serv")
@@ -1268,7 +1268,7 @@ namespace Braviro
                         itemButton.ExisText = "EXIST.: " + (int)(saFile.TotalQuantity);
                     }
                 }
-                ClientSource.Processor.ItemLines.Clear();
+                ClientSource.Company.ItemLines.Clear();
             }
             ItemsGrid.Rows.Clear();
             // CurrentSale is null afterwards, so the caller must assign a new sale before anything

@@ -328,13 +328,13 @@ namespace Braviro
                 return;
             }
             ProductTile saldoButton = FindButton("PaymentSaldo");
-            if (!ClientBalance.TryLoadBalance(Connection, CurrentSale.CurrentCustomer.Code))
+            if (!ClientBalance.TryLoadBalance(Connection, CurrentSale.CurrentCustomer.CustomerCode))
             {
                 saldoButton.IsLocked = true;
                 return;
             }
             ProductTile rechargeButton = FindButton("PaymentRechargeCard");
-            if (MainForm.ReadConfigValue("useClie") != CurrentSale.CurrentCustomer.Code)
+            if (MainForm.ReadConfigValue("useClie") != CurrentSale.CurrentCustomer.CustomerCode)
             {
                 rechargeButton.IsLocked = false;
                 rechargeButton.NameText = ClientBalance.Balance == -1m ? "AFILIAR CLIENTE" : "RECARGAR PREPAGO";
@@ -364,7 +364,7 @@ namespace Braviro
 
         private void AdjustSaldo(decimal amount)
         {
-            ClientBalance.UpdateBalance(amount * (CurrentSale.CodeType == "A" ? -1 : 1), CurrentSale.CurrentCustomer.Code);
+            ClientBalance.UpdateBalance(amount * (CurrentSale.CodeType == "A" ? -1 : 1), CurrentSale.CurrentCustomer.CustomerCode);
         }
 
         private void DisableSaldoButtons()
@@ -435,13 +435,13 @@ namespace Braviro
             {
                 return;
             }
-            if (CurrentSale.CurrentCustomer.CarnetBalance <= 0m)
+            if (CurrentSale.CurrentCustomer.OnAccountPayments <= 0m)
             {
-                CurrentSale.AssignCustomer(ClientSource.DefaultClient);
+                CurrentSale.AssignCustomer(ClientSource.CurrentCustomer);
                 AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
-            if (CurrentSale.CodeType != "B" && CurrentSale.CurrentCustomer.HasCarnetDiscount)
+            if (CurrentSale.CodeType != "B" && CurrentSale.CurrentCustomer.HasDiscountCard)
             {
                 int discount;
                 int.TryParse(MainForm.ReadConfigValue("desCarnet"), out discount);
@@ -453,9 +453,9 @@ namespace Braviro
                 }
             }
             MarkClientChanged();
-            if (CurrentSale.CurrentCustomer.CarnetBalance < CurrentSale.AmountToPay)
+            if (CurrentSale.CurrentCustomer.OnAccountPayments < CurrentSale.AmountToPay)
             {
-                CurrentSale.AssignCustomer(ClientSource.DefaultClient);
+                CurrentSale.AssignCustomer(ClientSource.CurrentCustomer);
                 AppHelpers.ShowOrDeferMessage("", true);
                 return;
             }
@@ -495,7 +495,7 @@ namespace Braviro
             CurrentSale.PendingAmount = CurrentSale.BalanceDue;
             foreach (DocumentLine line in CurrentSale.Lines)
             {
-                line.Cost = 0m;
+                line.UnitPrice = 0m;
                 line.CostRounded = 0m;
                 line.CostExact = 0m;
             }
@@ -542,17 +542,17 @@ namespace Braviro
                     {
                         return;
                     }
-                    if (!CurrentSale.CurrentCustomer.CreditEnabled)
+                    if (!CurrentSale.CurrentCustomer.HasCredit)
                     {
                         AppHelpers.ShowOrDeferMessage("", true);
                         return;
                     }
-                    if (CurrentSale.CurrentCustomer.Code == MainForm.ReadConfigValue("useClie"))
+                    if (CurrentSale.CurrentCustomer.CustomerCode == MainForm.ReadConfigValue("useClie"))
                     {
                         AppHelpers.ShowOrDeferMessage("", true);
                         return;
                     }
-                    if (CurrentSale.CurrentCustomer.CreditLimit < CurrentSale.CurrentCustomer.CreditUsed + CurrentSale.BalanceDue)
+                    if (CurrentSale.CurrentCustomer.CreditLimit < CurrentSale.CurrentCustomer.Balance + CurrentSale.BalanceDue)
                     {
                         AppHelpers.ShowOrDeferMessage("", true);
                         return;
@@ -649,7 +649,7 @@ namespace Braviro
                 return;
             }
             ResetPaymentState();
-            if (CurrentSale.CurrentCustomer.CarnetBalance > 0m || TryOpenScreen(false))
+            if (CurrentSale.CurrentCustomer.OnAccountPayments > 0m || TryOpenScreen(false))
             {
                 ProductTile button = (ProductTile)sender;
                 if (button.Unit.IndexOf(AbonoPrefix) == 0)
@@ -685,11 +685,11 @@ namespace Braviro
 
         private void ClearCardReference()
         {
-            if (CurrentSale.CurrentCustomer.ComoMember != null && CurrentSale.CurrentCustomer.ComoMember.BudgetPaymentId != "")
+            if (CurrentSale.CurrentCustomer.CustomerTerms != null && CurrentSale.CurrentCustomer.CustomerTerms.Remarks != "")
             {
                 RemovePaymentEntry(ItemStyle.StyleTwo, "COMOTCARD");
-                BenefitsService.CancelBudgetPayment(CurrentSale.CurrentCustomer.ComoMember.BudgetPaymentId);
-                CurrentSale.CurrentCustomer.ComoMember.BudgetPaymentId = "";
+                BenefitsService.CancelBudgetPayment(CurrentSale.CurrentCustomer.CustomerTerms.Remarks);
+                CurrentSale.CurrentCustomer.CustomerTerms.Remarks = "";
             }
         }
 
@@ -757,7 +757,7 @@ namespace Braviro
             {
                 return true;
             }
-            if (CurrentSale.BalanceDue == 0m && !CurrentSale.CurrentCustomer.CreditEnabled && CurrentSale.CodeType != "E")
+            if (CurrentSale.BalanceDue == 0m && !CurrentSale.CurrentCustomer.HasCredit && CurrentSale.CodeType != "E")
             {
                 AppHelpers.ShowOrDeferMessage("", true);
                 HideOrderPanel();
@@ -777,7 +777,7 @@ namespace Braviro
                     return false;
                 }
             }
-            if (Country.GetCurrentCountry() == Country.Venezuela && MainForm.IsSettingEnabled("useSpecialTax") && CurrentSale.PricingMode == PriceMode.Standard && CurrentSale.CurrentCustomer.IsSpecialTaxpayer && CurrentSale.TaxableBase < 200000m && CurrentSale.CashPayments == CurrentSale.PaymentsTotal)
+            if (Country.GetCurrentCountry() == Country.Venezuela && MainForm.IsSettingEnabled("useSpecialTax") && CurrentSale.PricingMode == PriceMode.Standard && CurrentSale.CurrentCustomer.IsEnabled && CurrentSale.TaxableBase < 200000m && CurrentSale.CashPayments == CurrentSale.PaymentsTotal)
             {
                 AppHelpers.ShowOrDeferMessage("", true);
                 OnClearPaymentsClick(null, null);
@@ -819,10 +819,10 @@ namespace Braviro
 
         private void CompleteSale(bool showSummary, int seat, bool close)
         {
-            if (CurrentSale.CodeType == "A" && CurrentSale.CurrentCustomer.ComoMember != null)
+            if (CurrentSale.CodeType == "A" && CurrentSale.CurrentCustomer.CustomerTerms != null)
             {
-                CurrentSale.CurrentCustomer.ComoMember.PurchaseId = BenefitsService.SubmitPurchase(CurrentSale.BuildSnapshot(true));
-                if (CurrentSale.CurrentCustomer.ComoMember.PurchaseId == "")
+                CurrentSale.CurrentCustomer.CustomerTerms.Notes = BenefitsService.SubmitPurchase(CurrentSale.BuildSnapshot(true));
+                if (CurrentSale.CurrentCustomer.CustomerTerms.Notes == "")
                 {
                     AppHelpers.ShowOrDeferMessage("", true);
                     return;
@@ -849,7 +849,7 @@ namespace Braviro
                     line.Description += line.Comment;
                 }
             }
-            if (CurrentSale.DiscountTotal != 0m)
+            if (CurrentSale.NetTotal != 0m)
             {
                 foreach (DocumentLine line in CurrentSale.Lines)
                 {
@@ -880,7 +880,7 @@ namespace Braviro
             {
                 RecordEntry(AppHelpers.ScratchText, CurrentSale.Remarks);
             }
-            recorder.OpenViewer(CurrentSale.RequiresReceipt(), true);
+            recorder.OpenViewer(CurrentSale.HasTable(), true);
             if (showSummary)
             {
                 AppHelpers.ShowFormModal(new PaymentSummaryForm(this));
@@ -890,7 +890,7 @@ namespace Braviro
             if (seat == -1)
             {
                 nextTable = -1;
-                if (!CurrentSale.IsTakeaway() && CurrentSale.TableId != -1)
+                if (!CurrentSale.IsWholeTable() && CurrentSale.TableId != -1)
                 {
                     foreach (string seatName in CurrentSale.SeatNames)
                     {

@@ -568,7 +568,7 @@ namespace Braviro
         listClientTypes.SelectedIndex = 0;
         listClientIdTypes.SelectedIndex = 0;
 
-        lblRuc.Text = Norletia.TaxLabelSets.TaxIdNames.GetCurrent() + ":";
+        lblRuc.Text = Norletia.TaxLabelSets.TaxIdNames.GetLabel() + ":";
 
         clientSelectedHandler = new EventHandler(ClientSelected);
         this.InitializeGrid(panelClients, null, null, null);
@@ -699,7 +699,7 @@ namespace Braviro
 
 
                 string compID = selectedCode == "" ? compRUC.Replace(" ", "").ToUpper().Trim() : selectedCode;
-                compID = ReportService.Truncate(compID, 15);
+                compID = ReportService.CenterText(compID, 15);
                 if (compID == "") compID = "BRAVIRO" + AppHelpers.RandomChars(10, '0', '9');
 
 
@@ -722,9 +722,9 @@ namespace Braviro
                     if (compDirect != "")
                     {
                         euClie.Set2("DirDomicilio", compDirect);
-                        euClie.Set2("Direc1", ReportService.Truncate(compDirect, 60));
+                        euClie.Set2("Direc1", ReportService.CenterText(compDirect, 60));
                         if (compDirect.Length > 60)
-                            euClie.Set2("Direc2", ReportService.Truncate(compDirect.Substring(60), 60));
+                            euClie.Set2("Direc2", ReportService.CenterText(compDirect.Substring(60), 60));
                     }
                     if (compEMail != "")
                         euClie.Set2("Email", compEMail);
@@ -1085,7 +1085,7 @@ namespace Braviro
             if (listClientIdTypes.SelectedIndex == 0) txtCustomerRuc.MaxLength = 10;
             if (listClientIdTypes.SelectedIndex == 1) txtCustomerRuc.MaxLength = 13;
             if (listClientIdTypes.SelectedIndex == 2) txtCustomerRuc.MaxLength = 25;
-            txtCustomerRuc.Text = ReportService.Truncate(txtCustomerRuc.Text, txtCustomerRuc.MaxLength);
+            txtCustomerRuc.Text = ReportService.CenterText(txtCustomerRuc.Text, txtCustomerRuc.MaxLength);
         }
     }
 }

@@ -56,12 +56,12 @@ namespace BraviroUtils
         {
             // On a failed lookup (null), the name, price, tax and total boxes keep whatever the
             // previous lookup left in them.
-            Documents.InvoiceLine productLookedUp = m_MainForm.Items.GetProductByCodeForPriceQuery(txtCodeProduct.Text, true);
+            Documents.InvoiceLine productLookedUp = m_MainForm.Items.GetProduct(txtCodeProduct.Text, true);
             if (productLookedUp != null)
             {
                 // Tax is CurrentPrice times GetTaxValue() as a percentage, rounded to 2 decimals;
                 // e.g. price 10.00 at 12 gives 1.20 tax and an 11.20 total.
-                decimal tax = Math.Round(productLookedUp.CurrentPrice * productLookedUp.Prices.GetTaxValue() / 100, 2);
+                decimal tax = Math.Round(productLookedUp.CurrentPrice * productLookedUp.Prices.Total() / 100, 2);
                 txtNameProduct.Text = productLookedUp.ProductAlias ?? "";
                 txtPriceProduct.Text = "" + productLookedUp.CurrentPrice;
                 txtTaxProduct.Text = "" + tax;

@@ -39,7 +39,7 @@ namespace Cynero
         internal override bool IsReady(string port)
         {
             bool opened = this.device.abrirpuerto(port) == 0;
-            ReportService.RefreshStatus();
+            ReportService.InitializeNative();
             return opened;
         }
 
@@ -83,10 +83,10 @@ namespace Cynero
             }
             // The device takes fixed-width fields: name cut to 59, id filled to 19 with spaces,
             // number to 8 and reference to 13 with zeros.
-            customerName = ReportService.TruncateText(customerName, 59);
-            customerId = ReportService.FillText(customerId, 19, " ");
-            documentNumber = ReportService.FillText(documentNumber, 8, "0");
-            reference = ReportService.FillText(reference, 13, "0");
+            customerName = ReportService.CenterText(customerName, 59);
+            customerId = ReportService.PadText(customerId, 19, " ");
+            documentNumber = ReportService.PadText(documentNumber, 8, "0");
+            reference = ReportService.PadText(reference, 13, "0");
 
             // Date is sent as ddMMyyyy.
             string dateText = date.ToString("ddMMyyyy");
@@ -100,7 +100,7 @@ namespace Cynero
         {
             // Text is filled to 60 first so that cutting to 39 characters has enough length;
             // anything past 39 characters is dropped.
-            this.device.comentariocf(ReportService.FillText(text, 60, " ").Substring(0, 39));
+            this.device.comentariocf(ReportService.PadText(text, 60, " ").Substring(0, 39));
         }
 
         internal override decimal WriteTotals(decimal discount, decimal total, decimal taxes, decimal amount, bool flag, decimal other)
@@ -110,24 +110,24 @@ namespace Cynero
             // to 3, each sent as type 2.
             if (discount != new decimal(0))
             {
-                this.WriteLine(ReportService.FillText("", 39, "-"));
+                this.WriteLine(ReportService.PadText("", 39, "-"));
                 
                 if(this.Pricing.BaseAmounts[0] != new decimal(0))
                 {
-                    this.device.itemcf("0000", " DESC GLOBAL EXEN", ReportService.FormatMoney(this.Pricing.BaseAmounts[0]), ReportService.FormatQuantity(new decimal(0)), "2", "0");
+                    this.device.itemcf("0000", " DESC GLOBAL EXEN", ReportService.FormatMoney(this.Pricing.BaseAmounts[0]), ReportService.FormatMoneyPlain(new decimal(0)), "2", "0");
                 }
 
                 if(this.Pricing.BaseAmounts[70] != new decimal(0))
                 {
-                    this.device.itemcf("0000", " DESC GLOBAL 7 %", ReportService.FormatMoney(this.Pricing.BaseAmounts[70]), ReportService.FormatQuantity(new decimal(0)), "2", "1");
+                    this.device.itemcf("0000", " DESC GLOBAL 7 %", ReportService.FormatMoney(this.Pricing.BaseAmounts[70]), ReportService.FormatMoneyPlain(new decimal(0)), "2", "1");
                 }
                 if(this.Pricing.BaseAmounts[100] != new decimal(0))
                 {
-                    this.device.itemcf("0000", " DESC GLOBAL 10 %", ReportService.FormatMoney(this.Pricing.BaseAmounts[100]), ReportService.FormatQuantity(new decimal(0)), "2", "2");
+                    this.device.itemcf("0000", " DESC GLOBAL 10 %", ReportService.FormatMoney(this.Pricing.BaseAmounts[100]), ReportService.FormatMoneyPlain(new decimal(0)), "2", "2");
                 }
                 if(this.Pricing.BaseAmounts[150] != new decimal(0))
                 {
-                    this.device.itemcf("0000", " DESC GLOBAL 15 %", ReportService.FormatMoney(this.Pricing.BaseAmounts[150]), ReportService.FormatQuantity(new decimal(0)), "2", "3");
+                    this.device.itemcf("0000", " DESC GLOBAL 15 %", ReportService.FormatMoney(this.Pricing.BaseAmounts[150]), ReportService.FormatMoneyPlain(new decimal(0)), "2", "3");
                 }
             }
             return new decimal(0);
@@ -147,14 +147,14 @@ namespace Cynero
             // Adds (price × quantity − discount) × rate / 100. Example: 2 × 5.00 less 1.00 at 7
             // adds 0.63.
             this.taxTotal += ((price * quantity) - discount) * taxRate / 100;
-            int result = this.device.itemcf(code, lines[1], ReportService.FormatMoney(price), ReportService.FormatQuantity(quantity), itemType, rate);
+            int result = this.device.itemcf(code, lines[1], ReportService.FormatMoney(price), ReportService.FormatMoneyPlain(quantity), itemType, rate);
             // The item discount goes as a separate type 2 line at the item's rate, like the global
             // discount lines.
             if (discount != new decimal(0))
             {
                 device.itemcf(code, 
                 " DESCUENTO", ReportService.FormatMoney(discount), 
-                ReportService.FormatQuantity(new decimal(0)), "2", rate);
+                ReportService.FormatMoneyPlain(new decimal(0)), "2", rate);
             }
 
             // Extra description lines, the note and the serials follow only when the device

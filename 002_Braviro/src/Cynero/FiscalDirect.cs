@@ -104,7 +104,7 @@ class ZekaPrinter
         if (taxId.Length < 3) { taxId = "000"; }
         taxId = taxId + "-" + taxIdSuffix;
         if (taxId.Substring(taxId.Length - 3, 1) != "-") taxId += "-00";
-        if (taxId.Length < 23) taxId = Iris.ReportService.byr(taxId, 23);
+        if (taxId.Length < 23) taxId = Iris.ReportService.PadLeftText(taxId, 23);
 
         string catalog = "";
 
@@ -149,7 +149,7 @@ class ZekaPrinter
             else
             {
                 lines[m] = remaining;
-                lines[m] = Iris.ReportService.byu(lines[m], 30);
+                lines[m] = Iris.ReportService.CenterText(lines[m], 30);
                 remaining = remaining.Replace(lines[m], "");
             }
         }
@@ -427,7 +427,7 @@ class BematechPrinter
         }
         else
         {
-            result = BemaFI32.Bematech_FI_AbreNotaDeCredito(customerName, originSerial, taxId, Iris.ReportService.byt(originDate.Day, 2), Iris.ReportService.byt(originDate.Month, 2), originDate.Year.ToString().Substring(2, 2), Iris.ReportService.byt(originDate.Hour, 2), Iris.ReportService.byt(originDate.Minute, 2), Iris.ReportService.byt(originDate.Second, 2), Iris.ReportService.byt(int.Parse(originNumber), 6), " ");
+            result = BemaFI32.Bematech_FI_AbreNotaDeCredito(customerName, originSerial, taxId, Iris.ReportService.FormatNumber(originDate.Day, 2), Iris.ReportService.FormatNumber(originDate.Month, 2), originDate.Year.ToString().Substring(2, 2), Iris.ReportService.FormatNumber(originDate.Hour, 2), Iris.ReportService.FormatNumber(originDate.Minute, 2), Iris.ReportService.FormatNumber(originDate.Second, 2), Iris.ReportService.FormatNumber(int.Parse(originNumber), 6), " ");
         }
 
         BemaFI32.Analisa_RetornoImpresora();
@@ -455,7 +455,7 @@ class BematechPrinter
         if (taxRate == 0)
             taxCode = "FF";
         else
-            taxCode = Iris.ReportService.byt((int)taxRate, 2) + "00";
+            taxCode = Iris.ReportService.FormatNumber((int)taxRate, 2) + "00";
 
         string description = "";
 
@@ -474,13 +474,13 @@ class BematechPrinter
             }
         }
 
-        description = Iris.ReportService.byu(description, 200);
+        description = Iris.ReportService.CenterText(description, 200);
 
         result = BemaFI32.Bematech_FI_ExtenderDescripcionArticulo(description);
 
 
-        code = Iris.ReportService.byu(code, 12);
-        result = BemaFI32.Bematech_FI_VendeArticulo(code, " ", taxCode, "F", Iris.ReportService.byo(quantity), 2, Iris.ReportService.byn(price), "$", Iris.ReportService.byl(discount));
+        code = Iris.ReportService.CenterText(code, 12);
+        result = BemaFI32.Bematech_FI_VendeArticulo(code, " ", taxCode, "F", Iris.ReportService.FormatMoneyPlain(quantity), 2, Iris.ReportService.FormatMoney(price), "$", Iris.ReportService.FormatAmountShort(discount));
         BemaFI32.Analisa_RetornoImpresora();
 
 
@@ -491,7 +491,7 @@ class BematechPrinter
 
     internal override decimal WriteTotals(decimal discount, decimal netTotal, decimal taxTotal, decimal grandTotal, bool flag, decimal adjustment)
     {
-        string discountText = Iris.ReportService.byn(discount).Replace(".", ",");
+        string discountText = Iris.ReportService.FormatMoney(discount).Replace(".", ",");
         result = BemaFI32.Bematech_FI_IniciaCierreCupon("D", "$", discountText);
         BemaFI32.Analisa_RetornoImpresora();
         return 0;
@@ -499,7 +499,7 @@ class BematechPrinter
 
     internal override bool AddPayment(ReceiptPrinterBase.PaymentMethod method, string reference, decimal amount)
     {
-        string amountText = Iris.ReportService.byn(amount).Replace(".", ",");
+        string amountText = Iris.ReportService.FormatMoney(amount).Replace(".", ",");
 
 
 
@@ -529,7 +529,7 @@ class BematechPrinter
         }
 
         footerText = FenviNia.AppHelpers.RemoveControlChars(footerText);
-        if (BarcodeData != "") { footerText = Iris.ReportService.byu(footerText, 285); }
+        if (BarcodeData != "") { footerText = Iris.ReportService.CenterText(footerText, 285); }
         int barcodeHeight;
         barcodeHeight = 250;
         if (BarcodeData == "")
@@ -719,7 +719,7 @@ class VmaxPrinter
 
         if (customerName.Length < 100)
         {
-            customerName = Iris.ReportService.byq(customerName, 100, " ");
+            customerName = Iris.ReportService.PadText(customerName, 100, " ");
         }
         else
         {
@@ -728,7 +728,7 @@ class VmaxPrinter
 
         if (originSerial.Length < 13)
         {
-            originSerial = Iris.ReportService.byr(originSerial, 13);
+            originSerial = Iris.ReportService.PadLeftText(originSerial, 13);
         }
         else
         {
@@ -737,7 +737,7 @@ class VmaxPrinter
 
         if (taxId.Length < 20)
         {
-            taxId = Iris.ReportService.byr(taxId, 20);
+            taxId = Iris.ReportService.PadLeftText(taxId, 20);
         }
         else
         {
@@ -746,7 +746,7 @@ class VmaxPrinter
 
         if (originNumber.Length < 8)
         {
-            originNumber = Iris.ReportService.bys(originNumber, 8);
+            originNumber = Iris.ReportService.PadRightText(originNumber, 8);
         }
         else
         {
@@ -1061,10 +1061,10 @@ class AxVmaxPrinter
         }
 
 
-        customerName = Iris.ReportService.byu(customerName, 100);
-        originSerial = Iris.ReportService.byu(originSerial, 13);
-        taxId = Iris.ReportService.byu(taxId, 20);
-        originNumber = Iris.ReportService.bys(originNumber, 8);
+        customerName = Iris.ReportService.CenterText(customerName, 100);
+        originSerial = Iris.ReportService.CenterText(originSerial, 13);
+        taxId = Iris.ReportService.CenterText(taxId, 20);
+        originNumber = Iris.ReportService.PadRightText(originNumber, 8);
 
         string documentType = "D";
         string copies = "1";
@@ -1107,9 +1107,9 @@ class AxVmaxPrinter
         lines[1] = code + " "+ lines[1];
         string discountLabel = code + " DESCUENTO ";
 
-        String quantityText = Iris.ReportService.byk(quantity);
-        string priceText = Iris.ReportService.byl(price);
-        string discountText = Iris.ReportService.byl(discount);
+        String quantityText = Iris.ReportService.FormatAmount(quantity);
+        string priceText = Iris.ReportService.FormatAmountShort(price);
+        string discountText = Iris.ReportService.FormatAmountShort(discount);
 
         short itemCount = 1;
 
@@ -1186,7 +1186,7 @@ class AxVmaxPrinter
     string FormatScaled(decimal value, long decimals)
     {
         long nValor = (long)(Math.Truncate(value * (decimal)Math.Pow(10, (int)decimals)));
-        return Iris.ReportService.bys(nValor + "", 3);
+        return Iris.ReportService.PadRightText(nValor + "", 3);
     }
 
     string FormatAmount(decimal value)
@@ -1206,7 +1206,7 @@ class AxVmaxPrinter
         if (method == PaymentMethod.Credit) { msg = "Crédito"; ind = 7; }
         if (method == PaymentMethod.Debit) { msg = "Débito"; ind = 2; }
 
-        string t = Iris.ReportService.byl(amount);
+        string t = Iris.ReportService.FormatAmountShort(amount);
 
         bool a = axVmax.PagoCF(ref msg, ref t, ref ind);
 
@@ -1249,7 +1249,7 @@ class AxVmaxPrinter
         short ncopias = 0;
 
         
-        string numberText = Iris.ReportService.bys( number , 8);
+        string numberText = Iris.ReportService.PadRightText( number , 8);
         bool a= axVmax.ReimpresionMA(ref tipodoc, ref ncopias, ref  numberText);
 
         return a;

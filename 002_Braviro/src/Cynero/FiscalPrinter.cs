@@ -72,7 +72,7 @@ namespace Cynero
                     // Only documents that are not type "C", not printable and hold nothing get the
                     // balance figures.
                     enPrinterDriver.NewBalance = document.CurrentCustomer.Balance - document.OtherPayments;
-                    enPrinterDriver.CreditConsumed = document.CurrentCustomer.CreditUsed + document.CreditPayments;
+                    enPrinterDriver.CreditConsumed = document.CurrentCustomer.Balance + document.CreditPayments;
                 }
 
                 // Type "B" writes NumeroNCF; every other type writes NumeroF.
@@ -124,7 +124,7 @@ namespace Cynero
             ReportService.IsFiscalMode = document.IsClosed;
             ReportService.IsVoidMode = document.IsCancelled;
             // Type "B" prints as a credit note, every other type as an invoice.
-            return ReportService.PrintInvoice(printer, (document.CodeType != "B") ? ReceiptPrinterBase.PrintMode.Invoice : ReceiptPrinterBase.PrintMode.CreditNote, document.LoadedDocument, document.SourceRow, document.ReferenceRow, document.SourceTable, document.Payloads, document.CurrentCustomer.IsExempt, "01", document.Context.HeaderTable, document.Context.DetailTable, document.DefaultSeries.Key, printer.OpenDrawerOnPrint, false, document.ServiceRate, true, false, document.PrintSuffix == "FACT");
+            return ReportService.PrintInvoice(printer, (document.CodeType != "B") ? ReceiptPrinterBase.PrintMode.Invoice : ReceiptPrinterBase.PrintMode.CreditNote, document.LoadedDocument, document.SourceRow, document.ReferenceRow, document.SourceTable, document.Payloads, document.CurrentCustomer.IsTaxExempt, "01", document.Context.ProductTaxes, document.Context.ServiceTaxes, document.DefaultSeries.Key, printer.OpenDrawerOnPrint, false, document.ServiceRate, true, false, document.PrintSuffix == "FACT");
         }
     }
 }

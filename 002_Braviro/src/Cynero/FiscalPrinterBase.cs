@@ -96,7 +96,7 @@ namespace Cynero {
         }
 
         internal string BuildNonFiscalLine(string text) {
-            return "@" + Iris.ReportService.Truncate(text, this.TextWidth);
+            return "@" + Iris.ReportService.CenterText(text, this.TextWidth);
         }
 
         internal string BuildStatusCommand() {
@@ -105,15 +105,15 @@ namespace Cynero {
 
         internal string BuildItemCommand(int taxIndex, string price, string quantity, string description) {
             string command = this.FormatTaxRate((decimal)taxIndex);
-            command += Iris.ReportService.PadNumber(price, 10);
-            command += Iris.ReportService.PadNumber(quantity, 8);
-            command += Iris.ReportService.Truncate(description, this.UsesWideLines ? 180 : 40);
+            command += Iris.ReportService.PadRightText(price, 10);
+            command += Iris.ReportService.PadRightText(quantity, 8);
+            command += Iris.ReportService.CenterText(description, this.UsesWideLines ? 180 : 40);
             return command;
         }
 
         internal string BuildQuantityCommand(string amount, bool tenfold) {
             string command = "q" + (tenfold ? "*" : "-");
-            command += Iris.ReportService.PadNumber(amount + (tenfold ? "0" : ""), 9);
+            command += Iris.ReportService.PadRightText(amount + (tenfold ? "0" : ""), 9);
             return command;
         }
 
@@ -124,14 +124,14 @@ namespace Cynero {
 
             string command = this.FindTaxRateIndex((decimal)taxIndex).ToString();
             command = "d" + command;
-            command += Iris.ReportService.PadNumber(price, 10);
-            command += Iris.ReportService.PadNumber(quantity, 8);
-            command += Iris.ReportService.Truncate(description, this.UsesWideLines ? 180 : 40);
+            command += Iris.ReportService.PadRightText(price, 10);
+            command += Iris.ReportService.PadRightText(quantity, 8);
+            command += Iris.ReportService.CenterText(description, this.UsesWideLines ? 180 : 40);
             return command;
         }
 
         internal string BuildLineCommand(string prefix, string code, string amount) {
-            amount = Iris.ReportService.PadNumber(amount, 12);
+            amount = Iris.ReportService.PadRightText(amount, 12);
             string command = (prefix + code) + amount;
             return command;
         }
@@ -197,14 +197,14 @@ namespace Cynero {
             string overflow;
             if (descriptionLines[1].Length > 0x23) {
                 overflow = descriptionLines[1];
-                descriptionLines[1] = Iris.ReportService.Truncate(descriptionLines[1], 0x23);
+                descriptionLines[1] = Iris.ReportService.CenterText(descriptionLines[1], 0x23);
                 descriptionLines[2] = overflow.Replace(descriptionLines[1], "") + descriptionLines[2];
             }
 
             string remainder;
             if (descriptionLines[1].Length > this.TextWidth) {
                 remainder = descriptionLines[1];
-                descriptionLines[1] = Iris.ReportService.Truncate(descriptionLines[1], this.TextWidth);
+                descriptionLines[1] = Iris.ReportService.CenterText(descriptionLines[1], this.TextWidth);
                 descriptionLines[2] = remainder.Replace(descriptionLines[1], "") + descriptionLines[2];
             }
 
@@ -233,7 +233,7 @@ namespace Cynero {
             }
 
             this.LineNumber = -1;
-            string quantityText = this.UsesAlternateFormat ? Iris.ReportService.FormatPreciseQuantity(quantity) : Iris.ReportService.FormatAmount(quantity);
+            string quantityText = this.UsesAlternateFormat ? Iris.ReportService.FormatAmountShort(quantity) : Iris.ReportService.FormatAmount(quantity);
             if (quantity < 0M) {
                 quantityText = "-" + quantityText;
             }
@@ -286,7 +286,7 @@ namespace Cynero {
             }
 
             if (!this.UsesWideLines && this.BarcodeData != "") {
-                this.BarcodeData = Iris.ReportService.Truncate(Iris.ReportService.PadNumber(this.BarcodeData, 17), 17);
+                this.BarcodeData = Iris.ReportService.CenterText(Iris.ReportService.PadRightText(this.BarcodeData, 17), 17);
                 this.SendCommand("y" + this.BarcodeData);
             }
 
@@ -316,7 +316,7 @@ namespace Cynero {
                 code = this.CreditPaymentCode;
             }
 
-            bool sent = this.SendCommand(this.BuildLineCommand("2", Iris.ReportService.PadInt((int)code, 2), Iris.ReportService.FormatAmount(amount)));
+            bool sent = this.SendCommand(this.BuildLineCommand("2", Iris.ReportService.FormatNumber((int)code, 2), Iris.ReportService.FormatAmount(amount)));
             return sent;
         }
 
@@ -360,7 +360,7 @@ namespace Cynero {
                 command = "RZ";
             }
 
-            command = command + Iris.ReportService.PadNumber(number, 7) + Iris.ReportService.PadNumber(number, 7);
+            command = command + Iris.ReportService.PadRightText(number, 7) + Iris.ReportService.PadRightText(number, 7);
             bool sent = this.SendCommand(command);
             return sent;
         }

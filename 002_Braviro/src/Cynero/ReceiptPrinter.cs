@@ -300,7 +300,7 @@ namespace Cynero
                                 }
                             }
                         }
-                        this.WriteTotalLine(Iris.ReportService.FitText(taxName + rateLabel, 14) + ":", taxAmount, false);
+                        this.WriteTotalLine(Iris.ReportService.CenterText(taxName + rateLabel, 14) + ":", taxAmount, false);
                     }
                 }
                 this.WriteTotalLine("TOTAL " + Norletia.TaxLabelSets.TaxRateNames.GetLabel() + ":", tax, false);
@@ -433,7 +433,7 @@ namespace Cynero
             this.RunningTotal += lineTotal - discount;
             decimal lineTax = System.Math.Round(((lineTotal - discount) * taxRate) / 100, 2);
             this.taxTotal += lineTax;
-            string quantityText = Iris.ReportService.FormatQuantity(quantity).Replace(".0", "") + " x " + Iris.ReportService.FormatMoney(price + (pricesIncludeTax ? lineTax : 0));
+            string quantityText = Iris.ReportService.FormatMoneyPlain(quantity).Replace(".0", "") + " x " + Iris.ReportService.FormatMoney(price + (pricesIncludeTax ? lineTax : 0));
             // descriptionParts is read from 1 to 9, so it needs at least 10 entries. Entry 0 is
             // ignored and empty parts are skipped.
             string description = descriptionParts[(int)1];
@@ -471,7 +471,7 @@ namespace Cynero
             }
             else if (!this.ShowDetails() && (this.ProxyPrinter == null && !ShowAmounts || this.IsCourtesy || ShowAmounts))
             {
-                description = Iris.ReportService.FormatQuantity(quantity).Replace(".0", "") + " x " + description;
+                description = Iris.ReportService.FormatMoneyPlain(quantity).Replace(".0", "") + " x " + description;
             }
             if (!hideCode)
             {
@@ -546,7 +546,7 @@ namespace Cynero
             {
                 width = 1;
             }
-            this.WriteLine((label + ":").PadRight(width, ' ') + Iris.ReportService.AlignRight(Iris.ReportService.FormatMoney(amount + this.PendingTip), 12));
+            this.WriteLine((label + ":").PadRight(width, ' ') + Iris.ReportService.PadLeftText(Iris.ReportService.FormatMoney(amount + this.PendingTip), 12));
             this.PendingTip = 0;
             // After payments, a positive running total is still owed and a negative one is change.
             this.RunningTotal -= amount;

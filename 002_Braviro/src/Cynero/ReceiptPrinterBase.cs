@@ -229,7 +229,7 @@ namespace Cynero
                     width = 1;
                 }
                 // When details are hidden, only the label is written.
-                this.WriteLine(label.PadRight(width, ' ') + (this.ShowDetails() ? currency.PadLeft(4, ' ') + Iris.ReportService.AlignRight(amountText, 10) : ""));
+                this.WriteLine(label.PadRight(width, ' ') + (this.ShowDetails() ? currency.PadLeft(4, ' ') + Iris.ReportService.PadLeftText(amountText, 10) : ""));
                 return;
             }
             int plainWidth = Norletia.MainForm.GetNoFiscalLineWidth() - 10;
@@ -237,12 +237,12 @@ namespace Cynero
             {
                 plainWidth = 1;
             }
-            this.WriteLine(label.PadRight(plainWidth, ' ') + (this.ShowDetails() ? Iris.ReportService.AlignRight(amountText, 10) : ""));
+            this.WriteLine(label.PadRight(plainWidth, ' ') + (this.ShowDetails() ? Iris.ReportService.PadLeftText(amountText, 10) : ""));
         }
 
         private string FormatAmount(decimal amount, int width)
         {
-            return Iris.ReportService.AlignRight(Iris.ReportService.FormatMoney(amount), width);
+            return Iris.ReportService.PadLeftText(Iris.ReportService.FormatMoney(amount), width);
         }
 
         /// <summary>

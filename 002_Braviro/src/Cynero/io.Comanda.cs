@@ -84,11 +84,11 @@ namespace Cynero
                                 }
                                 else if (document.TableId != -1)
                                 {
-                                    if (document.IsTableAssigned())
+                                    if (document.IsSeatedMode())
                                     {
                                         printer.Commands.Add("ZONA: " + TableMapForm.TableZones[document.TableId]);
                                     }
-                                    if (document.IsTableAssigned())
+                                    if (document.IsSeatedMode())
                                     {
                                         printer.Commands.Add(Norletia.MainForm.ReadConfigValue("nameMesas") + " " + ((document.TableId >= 10000) ? document.SpecialTableName.ToString() : document.TableId + ""));
                                     }
@@ -222,7 +222,7 @@ namespace Cynero
                     AppendWrapped(printer, " ");
                     AppendWrapped(printer, "CLIENTE: " + document.CurrentCustomer.Name);
                     AppendWrapped(printer, "TELEFONO: " + document.CurrentCustomer.Phone);
-                    string[] addressLines = AppHelpers.SplitNonEmpty(document.CurrentCustomer.Address, "»");
+                    string[] addressLines = AppHelpers.SplitNonEmpty(document.CurrentCustomer.FullAddress, "»");
                     if (addressLines.Length >= 1)
                     {
                         addressLines[0] = "DIRECCION: " + addressLines[0];

@@ -116,7 +116,7 @@ namespace Cynero {
 
             this.HeaderWidth = int.Parse(length);
             for (int index = 0; index < this.PrintLines.Count; index++) {
-                this.PrintLines[index] = Iris.ReportService.Truncate(this.PrintLines[index], this.HeaderWidth);
+                this.PrintLines[index] = Iris.ReportService.CenterText(this.PrintLines[index], this.HeaderWidth);
             }
 
             this.UsesWideLines = true;

@@ -130,7 +130,7 @@ namespace Documents
 
 				if (curDoc.LoadedDocument != "")
 				{
-					curDoc.Template.eox(curDoc.CodeType, curDoc.LoadedDocument);
+					curDoc.Template.SetDocumentPrefix(curDoc.CodeType, curDoc.LoadedDocument);
 					PendingQueryCache.NameCurrentSet(curDoc.LoadedDocument);
 				}
 

@@ -51,7 +51,7 @@ namespace Documents
 			{
 				this.statement.SetValue("CancelTips", Math.Round(this.Context.TipAmount, 2));
 			}
-			if (this.Context.IsSeatSplit() || notes1 == "0;0")
+			if (this.Context.IsSeatedMode() || notes1 == "0;0")
 			{
 				if (useNotes)
 				{
@@ -91,7 +91,7 @@ namespace Documents
 						}
 						else
 						{
-							this.Context.Observations = MainForm.ReadConfigValue(MainForm.SpecCorrelPrefixKey) + ReportService.PadNumber(current, 6);
+							this.Context.Observations = MainForm.ReadConfigValue(MainForm.SpecCorrelPrefixKey) + ReportService.FormatNumber(current, 6);
 							current++;
 							MainForm.WriteConfigPair(MainForm.SpecCorrelCurrentKey, "" + current);
 							MainForm.ActivateLicense(AppHelpers.PrimaryCode);
@@ -111,9 +111,9 @@ namespace Documents
 			this.statement.SetValue("Signo", (this.Context.CodeType != "B") ? 1 : -1);
 			this.statement.SetValue("FechaCred", 0m);
 			this.statement.SetValue("DesctoP", this.Context.Credit);
-			this.statement.SetValue("CodUbic", MainForm.ReadConfigValue("useUbic")).SetValue("CodEsta", MainForm.ReadConfigValue("useEsta")).SetValue("CodClie", this.Context.CurrentCustomer.Code).SetValue("ID3", this.Context.CurrentCustomer.TaxId);
-			this.statement.SetValue("ComoID", (this.Context.CurrentCustomer.DocumentType == null) ? "" : this.Context.CurrentCustomer.DocumentType.Name);
-			string text = this.Context.CurrentCustomer.Address;
+			this.statement.SetValue("CodUbic", MainForm.ReadConfigValue("useUbic")).SetValue("CodEsta", MainForm.ReadConfigValue("useEsta")).SetValue("CodClie", this.Context.CurrentCustomer.CustomerCode).SetValue("ID3", this.Context.CurrentCustomer.TaxId);
+			this.statement.SetValue("ComoID", (this.Context.CurrentCustomer.CustomerTerms == null) ? "" : this.Context.CurrentCustomer.CustomerTerms.Notes);
+			string text = this.Context.CurrentCustomer.ShortAddress;
 			string text2 = "";
 			if (text.Length > 60)
 			{
@@ -198,7 +198,7 @@ namespace Documents
 			{
 				PendingQueryCache.Enqueue("DELETE FROM SATAXITF WHERE NumeroD = 'VAR_CORREL' AND TipoFac = " + AppHelpers.QuoteSql(this.Context.CodeType), true);
 			}
-			if (this.Context.IsSeatedMode() && this.Context.IsTableClosing() && this.Context.CodeType != "Ö" && this.Context.CodeType != "Ü")
+			if (this.Context.IsSeatedMode() && this.Context.IsWholeTable() && this.Context.CodeType != "Ö" && this.Context.CodeType != "Ü")
 			{
 				PendingQueryCache.Enqueue("DELETE FROM SAFACT WHERE Notas1 = 'Mesa " + this.Context.TableId + "' AND TipoFac = 'E'", true);
 				PendingQueryCache.Enqueue("DELETE FROM SAITEMFAC WHERE BraviroMesa = 'Mesa " + this.Context.TableId + "' AND TipoFac = 'E'", true);

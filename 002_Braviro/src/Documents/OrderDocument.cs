@@ -233,7 +233,7 @@ namespace Documents
         {
             OrderDocument document = null;
             // Taken from the number as passed, before it is transformed or blanked below.
-            string tableName = ReportService.bys(documentNumber, DefaultKey);
+            string tableName = ReportService.PadRightText(documentNumber, DefaultKey);
             // Serial rows number lines from 1 within their own document. When merging, they are
             // shifted past the lines source already has.
             int lineOffset = source == null ? 0 : source.Lines.Count;
@@ -252,7 +252,7 @@ namespace Documents
             // "NEW" skips the header query and starts an empty document, so header stays null.
             if (documentNumber != "NEW")
             {
-                documentNumber = ReportService.bys(documentNumber, DefaultKey);
+                documentNumber = ReportService.PadRightText(documentNumber, DefaultKey);
                 // The header is matched on number and type joined into one string.
                 header = AppHelpers.GetFirstRow(connection, "SELECT s.CodClie, s.Telef, s.Descrip, s.Direc1, s.Direc2, s.MtoTax, s.NumeroF as refFactura, s.NumeroP as refDataPrinter, s.CancelTips, s.FechaT as refDate, s.Monto, s.Descto1, s.BraviroUsaCarnet, ISNULL(s.ComoID, '') as ComoID FROM SAFACT s  WITH (NOLOCK) WHERE s.NumeroD + s.TipoFac = " + AppHelpers.QuoteSql(documentNumber + documentType));
                 if (header == null)
@@ -330,7 +330,7 @@ namespace Documents
                     {
                         string itemCode = row["CodItem"].ToString();
                         DocumentLine line = new DocumentLine(document, itemCode);
-                        InvoiceLine item = environ.Company.Items.egj(itemCode, true);
+                        InvoiceLine item = environ.Company.Items.GetProduct(itemCode, true);
                         bool isNewItem = false;
                         string location = (string)row["CodUbic"];
                         if (item == null)
@@ -506,11 +506,11 @@ namespace Documents
                     {
                         customerCode = header["CodClie"].ToString();
                     }
-                    // If the code is not a key of environ.ActiveWorkflow.evd, the environment's
+                    // If the code is not a key of environ.ActiveWorkflow.Customers, the environment's
                     // current customer is used.
-                    if (environ.ActiveWorkflow.evd.ContainsKey(customerCode))
+                    if (environ.ActiveWorkflow.Customers.ContainsKey(customerCode))
                     {
-                        customer = environ.ActiveWorkflow.evd[customerCode];
+                        customer = environ.ActiveWorkflow.Customers[customerCode];
                     }
                     else
                     {
@@ -612,7 +612,7 @@ namespace Documents
                 {
                     if (ResetForCalculation() == true)
                     {
-                        TipLine.dst = ComputeTip();
+                        TipLine.UnitPrice = ComputeTip();
                         TipLine.IsPrinted = false;
                     }
                 }
@@ -641,12 +641,12 @@ namespace Documents
                     {
                         if (ServiceRate != 0)
                         {
-                            line.TaxProfile.egt(12, ServiceRate);
+                            line.TaxProfile.ReplaceAmount(12, ServiceRate);
                         }
                         if (ServiceRate == 0)
                         {
-                            line.TaxProfile.egt(9, 12);
-                            line.TaxProfile.egt(7, 12);
+                            line.TaxProfile.ReplaceAmount(9, 12);
+                            line.TaxProfile.ReplaceAmount(7, 12);
                         }
                     }
                 }
@@ -840,7 +840,7 @@ namespace Documents
                 return false;
             }
 
-            TipLine.dst = 0;
+            TipLine.UnitPrice = 0;
             PendingRefresh = false;
             Lines.ComputeDocumentTotals(this);
             return true;
@@ -899,7 +899,7 @@ namespace Documents
                 // Other document types than "E" and "A" ignore serials.
                 if (documentType == "E")
                 {
-                    if (Serials.Serials.ddz(line, serial) == false)
+                    if (Serials.Serials.retrieveSerial(line, serial) == false)
                     {
                         AppHelpers.ShowOrDeferMessage("No se pudo agregar serial " + serial, true);
                         line.IsLocked = true;
@@ -912,20 +912,20 @@ namespace Documents
 
                 if (documentType == "A")
                 {
-                    Serials.Serials.ddy(line, serial, location);
+                    Serials.Serials.AssignSerial(line, serial, location);
                 }
             }
         }
 
         public void ResetSerialTracking()
         {
-            Serials.Serials.dea(null, "", CodeType == "B");
-            Serials.Serials.dds.Clear();
+            Serials.Serials.Release(null, "", CodeType == "B");
+            Serials.Serials.AssignedSerials.Clear();
         }
 
         public void ClearSerialQueue()
         {
-            Serials.Serials.dds.Clear();
+            Serials.Serials.AssignedSerials.Clear();
         }
 
         internal int[] CountLinesByState()
@@ -1229,7 +1229,7 @@ namespace Documents
             SeatNames = _seats;
             AddsTip = MainForm.IsSettingEnabled("addPropina") && MainForm.GetTipItemName() == "" && PrefixUtil.GetPrefix(TableMapForm.CurrentZone) != "DLV::";
             IsNew = false;
-            Template = _environ.Payments.epf(_codeType, _docLoaded, true);
+            Template = _environ.Payments.GetOrCreateDocument(_codeType, _docLoaded, true);
         }
 
         /// <summary>

@@ -65,9 +65,9 @@ namespace Documents
                         PendingQueryCache.Enqueue("DELETE FROM SASERI WHERE CodProd = " + AppHelpers.QuoteSql(det.ProductCode) + " AND NroSerial=" + AppHelpers.QuoteSql(serial) + " AND CodUbic=" + AppHelpers.QuoteSql(MainForm.ReadConfigValue("useUbic")), true);
                 }
             }
-            foreach (SerialRecord pet in _document.Serials.Batch.Records)
+            foreach (SerialRecord pet in _document.Serials.Serials.AssignedSerials)
                 if (_document.CodeType == "B")
-                    _document.Serials.Batch.Register(pet.ProductCode, pet.Serial, pet.Location); // este lote tiene que agregarlo igual, ya que maneja los costos del producto en el ERP
+                    _document.Serials.Serials.AddAvailable(pet.ProductCode, pet.Serial, pet.Location); // este lote tiene que agregarlo igual, ya que maneja los costos del producto en el ERP
             // Statements are queued only when at least one row was appended.
             if (_saleSerials.Values != "")
                 PendingQueryCache.Enqueue(_saleSerials);

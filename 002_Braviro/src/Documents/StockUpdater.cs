@@ -66,9 +66,9 @@ namespace Documents
                             // LotRecords. Otherwise the lot changes relative to its current
                             // amount. A BreakIndex of -1 means the part uses no lot.
                             if (part.SellsByUnit)
-                                PendingQueryCache.Enqueue("UPDATE SALOTE set Cantidad=" + part.ProductData.LotRecords[part.BreakIndex].CantidadL + ", CantidadU=" + part.ProductData.LotRecords[part.BreakIndex].CantidadU + "  WHERE NroUnico=" + part.ProductData.LotRecords[part.BreakIndex].NroUnico, true);
+                                PendingQueryCache.Enqueue("UPDATE SALOTE set Cantidad=" + part.ProductData.LotRecords[part.BreakIndex].quantity + ", CantidadU=" + part.ProductData.LotRecords[part.BreakIndex].unitQuantity + "  WHERE NroUnico=" + part.ProductData.LotRecords[part.BreakIndex].uniqueId, true);
                             else
-                                PendingQueryCache.Enqueue("UPDATE SALOTE set Cantidad=(Cantidad" + SIGN_EXIS + mCantidad + ") WHERE NroUnico=" + part.ProductData.LotRecords[part.BreakIndex].NroUnico, true);
+                                PendingQueryCache.Enqueue("UPDATE SALOTE set Cantidad=(Cantidad" + SIGN_EXIS + mCantidad + ") WHERE NroUnico=" + part.ProductData.LotRecords[part.BreakIndex].uniqueId, true);
                         }
                         else  // Comandas y Facturas de Venta y Pedidos, utilizan Existencias normales cuando no tiene Productos_Lote_Serial
                         {

@@ -101,9 +101,9 @@ namespace Documents
 			itemStatement.SetValue("BraviroMesa", currentDoc.TableId == -1 ? "" : (currentDoc.IsSeatedMode() ? ("Mesa " + (currentDoc.TableId >= 10000 ? currentDoc.SpecialTableName : (currentDoc.TableId.ToString()))) : ""));
 			itemStatement.SetValue("BraviroComment", line.Components == null ? "" : string.Join("///", line.Components));
 			itemStatement.SetValue("BraviroSeat", isChild ? "**NULL**" : (line.ParentLine == null ? line.LineKind.ToString() : line.ParentLine.LineKind.ToString()));
-			itemStatement.SetValue("BraviroCPrinter", Iris.ReportService.byu(line.Hint, 480));
+			itemStatement.SetValue("BraviroCPrinter", Iris.ReportService.CenterText(line.Hint, 480));
 			itemStatement.SetValue("BraviroItemState", isChild ? "**NULL**" : (line.ParentLine == null ? line.ContextCode : "ST_SLA"));
-			itemStatement.SetValue("BraviroItemCState", isChild ? "**NULL**" : (line.ParentLine == null ? line.Status.cdj() : line.ParentLine.Status.cdj()));
+			itemStatement.SetValue("BraviroItemCState", isChild ? "**NULL**" : (line.ParentLine == null ? line.Status.GetName() : line.ParentLine.Status.GetName()));
 			itemStatement.SetValue("BraviroUUID", line.DisplayText);
 		}
 
@@ -176,7 +176,7 @@ namespace Documents
 				flag = true;
 			}
 
-			decimal num = line.dst - line.GetMarginPerUnit();
+			decimal num = line.UnitPrice - line.GetMarginPerUnit();
 
 			System.Data.DataRow dataRow = salesLines.NewRow();
 
@@ -187,8 +187,8 @@ namespace Documents
 			itemStatement.SetValue("NroLineaC", (decimal)line.ChildSequence);
 			itemStatement.SetValue("DEsComp", (decimal)(line.ExpandedLines == null ? 0 : 1));
 			itemStatement.SetValue("DEsLote", (decimal)(line.BreakIndex == -1 ? 0 : 1));
-			itemStatement.SetValue("NroUnicoL", (decimal)(line.BreakIndex == -1 ? 0 : line.ProductData.ech[line.BreakIndex].cod));
-			itemStatement.SetValue("NroLote", line.BreakIndex == -1 ? "**NULL**" : line.ProductData.ech[line.BreakIndex].coe);
+			itemStatement.SetValue("NroUnicoL", (decimal)(line.BreakIndex == -1 ? 0 : line.ProductData.LotRecords[line.BreakIndex].uniqueId));
+			itemStatement.SetValue("NroLote", line.BreakIndex == -1 ? "**NULL**" : line.ProductData.LotRecords[line.BreakIndex].lotNumber);
 			itemStatement.SetValue("FechaL", line.BreakIndex == -1 ? "**NULL**" : "GETTIME()");
 			itemStatement.SetValue("DEsSeri", (decimal)(line.Notes.Count == 0 ? 0 : 1));
 			itemStatement.SetValue("OTipo", currentDoc.CodeType != "B" || flag ? "**NULL**" : "A");
@@ -213,11 +213,11 @@ namespace Documents
 			line.GetMarginPerUnit();
 			itemStatement.SetValue("Descto", -line.GetMarginPerUnit());
 			_ = -line.GetMarginPerUnit();
-			itemStatement.SetValue("EsServ", (decimal)(line.LineType == "Serv" ? 1 : 0)).SetValue("EsExento", (decimal)(!line.TaxProfile.egu() || flag ? 0 : 1)).SetValue("NroLinea", (decimal)par.Rank);
+			itemStatement.SetValue("EsServ", (decimal)(line.LineType == "Serv" ? 1 : 0)).SetValue("EsExento", (decimal)(!line.TaxProfile.IsEmpty() || flag ? 0 : 1)).SetValue("NroLinea", (decimal)par.Rank);
 			itemStatement.SetValue("CodMeca", line.ExtraText != "" ? line.ExtraText : "**NULL**");
 			itemStatement.SetValue("UsaServ", (decimal)(line.ExtraText != "" ? 1 : 0));
-			decimal valor = !flag ? line.OriginalPrice : line.dst;
-			itemStatement.SetValue("PriceO", valor).SetValue("MtoTax", !flag ? Math.Round(line.dst * (decimal)line.GetTaxPercent() / 100m, 4) : 0m);
+			decimal valor = !flag ? line.OriginalPrice : line.UnitPrice;
+			itemStatement.SetValue("PriceO", valor).SetValue("MtoTax", !flag ? Math.Round(line.UnitPrice * (decimal)line.GetTaxPercent() / 100m, 4) : 0m);
 
 			itemStatement.SetValue("CodVend", line.Reference == null ? currentDoc.Series.Key : line.Reference);
 

@@ -93,7 +93,7 @@ namespace Evsalio
             if (sender == btnNewSubMapDelivery)    name = "DLV::" + name;
             if (sender == btnNewSubMapIndividuales) name = "IND::" + name;
 
-            name = Iris.ReportService.byu(name, 16);
+            name = Iris.ReportService.CenterText(name, 16);
 
             mapForm.ZoneNames.Add(name);
             listMaps.Items.Add(displayName);

@@ -112,21 +112,21 @@ namespace Evsalio {
 
 			if (UseIndividualRest) {
 				CurrentRef = new ImageRef(0);
-				Frames.Add(ImageCache.Images["UG_REST_Indiv"]);
-				Frames.Add(ImageCache.Images["UG_REST_Dom"]);
-				Frames.Add(ImageCache.Images["UG_REST_Dom2"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Indiv"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Dom"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Dom2"]);
 			}
 			else {
 				CurrentRef = DefaultBinding;
-				Frames.Add(ImageCache.Images["UG_REST_Table"]);
-				Frames.Add(ImageCache.Images["UG_REST_Table2"]);
-				Frames.Add(ImageCache.Images["UG_REST_Table3"]);
-				Frames.Add(ImageCache.Images["UG_REST_Table4"]);
-				Frames.Add(ImageCache.Images["UG_REST_Table5"]);
-				Frames.Add(ImageCache.Images["UG_REST_Table6"]);
-				Frames.Add(ImageCache.Images["UG_REST_Table7"]);
-				Frames.Add(ImageCache.Images["UG_REST_Table8"]);
-				Frames.Add(ImageCache.Images["UG_REST_Table9"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table2"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table3"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table4"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table5"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table6"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table7"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table8"]);
+				Frames.Add(FenviNia.ImageCache.Images["UG_REST_Table9"]);
 			}
 		}
 
@@ -137,7 +137,7 @@ namespace Evsalio {
 			TableMapForm.TableSlots[_valMesa] = this;
 			TableMapForm.TableSlots[TableNumber] = null;
 			TableNumber = _valMesa;
-			Text = ExtraField1.Caption = TableNumber.ToString();
+			Text = ExtraField1.Value = TableNumber.ToString();
 			return true;
 		}
 
@@ -275,7 +275,7 @@ namespace Evsalio {
 			int _minu = (SecondsOpen / 60) % 60;
 			int _hour = (SecondsOpen / 3600) % 24;
 			int _days = SecondsOpen / 86400;
-			string show = ReportService.PadZeros(_hour, 2) + ":" + ReportService.PadZeros(_minu, 2) + ":" + ReportService.PadZeros(_sec, 2);
+			string show = ReportService.FormatNumber(_hour, 2) + ":" + ReportService.FormatNumber(_minu, 2) + ":" + ReportService.FormatNumber(_sec, 2);
 			if (_days > 0) {
 				show = _days + " día" + (_days > 1 ? "s" : "") + " " + show;
 			}

@@ -64,10 +64,10 @@ namespace Evsalio
             PrimaryRef = new ImageRef(ArrowKey);
 
             //............................................
-            Frames.Add(ImageCache.Images["UG_REST_Arrow"]);
-            Frames.Add(ImageCache.Images["UG_REST_Arrow2"]);
-            Frames.Add(ImageCache.Images["UG_REST_Arrow3"]);
-            Frames.Add(ImageCache.Images["UG_REST_Arrow4"]);
+            Frames.Add(FenviNia.ImageCache.Images["UG_REST_Arrow"]);
+            Frames.Add(FenviNia.ImageCache.Images["UG_REST_Arrow2"]);
+            Frames.Add(FenviNia.ImageCache.Images["UG_REST_Arrow3"]);
+            Frames.Add(FenviNia.ImageCache.Images["UG_REST_Arrow4"]);
         }
 
         //--------------------------------------------------------------------------

@@ -1186,9 +1186,9 @@ namespace Evsalio
                             if (dbConfig != null)
                             {
                                 ReservationDocument reservation = new ReservationDocument(thI.TableNumber, client.Phone, actingUser.Key, ReservationState.Active);
-                                reservation.StartDate.fbx = range.Start;
-                                reservation.EndDate.fbx = range.End;
-                                reservation.GuestCount.fbx = int.Parse(guests);
+                                reservation.StartDate.Value = range.Start;
+                                reservation.EndDate.Value = range.End;
+                                reservation.GuestCount.Value = int.Parse(guests);
                                 reservation.Save(dbConfig);
                                 dbConfig.Close();
                                 Refresh();
@@ -1661,9 +1661,9 @@ namespace Evsalio
                             return false;
                         }
                         Customer2 oP = null;
-                        if (referenceData.ActiveWorkflow.evd.ContainsKey(p))
+                        if (referenceData.ActiveWorkflow.Customers.ContainsKey(p))
                         {
-                            oP = referenceData.ActiveWorkflow.evd[p];
+                            oP = referenceData.ActiveWorkflow.Customers[p];
                             oP.LoadFromDatabase();
                         }
                         else
@@ -2076,7 +2076,7 @@ namespace Evsalio
                     bool onMap = _it.Caption == CurrentZone;
                     _it.Visible = onMap;
 
-                    if (_it.PrimaryRef.bws == TableButton.DefaultRestKey)
+                    if (_it.PrimaryRef.Key == TableButton.DefaultRestKey)
                     {
                         if (onMap)
                         {
@@ -2109,14 +2109,14 @@ namespace Evsalio
             _it.YField = Config.Add("REST_Y", id, ScaleFromPixels(_it.Top, TableShape.Vertical).ToString());
             _it.ExtraField2 = Config.Add("REST_COMMENT", id, "");
             _it.ExtraField3 = Config.Add("REST_SUBMAP", id, _it.Caption = CurrentZone);
-            if (_it.PrimaryRef.bws == RestArrowControl.ArrowKey)
+            if (_it.PrimaryRef.Key == RestArrowControl.ArrowKey)
             {
                 ((RestArrowControl)_it).SelectedArrow = Config.Add("REST_ARROWMAP", id, "");
             }
             _it.IndexField = Config.Add("REST_IMGINDEX", id, _it.FrameIndex.ToString());
             _it.ExtraField1 = Config.Add("REST_INDEX", id, _it.Text);
 
-            Config.Add("REST_TYPE", id, _it.PrimaryRef.bws);
+            Config.Add("REST_TYPE", id, _it.PrimaryRef.Key);
             if (_it.IsDragEnabled)
             {
                 _it.BringToFront();
@@ -2150,7 +2150,7 @@ namespace Evsalio
             if (DraggableLabel.SelectedItems.Count == 1)
             {
                 arb = DraggableLabel.SelectedItems[0];
-                if (arb.PrimaryRef.bws == RestArrowControl.ArrowKey)
+                if (arb.PrimaryRef.Key == RestArrowControl.ArrowKey)
                 {
                     s = ((RestArrowControl)arb).SelectedArrow.Value;
                     if (s == "")
@@ -2183,7 +2183,7 @@ namespace Evsalio
                             tc.Caption = template.NewName;
                             tc.ExtraField3.Value = template.NewName;
                         }
-                        if (tc.PrimaryRef.bws == RestArrowControl.ArrowKey)
+                        if (tc.PrimaryRef.Key == RestArrowControl.ArrowKey)
                         {
                             RestArrowControl asa = (RestArrowControl)tc;
                             if (asa.SelectedArrow.Value == template.MapName)
@@ -2211,7 +2211,7 @@ namespace Evsalio
                         {
                             DraggableLabel.SelectedItems.Add(tc);
                         }
-                        if (tc.PrimaryRef.bws == RestArrowControl.ArrowKey)
+                        if (tc.PrimaryRef.Key == RestArrowControl.ArrowKey)
                         {
                             RestArrowControl asa = (RestArrowControl)tc;
                             if (asa.SelectedArrow.Value == template.MapName)
@@ -2342,7 +2342,7 @@ namespace Evsalio
                         else if (IsDeliveryZone)
                         {
                             pos = NextFreeSeat(CurrentZone);
-                            s = ReportService.byu(pos + "-" + s, 32);
+                            s = ReportService.CenterText(pos + "-" + s, 32);
                             GetTablePosition(pos, ref wbx, ref wby);
                             PendingTableId = braviroId;
                             SetTableZone(braviroId, CurrentZone);
@@ -2432,7 +2432,7 @@ namespace Evsalio
             if (DraggableLabel.SelectedItems.Count == 1)
             {
                 _it = DraggableLabel.SelectedItems[0];
-                if (_it.PrimaryRef.bws == TableButton.DefaultRestKey)
+                if (_it.PrimaryRef.Key == TableButton.DefaultRestKey)
                 {
                     TableButton g = (TableButton)_it;
                     while (true)
@@ -2466,7 +2466,7 @@ namespace Evsalio
             if (DraggableLabel.SelectedItems.Count == 1)
             {
                 DraggableLabel _it = DraggableLabel.SelectedItems[0];
-                if (_it.PrimaryRef.bws == TableButton.DefaultRestKey)
+                if (_it.PrimaryRef.Key == TableButton.DefaultRestKey)
                 {
                     string n = InputBoxForm.ShowTextInput("Ingrese el comentario", _it.ExtraField2.Value);
                     _it.ExtraField2.Value = n;
@@ -2767,7 +2767,7 @@ namespace Evsalio
                 AppHelpers.ShowOrDeferMessage("", true);
                 return null;
             }
-            referenceData.ActiveWorkflow.evf(dbConfig, true, MainForm.GetPriceLevel());
+            referenceData.ActiveWorkflow.LoadCustomers(dbConfig, true, MainForm.GetPriceLevel());
             dbConfig.Close();
             return client;
         }

@@ -36,10 +36,17 @@ namespace FenviNia {
             }
         }
 
+        /// <summary>
+        /// The element with this id in the page the browser holds, or null while there is no page.
+        /// </summary>
+        static IHTMLElement FindElement(string token) {
+            return browser.Document == null ? null : ((IHTMLDocument3)browser.Document).getElementById(token);
+        }
+
         internal static IHTMLElement WaitForElement(string token) {
             int counter = 0;
             IHTMLElement elem = null;
-            while((elem = eei(token)) == null) {
+            while((elem = FindElement(token)) == null) {
                 System.Threading.Thread.Sleep(40);
                 Application.DoEvents();
                 counter++;

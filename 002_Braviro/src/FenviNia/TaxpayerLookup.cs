@@ -16,7 +16,7 @@ namespace FenviNia {
             val = val.Trim();
 
             if (val.Length == 11) {
-                val = Iris.ReportService.bys(val, 8);
+                val = Iris.ReportService.PadRightText(val, 8);
                 try {
                     Tecactus.Api.Sunat.Ruc myRuc = new Tecactus.Api.Sunat.Ruc(MainForm.ReadConfigValue(MainForm.ComoTecactusKey));
 

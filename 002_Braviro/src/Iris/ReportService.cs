@@ -481,7 +481,7 @@ namespace Iris
                         printer.WriteLine("PERSONALIZACION DE FACTURA");
                         printer.WriteLine("Nombre / Razon Social:");
                         printer.WriteLine("_____________________________");
-                        printer.WriteLine(Norletia.TaxLabelSets.TaxIdNames.GetCurrent() + ": ");
+                        printer.WriteLine(Norletia.TaxLabelSets.TaxIdNames.GetLabel() + ": ");
                         printer.WriteLine("_____________________________");
                     }
                 }

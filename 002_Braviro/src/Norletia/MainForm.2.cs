@@ -161,7 +161,7 @@ namespace Norletia
         if (dbs != null)
         {
           BraviroUser.LoadUsers(dbs);
-          AliasEntry entry = permissionChecker.FindAlias("ConfigApp");
+          AliasEntry entry = permissionChecker.GetAccess("ConfigApp");
           AppHelpers.CloseConnection(dbs);
           if (entry == null) return;
           configUser = BraviroUser.FindUser(entry.Key, false);
@@ -465,7 +465,7 @@ namespace Norletia
       if (parts.Length < 2) return;
       string symbol = parts[1];
       string code = parts[0];
-      string entry = ReportService.PadToWidth(code, 9, " ") + symbol;
+      string entry = ReportService.PadText(code, 9, " ") + symbol;
       if (currencyCodesList.Items.Count >= 12)
       {
         AppHelpers.ShowOrDeferMessage("No se pueden agregar más moneadas", true);
@@ -596,10 +596,10 @@ namespace Norletia
 
     private void UpdateVisibility()
     {
-      waiterOptionsPanel.Visible = userModeCombo.SelectedIndex == 1 && countryCombo.SelectedItem.ToString() == Country.Colombia.GetCountryName();
+      waiterOptionsPanel.Visible = userModeCombo.SelectedIndex == 1 && countryCombo.SelectedItem.ToString() == Country.Colombia.GetName();
       userLabel.Visible = userBox.Visible = userModeCombo.SelectedIndex == 2 && !multiUserCheck.Checked;
-      venezuelaOptions.Visible = countryCombo.SelectedItem != null && countryCombo.SelectedItem.ToString() == Country.Venezuela.GetCountryName();
-      nicaraguaOptions.Visible = countryCombo.SelectedItem != null && countryCombo.SelectedItem.ToString() == Country.Nicaragua.GetCountryName();
+      venezuelaOptions.Visible = countryCombo.SelectedItem != null && countryCombo.SelectedItem.ToString() == Country.Venezuela.GetName();
+      nicaraguaOptions.Visible = countryCombo.SelectedItem != null && countryCombo.SelectedItem.ToString() == Country.Nicaragua.GetName();
     }
 
     private void OnModeChanged(object sender, EventArgs e)
@@ -611,12 +611,12 @@ namespace Norletia
     {
       if (countryCombo.SelectedItem != null)
       {
-        venezuelaPanel.Visible = countryCombo.SelectedItem.ToString() == Country.Venezuela.GetCountryName();
-        peruPanel.Visible = countryCombo.SelectedItem.ToString() == Country.Peru.GetCountryName();
+        venezuelaPanel.Visible = countryCombo.SelectedItem.ToString() == Country.Venezuela.GetName();
+        peruPanel.Visible = countryCombo.SelectedItem.ToString() == Country.Peru.GetName();
         ecuadorPanel.BringToFront();
-        ecuadorPanel.Visible = ecuadorLabel.Visible = pcPrinterCombo.Visible = ecuadorCheck.Visible = countryCombo.SelectedItem.ToString() == Country.Ecuador.GetCountryName();
+        ecuadorPanel.Visible = ecuadorLabel.Visible = pcPrinterCombo.Visible = ecuadorCheck.Visible = countryCombo.SelectedItem.ToString() == Country.Ecuador.GetName();
         dominicanPanel.BringToFront();
-        dominicanPanel.Visible = countryCombo.SelectedItem.ToString() == Country.DominicanRepublic.GetCountryName();
+        dominicanPanel.Visible = countryCombo.SelectedItem.ToString() == Country.DominicanRepublic.GetName();
       }
       OnCountryChanged(null, null);
       UpdateVisibility();

@@ -673,7 +673,7 @@ namespace Norletia
 			
 			if (currentKind != PanelKind.tbPrinters)
 			{
-				((BraviroObject)configStore).Handler.Commit();
+				((BraviroObject)configStore).Handler.SaveDownloadInfo();
 			}
 			else
 			{
@@ -698,7 +698,7 @@ namespace Norletia
 				}
 
 				configStore.Save();
-				comanObject.Handler.Commit();
+				comanObject.Handler.SaveDownloadInfo();
 				
 				if (printers.Count > 0)
 				{

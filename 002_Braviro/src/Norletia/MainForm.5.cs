@@ -285,7 +285,7 @@ namespace Norletia
       string[] types = FenviNia.AppHelpers.SplitNonEmpty(ReadConfigValue(CurrencyCodeTypesKey), "[,]");
       currencyCodesList.Items.Clear();
       for (index = 0; index < codes.Length; index++)
-        currencyCodesList.Items.Add(Iris.ReportService.PadRightText(types[index], 9, " ") + codes[index]);
+        currencyCodesList.Items.Add(Iris.ReportService.PadText(types[index], 9, " ") + codes[index]);
       rowNames.Clear();
       for (index = 0; index < 12; index++)
         rowNames.Add(ReadConfigValue(CurrencyTasaKey + index));

@@ -304,8 +304,8 @@ namespace Norletia
 			{
 				MainForm.WriteConfigPair(MainForm.PrinterNameKey, MainForm.PendingPrinterSetting);
 			}
-			this.FillComboFromSetting(Cynero.PrinterModels.ModelNames, this.printerModelCombo, MainForm.PrinterNameKey);
-			this.FillComboFromSetting(Country.CountryNames, this.countryCombo, "configCountry");
+			MainForm.FillComboFromSetting(Cynero.PrinterModels.ModelNames, this.printerModelCombo, MainForm.PrinterNameKey);
+			MainForm.FillComboFromSetting(Country.CountryNames, this.countryCombo, "configCountry");
 			this.FillPortSelection();
 			this.copyCheckBox.Checked = MainForm.IsSettingEnabled("doCopy");
 			this.roundUpCheck.Checked = MainForm.IsSettingEnabled("configRoundUp");
@@ -568,7 +568,7 @@ namespace Norletia
 			this.pedidoSaintCheck.Checked = MainForm.IsSettingEnabled("doPedidoSaint");
 			foreach (Control control in this.permissionsPanel.Controls)
 			{
-				((CheckBox)control).Checked = this.ContainsOption(text, control.AccessibleDescription);
+				((CheckBox)control).Checked = MainForm.ContainsOption(text, control.AccessibleDescription);
 			}
 		}
 		private void SavePermissions()

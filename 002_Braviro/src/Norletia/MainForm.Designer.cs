@@ -1672,6 +1672,7 @@ namespace Norletia
 			this.Text = ProductName;
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Load += this.OnLoadResizeLayout;
+			this.Shown += this.OnNewSessionClicked;
 			this.FormClosing += this.OnFormClosingEmpty;
 			this.FormClosed += this.OnFormClosed;
 			this.ResumeLayout(false);
