@@ -11,14 +11,9 @@ namespace Tests.Installer
 	// Jobs 32 and 33 through Norletia.InstallerForm, as its Main starts it.
 	public class InstallerFormTests
 	{
-		private static T Field<T>(object form, string name)
-		{
-			return (T)typeof(InstallerForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-		}
-
 		private static void Click(InstallerForm form, string button)
 		{
-			Field<Button>(form, button).PerformClick();
+			Forms.Field<Button>(form, button).PerformClick();
 		}
 
 		private static InstallerForm OpenForm(bool userMode = false)
@@ -40,7 +35,7 @@ namespace Tests.Installer
 			string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "install-" + Guid.NewGuid().ToString("N"))).FullName;
 			using (InstallerForm form = OpenForm())
 			{
-				Field<FolderBrowserDialog>(form, "folderDialog").SelectedPath = folder;
+				Forms.Field<FolderBrowserDialog>(form, "folderDialog").SelectedPath = folder;
 				Timer accept = new Timer { Interval = 300 };
 				accept.Tick += (sender, e) =>
 				{
@@ -54,7 +49,7 @@ namespace Tests.Installer
 				};
 				accept.Start();
 				Click(form, "btnFolder");
-				Assert.Equal(folder, Field<TextBox>(form, "txtFolder").Text);
+				Assert.Equal(folder, Forms.Field<TextBox>(form, "txtFolder").Text);
 			}
 		}
 
@@ -64,23 +59,23 @@ namespace Tests.Installer
 			string folder = Path.Combine(Path.GetTempPath(), "install-" + Guid.NewGuid().ToString("N"));
 			using (InstallerForm form = OpenForm())
 			{
-				Field<TextBox>(form, "txtFolder").Text = folder;
-				Field<TextBox>(form, "txtConnectServ").Text = TestDatabase.Server;
-				Field<TextBox>(form, "txtConnectDataBase").Text = TestDatabase.Name;
-				Field<TextBox>(form, "txtConnectUser").Text = TestDatabase.User;
-				Field<TextBox>(form, "txtConnectPassword").Text = TestDatabase.Password;
-				Field<TextBox>(form, "txtLicCompany").Text = "Casa Ana";
-				Field<TextBox>(form, "txtLicBuyer").Text = "Ana";
-				Field<TextBox>(form, "txtLicRUC").Text = "J-123";
-				Field<TextBox>(form, "txtLicPhone").Text = "555 1234";
-				Field<TextBox>(form, "txtLicEMail").Text = "ana";
-				Field<TextBox>(form, "txtLicEMail2").Text = "example.com";
+				Forms.Field<TextBox>(form, "txtFolder").Text = folder;
+				Forms.Field<TextBox>(form, "txtConnectServ").Text = TestDatabase.Server;
+				Forms.Field<TextBox>(form, "txtConnectDataBase").Text = TestDatabase.Name;
+				Forms.Field<TextBox>(form, "txtConnectUser").Text = TestDatabase.User;
+				Forms.Field<TextBox>(form, "txtConnectPassword").Text = TestDatabase.Password;
+				Forms.Field<TextBox>(form, "txtLicCompany").Text = "Casa Ana";
+				Forms.Field<TextBox>(form, "txtLicBuyer").Text = "Ana";
+				Forms.Field<TextBox>(form, "txtLicRUC").Text = "J-123";
+				Forms.Field<TextBox>(form, "txtLicPhone").Text = "555 1234";
+				Forms.Field<TextBox>(form, "txtLicEMail").Text = "ana";
+				Forms.Field<TextBox>(form, "txtLicEMail2").Text = "example.com";
 				Click(form, "btnInstall");
 				Assert.True(AppHelpers.HasPendingMessage);
 				Assert.True(AppHelpers.PendingErrorIcon);
 				Assert.Equal("ERROR", AppHelpers.PrimaryCode);
 				Assert.False(Directory.Exists(folder));
-				Assert.True(Field<Button>(form, "btnInstall").Enabled);
+				Assert.True(Forms.Field<Button>(form, "btnInstall").Enabled);
 			}
 		}
 
@@ -90,7 +85,7 @@ namespace Tests.Installer
 			using (InstallerForm form = OpenForm())
 			{
 				AppHelpers.PrimaryCode = "unchanged";
-				Field<TextBox>(form, "txtConnectServ").Text = "";
+				Forms.Field<TextBox>(form, "txtConnectServ").Text = "";
 				Click(form, "btnInstall");
 				Assert.True(AppHelpers.HasPendingMessage);
 				Assert.Equal("unchanged", AppHelpers.PrimaryCode);
@@ -102,11 +97,11 @@ namespace Tests.Installer
 		{
 			using (InstallerForm form = OpenForm(true))
 			{
-				Field<TextBox>(form, "txtLicUser").Text = "nobody";
+				Forms.Field<TextBox>(form, "txtLicUser").Text = "nobody";
 				Click(form, "btnAccessUser");
 				Assert.StartsWith("Usuario no encontrado", AppHelpers.PendingMessage);
 				Assert.True(AppHelpers.PendingErrorIcon);
-				Assert.False(Field<Button>(form, "btnInstall").Enabled);
+				Assert.False(Forms.Field<Button>(form, "btnInstall").Enabled);
 			}
 		}
 	}
