@@ -191,6 +191,7 @@ CREATE TABLE dbo.SAACXC (
 CREATE TABLE dbo.SATARJ (CodTarj varchar(60) PRIMARY KEY, Descrip varchar(60), Activo smallint NOT NULL DEFAULT 0);
 CREATE TABLE dbo.SAMECA (CodMeca varchar(10) PRIMARY KEY, Descrip varchar(40), Activo smallint NOT NULL DEFAULT 0);
 CREATE TABLE dbo.SADEPO (CodUbic varchar(10) PRIMARY KEY, Descrip varchar(40));
+CREATE TABLE dbo.SAESTA (CodEsta varchar(10) PRIMARY KEY, Descrip varchar(40));
 
 -- Adds a signed quantity to a product's stock in a depot (to ExUnidad when the quantity is in units); the date is
 -- the day of the movement.

@@ -25,7 +25,7 @@ namespace Iris
 			WebClient webClient = new WebClient();
             string[] array = FenviNia.AppHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeMainKey), "[,]");
             string[] array2 = FenviNia.AppHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeTypesKey), "[,]");
-			rates.Clear();
+			rates.Clear(); rateValues.Clear(); symbols.Clear(); rateDescriptions.Clear();
 			for(int i = 0; i < array.Length; i++) {
                 try
                 {

@@ -1008,7 +1008,7 @@ namespace Norletia
         return;
       }
       
-      DateTime expiry = (sender == renewButton) ? DateTime.ParseExact(installIdBox.Text, "yyyy-MM-dd", null) : DateTime.MinValue;
+      DateTime expiry = (sender == renewButton) ? DateTime.ParseExact(GetConfigPath(), "yyyy-MM-dd", null) : DateTime.MinValue;
       CheckUpdateConnection();
       serverBox.Text = RequestActivationKey("", "", "", "", "", "", version, AppHelpers.SecondaryCode, expiry, 4417);
       if (serverBox.Text == "") return;
