@@ -27,6 +27,8 @@ namespace Tests.Pos
 		// A fresh station on a host database with two salesmen, a depot, a customer and a product.
 		private static void FreshStation()
 		{
+			// The installed program's Info folder, where it keeps its station files.
+			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info"));
 			AppHelpers.DeferMessages = true;
 			AppHelpers.HasPendingMessage = false;
 			AppHelpers.PendingMessage = "";
