@@ -335,10 +335,11 @@ namespace Tests.Pos
 					int seen;
 					ticks.TryGetValue(form, out seen);
 					ticks[form] = ++seen;
-					// A dialog no answer was meant for, or one its answer left open, is closed: the test fails, not hangs.
-					if (seen == 1 && queue.Count > 0)
+					// A dialog is answered once it has settled (its second tick); one no answer was meant for, or one its
+					// answer left open, is closed: the test fails, not hangs.
+					if (seen == 2 && queue.Count > 0)
 						queue.Dequeue()(form);
-					else if (seen == 1 || seen > 50)
+					else if (seen == 2 || seen > 50)
 						form.Close();
 				}
 			};

@@ -113,6 +113,7 @@ namespace Tests.Pos
 		{
 			private readonly Timer timer = new Timer { Interval = 50 };
 			internal bool Came;
+			private int seen;
 
 			internal Answer(Action<T> answer)
 			{
@@ -121,7 +122,8 @@ namespace Tests.Pos
 					T window = null;
 					foreach (Form open in Application.OpenForms)
 						if (open is T && open.Visible) window = (T)open;
-					if (window == null) return;
+					// The window is answered once it has settled (its second tick).
+					if (window == null || ++seen < 2) return;
 					timer.Stop();
 					Came = true;
 					answer(window);

@@ -42,8 +42,8 @@ namespace FenviNia
 				int offset = random.Next(32) - 16;
 				code += offset;
 				text += (char)code;
-				text += (char)((random.Next(3) + 1) * 32 + (offset + 16));
-				text += (char)(64 + random.Next(64));
+				text += (char)((random.Next(2) + 1) * 32 + (offset + 16));
+				text += (char)(64 + random.Next(63));
 			}
 			return text;
 		}
