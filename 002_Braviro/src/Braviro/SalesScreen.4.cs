@@ -386,8 +386,12 @@ namespace Braviro
         private string PendingFilter = "";
         private List<DataGridViewRow> ClearedRows = new List<DataGridViewRow>();
 
-        public SalesScreen() {
-            this.Connection = AppHelpers.OpenDatabaseConnection("");
+        public SalesScreen() : this(AppHelpers.OpenDatabaseConnection("")) {
+        }
+
+        // Goes on with the connection that the data layer's licence machinery opened (null when it refused).
+        internal SalesScreen(DbConnection connection) {
+            this.Connection = connection;
             if (this.Connection != null)
             {
                 this.ClientSource = new Documents.ReferenceData(true);

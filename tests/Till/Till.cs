@@ -1,0 +1,85 @@
+extern alias pos;
+using System;
+using System.Data.Common;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using pos::Norletia;
+using Xunit;
+using AppHelpers = pos::FenviNia.AppHelpers;
+using BraviroUser = pos::FenviNia.BraviroUser;
+using SalesScreen = pos::Braviro.SalesScreen;
+
+namespace Tests.Till
+{
+	// The till (Braviro.SalesScreen) behind its licence checks, on a station set up as the launcher's configuration
+	// leaves it: Panamá, the TFHKA (PA) fiscal printer, station CAJA1, the till's mode, and a host database with two
+	// salesmen (Ana, code ANA, PIN 1234, may configure), a category of dishes, products with their tax and a customer.
+	internal static class Till
+	{
+		internal const int Standard = 0, Tables = 1, FastFood = 2;
+
+		internal static DbConnection Station(string catalog, int mode)
+		{
+			Tests.Pos.Station.New();
+			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info"));
+			Directory.CreateDirectory("Info");
+			MainForm.WriteConfigPair(MainForm.PrinterNameKey, "TFHKA (PA) 2.0");
+			MainForm.WriteConfigPair(MainForm.PrinterPortKey, "COM3");
+			MainForm.WriteConfigPair("configCountry", "Panamá");
+			MainForm.WriteConfigPair("configMode", mode.ToString());
+			MainForm.WriteConfigPair("useEsta", "CAJA1");
+			MainForm.WriteConfigPair("useVend", "01");
+			MainForm.WriteConfigPair("useClie", "CONTADO");
+			MainForm.WriteConfigPair("maxMesas", "10");
+			MainForm.WriteConfigPair("maxPedidos", "10");
+			DbConnection db = Tests.Pos.Station.Database(catalog);
+			foreach (string sql in new[] {
+				"INSERT INTO SAVEND (CodVend, Descrip, Activo) VALUES ('01', 'Ana', 1)",
+				"INSERT INTO SAVEND (CodVend, Descrip, Activo) VALUES ('02', 'Luis', 1)",
+				"INSERT INTO SAESTA (CodEsta, Descrip) VALUES ('CAJA1', 'Caja')",
+				"INSERT INTO SADEPO (CodUbic, Descrip) VALUES ('01', 'Principal')",
+				"INSERT INTO SACLIE (FechaUV, CodClie, Descrip, ID3, Activo, TipoCli) VALUES (GETDATE(), 'CONTADO', 'Contado', '000', 1, 0)",
+				"INSERT INTO SATAXES (CodTaxs, Descrip, MtoTax, TipoIVA) VALUES ('ITBMS', 'ITBMS', 7, 1)",
+				"INSERT INTO SAINSTA (CodInst, Descrip, InsPadre, TipoIns) VALUES (1, 'Platos', 0, 0)",
+				"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('SOPA', 'Sopa', 1, 1, 5, 5, 5, 'UND')",
+				"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('PAPAS', 'Papas Fritas', 1, 1, 2.5, 2.5, 2.5, 'UND')",
+				"INSERT INTO SATAXPRD (CodProd, CodTaxs, Monto) VALUES ('SOPA', 'ITBMS', 7)",
+				"INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES ('SOPA', '01', 40)",
+				"INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES ('PAPAS', '01', 40)",
+			})
+				Assert.True(AppHelpers.ExecuteCommand(db, null, sql, false) && AppHelpers.LastError == "", AppHelpers.LastError + ": " + sql);
+			BraviroUser.LoadUsers(db);
+			BraviroUser user = BraviroUser.FindUser("01", false);
+			user.Code = "ANA";
+			user.SetPassword("1234");
+			user.Config = ":ConfigApp:PermCanConfig:";
+			BraviroUser.SaveUsers(db);
+			// Behind the licence checks: what the data layer's licence machinery hands on (the station's machine code and
+			// the database's code) and the station's record as ValidateLicense's success path leaves it.
+			AppHelpers.PrimaryCode = "SFX0A1B2C3D4E5F";
+			AppHelpers.SecondaryCode = catalog;
+			MainForm.SetConfigFlag(catalog);
+			MainForm.ActivateLicense(AppHelpers.PrimaryCode);
+			return db;
+		}
+
+		// The till as the launcher's LANZAR opens it, going on behind OpenDatabaseConnection with the station's connection.
+		internal static SalesScreen Open(DbConnection db, params Action<Form>[] answers)
+		{
+			SalesScreen till;
+			using (Tests.Pos.Dialogs.Answer(answers))
+			{
+				till = new SalesScreen(db);
+				till.Show();
+				Application.DoEvents();
+			}
+			return till;
+		}
+
+		internal static object Call(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+		}
+	}
+}
