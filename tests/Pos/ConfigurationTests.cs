@@ -18,7 +18,7 @@ using TableMapForm = pos::Evsalio.TableMapForm;
 namespace Tests.Pos
 {
 	// Launcher job 7, the configuration (Norletia.MainForm), section by section from the handlers its buttons are wired to.
-	public class ConfigurationTests
+	public class ConfigurationTests : IDisposable
 	{
 		private const string Catalog = "config_tests";
 		private static readonly string ConnectionString = "Data Source=" + TestDatabase.Server + ";Persist Security Info=true;Initial Catalog=" + Catalog + ";User Id=" + TestDatabase.User + ";Password=" + TestDatabase.Password;
@@ -37,6 +37,9 @@ namespace Tests.Pos
 			if (databaseMade) return;
 			using (DbConnection db = Open())
 			{
+				// The tables the till makes for its voided tables and items (its EnsureSchema), which the report reads.
+				pos::Braviro.CancelledFactLog.CreateTable(db);
+				pos::Braviro.CancelledItemsTable.EnsureTable(db);
 				AppHelpers.TryExecute(db, "DELETE FROM SATALIA_USERS");
 				AppHelpers.TryExecute(db, "DELETE FROM SACOMUNES_BRAVIRO");
 				foreach (string sql in new[] {
@@ -49,10 +52,21 @@ namespace Tests.Pos
 					"INSERT INTO SAINSTA (CodInst, Descrip, InsPadre, TipoIns) VALUES (7, 'Acompañantes', 0, 2)",
 					"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('PAPAS', 'Papas Fritas', 1, 7, 2.5, 2.5, 2.5, 'UND')",
 					"INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES ('PAPAS', '01', 40)",
+					"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('HAMB', 'Hamburguesa', 1, 7, 6, 6, 6, 'UND')",
+					"INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES ('HAMB', '01', 20)",
 				})
 					Assert.True(AppHelpers.ExecuteCommand(db, null, sql, false), AppHelpers.LastError + ": " + sql);
 			}
 			databaseMade = true;
+		}
+
+		// The station files a test leaves beside the test host (the editors' Info\Braviro*.info, the report queries) go
+		// with it.
+		public void Dispose()
+		{
+			foreach (string file in new[] { "Adic", "Desc", "Promo", "Pronstas", "Special", "Coman", "SharedComan", "Platos", "Combos" })
+				File.Delete(pos::FenviNia.RecordFileBase.GetFilePath("Braviro" + file));
+			File.Delete(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info", "Braviro.Annual.sql"));
 		}
 
 		private static DbConnection Open()
@@ -345,13 +359,18 @@ namespace Tests.Pos
 			}
 		}
 
-		// g. E-mail settings are saved when the report is sent now; the report itself (ReportService.GenerateReport)
-		// opens its connection through MainForm.OpenConnection, behind the licence check, so nothing is sent here.
+		// g. Sending the report now (OnAnnualClicked) saves the e-mail and report settings; the report
+		// (ReportService.GenerateReport) opens its connection through MainForm.OpenConnection, behind the data layer's
+		// licence machinery and ValidateLicense, so the click sends nothing here. Behind them, with the connection
+		// AppHelpers.OpenConnection opens, the report is generated from the database by the station's report queries
+		// (Info\Braviro.Annual.sql, here a query of the inventory report) and, as OnAnnualClicked goes on, sent: the mail
+		// stand-in writes the message into its outbox.
 		[Fact]
-		public void SavesTheMailSettingsButSendsNoReportUnlicensed()
+		public void SendsTheReportByMail()
 		{
 			string outbox = Path.Combine(Path.GetTempPath(), "outbox-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("MAIL_OUTBOX_DIR", outbox);
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info", "Braviro.Annual.sql"), "[QueryExistenciaMenorAMinimo]\nSELECT CodProd, Descrip FROM SAPROD ORDER BY CodProd\n");
 			using (MainForm form = OpenConfiguration())
 			{
 				Click(form, "roundedControl20");
@@ -362,10 +381,20 @@ namespace Tests.Pos
 				Forms.Field<TextBox>(form, "smtpPortBox").Text = "2525";
 				Forms.Field<TextBox>(form, "mailSubjectBox").Text = "Cierre";
 				Forms.Field<TextBox>(form, "mailToBox").Text = "gerencia@example.com";
+				Forms.Field<CheckBox>(form, "extraGroupCheck").Checked = true;
+				Forms.Field<CheckBox>(form, "extraOptionCheck").Checked = true;
 				Click(form, "roundedControl33");
 				Assert.Equal("caja@example.com", MainForm.ReadConfigValue("MailFrom"));
-				Assert.Equal("gerencia@example.com", MainForm.ReadConfigValue("MailTo"));
-				Assert.False(Directory.Exists(outbox) && Directory.GetFiles(outbox).Length > 0);
+				Assert.Equal("Inventario;ExistenciaMenorAMinimo;", MainForm.ReadConfigValue("doConfig"));
+				Assert.False(Directory.Exists(outbox));
+				using (DbConnection db = Open())
+					AppHelpers.AppShell.GenerateReport(db);
+				Call(form, "SendReportByEmail");
+				string mail = File.ReadAllText(Directory.GetFiles(outbox).Single());
+				Assert.Contains("To: gerencia@example.com", mail);
+				Assert.Contains("Subject: Cierre", mail);
+				Assert.Contains("INVENTARIO", mail);
+				Assert.Contains("Hamburguesa", mail);
 			}
 		}
 
@@ -396,49 +425,202 @@ namespace Tests.Pos
 			}
 		}
 
-		// i. The side-dish editor (OnBordersClicked): a group is added, products picked from the tree and saved; the
-		// editor's file is kept in SACOMUNES_BRAVIRO. The product tree loads through GetConnection, the data layer's
-		// licence check: the first opening is refused, the test loads the tree (LoadTree) behind it, and the next
-		// opening goes on with it (EnsureProductsLoaded does not try again). The station's Info file, which the program
-		// keeps beside the executable (here the test host's), is removed before and after.
+		// i. An editor of the menu and catalogue (ApplyModeLayout) opened from its button in the catalogue section, with
+		// the station's Info file of its entries removed. The product tree loads through GetConnection, the data layer's
+		// licence check: the first opening is refused, the test loads the tree (LoadTree) behind it, and the next opening
+		// goes on with it (EnsureProductsLoaded does not try again).
+		private static MainForm Editor(string button, string file)
+		{
+			File.Delete(pos::FenviNia.RecordFileBase.GetFilePath(file));
+			MainForm form = OpenConfiguration();
+			Click(form, "roundedControl23");
+			Click(form, button);
+			Assert.Equal("No se pudieron cargar los productos", AppHelpers.PendingMessage);
+			using (DbConnection db = Open())
+				form.LoadTree(db);
+			Click(form, "roundedControl23");
+			Click(form, button);
+			return form;
+		}
+
+		// A new entry (or class) named as its user types it.
+		private static void Add(MainForm form, string button, string name)
+		{
+			using (Answer<InputBoxForm> answer = Typing(name))
+			{
+				Click(form, button);
+				Assert.True(answer.Came, AppHelpers.PendingMessage);
+			}
+		}
+
+		private static TreeNode Product(MainForm form, string code)
+		{
+			return Forms.Field<pos::KControls.HighlightTreeView>(form, "currencyTree").Nodes.Find("ITEM::" + code, true).Single();
+		}
+
+		// The product ticked in the tree for the selected entry, and the editor saved (GUARDAR); the station's Info file
+		// is removed, so what the program reads next comes from SACOMUNES_BRAVIRO.
+		private static void TickAndSave(MainForm form, string code, string file)
+		{
+			Product(form, code).Checked = true;
+			Application.DoEvents();
+			Click(form, "roundedControl62");
+			File.Delete(pos::FenviNia.RecordFileBase.GetFilePath(file));
+		}
+
+		// The side-dish editor (OnBordersClicked): a group is added and products picked from the tree are added to it;
+		// saved, the group offers them where the till reads its side dishes (AdicGroupObject).
 		[Fact]
 		public void EditsTheSideDishes()
 		{
-			string file = pos::FenviNia.RecordFileBase.GetFilePath("BraviroAdic");
-			File.Delete(file);
-			try
+			using (MainForm form = Editor("roundedControl49", "BraviroAdic"))
 			{
-				using (MainForm form = OpenConfiguration())
-				{
-					Click(form, "roundedControl23");
-					Click(form, "roundedControl49");
-					Assert.Equal("No se pudieron cargar los productos", AppHelpers.PendingMessage);
-					using (DbConnection db = Open())
-						form.LoadTree(db);
-					Click(form, "roundedControl23");
-					Click(form, "roundedControl49");
-					using (Answer<InputBoxForm> answer = Typing("Guarniciones"))
-					{
-						Click(form, "addNewButton");
-						Assert.True(answer.Came, AppHelpers.PendingMessage);
-					}
-					Assert.Equal("Guarniciones", Forms.Field<ListBox>(form, "currencyList").SelectedItem);
-					var tree = Forms.Field<pos::KControls.HighlightTreeView>(form, "currencyTree");
-					tree.selectedNodes.Add(tree.Nodes.Find("ITEM::PAPAS", true).Single());
-					Click(form, "roundedControl65");
-					Assert.Equal(new object[] { "Papas Fritas" }, Forms.Field<ListBox>(form, "additionItemsList").Items.Cast<object>().ToArray());
-					Click(form, "roundedControl62");
-					using (DbConnection db = Open())
-					{
-						string text = (string)AppHelpers.GetFirstRow(db, "SELECT FileText FROM SACOMUNES_BRAVIRO WHERE FileName = 'BraviroAdic'")["FileText"];
-						Assert.Contains("Guarniciones", text);
-						Assert.Contains("ITEM::PAPAS", text);
-					}
-				}
+				Add(form, "addNewButton", "Guarniciones");
+				Assert.Equal("Guarniciones", Forms.Field<ListBox>(form, "currencyList").SelectedItem);
+				Forms.Field<ComboBox>(form, "sideDishTypeCombo").SelectedItem = "Contorno";
+				Forms.Field<pos::KControls.HighlightTreeView>(form, "currencyTree").selectedNodes.Add(Product(form, "PAPAS"));
+				Click(form, "roundedControl65");
+				Assert.Equal(new object[] { "Papas Fritas" }, Forms.Field<ListBox>(form, "additionItemsList").Items.Cast<object>().ToArray());
+				TickAndSave(form, "HAMB", "BraviroAdic");
+				var groups = new pos::Braviro.AdicGroupObject();
+				Assert.Equal(new[] { "ADD::Guarniciones" }, groups.GetAddItemKeys("HAMB", "Contorno"));
+				Assert.Equal("Papas Fritas", groups.Find("ADICITEMOBJ", "VALUE", "ITEM::PAPAS", "Guarniciones").Single().Value);
 			}
-			finally
+		}
+
+		// The discounts editor (OnPromoSettingsClicked): a preset fills percent, quantity and promotion; with no end date,
+		// the whole day and every weekday, the discount applies to the ticked product where the till looks it up.
+		[Fact]
+		public void EditsTheDiscounts()
+		{
+			using (MainForm form = Editor("roundedControl44", "BraviroDesc"))
 			{
-				File.Delete(file);
+				Click(form, "roundedControl56");
+				Forms.Field<TextBoxBase>(form, "discountHourEndBox").Text = "2359";
+				Forms.Field<ComboBox>(form, "currencySelector").SelectedIndex = 1;
+				Add(form, "addNewButton", "Almuerzo");
+				CheckedListBox days = Forms.Field<CheckedListBox>(form, "discountWeekDaysList");
+				for (int day = 0; day < 7; day++) days.SetItemChecked(day, true);
+				TickAndSave(form, "PAPAS", "BraviroDesc");
+				var discount = new pos::Braviro.DiscountObject().FindDiscount("PAPAS", 1);
+				Assert.Equal(50m, discount.Percent);
+				Assert.Equal(1, discount.Quantity);
+				Assert.Null(new pos::Braviro.DiscountObject().FindDiscount("HAMB", 1));
+			}
+		}
+
+		// The promotions editor (OnPromosClicked): the promotion's price typed over the products ticked sets its percent,
+		// and the till finds the promotion with its products and percent, active today.
+		[Fact]
+		public void EditsThePromotions()
+		{
+			using (MainForm form = Editor("roundedControl42", "BraviroPromo"))
+			{
+				Forms.Field<TextBoxBase>(form, "promoHourEndBox").Text = "2359";
+				Add(form, "addNewButton", "Combo_Papas");
+				CheckedListBox days = Forms.Field<CheckedListBox>(form, "promoWeekDaysList");
+				for (int day = 0; day < 7; day++) days.SetItemChecked(day, true);
+				Product(form, "PAPAS").Checked = true;
+				Assert.Equal("2.50", Forms.Field<TextBox>(form, "fullPriceBox").Text);
+				Forms.Field<TextBox>(form, "discountedPriceBox").Text = "2.25";
+				TickAndSave(form, "HAMB", "BraviroPromo");
+				var promos = new pos::Braviro.PromoObject();
+				Assert.Equal(new[] { "Combo_Papas" }, promos.GetValidItems(null));
+				Assert.Equal(new[] { "ITEM::PAPAS", "ITEM::HAMB" }, promos.GetItemCodes("Combo_Papas"));
+				Assert.Equal(10m, decimal.Parse(promos.FindOrAdd("PERCENT", "Combo_Papas").Value));
+				Assert.True(promos.IsDiscountActive("Combo_Papas"));
+			}
+		}
+
+		// The quantity-price editor (OnPromoListClicked): a quantity at a price is added to a list and the till finds
+		// the list of a product ticked for it.
+		[Fact]
+		public void EditsTheQuantityPrices()
+		{
+			using (MainForm form = Editor("roundedControl43", "BraviroPronstas"))
+			{
+				Add(form, "addNewButton", "Docena");
+				Forms.Field<TextBox>(form, "quantityBox").Text = "12";
+				Forms.Field<TextBox>(form, "amountBox").Text = "24.00";
+				Click(form, "addEntryButton");
+				Assert.Equal(1, Forms.Field<ListBox>(form, "denominationList").Items.Count);
+				TickAndSave(form, "PAPAS", "BraviroPronstas");
+				var price = new pos::Braviro.PronstaObject().FindPronstaItems("PAPAS", 0).Single();
+				Assert.Equal("Docena", price.Description);
+				Assert.Equal(12, price.Quantity);
+				Assert.Equal(24m, price.Price);
+			}
+		}
+
+		// The options editor (OnDiscountSettingsClicked) starts with the employee-discount option; a product ticked
+		// for it is one the till discounts to employees (SpecialObject.IsEmployee).
+		[Fact]
+		public void EditsTheOptions()
+		{
+			using (MainForm form = Editor("roundedControl45", "BraviroSpecial"))
+			{
+				Assert.Equal("Desc-Empleado", Forms.Field<ListBox>(form, "currencyList").SelectedItem);
+				TickAndSave(form, "HAMB", "BraviroSpecial");
+				Assert.True(new pos::Braviro.SpecialObject().IsEmployee("HAMB"));
+				Assert.False(new pos::Braviro.SpecialObject().IsEmployee("PAPAS"));
+			}
+		}
+
+		// The kitchen-printer editor (OnCommandsClicked): a new group is a web-order printer, kept in the shared file and
+		// in the Printer rows; the till's kitchen tickets route the ticked product to it, in the copies set.
+		[Fact]
+		public void EditsTheKitchenPrinterRouting()
+		{
+			using (MainForm form = Editor("roundedControl46", "BraviroSharedComan"))
+			{
+				Add(form, "roundedControl64", "Cocina Web");
+				Assert.Equal("Cocina_Web", Forms.Field<ListBox>(form, "currencyList").SelectedItem);
+				Forms.Field<CheckBox>(form, "webOrdersCheckBox").Checked = true;
+				Forms.Field<TextBox>(form, "copiesBox").Text = "2";
+				TickAndSave(form, "PAPAS", "BraviroSharedComan");
+				File.Delete(pos::FenviNia.RecordFileBase.GetFilePath("BraviroComan"));
+				var routing = new pos::Braviro.CatalogLoader();
+				Assert.Equal(new[] { "Cocina_Web" }, routing.GetPrinterTargets(new System.Collections.Generic.List<pos::Cynero.PrinterEntry>(), "PAPAS").Select(target => target.Text));
+				Assert.Empty(routing.GetPrinterTargets(new System.Collections.Generic.List<pos::Cynero.PrinterEntry>(), "HAMB"));
+				Assert.Equal(2, routing.GetCopies("Cocina_Web"));
+				using (DbConnection db = Open())
+					Assert.Equal("Cocina_Web", AppHelpers.GetFirstRow(db, "SELECT Value FROM SACONFIG_TALIAWEB WHERE Tipo = 'Printer'")["Value"]);
+			}
+		}
+
+		// The dishes editor (OnCommandLayoutClicked): a kind of dish with its products; the till's order finds the
+		// product is a dish (PlatoObject.HasPlatoItem).
+		[Fact]
+		public void EditsTheDishes()
+		{
+			using (MainForm form = Editor("roundedControl48", "BraviroPlatos"))
+			{
+				Add(form, "addNewButton", "Fuertes");
+				TickAndSave(form, "HAMB", "BraviroPlatos");
+				Assert.True(new pos::Braviro.PlatoObject().HasPlatoItem("HAMB"));
+				Assert.False(new pos::Braviro.PlatoObject().HasPlatoItem("PAPAS"));
+			}
+		}
+
+		// The combo editors: a combo's groups of choices (OnBorderOptionsClicked: a class, a group in it, its products)
+		// and the products sold as the combo (OnCommandSettingsClicked, on the same class); the till finds the combo of
+		// the product sold and the choices of its group.
+		[Fact]
+		public void EditsTheCombos()
+		{
+			using (MainForm form = Editor("roundedControl50", "BraviroCombos"))
+			{
+				Add(form, "addClassButton", "Menu");
+				Add(form, "addNewButton", "Acompanante");
+				Assert.Equal("Menu**,**Acompanante", Forms.Field<ListBox>(form, "currencyList").SelectedItem);
+				TickAndSave(form, "PAPAS", "BraviroCombos");
+				Click(form, "roundedControl23");
+				Click(form, "roundedControl47");
+				Assert.Equal("Menu", Forms.Field<ListBox>(form, "classList").SelectedItem);
+				Assert.Equal("Menu**,**Acompanante", Forms.Field<ListBox>(form, "currencyList").SelectedItem);
+				TickAndSave(form, "HAMB", "BraviroCombos");
+				Assert.Equal(new[] { "COMBO::Menu**,**Acompanante" }, new pos::Braviro.ComboMembers().ListComboKeys("HAMB", "Combo"));
+				Assert.Equal(new[] { "ITEM::PAPAS" }, new pos::Braviro.ComboDetails().GetItemCodes("Menu**,**Acompanante"));
 			}
 		}
 

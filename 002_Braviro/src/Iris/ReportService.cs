@@ -859,6 +859,11 @@ namespace Iris
                 return;
             }
 
+            GenerateReport(connection);
+        }
+
+        internal void GenerateReport(System.Data.Common.DbConnection connection)
+        {
             if (!ValidateMailSettings()) {
                 connection.Close();
                 ReportBody = null;
