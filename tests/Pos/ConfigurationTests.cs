@@ -362,15 +362,15 @@ namespace Tests.Pos
 		// g. Sending the report now (OnAnnualClicked) saves the e-mail and report settings; the report
 		// (ReportService.GenerateReport) opens its connection through MainForm.OpenConnection, behind the data layer's
 		// licence machinery and ValidateLicense, so the click sends nothing here. Behind them, with the connection
-		// AppHelpers.OpenConnection opens, the report is generated from the database by the station's report queries
-		// (Info\Braviro.Annual.sql, here a query of the inventory report) and, as OnAnnualClicked goes on, sent: the mail
-		// stand-in writes the message into its outbox.
+		// AppHelpers.OpenConnection opens, the report is generated from the database by the report queries the program
+		// ships beside it (Info\Braviro.Annual.sql; here the inventory's products out of stock) and, as OnAnnualClicked
+		// goes on, sent: the mail stand-in writes the message into its outbox.
 		[Fact]
 		public void SendsTheReportByMail()
 		{
 			string outbox = Path.Combine(Path.GetTempPath(), "outbox-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("MAIL_OUTBOX_DIR", outbox);
-			File.WriteAllText(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info", "Braviro.Annual.sql"), "[QueryExistenciaMenorAMinimo]\nSELECT CodProd, Descrip FROM SAPROD ORDER BY CodProd\n");
+			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "Info", "Braviro.Annual.sql"), Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info", "Braviro.Annual.sql"), true);
 			using (MainForm form = OpenConfiguration())
 			{
 				Click(form, "roundedControl20");
@@ -388,13 +388,17 @@ namespace Tests.Pos
 				Assert.Equal("Inventario;ExistenciaMenorAMinimo;", MainForm.ReadConfigValue("doConfig"));
 				Assert.False(Directory.Exists(outbox));
 				using (DbConnection db = Open())
+				{
+					AppHelpers.ExecuteCommand(db, null, "UPDATE SAEXIS SET Existen = 0 WHERE CodProd = 'HAMB'", false);
 					AppHelpers.AppShell.GenerateReport(db);
+				}
 				Call(form, "SendReportByEmail");
 				string mail = File.ReadAllText(Directory.GetFiles(outbox).Single());
 				Assert.Contains("To: gerencia@example.com", mail);
 				Assert.Contains("Subject: Cierre", mail);
 				Assert.Contains("INVENTARIO", mail);
 				Assert.Contains("Hamburguesa", mail);
+				Assert.DoesNotContain("Papas Fritas", mail);
 			}
 		}
 
