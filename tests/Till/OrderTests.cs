@@ -1,7 +1,12 @@
 extern alias pos;
+using System;
+using System.Data;
 using System.Data.Common;
+using System.IO;
+using System.Windows.Forms;
 using Xunit;
 using AppHelpers = pos::FenviNia.AppHelpers;
+using Dialogs = Tests.Pos.Dialogs;
 using SalesScreen = pos::Braviro.SalesScreen;
 
 namespace Tests.Till
@@ -9,13 +14,43 @@ namespace Tests.Till
 	// The till's order and payment jobs (8-13, notes/jobs.md) from its own buttons and keys.
 	public class OrderTests
 	{
-		[Fact]
-		public void AFastFoodTillOpensOnItsOrderButtons()
+		// A standard (retail) till: the cashier signs in (Ana, PIN 1234) and opens her shift with a float of 50.
+		private static SalesScreen Standard(DbConnection db)
 		{
-			using (DbConnection db = Till.Station("till_fastfood", Till.FastFood))
-			using (SalesScreen till = Till.Open(db))
+			return Till.Open(db, Dialogs.Login("ANA", "1234"), Dialogs.Yes, Dialogs.Text("50"));
+		}
+
+		private static string Journal()
+		{
+			return File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "TFHKA-PA.txt"));
+		}
+
+		// Jobs 8, 9 and 13: a standard sale of a soup (5.00 plus 7% tax) and fries (2.50) from the category and product
+		// buttons, paid with 20 in cash on the keypad: the fiscal invoice prints, the summary shows the change of 12.15
+		// and the invoice is in the host database.
+		[Fact]
+		public void AStandardSaleIsPaidInCashAndPrintedOnTheFiscalPrinter()
+		{
+			using (DbConnection db = Till.Station("till_standard", Till.Standard))
+			using (SalesScreen till = Standard(db))
 			{
-				Assert.True(till.Visible, AppHelpers.PendingMessage);
+				Assert.Equal(50m, (decimal)AppHelpers.GetFirstRow(db, "SELECT TotFondo FROM SACIERRESDECAJA_BRAVIRO WHERE State = 'OPEN'")[0]);
+				Till.Press(till, "FOLDER::1");
+				Till.Press(till, "PROD::SOPA");
+				Till.Press(till, "PROD::PAPAS");
+				Assert.Equal(new[] { "SOPA\nSopa [UND] | 1 | 5.00 | 0 | 5.00", "PAPAS\nPapas Fritas [UND] | 1 | 2.50 | 0 | 2.50" }, Till.Lines(till));
+				Till.Call(till, "OnPayClick", null, null);
+				Till.Press(till, "Payment0");
+				Till.Press(till, "NumericBase2");
+				Till.Press(till, "NumericBase0");
+				string change = null;
+				Till.Press(till, "NumericBaseDollar", summary => { change = summary.Controls["txtChange"].Text; summary.Close(); });
+				Assert.Equal("12.15", change);
+				Assert.Contains("ITEM !000000050000001000SOPA Sopa [UND]", Journal());
+				Assert.Contains("PAYMENT 201000000002000", Journal());
+				Assert.Contains("CLOSE INVOICE #1", Journal());
+				Assert.Equal(7.85m, (decimal)Till.Row("SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'A'")[0]);
+				Assert.Empty(Till.Lines(till));
 			}
 		}
 	}

@@ -2,12 +2,15 @@ extern alias pos;
 using System;
 using System.Data.Common;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using pos::Norletia;
 using Xunit;
 using AppHelpers = pos::FenviNia.AppHelpers;
 using BraviroUser = pos::FenviNia.BraviroUser;
+using InvoicePrinter = pos::Documents.InvoicePrinter;
+using ProductTile = pos::Braviro.ProductTile;
 using SalesScreen = pos::Braviro.SalesScreen;
 
 namespace Tests.Till
@@ -75,6 +78,41 @@ namespace Tests.Till
 				Application.DoEvents();
 			}
 			return till;
+		}
+
+		// A press on one of the till's buttons (its key, as the till registers it), with the answers to the dialogs it opens.
+		internal static void Press(SalesScreen till, string key, params Action<Form>[] answers)
+		{
+			ProductTile tile = (ProductTile)Call(till, "FindButton", key);
+			Assert.True(tile != null, key);
+			using (Tests.Pos.Dialogs.Answer(answers))
+			{
+				tile.RaiseClick();
+				Application.DoEvents();
+			}
+			Settle();
+		}
+
+		// Waits for the invoice printer's thread to end (it writes the document's queued SQL, then lets messages show
+		// again): messages stay deferred, as the tests read them.
+		internal static void Settle()
+		{
+			for (DateTime end = DateTime.Now.AddSeconds(30); InvoicePrinter.isPrinting && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+				Application.DoEvents();
+			AppHelpers.DeferMessages = true;
+		}
+
+		// The till's order lines as its grid shows them: description, quantity, price, discount, amount.
+		internal static string[] Lines(SalesScreen till)
+		{
+			return Forms.Field<DataGridView>(till, "ItemsGrid").Rows.Cast<DataGridViewRow>().Select(row => string.Join(" | ", row.Cells.Cast<DataGridViewCell>().Skip(1).Take(5).Select(cell => Convert.ToString(cell.Value)))).ToArray();
+		}
+
+		// A row of the station's database, read on a connection of its own (the till closes and reopens its own).
+		internal static System.Data.DataRow Row(string sql)
+		{
+			using (DbConnection db = AppHelpers.GetSqlConnection())
+				return AppHelpers.GetFirstRow(db, sql);
 		}
 
 		internal static object Call(object target, string method, params object[] args)
