@@ -53,5 +53,63 @@ namespace Tests.Till
 				Assert.Empty(Till.Lines(till));
 			}
 		}
+	
+
+		private static void Select(SalesScreen till, int row)
+		{
+			DataGridView grid = Forms.Field<DataGridView>(till, "ItemsGrid");
+			grid.ClearSelection();
+			grid.Rows[row].Selected = true;
+			Till.Call(till, "OnRowSelectionChanged", grid, EventArgs.Empty);
+			Application.DoEvents();
+		}
+
+		private static void Click(SalesScreen till, string button, params Action<Form>[] answers)
+		{
+			using (Dialogs.Answer(answers))
+				Forms.Field<Button>(till, button).PerformClick();
+			Till.Settle();
+		}
+
+		// Job 10: the selected line's quantity typed on the keypad; a line removed; the second price tier; a partial
+		// discount above the allowed 25% refused, then one of 1.00; a price typed with its tax.
+		[Fact]
+		public void LinesAreEdited()
+		{
+			using (DbConnection db = Till.Station("till_lines", Till.Standard))
+			using (SalesScreen till = Standard(db))
+			{
+				Till.Press(till, "FOLDER::1");
+				Till.Press(till, "PROD::SOPA");
+				Till.Press(till, "PROD::PAPAS");
+				Select(till, 0);
+				Click(till, "CancelButton");
+				Till.Press(till, "NumericBase3");
+				Till.Press(till, "NumericBaseDollar");
+				Assert.Equal("SOPA\nSopa [UND] | 3 | 5.00 | 0 | 15.00", Till.Lines(till)[0]);
+				Select(till, 1);
+				Click(till, "removeItemButton");
+				Assert.Single(Till.Lines(till));
+				Select(till, 0);
+				Click(till, "DeleteButton");
+				Till.Press(till, "ChangePrice2");
+				Assert.Equal("SOPA\nSopa [UND] | 3 | 4.50 | 0 | 13.50", Till.Lines(till)[0]);
+				foreach (string discount in new[] { "9", "1" })
+				{
+					Select(till, 0);
+					Click(till, "EditButton");
+					Till.Press(till, "NumericBase" + discount);
+					Till.Press(till, "NumericBaseDollar");
+				}
+				Assert.Equal("Descuento no puede ser mayor de 25 % o  1.13", AppHelpers.PendingMessage);
+				Assert.Equal("SOPA\nSopa [UND] | 3 | 4.50 | 22.22 | 10.50", Till.Lines(till)[0]);
+				Select(till, 0);
+				Click(till, "TaxPanel");
+				Till.Press(till, "NumericBase6");
+				Till.Press(till, "NumericBaseDollar");
+				Assert.Equal("SOPA\nSopa [UND] | 3 | 5.61 | 0 | 16.83", Till.Lines(till)[0]);
+				Assert.Equal("18.01", Forms.Field<Control>(till, "TotalBox").Text);
+			}
+		}
 	}
 }

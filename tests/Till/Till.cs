@@ -45,7 +45,7 @@ namespace Tests.Till
 				"INSERT INTO SACLIE (FechaUV, CodClie, Descrip, ID3, Activo, TipoCli) VALUES (GETDATE(), 'CONTADO', 'Contado', '000', 1, 0)",
 				"INSERT INTO SATAXES (CodTaxs, Descrip, MtoTax, TipoIVA) VALUES ('ITBMS', 'ITBMS', 7, 1)",
 				"INSERT INTO SAINSTA (CodInst, Descrip, InsPadre, TipoIns) VALUES (1, 'Platos', 0, 0)",
-				"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('SOPA', 'Sopa', 1, 1, 5, 5, 5, 'UND')",
+				"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('SOPA', 'Sopa', 1, 1, 5, 4.5, 5, 'UND')",
 				"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('PAPAS', 'Papas Fritas', 1, 1, 2.5, 2.5, 2.5, 'UND')",
 				"INSERT INTO SATAXPRD (CodProd, CodTaxs, Monto) VALUES ('SOPA', 'ITBMS', 7)",
 				"INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES ('SOPA', '01', 40)",
