@@ -55,6 +55,34 @@ namespace Tests.Till
 		}
 	
 
+		// Typed into the till's code box and entered (the scanner's Enter).
+		private static void Enter(SalesScreen till, string text)
+		{
+			Forms.Field<pos::Braviro.LabelTextControl>(till, "InputBox2").ValueText = text;
+			Click(till, "hiddenScanButton");
+		}
+
+		// Jobs 8 and 9 on a fast-food till: order 1 opened by its number, a dish scanned by its code and a weighed one
+		// from a scale label (code at 3 for 5, weight at 8 for 5 with 3 decimals, the launcher's label patterns).
+		[Fact]
+		public void AFastFoodOrderIsOpenedByNumberAndItsDishesScanned()
+		{
+			using (DbConnection db = Till.Station("till_fastfood", Till.FastFood))
+			using (SalesScreen till = Till.Open(db))
+			{
+				foreach (string[] setting in new[] { new[] { "valBalanProdInit", "3" }, new[] { "valBalanProdLen", "5" }, new[] { "valBalanMedInit", "8" }, new[] { "valBalanMedLen", "5" }, new[] { "valBalanMedDec", "3" } })
+					pos::Norletia.MainForm.WriteConfigPair(setting[0], setting[1]);
+				Enter(till, "1");
+				Assert.Equal(1, Forms.Field<int>(Forms.Field<object>(till, "CurrentSale"), "TableId"));
+				Enter(till, "SOPA");
+				Enter(till, "20PAPAS015000");
+				Enter(till, "NADA");
+				Assert.Equal(new[] { "SOPA\nSopa [UND] | 1 | 5.00 | 0 | 5.00", "PAPAS\nPapas Fritas [UND] | 1.5 | 2.50 | 0 | 3.75" }, Till.Lines(till));
+				Assert.Equal("El código NADA no fue encontrado", AppHelpers.PendingMessage);
+				Assert.Equal("9.10", Forms.Field<Control>(till, "TotalBox").Text);
+			}
+		}
+
 		private static void Select(SalesScreen till, int row)
 		{
 			DataGridView grid = Forms.Field<DataGridView>(till, "ItemsGrid");
