@@ -55,6 +55,27 @@ namespace Tests.Till
 		}
 	
 
+		// Job 13, a split payment: 3.00 on the Visa card (the card buttons come from the host's cards), the rest in cash
+		// with 5.00: both payments reach the fiscal printer and the summary shows the change.
+		[Fact]
+		public void ASaleIsPaidPartlyByCardAndTheRestInCash()
+		{
+			using (DbConnection db = Till.Station("till_card", Till.Standard))
+			using (SalesScreen till = Standard(db))
+			{
+				Till.Press(till, "FOLDER::1");
+				Till.Press(till, "PROD::SOPA");
+				Till.Call(till, "OnPayClick", null, null);
+				foreach (string key in new[] { "Payment1", "CARD::VISA", "NumericBase3", "NumericBaseDollar", "Payment0", "NumericBase5" })
+					Till.Press(till, key);
+				string change = null;
+				Till.Press(till, "NumericBaseDollar", summary => { change = summary.Controls["txtChange"].Text; summary.Close(); });
+				Assert.Equal("2.65", change);
+				Assert.Contains("PAYMENT 201000000000500", Journal());
+				Assert.Contains("PAYMENT 205000000000300", Journal());
+			}
+		}
+
 		// Typed into the till's code box and entered (the scanner's Enter).
 		private static void Enter(SalesScreen till, string text)
 		{

@@ -43,6 +43,7 @@ namespace Tests.Till
 				"INSERT INTO SAESTA (CodEsta, Descrip) VALUES ('CAJA1', 'Caja')",
 				"INSERT INTO SADEPO (CodUbic, Descrip) VALUES ('01', 'Principal')",
 				"INSERT INTO SACLIE (FechaUV, CodClie, Descrip, ID3, Activo, TipoCli) VALUES (GETDATE(), 'CONTADO', 'Contado', '000', 1, 0)",
+				"INSERT INTO SATARJ (CodTarj, Descrip, Activo) VALUES ('VISA', 'Visa', 1)",
 				"INSERT INTO SATAXES (CodTaxs, Descrip, MtoTax, TipoIVA) VALUES ('ITBMS', 'ITBMS', 7, 1)",
 				"INSERT INTO SAINSTA (CodInst, Descrip, InsPadre, TipoIns) VALUES (1, 'Platos', 0, 0)",
 				"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('SOPA', 'Sopa', 1, 1, 5, 4.5, 5, 'UND')",
