@@ -369,8 +369,8 @@ namespace Tests.Pos
 			}
 		}
 
-		// h. The number of tables is stored and the table-map editor opens in edit mode with it. (Placing tables in
-		// the editor needs the product's table pictures, Images\UG_REST_*.PNG, which are not had.)
+		// h. The number of tables is stored and the table-map editor opens in edit mode with it (its work: job 31,
+		// Tests.Till.TableMapTests).
 		[Fact]
 		public void OpensTheTableMapEditorWithTheNumberOfTables()
 		{

@@ -1783,6 +1783,7 @@ namespace Evsalio
         internal TableMapForm(ReferenceData k, WaiterOrderCatalog _comanInfo, bool _my)
         {
             InitializeComponent();
+            FenviNia.ImageCache.LoadImages();
 
             #region Resize
             Width = Screen.PrimaryScreen.Bounds.Width;
@@ -1810,6 +1811,7 @@ namespace Evsalio
             TableButton.OpenTables.Clear();
 
             TableList.Clear();
+            Array.Clear(TableSlots, 0, TableSlots.Length);
             maxTables = 0;
             int.TryParse(MainForm.ReadConfigValue("maxMesas"), out maxTables);
 

@@ -36,7 +36,7 @@ namespace FenviNia
             foreach (String file in files)
             {
                 // The key is the bare file name, e.g. "Images\Logo.PNG" becomes "Logo".
-                Images.Add(file.Replace("Images\\", "").Replace(".PNG", ""), System.Drawing.Image.FromFile(file));
+                Images.Add(Path.GetFileNameWithoutExtension(file), System.Drawing.Image.FromFile(file));
             }
         }
         internal static Dictionary<string, System.Drawing.Image> Images = new Dictionary<string, System.Drawing.Image>();

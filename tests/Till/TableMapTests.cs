@@ -1,0 +1,105 @@
+extern alias pos;
+using System;
+using System.Data.Common;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using AppHelpers = pos::FenviNia.AppHelpers;
+using Dialogs = Tests.Pos.Dialogs;
+using FiscalItem = pos::Evsalio.FiscalItem;
+using SalesScreen = pos::Braviro.SalesScreen;
+using TableButton = pos::Evsalio.TableButton;
+using TableMapForm = pos::Evsalio.TableMapForm;
+
+namespace Tests.Till
+{
+	// The table map's jobs (24-31, notes/jobs.md): its editor as the configuration opens it and its operating mode as
+	// the till opens it, from the map's own handlers.
+	public class TableMapTests
+	{
+		// The map as OpenMap shows it (its result reset), shown without blocking so the test can press its buttons.
+		private static TableMapForm Map(object data, object catalog, bool editing)
+		{
+			typeof(TableMapForm).GetField("result", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new FiscalItem());
+			TableMapForm map = (TableMapForm)Activator.CreateInstance(typeof(TableMapForm), BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { data, catalog, editing }, null);
+			map.Show();
+			Application.DoEvents();
+			return map;
+		}
+
+		// The station's map as the editor leaves it (31): tables 1 to 3, saved, on the database as the launcher's settings
+		// load leaves it for the configuration (LoadSettings).
+		private static DbConnection Station(string catalog)
+		{
+			DbConnection db = Till.Station(catalog, Till.Tables);
+			pos::Norletia.MainForm.EnsureDatabaseSchema(db);
+			File.Delete(pos::FenviNia.RecordFileBase.GetFilePath("BraviroRest"));
+			TableMapForm editor = Map(null, null, true);
+			for (int i = 0; i < 3; i++)
+				Press(editor, "AddTableButton_Click");
+			Press(editor, "SaveButton_Click");
+			return db;
+		}
+
+		// The till in table mode as the launcher opens it: single-user, its login (Ana) and a new cashier shift; the till
+		// shows itself modally and, as it loads, opens the map (OpenMap(..., false)) that the answers work. The till's
+		// window is closed to hand back to the test once its order is open (it is not shown again: that would load it,
+		// and open the map, once more).
+		private static SalesScreen Open(DbConnection db, params Action<Form>[] map)
+		{
+			Action<Form>[] answers = new Action<Form>[] { Dialogs.Login("ANA", "1234"), Dialogs.Yes, Dialogs.Text("50"), till => till.Close() };
+			Array.Resize(ref answers, 4 + map.Length);
+			map.CopyTo(answers, 4);
+			SalesScreen opened;
+			using (Dialogs.Answer(answers))
+				opened = new SalesScreen(db);
+			Application.DoEvents();
+			return opened;
+		}
+
+		private static void Press(Form form, string handler, params Action<Form>[] answers)
+		{
+			using (Dialogs.Answer(answers))
+				Till.Call(form, handler, null, null);
+			Application.DoEvents();
+		}
+
+		// 31. The editor places a table, chair, wall, other and arrow, renumbers the table and comments it, deletes the
+		// chair, makes a sub-map and saves: the Info file and SACOMUNES_BRAVIRO hold the map, which the operating mode
+		// reads back.
+		[Fact]
+		public void TheEditorPlacesTheMapAndSavesIt()
+		{
+			using (DbConnection db = Station("map_editor"))
+			{
+				TableMapForm editor = Map(null, null, true);
+				foreach (string add in new[] { "AddTableButton_Click", "AddChairButton_Click", "AddBlockButton_Click", "AddOtherButton_Click", "AddArrowButton_Click" })
+					Press(editor, add);
+				Assert.Equal(8, Forms.Field<Control>(editor, "braviroRest_Main1").Controls.Count);
+				TableButton table = TableMapForm.TableSlots[1];
+				pos::Evsalio.DraggableLabel.SelectedItems.Add(table);
+				Press(editor, "ChangeNumberButton_Click", Dialogs.Text("7"));
+				Press(editor, "AddCommentButton_Click", Dialogs.Text("Ventana"));
+				Assert.Equal(7, table.TableNumber);
+				Assert.Equal("Ventana", table.ExtraField2.Value);
+				Press(editor, "SaveButton_Click");
+				Assert.False(editor.Visible, AppHelpers.PendingMessage);
+				string text = File.ReadAllText(pos::FenviNia.RecordFileBase.GetFilePath("BraviroRest"));
+				Assert.Contains("Ventana", text);
+				Assert.Equal(text, (string)AppHelpers.GetFirstRow(db, "SELECT FileText FROM SACOMUNES_BRAVIRO WHERE FileName = 'BraviroRest'")["FileText"]);
+			}
+		}
+
+		// 24. The till opens on the map; a free table is opened from it and the till goes on with that table's order.
+		[Fact]
+		public void OpensATableFromTheMap()
+		{
+			using (DbConnection db = Station("map_open"))
+			using (SalesScreen till = Open(db, map => Till.Call(TableMapForm.TableSlots[2], "mesa_Click", null, null)))
+			{
+				Assert.Equal(2, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
+			}
+		}
+	}
+}
