@@ -58,6 +58,18 @@ namespace Tests.Till
 			return opened;
 		}
 
+		// The till takes the open table's diners (two) and a dish (its search box) and sends the order to the kitchen
+		// (COMANDAR, OnPayClick); the map comes back and the answers work it.
+		private static void Order(SalesScreen till, string product, params Action<Form>[] map)
+		{
+			Till.Call(till, "PressButtonByName", "SEAT::2");
+			Forms.Field<pos::Braviro.LabelTextControl>(till, "InputBox2").ValueText = product;
+			Till.Call(till, "OnSearchEnter", null, null);
+			using (Dialogs.Answer(map))
+				Till.Call(till, "OnPayClick", null, null);
+			Application.DoEvents();
+		}
+
 		private static void Press(Form form, string handler, params Action<Form>[] answers)
 		{
 			using (Dialogs.Answer(answers))
@@ -99,6 +111,29 @@ namespace Tests.Till
 			using (SalesScreen till = Open(db, map => Till.Call(TableMapForm.TableSlots[2], "mesa_Click", null, null)))
 			{
 				Assert.Equal(2, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
+			}
+		}
+
+		// 27. A table with an order sent to the kitchen is voided from the map: the cancelled ticket is logged
+		// (CancelledFactLog) and the order's rows are deleted.
+		[Fact]
+		public void VoidsATable()
+		{
+			using (DbConnection db = Station("map_void"))
+			using (SalesScreen till = Open(db, map => Till.Call(TableMapForm.TableSlots[1], "mesa_Click", null, null)))
+			{
+				string states = "";
+				Order(till, "SOPA", map =>
+				{
+					states = TableMapForm.TableSlots[1].OrderState;
+					Till.Call(map, "VoidTableButton_Click", null, null);
+					Till.Call(TableMapForm.TableSlots[1], "mesa_Click", null, null);
+					states += " " + TableMapForm.TableSlots[1].OrderState;
+					map.Close();
+				});
+				Assert.Equal("ORD_OPENABLE ORD_RECYCLE", states);
+				Assert.Equal(1, (int)AppHelpers.GetFirstRow(db, "SELECT COUNT(*) AS n FROM SACANCELLEDFACTS_BRAVIRO WHERE Mesa = 1")["n"]);
+				Assert.Null(AppHelpers.GetFirstRow(db, "SELECT NumeroD FROM SAFACT WHERE TipoFac = 'E'"));
 			}
 		}
 	}
