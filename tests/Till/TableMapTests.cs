@@ -70,6 +70,27 @@ namespace Tests.Till
 			Application.DoEvents();
 		}
 
+		// A table of the map as its click opens or picks it (HandleTableClick).
+		private static void Click(int table)
+		{
+			Till.Call(TableMapForm.TableSlots[table], "mesa_Click", null, null);
+		}
+
+		// Works the map from inside its answer: the dialogs a handler opens there are answered by a second timer (the
+		// first is busy answering the map), which passes over the windows already open (the map, the till).
+		private static void Within(Action work, params Action<Form>[] answers)
+		{
+			int open = 0;
+			foreach (Form form in Application.OpenForms)
+				if (form.Modal && form.Visible) open++;
+			Action<Form>[] all = new Action<Form>[answers.Length + open];
+			for (int i = 0; i < open; i++)
+				all[i] = form => { };
+			answers.CopyTo(all, open);
+			using (Dialogs.Answer(all))
+				work();
+		}
+
 		private static void Press(Form form, string handler, params Action<Form>[] answers)
 		{
 			using (Dialogs.Answer(answers))
@@ -134,6 +155,97 @@ namespace Tests.Till
 				Assert.Equal("ORD_OPENABLE ORD_RECYCLE", states);
 				Assert.Equal(1, (int)AppHelpers.GetFirstRow(db, "SELECT COUNT(*) AS n FROM SACANCELLEDFACTS_BRAVIRO WHERE Mesa = 1")["n"]);
 				Assert.Null(AppHelpers.GetFirstRow(db, "SELECT NumeroD FROM SAFACT WHERE TipoFac = 'E'"));
+			}
+		}
+
+		// 25. Two tables with orders: one is joined to the other, whose order is then swapped onto a free table, and an
+		// item is moved from it back to the joined table's order.
+		[Fact]
+		public void JoinsSwapsAndMovesItemsBetweenTables()
+		{
+			using (DbConnection db = Station("map_join"))
+			using (SalesScreen till = Open(db, map => Click(1)))
+			{
+				string states = "";
+				Order(till, "SOPA", map => Click(2));
+				Order(till, "PAPAS", map =>
+				{
+					Till.Call(map, "JoinTablesButton_Click", Forms.Field<object>(map, "JoinTablesButton"), null);
+					Click(2);
+					Click(1);
+					Till.Call(map, "ChangeTableButton_Click", null, null);
+					Click(1);
+					Click(3);
+					states = TableMapForm.TableSlots[1].OrderState + " " + TableMapForm.TableSlots[2].OrderState + " " + TableMapForm.TableSlots[2].JoinedTableNumber + " " + TableMapForm.TableSlots[3].OrderState;
+					map.Close();
+				});
+				Assert.Equal("ORD_RECYCLE ORD_SLAVE 3 ORD_OPENABLE", states);
+				Assert.Equal(2, (int)AppHelpers.GetFirstRow(db, "SELECT COUNT(*) AS n FROM SAITEMFAC WHERE TipoFac = 'E' AND BraviroMesa = 'Mesa 3'")["n"]);
+			}
+		}
+
+		// 26. The pre-bill of a table (ViewTableButton, its diner in BillItemsForm, btnPreCuenta) is printed on the
+		// fiscal printer, as the station's setting asks.
+		[Fact]
+		public void PrintsThePreBill()
+		{
+			using (DbConnection db = Station("map_prebill"))
+			using (SalesScreen till = Open(db, map => Click(1)))
+			{
+				pos::Norletia.MainForm.WriteConfigPair("usePreCuentaFiscal", "X");
+				bool shown = false;
+				Order(till, "SOPA", map =>
+				{
+					Till.Call(map, "ViewTableButton_Click", Forms.Field<object>(map, "ViewTableButton"), null);
+					Within(() => Click(1), bill =>
+					{
+						shown = Forms.Field<Control>(bill, "btnPreCuenta").Visible;
+						Till.Call(bill, "btnPreCuenta_Click", null, null);
+						bill.Close();
+					});
+					map.Close();
+				});
+				// The printing runs on a thread of its own (InvoicePrinter).
+				for (int i = 0; i < 100 && pos::Documents.InvoicePrinter.isPrinting; i++)
+					System.Threading.Thread.Sleep(100);
+				Assert.True(shown, AppHelpers.PendingMessage);
+				string journal = Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR");
+				Assert.Contains("Sopa", File.ReadAllText(Directory.GetFiles(journal, "*.txt")[0]));
+			}
+		}
+
+		// 29. The waiter of a table is changed (SellerPickerForm).
+		[Fact]
+		public void ChangesTheWaiter()
+		{
+			using (DbConnection db = Station("map_waiter"))
+			using (SalesScreen till = Open(db, map => Click(1)))
+			{
+				string waiter = "";
+				Order(till, "SOPA", map =>
+				{
+					Till.Call(map, "ChangeWaiterButton_Click", Forms.Field<object>(map, "ChangeWaiterButton"), null);
+					Within(() => Click(1), picker => Forms.Field<ListBox>(picker, "listSaloneros").SelectedIndex = 1);
+					waiter = TableMapForm.TableSlots[1].Remarks;
+					map.Close();
+				});
+				Assert.Equal("02", waiter);
+			}
+		}
+
+		// 30. The map hands back to the till: a quick bill opens a sale of no table, and an expense voucher is saved.
+		[Fact]
+		public void HandsBackToTheTill()
+		{
+			using (DbConnection db = Station("map_back"))
+			using (SalesScreen till = Open(db, map =>
+			{
+				Within(() => Till.Call(map, "ExpenseButton_Click", null, null), Dialogs.Text("Compra de hielo"), Dialogs.Text("12.5"));
+				Till.Call(map, "QuickBillButton_Click", null, null);
+			}))
+			{
+				Assert.Equal(-1, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
+				Assert.Equal(12.5m, (decimal)AppHelpers.GetFirstRow(db, "SELECT Value FROM SAEGRESOS_BRAVIRO WHERE Descrip = 'Compra de hielo'")["Value"]);
 			}
 		}
 	}
