@@ -76,6 +76,33 @@ namespace Tests.Till
 			}
 		}
 
+		// Job 13 in a foreign currency: the euro at 0.5 to the dollar (the launcher's currency settings); 20 euros in cash
+		// pay the 2.68 euros due (5.35 dollars) as 40 dollars, with 34.65 dollars of change.
+		[Fact]
+		public void ASaleIsPaidInAForeignCurrency()
+		{
+			using (DbConnection db = Till.Station("till_currency", Till.Standard))
+			{
+				foreach (string[] setting in new[] { new[] { "currencyMainSymbol", "$" }, new[] { "currencyMain", "USD" }, new[] { "currencyCodeMain", "Euro" }, new[] { "currencyCodeTypes", "EUR" }, new[] { "currencyTasa0", "0.5" } })
+					pos::Norletia.MainForm.WriteConfigPair(setting[0], setting[1]);
+				using (SalesScreen till = Standard(db))
+				{
+					Till.Press(till, "FOLDER::1");
+					Till.Press(till, "PROD::SOPA");
+					Till.Call(till, "OnPayClick", null, null);
+					Till.Press(till, "Payment0");
+					Till.Press(till, "CURRENCY::EUR");
+					Assert.Equal("2.68", Forms.Field<Control>(till, "AmountBox").Text);
+					Till.Press(till, "NumericBase2");
+					Till.Press(till, "NumericBase0");
+					string change = null;
+					Till.Press(till, "NumericBaseDollar", summary => { change = summary.Controls["txtChange"].Text; summary.Close(); });
+					Assert.Equal("34.65", change);
+					Assert.Contains("PAYMENT 201000000004000", Journal());
+				}
+			}
+		}
+
 		// Typed into the till's code box and entered (the scanner's Enter).
 		private static void Enter(SalesScreen till, string text)
 		{
