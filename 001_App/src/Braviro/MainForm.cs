@@ -5,7 +5,7 @@ using Eco;
 using Iris;
 using Polimnia;
 using Norletia;
-using App.Invoicing;
+using Documents;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -25,7 +25,7 @@ namespace Braviro
         const string StateKeyPrefix = "CESTADO::";
         static string tableKey = "REST_TABLE";
 
-        protected InvoiceData Session;
+        protected ReferenceData Session;
         private System.Windows.Forms.Control overlayControl;
         private SelectedRowInfo selectedRow;
 
@@ -36,7 +36,7 @@ namespace Braviro
         int widthDelta;
         int heightDelta;
         string currentCode;
-        EnvironmentEntry currentEnvironment;
+        AliasEntry currentEnvironment;
         OrderDocument document;
         TableButton highlightedButton;
         private Color highlightedBackColor;
@@ -44,11 +44,11 @@ namespace Braviro
         DbConnection connection;
         private bool isLoading;
         private int selectedIndex;
-        private PromoConfig promoConfig;
-        private DiscountConfig discountConfig;
+        private PromoObject promoConfig;
+        private DiscountObject discountConfig;
         Dictionary<string, int> buttonCounters = new Dictionary<string, int>();
-        private SharedMenu sharedMenu;
-        private AddonConfig addonConfig;
+        private CatalogLoader sharedMenu;
+        private AdicGroupObject addonConfig;
         private ComboMembers comboMembers;
         private ComboDetails comboDetails;
 
@@ -63,9 +63,9 @@ namespace Braviro
         private string fixedButtonDivider = "***DATAFIXEDBUTTONDIV***";
         private string axisDivider = "***DATAXYZDIV***";
         private List<DateTime> timestamps;
-        private EnvironmentEntry defaultEnvironment;
-        private EnvironmentEntry localEnvironment;
-        private EnvironmentEntry sellerEnvironment;
+        private AliasEntry defaultEnvironment;
+        private AliasEntry localEnvironment;
+        private AliasEntry sellerEnvironment;
 
         internal static Color RecycledOrderColor = Color.FromArgb(182, 182, 248);
         internal static Color OpenOrderColor = Color.FromArgb(182, 248, 182);
@@ -79,8 +79,8 @@ namespace Braviro
 
         private IContainer components;
         internal DataGridView BillGrid;
-        private TranslatedRoundedFrame exitButton;
-        private TranslatedRoundedFrame minimizeButton;
+        private TranslatedRoundedControl exitButton;
+        private TranslatedRoundedControl minimizeButton;
         private Panel salePanel;
         private System.Windows.Forms.Timer queueTimer;
         private ItemPanel tablesPanel;
@@ -94,12 +94,12 @@ namespace Braviro
         private ItemPanel seatsPanel;
         private ItemPanel statesPanel;
         protected TranslatedPanel ControlsFrame;
-        protected TranslatedRoundedControl BuyerLabel;
-        protected TranslatedRoundedControl HeaderLabel;
-        protected TranslatedRoundedControl ChequeLabel;
-        protected TranslatedRoundedControl CardLabel;
-        protected TranslatedRoundedControl DiscountPercentLabel;
-        private TranslatedRoundedControl statusLabel;
+        protected TranslatedLabel BuyerLabel;
+        protected TranslatedLabel HeaderLabel;
+        protected TranslatedLabel ChequeLabel;
+        protected TranslatedLabel CardLabel;
+        protected TranslatedLabel DiscountPercentLabel;
+        private TranslatedLabel statusLabel;
         protected TranslatedPanel BillFrame;
         private TranslatedPanel buttonSettingsFrame;
         private DataGridViewTextBoxColumn quantityColumn;
@@ -109,9 +109,9 @@ namespace Braviro
         private DataGridViewTextBoxColumn discountColumn;
         private DataGridViewTextBoxColumn totalColumn;
         private DataGridViewTextBoxColumn padderColumn;
-        private TranslatedRoundedControl defaultStrongLabel;
-        private TranslatedRoundedControl defaultLabel;
-        protected TranslatedRoundedFrame DefaultButton;
+        private TranslatedLabel defaultStrongLabel;
+        private TranslatedLabel defaultLabel;
+        protected TranslatedRoundedControl DefaultButton;
 
         private void InitializeComponent()
         {
@@ -126,8 +126,8 @@ namespace Braviro
             DataGridViewCellStyle dataGridViewCellStyle8 = new DataGridViewCellStyle();
             this.BillFrame = new TranslatedPanel();
             this.PaymentTotalBox = new TextBox();
-            this.BuyerLabel = new TranslatedRoundedControl();
-            this.HeaderLabel = new TranslatedRoundedControl();
+            this.BuyerLabel = new TranslatedLabel();
+            this.HeaderLabel = new TranslatedLabel();
             this.salePanel = new Panel();
             this.BillGrid = new DataGridView();
             this.quantityColumn = new DataGridViewTextBoxColumn();
@@ -139,23 +139,23 @@ namespace Braviro
             this.padderColumn = new DataGridViewTextBoxColumn();
             this.CardPaymentBox = new TextBox();
             this.GlobalDiscountBox = new TextBox();
-            this.ChequeLabel = new TranslatedRoundedControl();
-            this.DiscountPercentLabel = new TranslatedRoundedControl();
-            this.CardLabel = new TranslatedRoundedControl();
+            this.ChequeLabel = new TranslatedLabel();
+            this.DiscountPercentLabel = new TranslatedLabel();
+            this.CardLabel = new TranslatedLabel();
             this.PendingPaymentBox = new TextBox();
             this.ChequePaymentBox = new TextBox();
             this.ControlsFrame = new TranslatedPanel();
             this.statesPanel = new ItemPanel();
-            this.minimizeButton = new TranslatedRoundedFrame();
-            this.exitButton = new TranslatedRoundedFrame();
+            this.minimizeButton = new TranslatedRoundedControl();
+            this.exitButton = new TranslatedRoundedControl();
             this.tablesPanel = new ItemPanel();
             this.seatsPanel = new ItemPanel();
             this.stopPanel = new ItemPanel();
             this.numericPanel = new ItemPanel();
-            this.defaultStrongLabel = new TranslatedRoundedControl();
-            this.defaultLabel = new TranslatedRoundedControl();
-            this.DefaultButton = new TranslatedRoundedFrame();
-            this.statusLabel = new TranslatedRoundedControl();
+            this.defaultStrongLabel = new TranslatedLabel();
+            this.defaultLabel = new TranslatedLabel();
+            this.DefaultButton = new TranslatedRoundedControl();
+            this.statusLabel = new TranslatedLabel();
             this.queueTimer = new System.Windows.Forms.Timer(this.components);
             this.buttonSettingsFrame = new TranslatedPanel();
             this.BillFrame.SuspendLayout();
@@ -681,7 +681,7 @@ namespace Braviro
             }
             else
             {
-                Session = new InvoiceData(true);
+                Session = new ReferenceData(true);
                 TableMapForm.buttonPool.Clear();
                 TableMapForm.buttonsByKey.Clear();
                 ItemPanel.Instances.Clear();
@@ -696,7 +696,7 @@ namespace Braviro
         }
         private void MinimizeButton_Click(object sender, EventArgs e)
         {
-            FenviNia.AppHelpers.ShowDesktopAndHide(this);
+            FenviNia.AppHelpers.MinimizeAllWindows(this);
         }
 
         private void AskCustomerName(bool required)
@@ -706,21 +706,21 @@ namespace Braviro
         private void ShowSeats()
         {
         }
-        private void ApplyCredit(CustomerCredit credit)
+        private void ApplyCredit(MemberState credit)
         {
         }
 
         private void UpdateBuyerLabel(bool refresh)
         {
-            if (document.codeType != "B")
+            if (document.CodeType != "B")
             {
-                if (document.IsConfigMode())
+                if (document.IsSeatedMode())
                 {
-                    BuyerLabel.Text = "MESA " + (document.tableId >= 10000 ? document.specialTableName : (document.tableId).ToString());
+                    BuyerLabel.Text = "MESA " + (document.TableId >= 10000 ? document.SpecialTableName : (document.TableId).ToString());
                 }
-                else if (ConfigForm.IsRemoteMode())
+                else if (Norletia.MainForm.IsFastFoodMode())
                 {
-                    BuyerLabel.Text = "PEDIDO" + document.tableId;
+                    BuyerLabel.Text = "PEDIDO" + document.TableId;
                 }
                 else
                 {
@@ -731,11 +731,11 @@ namespace Braviro
             {
                 BuyerLabel.Text = "NOTA DE CRÉDITO";
             }
-            if (document.customer == null)
+            if (document.CurrentCustomer == null)
             {
                 FenviNia.AppHelpers.ShowOrDeferMessage("", true);
             }
-            BuyerLabel.Text += ": " + document.customer.Name;
+            BuyerLabel.Text += ": " + document.CurrentCustomer.Name;
             BuyerLabel.Text = Iris.NativeConfig.FitText(BuyerLabel.Text, 35);
         }
         private void SaveDocument(int tableId)
@@ -744,52 +744,52 @@ namespace Braviro
             {
                 return;
             }
-            if (ReportPrinter.IsPrinting)
+            if (InvoicePrinter.isPrinting)
             {
                 return;
             }
-            if (document.codeType == "A" && document.customer.Membership != null)
+            if (document.CodeType == "A" && document.CurrentCustomer.CustomerTerms != null)
             {
-                document.customer.Membership.ReceiptId = FenviNia.MembershipApi.SubmitPurchase(document.BuildPurchase(true));
-                if (document.customer.Membership.ReceiptId == "")
+                document.CurrentCustomer.CustomerTerms.Notes = BenefitsService.SubmitPurchase(document.BuildSnapshot(true));
+                if (document.CurrentCustomer.CustomerTerms.Notes == "")
                 {
                     FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                     return;
                 }
             }
-            if (document.codeType == "B" && document.customerCode != "")
+            if (document.CodeType == "B" && document.ComoId != "")
             {
-                if (document.customerCode == "COMOCANCEL_PARTIAL")
+                if (document.ComoId == "COMOCANCEL_PARTIAL")
                 {
-                    if (FenviNia.MembershipApi.SubmitPurchase(document.BuildCancelPurchase(true)) == "")
+                    if (BenefitsService.SubmitPurchase(document.CreateSnapshot(true)) == "")
                     {
                         return;
                     }
                 }
-                else if (!FenviNia.MembershipApi.CancelPurchase(document.customerCode))
+                else if (!BenefitsService.CancelPurchase(document.ComoId))
                 {
                     return;
                 }
             }
-            InvoiceSaver saver = new InvoiceSaver(document);
-            saver.FillRecord(!IsCurrentTableOpen(), document.codeType == "Ö" ? document.tableId + ";" + document.seatList.Count : document.IsConfigMode() && RestaurantMapForm.tableNames.Count != 0 ? "Zona: " + RestaurantMapForm.tableNames[document.tableId] : "", document.codeType == "Ö" ? (document.serialCounter).ToString() : ("Mesa " + (document.tableId >= 10000 ? document.specialTableName : (document.tableId).ToString())));
+            InvoiceRecorder saver = new InvoiceRecorder(document);
+            saver.BuildRecord(!IsCurrentTableOpen(), document.CodeType == "Ö" ? document.TableId + ";" + document.SeatNames.Count : document.IsSeatedMode() && RestaurantMapForm.tableNames.Count != 0 ? "Zona: " + RestaurantMapForm.tableNames[document.TableId] : "", document.CodeType == "Ö" ? (document.Counter).ToString() : ("Mesa " + (document.TableId >= 10000 ? document.SpecialTableName : (document.TableId).ToString())));
             saver.CommitInvoice();
-            document.UpdateTableState(IsCurrentTableOpen());
-            saver.ShowPrintDialog(document.HasTable(), true);
+            document.SaveOrders(IsCurrentTableOpen());
+            saver.OpenViewer(document.HasTable(), true);
             int nextTable = -1;
             if (tableId == -1)
             {
                 nextTable = -1;
-                if (!document.IsSingleSeatSale())
+                if (!document.IsWholeTable())
                 {
-                    if (document.tableId != -1)
+                    if (document.TableId != -1)
                     {
-                        for (int index = 0; index < document.seatList.Count; index++)
+                        for (int index = 0; index < document.SeatNames.Count; index++)
                         {
-                            string seat = document.seatList[index];
+                            string seat = document.SeatNames[index];
                             if (seat == "SSO")
                             {
-                                nextTable = document.tableId;
+                                nextTable = document.TableId;
                             }
                         }
                     }
@@ -797,11 +797,11 @@ namespace Braviro
             }
             else
             {
-                nextTable = document.tableId;
+                nextTable = document.TableId;
             }
-            EnvironmentEntry saleInfo = document.saleInfo;
+            AliasEntry saleInfo = document.Series;
             CloseDocument(false, false);
-            while (ReportPrinter.WaitForSubmit)
+            while (InvoicePrinter.waitForSubmit)
             {
                 Thread.Sleep(250);
             }
@@ -812,23 +812,23 @@ namespace Braviro
         {
             if (sender != null)
             {
-                if (ReportPrinter.IsPrinting)
+                if (InvoicePrinter.isPrinting)
                 {
                     return;
                 }
             }
             int nextTable = -1;
-            bool keepTable = document.seatIndex != -1 && document.sessionContext == ConnectionState2.Default;
+            bool keepTable = document.SeatIndex != -1 && document.sessionContext == ConnectionState2.Default;
             if (keepTable)
             {
-                nextTable = document.tableId;
+                nextTable = document.TableId;
             }
             DiscardDocument(nextTable);
         }
 
         private void DiscardDocument(int tableId)
         {
-            EnvironmentEntry saleInfo = document.saleInfo;
+            AliasEntry saleInfo = document.Series;
             CloseDocument(true, true);
             OpenNextDocument(saleInfo, tableId, -1);
         }
@@ -855,17 +855,17 @@ namespace Braviro
         }
         private void QueueTimer_Tick(object sender, EventArgs e)
         {
-            if (ReportPrinter.IsPrinting)
+            if (InvoicePrinter.isPrinting)
             {
                 statusLabel.Text = "Ocupado...";
                 statusLabel.ForeColor = Color.FromArgb(155, 155, 155);
             }
             else
             {
-                int pending = PendingSqlCache.CountEndMarkers();
+                int pending = PendingQueryCache.CountEnds();
                 if (pending == 0)
                 {
-                    if (Session.Config.itemRepository.IsReady)
+                    if (Session.Company.Items.LoadComplete)
                     {
                         statusLabel.Text = "En línea";
                         statusLabel.ForeColor = Color.FromArgb(156, 221, 255);
@@ -885,7 +885,7 @@ namespace Braviro
         }
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (ReportPrinter.IsPrinting)
+            if (InvoicePrinter.isPrinting)
             {
                 FenviNia.AppHelpers.ShowOrDeferMessage("", true);
                 e.Cancel = true;
@@ -911,18 +911,18 @@ namespace Braviro
         private void MainForm_KeyUp(object sender, KeyEventArgs e)
         {
             string key = e.KeyCode.ToString();
-            DispatchStatus status = null;
+            ItemStatus status = null;
             if (key == "Return")
             {
-                status = DispatchStatus.NoRead;
+                status = ItemStatus.NotRead;
             }
             if (key.ToUpper() == "A")
             {
-                status = DispatchStatus.Preparing;
+                status = ItemStatus.Preparing;
             }
             if (key.ToUpper() == "B")
             {
-                status = DispatchStatus.ToDispatch;
+                status = ItemStatus.ReadyToDispatch;
             }
             if (status != null)
             {
@@ -977,7 +977,7 @@ namespace Braviro
         }
         private bool IsCurrentTableOpen()
         {
-            return RestaurantMapForm.IsTableOpen(document.tableId);
+            return RestaurantMapForm.IsTableOpen(document.TableId);
         }
         private decimal RecalculateTaxBases()
         {
@@ -999,7 +999,7 @@ namespace Braviro
             }
             return balance;
         }
-        private void RemoveTariffs(TableStyle style, string code)
+        private void RemoveTariffs(ItemStyle style, string code)
         {
             for (int index = 0; index < document.tariffs.Count; ++index)
             {
@@ -1023,11 +1023,11 @@ namespace Braviro
             }
             if (closeInventory)
             {
-                document.CloseInventory();
+                document.ResetSerialTracking();
             }
             else
             {
-                document.ClearInventoryQueue();
+                document.ClearSerialQueue();
             }
             BillGrid.Rows.Clear();
             document = null;
@@ -1045,24 +1045,24 @@ namespace Braviro
                 document.isCredit = true;
             }
             int index = 0;
-            foreach (InvoiceLine line in document.items)
+            foreach (DocumentLine line in document.Lines)
             {
-                if (!line.IsLocked)
+                if (!line.IsSelected)
                 {
-                    GridRenderer.FillGridRow(BillGrid, line.InsertIndex, line, true);
+                    OrderGridRows.AddRow(BillGrid, line.InsertIndex, line, true);
                 }
-                else if (!line.IsPromo)
+                else if (!line.IsPrinted)
                 {
-                    GridRenderer.FillGridRow(BillGrid, index, line, false);
+                    OrderGridRows.AddRow(BillGrid, index, line, false);
                 }
                 index++;
             }
-            if (ConfigForm.IsStandaloneMode())
+            if (Norletia.MainForm.IsStandardMode())
             {
-                exitButton.Visible = minimizeButton.Visible = document.items.Count == 0;
+                exitButton.Visible = minimizeButton.Visible = document.Lines.Count == 0;
             }
         }
-        private void OpenNextDocument(EnvironmentEntry environment, int tableId, int previousTable)
+        private void OpenNextDocument(AliasEntry environment, int tableId, int previousTable)
         {
             isLoading = true;
             while (true)
@@ -1083,13 +1083,13 @@ namespace Braviro
                 }
                 HideStopPanel();
             }
-            if (document.saleInfo != defaultEnvironment)
+            if (document.Series != defaultEnvironment)
             {
-                if (document.seatList == null)
+                if (document.SeatNames == null)
                 {
                     ShowDocument();
                 }
-                else if (document.seatList.Count != 0)
+                else if (document.SeatNames.Count != 0)
                 {
                     ShowDocument();
                 }
@@ -1328,75 +1328,75 @@ namespace Braviro
         }
         internal void Start()
         {
-            AppHelpers.UseDotDecimalCulture();
-            ReportPrinter.IsPrinting = false;
-            Localization.ApplyLayout(Controls, true);
+            AppHelpers.SetInvariantCulture();
+            InvoicePrinter.isPrinting = false;
+            LanguageSelector.ApplyLanguage(Controls, true);
             if (!LoadSession())
             {
                 connection.Close();
                 return;
             }
             connection.Close();
-            AppHelpers.ShowTrackedDialog(this);
+            AppHelpers.ShowFormModal(this);
         }
         private bool LoadSession()
         {
             TableOrder.IsLoaded = true;
             RestaurantMapForm.tableNames.Clear();
-            ConfigForm.LoadSettings(AppHelpers.PrimaryLookupResult);
-            ConfigForm.GetSetting(ConfigForm.configFPrintKey);
-            if (Country.Current() == Country.Venezuela || Country.Current() == Country.DominicanRepublic)
+            Norletia.MainForm.WriteConfigValue(AppHelpers.PrimaryCode);
+            Norletia.MainForm.ReadConfigValue(Norletia.MainForm.PrinterNameKey);
+            if (Country.GetCurrentCountry() == Country.Venezuela || Country.GetCurrentCountry() == Country.DominicanRepublic)
             {
                 priceColumn.DefaultCellStyle.Format = "N0";
                 totalColumn.DefaultCellStyle.Format = "N0";
             }
-            if (ConfigForm.GetSetting("specialCode") == "")
+            if (Norletia.MainForm.ReadConfigValue("specialCode") == "")
             {
-                ConfigForm.SetSetting("specialCode", AppHelpers.GenerateRandomLetters(36));
+                Norletia.MainForm.WriteConfigPair("specialCode", AppHelpers.RandomLetters(36));
             }
-            AppHelpers.LastCommandText = ConfigForm.GetSetting("specialCode");
-            string expiry = ConfigForm.GetExpiryDate();
+            AppHelpers.ScratchText = Norletia.MainForm.ReadConfigValue("specialCode");
+            string expiry = Norletia.MainForm.GetConfigPath();
             DateTime expiryDate = DateTime.ParseExact(expiry, "yyyy-MM-dd", null);
             int daysLeft = System.Convert.ToInt32(expiryDate.Subtract(DateTime.Now).Days);
-            if (daysLeft < 15 && ConfigForm.GetSetting("15EXP") != "15EXP")
+            if (daysLeft < 15 && Norletia.MainForm.ReadConfigValue("15EXP") != "15EXP")
             {
                 AppHelpers.ShowOrDeferMessage("", false);
-                ConfigForm.SetSetting("15EXP", "15EXP");
+                Norletia.MainForm.WriteConfigPair("15EXP", "15EXP");
             }
-            else if (daysLeft < 5 && ConfigForm.GetSetting("5EXP") != "5EXP")
+            else if (daysLeft < 5 && Norletia.MainForm.ReadConfigValue("5EXP") != "5EXP")
             {
                 AppHelpers.ShowOrDeferMessage("", false);
-                ConfigForm.SetSetting("5EXP", "5EXP");
+                Norletia.MainForm.WriteConfigPair("5EXP", "5EXP");
             }
-            ConfigForm.SaveSettings(AppHelpers.PrimaryLookupResult);
-            sharedMenu = new SharedMenu();
-            discountConfig = new DiscountConfig();
-            promoConfig = new PromoConfig();
-            addonConfig = new AddonConfig();
-            OrderDocument.rulesCache = new DishConfig();
+            Norletia.MainForm.ActivateLicense(AppHelpers.PrimaryCode);
+            sharedMenu = new CatalogLoader();
+            discountConfig = new DiscountObject();
+            promoConfig = new PromoObject();
+            addonConfig = new AdicGroupObject();
+            OrderDocument.SharedPrinter = new PlatoObject();
             comboMembers = new ComboMembers();
             comboDetails = new ComboDetails();
-            if (AppHelpers.LastCommandText == "")
+            if (AppHelpers.ScratchText == "")
             {
                 AppHelpers.ShowOrDeferMessage("", true);
                 return false;
             }
-            UserAccount.LoadUsers(connection);
-            AppHelpers.TryExecuteCommand(connection, "DELETE FROM SAFACT WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.SqlQuote("Ö"));
-            AppHelpers.TryExecuteCommand(connection, "DELETE FROM SAITEMFAC WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.SqlQuote("Ö"));
-            AppHelpers.TryExecuteCommand(connection, "DELETE FROM SAFACT WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.SqlQuote("Ä"));
-            AppHelpers.TryExecuteCommand(connection, "DELETE FROM SAITEMFAC WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.SqlQuote("Ä"));
-            string seller = ConfigForm.GetSetting("useVend");
+            BraviroUser.LoadUsers(connection);
+            AppHelpers.TryExecute(connection, "DELETE FROM SAFACT WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.QuoteSql("Ö"));
+            AppHelpers.TryExecute(connection, "DELETE FROM SAITEMFAC WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.QuoteSql("Ö"));
+            AppHelpers.TryExecute(connection, "DELETE FROM SAFACT WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.QuoteSql("Ä"));
+            AppHelpers.TryExecute(connection, "DELETE FROM SAITEMFAC WHERE Convert(date, fechae) < Convert(date, getdate()) AND TipoFac = " + AppHelpers.QuoteSql("Ä"));
+            string seller = Norletia.MainForm.ReadConfigValue("useVend");
             if (seller.Trim() != "")
             {
-                Session.Session = sellerEnvironment = new EnvironmentEntry(Session, seller);
+                Session.Terminal = sellerEnvironment = new AliasEntry(Session, seller);
             }
             else
             {
                 AppHelpers.ShowOrDeferMessage("", true);
                 return false;
             }
-            ConfigForm.GetSetting("useEsta");
+            Norletia.MainForm.ReadConfigValue("useEsta");
             AdjustToScreen();
             foreach (ItemPanel panel in ItemPanel.Instances)
             {
@@ -1404,9 +1404,9 @@ namespace Braviro
             }
             Initialize(numericPanel, DefaultButton, null, null);
             LoadData();
-            ConfigForm.GetSetting("useVend");
+            Norletia.MainForm.ReadConfigValue("useVend");
             defaultEnvironment = localEnvironment;
-            PendingSqlCache.LoadCache();
+            PendingQueryCache.LoadCache();
             foreach (DataGridViewColumn column in BillGrid.Columns)
             {
                 column.SortMode = DataGridViewColumnSortMode.NotSortable;
@@ -1415,7 +1415,7 @@ namespace Braviro
         }
         private void LoadData()
         {
-            Session.LoadTaxes(connection);
+            Session.LoadReferenceTables(connection);
             LoadButtonLayout();
             BuildTableButtons();
             LoadCatalog();
@@ -1424,21 +1424,21 @@ namespace Braviro
         }
         private void LoadSellers()
         {
-            DataTable sellers = AppHelpers.QueryTable(connection, "SELECT s.CodVend as Code, s.Descrip as Name FROM SAVEND s WITH (NOLOCK) WHERE Activo = 1");
-            Session.Labels = new Dictionary<string, string>();
+            DataTable sellers = AppHelpers.GetDataTable(connection, "SELECT s.CodVend as Code, s.Descrip as Name FROM SAVEND s WITH (NOLOCK) WHERE Activo = 1");
+            Session.Translations = new Dictionary<string, string>();
             string code, name;
             foreach (DataRow row in sellers.Rows)
             {
                 code = row["Code"].ToString();
                 name = row["Name"].ToString();
-                Session.Labels.Add(code, name);
+                Session.Translations.Add(code, name);
             }
         }
         private void LoadCatalog()
         {
-            Session.Config = new DocumentManager(Session, connection, false, ConfigForm.GetSetting("useUbic"), ConfigForm.GetPricePrecision());
-            Session.Printer = new CustomerLoader(Session);
-            Session.Printer.LoadCustomers(connection, false, ConfigForm.GetPricePrecision());
+            Session.Company = new DocumentProcessor(Session, connection, false, Norletia.MainForm.ReadConfigValue("useUbic"), Norletia.MainForm.GetPriceLevel());
+            Session.ActiveWorkflow = new CustomerCache(Session);
+            Session.ActiveWorkflow.LoadCustomers(connection, false, Norletia.MainForm.GetPriceLevel());
         }
         private void AdjustToScreen()
         {
@@ -1461,11 +1461,11 @@ namespace Braviro
         }
         private void BuildTableButtons()
         {
-            string label = ConfigForm.IsRemoteMode() ? "PEDIDO" : ConfigForm.GetSetting("nameMesas");
-            MenuNode node = new MenuNode();
-            for (int index = 1; index <= ConfigForm.GetMaxTables(); index++)
+            string label = Norletia.MainForm.IsFastFoodMode() ? "PEDIDO" : Norletia.MainForm.ReadConfigValue("nameMesas");
+            MenuItem node = new MenuItem();
+            for (int index = 1; index <= Norletia.MainForm.GetMaxOrders(); index++)
             {
-                AddSpec(node, "MESA::" + index, label + " " + index, TableButton_Click, ButtonSlot.Table);
+                AddSpec(node, "MESA::" + index, label + " " + index, TableButton_Click, ButtonKind.Table);
             }
             AddButtons(tablesPanel.Code, node);
         }
@@ -1475,44 +1475,44 @@ namespace Braviro
             int number = int.Parse(button.Code.Replace("MESA::", ""));
             OpenTable(TableOrder.GetOrCreate(Session, number), sellerEnvironment == null ? defaultEnvironment : sellerEnvironment, null, -1, false, ConnectionState2.Default);
         }
-        private bool OpenTable(TableOrder order, EnvironmentEntry environment, CustomerCredit credit, int tableId, bool fromMap, ConnectionState2 state)
+        private bool OpenTable(TableOrder order, AliasEntry environment, MemberState credit, int tableId, bool fromMap, ConnectionState2 state)
         {
             OrderDocument loaded = null;
-            if (order.Visible)
+            if (order.IsPending)
             {
-                loaded = OrderDocument.LoadDocument(null, Session, environment, order.DocumentNumber, "Ö");
+                loaded = OrderDocument.CreateDocument(null, Session, environment, order.DiscountNumber, "Ö");
                 if (loaded == null)
                 {
                     return false;
                 }
-                loaded.serialCounter = order.Priority;
-                loaded.seatList = order.SeatStates;
-                loaded.tableId = order.Number;
+                loaded.Counter = order.CreationTime;
+                loaded.SeatNames = order.SeatStates;
+                loaded.TableId = order.OrderId;
             }
             else
             {
-                loaded = DocumentLoader.LoadOrderDocument(Session, order, environment, tableId, true);
+                loaded = DocumentFactory.OpenOrder(Session, order, environment, tableId, true);
             }
             if (loaded == null)
             {
                 return false;
             }
-            if (loaded.specialTableName == "")
+            if (loaded.SpecialTableName == "")
             {
-                loaded.specialTableName = order.Name;
+                loaded.SpecialTableName = order.Name;
             }
             document = loaded;
             if (credit != null)
             {
                 if (loaded.isTable)
                 {
-                    if (!RestaurantMapForm.tableNames.ContainsKey(document.tableId))
+                    if (!RestaurantMapForm.tableNames.ContainsKey(document.TableId))
                     {
-                        RestaurantMapForm.tableNames.Add(document.tableId, RestaurantMapForm.lastOrderState);
+                        RestaurantMapForm.tableNames.Add(document.TableId, RestaurantMapForm.lastOrderState);
                     }
-                    if (credit.Note6 == "CredCliente")
+                    if (credit.Code == "CredCliente")
                     {
-                        loaded.waiterCode = credit.Note6;
+                        loaded.waiterCode = credit.Code;
                     }
                     ApplyCredit(credit);
                     if (order.SeatStates == null)
@@ -1525,15 +1525,15 @@ namespace Braviro
                     }
                 }
             }
-            if (loaded.seatList == null)
+            if (loaded.SeatNames == null)
             {
-                loaded.seatList = new List<string>();
+                loaded.SeatNames = new List<string>();
             }
-            if (!order.Visible && !ConfigForm.IsRemoteMode() && loaded.seatList.Count == 0)
+            if (!order.IsPending && !Norletia.MainForm.IsFastFoodMode() && loaded.SeatNames.Count == 0)
             {
                 ShowPanel(seatsPanel.Code);
             }
-            else if (ConfigForm.IsClientMode() || !ConfigForm.IsMultiUser())
+            else if (Norletia.MainForm.IsTableMode() || !Norletia.MainForm.IsMultiUser())
             {
                 if (state == ConnectionState2.Default)
                 {
@@ -1545,37 +1545,37 @@ namespace Braviro
             {
                 ShowSeatSelection();
             }
-            if (loaded.seatList.Count != 0)
+            if (loaded.SeatNames.Count != 0)
             {
                 ShowSeats();
             }
             UpdateBuyerLabel(false);
             return true;
         }
-        private Direction SelectDocument(EnvironmentEntry environment, int tableId, int previousTable)
+        private Direction SelectDocument(AliasEntry environment, int tableId, int previousTable)
         {
             isLoading = true;
-            if (ConfigForm.IsStandaloneMode())
+            if (Norletia.MainForm.IsStandardMode())
             {
                 environment = localEnvironment;
-                if (ConfigForm.IsMultiUser())
+                if (Norletia.MainForm.IsMultiUser())
                 {
                     environment = defaultEnvironment;
                 }
-                document = DocumentLoader.CreateEmptyDocument(Session, environment, -1, null);
-                if (ConfigForm.GetFlag("askName"))
+                document = DocumentFactory.CreateDocument(Session, environment, -1, null);
+                if (Norletia.MainForm.IsSettingEnabled("askName"))
                 {
                     AskCustomerName(true);
                 }
                 return Direction.Proceed;
             }
             ShowPanel(tablesPanel.Code);
-            if (ConfigForm.IsRemoteMode())
+            if (Norletia.MainForm.IsFastFoodMode())
             {
                 RefreshTables();
                 return Direction.Stop;
             }
-            if (ConfigForm.IsClientMode())
+            if (Norletia.MainForm.IsTableMode())
             {
                 ItemState selection;
                 if (tableId == -1)
@@ -1598,10 +1598,10 @@ namespace Braviro
                 RefreshTables();
                 if (selection.rowIndex == -2)
                 {
-                    document = DocumentLoader.CreateEmptyDocument(Session, selection.document, -1, null);
-                    if (!ConfigForm.GetFlag("askPOSPropina"))
+                    document = DocumentFactory.CreateDocument(Session, selection.document, -1, null);
+                    if (!Norletia.MainForm.IsSettingEnabled("askPOSPropina"))
                     {
-                        document.tipEnabled = false;
+                        document.AddsTip = false;
                     }
                 }
                 else
@@ -1614,30 +1614,30 @@ namespace Braviro
                         }
                         if (selection.text == "")
                         {
-                            selection.text = InputBoxForm.ShowInput("Ingrese el Correlativo para esta Devolución");
+                            selection.text = InputBoxForm.ShowTextInput("Ingrese el Correlativo para esta Devolución");
                         }
-                        document = OrderDocument.LoadForRefund(Session, selection.document, NativeConfig.ResizeText(selection.text, OrderDocument.searchMask));
+                        document = OrderDocument.CreateBlankDocument(Session, selection.document, NativeConfig.ResizeText(selection.text, OrderDocument.DefaultKey));
                         if (document == null)
                         {
                             return Direction.Retry;
                         }
                         if (selection.columnIndex != -1)
                         {
-                            document.tableId = selection.columnIndex;
+                            document.TableId = selection.columnIndex;
                         }
                     }
                     else
                     {
-                        if (!TableOrder.OrdersById.ContainsKey(selection.rowIndex))
+                        if (!TableOrder.Orders.ContainsKey(selection.rowIndex))
                         {
-                            EnvironmentEntry owner = Session.Session;
+                            AliasEntry owner = Session.Terminal;
                             if (owner == null)
                             {
                                 owner = defaultEnvironment;
                             }
-                            TableOrder.OrdersById.Add(selection.rowIndex, new TableOrder(selection.rowIndex, "", "ORD_RECYCLE", selection.rowIndex, "", 0m, "", 0, 0, -1, owner.Key, owner.Value, Session.Customer.Code, "", null, 0, 0, -1, RestaurantMapForm.lastOrderState, null, ""));
+                            TableOrder.Orders.Add(selection.rowIndex, new TableOrder(selection.rowIndex, "", "ORD_RECYCLE", selection.rowIndex, "", 0m, "", 0, 0, -1, owner.Key, owner.Alias, Session.CurrentCustomer.CustomerCode, "", null, 0, 0, -1, RestaurantMapForm.lastOrderState, null, ""));
                         }
-                        if (!OpenTable(TableOrder.OrdersById[selection.rowIndex], selection.document, selection.menuNode, previousTable, tableId == -1, selection.group))
+                        if (!OpenTable(TableOrder.Orders[selection.rowIndex], selection.document, selection.menuNode, previousTable, tableId == -1, selection.group))
                         {
                             return Direction.Retry;
                         }
@@ -1648,23 +1648,23 @@ namespace Braviro
         }
         private void RestoreTables()
         {
-            if (RestaurantMapForm.IsTableOpen(document.tableId))
+            if (RestaurantMapForm.IsTableOpen(document.TableId))
             {
-                if (document.codeType == "B")
+                if (document.CodeType == "B")
                 {
-                    DbConnection restoreConnection = FenviNia.AppHelpers.OpenConfiguredConnection();
+                    DbConnection restoreConnection = FenviNia.AppHelpers.GetSqlConnection();
                     if (restoreConnection != null)
                     {
-                        OrderStore.RestorePreviousState(restoreConnection, document.tableId);
+                        OrderStore.RestorePreviousState(restoreConnection, document.TableId);
                         restoreConnection.Close();
                     }
                 }
             }
-            if (document.tableId != -1)
+            if (document.TableId != -1)
             {
                 if (document.seatNumbers != null)
                 {
-                    DbConnection restoreConnection = FenviNia.AppHelpers.OpenConfiguredConnection();
+                    DbConnection restoreConnection = FenviNia.AppHelpers.GetSqlConnection();
                     if (restoreConnection != null)
                     {
                         foreach (int seat in document.seatNumbers)
@@ -1678,18 +1678,18 @@ namespace Braviro
         }
         private void RefreshTables()
         {
-            TableOrder.RefreshOrders(Session, false);
+            TableOrder.LoadOrders(Session, false);
             UpdateTableButtons();
         }
         private void UpdateTableButtons()
         {
-            foreach (TableOrder order in TableOrder.OrdersById.Values)
+            foreach (TableOrder order in TableOrder.Orders.Values)
             {
-                TableButton button = FindButton("MESA::" + order.Number);
+                TableButton button = FindButton("MESA::" + order.OrderId);
                 if (button != null)
                 {
                     button.Caption = order.WaiterCode;
-                    button.NameText = "PEDIDO " + order.Number;
+                    button.NameText = "PEDIDO " + order.OrderId;
                     button.Style = order.Group;
                     button.Subtitle = order.State;
                     if (button.Subtitle == "ORD_RECYCLE")
@@ -1714,38 +1714,38 @@ namespace Braviro
         }
         private void BuildStateButtons()
         {
-            MenuNode node = new MenuNode();
-            AddSpec(node, "CESTADO::" + DispatchStatus.NoRead.GetName(), "No Leído", new EventHandler(StateButton_Click), ButtonSlot.Status).color = UnreadStateColor;
-            AddSpec(node, "CESTADO::" + DispatchStatus.Preparing.GetName(), "Preparación", new EventHandler(StateButton_Click), ButtonSlot.Status).color = PreparingStateColor;
-            AddSpec(node, "CESTADO::" + DispatchStatus.ToDispatch.GetName(), "Por Despachar", new EventHandler(StateButton_Click), ButtonSlot.Status).color = DispatchStateColor;
+            MenuItem node = new MenuItem();
+            AddSpec(node, "CESTADO::" + ItemStatus.NotRead.GetName(), "No Leído", new EventHandler(StateButton_Click), ButtonKind.Status).color = UnreadStateColor;
+            AddSpec(node, "CESTADO::" + ItemStatus.Preparing.GetName(), "Preparación", new EventHandler(StateButton_Click), ButtonKind.Status).color = PreparingStateColor;
+            AddSpec(node, "CESTADO::" + ItemStatus.ReadyToDispatch.GetName(), "Por Despachar", new EventHandler(StateButton_Click), ButtonKind.Status).color = DispatchStateColor;
             AddButtons(statesPanel.Code, node);
         }
         private void StateButton_Click(object sender, EventArgs e)
         {
             TableButton button = (TableButton)sender;
-            DispatchStatus status = StringEnum<DispatchStatus>.Lookup(button.Code.Replace("CESTADO::", ""));
+            ItemStatus status = TypedLookupItem<ItemStatus>.Get(button.Code.Replace("CESTADO::", ""));
             SetItemsStatus(status);
         }
-        private void SetItemsStatus(DispatchStatus status)
+        private void SetItemsStatus(ItemStatus status)
         {
-            foreach (InvoiceLine line in document.GetPendingItems())
+            foreach (DocumentLine line in document.GetPrinterLines())
             {
-                if (GridRenderer.FilterTags.Count != 0)
+                if (OrderGridRows.FilterTags.Count != 0)
                 {
-                    foreach (string tag in GridRenderer.FilterTags)
+                    foreach (string tag in OrderGridRows.FilterTags)
                     {
-                        if (line.Reference.IndexOf(tag) >= 0)
+                        if (line.Hint.IndexOf(tag) >= 0)
                         {
                             line.Status = status;
                         }
                     }
                 }
             }
-            if (status == DispatchStatus.ToDispatch)
+            if (status == ItemStatus.ReadyToDispatch)
             {
-                document.serialCounter = 0;
+                document.Counter = 0;
             }
-            document.codeType = "Ö";
+            document.CodeType = "Ö";
             SaveDocument(-1);
         }
         protected override void Dispose(bool disposing)
@@ -1756,12 +1756,12 @@ namespace Braviro
         private class SelectedRowInfo
         {
             internal DataGridViewRow Row;
-            internal InvoiceLine Item;
+            internal DocumentLine Item;
             internal int Index;
             internal SelectedRowInfo(DataGridView grid, OrderDocument document)
             {
                 Row = grid.SelectedRows[0];
-                Item = document.items[Row.Index];
+                Item = document.Lines[Row.Index];
                 Index = grid.SelectedRows[0].Index;
             }
         }

@@ -8,13 +8,13 @@ namespace Braviro
     public class TableButton : UserControl
     {
         private IContainer components;
-        private TranslatedRoundedControl labelPrice;
-        private TranslatedRoundedControl labelMain;
-        private TranslatedRoundedControl labelUnits;
-        private TranslatedRoundedControl labelBack;
+        private TranslatedLabel labelPrice;
+        private TranslatedLabel labelMain;
+        private TranslatedLabel labelUnits;
+        private TranslatedLabel labelBack;
         private System.Windows.Forms.PictureBox pictCenter;
-        private TranslatedRoundedControl labelName;
-        private TranslatedRoundedControl labelExis;
+        private TranslatedLabel labelName;
+        private TranslatedLabel labelExis;
         internal bool IsActive;
         internal int Row;
         internal int Column;
@@ -27,7 +27,7 @@ namespace Braviro
         internal string Detail;
         internal string Extra;
         internal string Note;
-        internal FenviNia.EntityBase Style;
+        internal FenviNia.ServiceHandle Style;
         internal bool IsHighlighted;
         protected override void Dispose(bool disposing)
         {
@@ -40,12 +40,12 @@ namespace Braviro
         private void InitializeComponent()
         {
             this.pictCenter = new PictureBox();
-            this.labelExis = new TranslatedRoundedControl();
-            this.labelUnits = new TranslatedRoundedControl();
-            this.labelBack = new TranslatedRoundedControl();
-            this.labelName = new TranslatedRoundedControl();
-            this.labelPrice = new TranslatedRoundedControl();
-            this.labelMain = new TranslatedRoundedControl();
+            this.labelExis = new TranslatedLabel();
+            this.labelUnits = new TranslatedLabel();
+            this.labelBack = new TranslatedLabel();
+            this.labelName = new TranslatedLabel();
+            this.labelPrice = new TranslatedLabel();
+            this.labelMain = new TranslatedLabel();
             ((System.ComponentModel.ISupportInitialize)(this.pictCenter)).BeginInit();
             this.SuspendLayout();
             this.pictCenter.Location = new System.Drawing.Point(37, 24);

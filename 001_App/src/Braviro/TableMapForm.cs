@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using App.Invoicing;
+using Documents;
 using FenviNia;
 using Polimnia;
 using PolimniaRounded;
@@ -23,7 +23,7 @@ namespace Braviro
         /// </summary>
         protected const int max = 25;
 
-        private static TranslatedRoundedFrame template = null;
+        private static TranslatedRoundedControl template = null;
         private ItemPanel referencePanel;
         private int usedPages = 0;
         protected int columnCount, rowCount;
@@ -287,7 +287,7 @@ namespace Braviro
                 return;
             }
             // Redraw stays off while visibility changes so the panel repaints once.
-            AppHelpers.SetControlRedraw(panel, false);
+            AppHelpers.SetRedraw(panel, false);
             foreach (Control control in panel.Controls)
             {
                 if (IsInView(panel, control) && !control.Visible)
@@ -296,7 +296,7 @@ namespace Braviro
                 }
             }
 
-            AppHelpers.SetControlRedraw(panel, true);
+            AppHelpers.SetRedraw(panel, true);
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Braviro
         /// cells, 4 columns (x = 5, 115, 225, 335) and 4 rows (y = 5, 75, 145, 215). Page 1 adds
         /// 300 to each y.
         /// </summary>
-        internal void Initialize(ItemPanel panel, TranslatedRoundedFrame frame, EventHandler clickHandler, MouseEventHandler mouseUpHandler)
+        internal void Initialize(ItemPanel panel, TranslatedRoundedControl frame, EventHandler clickHandler, MouseEventHandler mouseUpHandler)
         {
             referencePanel = panel;
             // Null arguments keep the earlier values. template is static, so the first call on any
@@ -431,7 +431,7 @@ namespace Braviro
             }
         }
 
-        internal static MenuNode CreateSpec(MenuNode parent, string key, string title, string tooltip, string description, EntityBase action, EventHandler click, PaintEventHandler paint, ButtonSlot slot, int row, int column, Image icon)
+        internal static MenuItem CreateSpec(MenuItem parent, string key, string title, string tooltip, string description, ServiceHandle action, EventHandler click, PaintEventHandler paint, ButtonKind slot, int row, int column, Image icon)
         {
             return CreateSpecFull(parent, key, title, tooltip, description, true, action, click, paint, slot, row, column, icon);
         }
@@ -441,44 +441,44 @@ namespace Braviro
         /// apply a saved one. row is stored as selectedIndex, column as sortOrder, and the color is
         /// taken from BaseColors at the slot's index.
         /// </summary>
-        internal static MenuNode CreateSpecFull(MenuNode parent, string key, string title, string tooltip, string description, bool visible, EntityBase action, EventHandler click, PaintEventHandler paint, ButtonSlot slot, int row, int column, Image icon)
+        internal static MenuItem CreateSpecFull(MenuItem parent, string key, string title, string tooltip, string description, bool visible, ServiceHandle action, EventHandler click, PaintEventHandler paint, ButtonKind slot, int row, int column, Image icon)
         {
-            MenuNode node = parent.AddChild(key, title);
+            MenuItem node = parent.AddChild(key, title);
             if (row != -1)
             {
-                node.isChecked = true;
-                node.selectedIndex = row;
-                node.sortOrder = column;
+                node.IsEnabled = true;
+                node.Index = row;
+                node.Level = column;
             }
-            node.isVisible = visible;
-            node.tooltip = tooltip;
-            node.description = description;
-            node.ClickHandler = click;
-            node.PaintHandler = paint;
-            node.color = ColorPalette.BaseColors[(int)slot];
-            node.action = action;
-            node.icon = icon;
+            node.IsExpanded = visible;
+            node.Tooltip = tooltip;
+            node.Hint = description;
+            node.Click = click;
+            node.Paint = paint;
+            node.Color = ColorPalette.BrandColors[(int)slot];
+            node.Command = action;
+            node.Icon = icon;
             return node;
         }
 
-        internal static MenuNode CreateSpecFromBuilder(MenuItemBuilder builder)
+        internal static MenuItem CreateSpecFromBuilder(ButtonSpec builder)
         {
-            return CreateSpec(builder.node, builder.key, builder.label, builder.tooltip, builder.hint, builder.action, builder.clickHandler, builder.paintHandler, builder.style, -1, -1, builder.icon);
+            return CreateSpec(builder.Group, builder.Title, builder.Description, builder.Caption, builder.Hint, builder.Validator, builder.ClickHandler, builder.PaintHandler, builder.Kind, -1, -1, builder.Icon);
         }
 
-        internal MenuNode AddSpec(MenuNode parent, string key, string title, EventHandler click, ButtonSlot slot)
+        internal MenuItem AddSpec(MenuItem parent, string key, string title, EventHandler click, ButtonKind slot)
         {
-            return CreateSpecFromBuilder(MenuItemBuilder.Create(parent, key, title, click, slot));
+            return CreateSpecFromBuilder(ButtonSpec.Create(parent, key, title, click, slot));
         }
 
-        internal MenuNode AddSpecWithAction(MenuNode parent, string key, string title, EntityBase action, EventHandler click, ButtonSlot slot)
+        internal MenuItem AddSpecWithAction(MenuItem parent, string key, string title, ServiceHandle action, EventHandler click, ButtonKind slot)
         {
-            return CreateSpecFromBuilder(MenuItemBuilder.Create(parent, key, title, click, slot).WithAction(action));
+            return CreateSpecFromBuilder(ButtonSpec.Create(parent, key, title, click, slot).SetValidator(action));
         }
 
-        internal MenuNode AddSpecChecked(MenuNode parent, string key, string title, EventHandler click, ButtonSlot slot, bool isChecked)
+        internal MenuItem AddSpecChecked(MenuItem parent, string key, string title, EventHandler click, ButtonKind slot, bool isChecked)
         {
-            return CreateSpecFromBuilder(MenuItemBuilder.Create(parent, key, title, click, slot).WithBigArrowIcon());
+            return CreateSpecFromBuilder(ButtonSpec.Create(parent, key, title, click, slot).SetBigArrowIcon());
         }
 
         /// <summary>
@@ -486,7 +486,7 @@ namespace Braviro
         /// register also adds it to buttonsByKey, where Dictionary.Add throws ArgumentException on
         /// a duplicate key.
         /// </summary>
-        private static TableButton CreateButton(string group, string key, string title, string note, string units, EntityBase action, EventHandler click, PaintEventHandler paint, Color color, Image icon, bool register, EventHandler extraClick, MouseEventHandler mouseUp)
+        private static TableButton CreateButton(string group, string key, string title, string note, string units, ServiceHandle action, EventHandler click, PaintEventHandler paint, Color color, Image icon, bool register, EventHandler extraClick, MouseEventHandler mouseUp)
         {
             TableButton button = new TableButton();
 
@@ -555,49 +555,49 @@ namespace Braviro
             button.MouseUp += mouseUp;
         }
 
-        internal void AddButtons(string group, MenuNode node)
+        internal void AddButtons(string group, MenuItem node)
         {
             AddButtonsRecursive(group, node, false, defaultClickHandler, defaultMouseUpHandler);
         }
 
         /// <summary>
         /// skipExisting skips only keys already in buttonsByKey; unregistered buttons are created
-        /// again. child.isVisible decides registration.
+        /// again. child.IsExpanded decides registration.
         /// </summary>
-        internal void AddButtonsRecursive(string group, MenuNode node, bool skipExisting, EventHandler clickHandler, MouseEventHandler mouseUpHandler)
+        internal void AddButtonsRecursive(string group, MenuItem node, bool skipExisting, EventHandler clickHandler, MouseEventHandler mouseUpHandler)
         {
-            foreach (MenuNode child in node.children)
+            foreach (MenuItem child in node.Children)
             {
-                if (skipExisting && buttonsByKey.ContainsKey(child.key))
+                if (skipExisting && buttonsByKey.ContainsKey(child.Key))
                 {
                     continue;
                 }
-                TableButton button = CreateButton(group, child.key, child.title, child.tooltip, child.description, child.action, child.ClickHandler, child.PaintHandler, child.color, child.icon, child.isVisible, clickHandler, mouseUpHandler);
+                TableButton button = CreateButton(group, child.Key, child.Label, child.Tooltip, child.Hint, child.Command, child.Click, child.Paint, child.Color, child.Icon, child.IsExpanded, clickHandler, mouseUpHandler);
                 int page = 0;
                 bool remember = false;
                 // A saved position applies only to nodes without a fixed one. Fixed nodes land on
                 // page 0 and are not stored in savedPositions.
-                if (!child.isChecked && savedPositions.ContainsKey(child.key))
+                if (!child.IsEnabled && savedPositions.ContainsKey(child.Key))
                 {
-                    buttonAxis axis = savedPositions[child.key];
-                    child.selectedIndex = axis.AxisX;
-                    child.sortOrder = axis.AxisY;
-                    child.isChecked = true;
+                    buttonAxis axis = savedPositions[child.Key];
+                    child.Index = axis.AxisX;
+                    child.Level = axis.AxisY;
+                    child.IsEnabled = true;
                     page = axis.AxisZ;
                     remember = true;
                 }
 
-                if (child.isChecked)
+                if (child.IsEnabled)
                 {
-                    SaveAxis(button, child.selectedIndex, child.sortOrder, page, remember);
+                    SaveAxis(button, child.Index, child.Level, page, remember);
                 }
 
                 // A node with children also becomes a group, and its children use its key as their
                 // group.
-                if (child.children.Count > 0)
+                if (child.Children.Count > 0)
                 {
-                    CreateGroup(child.key, child.title, true);
-                    AddButtonsRecursive(child.key, child, skipExisting, clickHandler, mouseUpHandler);
+                    CreateGroup(child.Key, child.Label, true);
+                    AddButtonsRecursive(child.Key, child, skipExisting, clickHandler, mouseUpHandler);
                 }
             }
         }

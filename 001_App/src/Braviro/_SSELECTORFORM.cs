@@ -16,7 +16,8 @@ namespace Braviro
         Folder = Slot3, DesiredWidth = Slot3,
         Action = Slot4, Adjustment = Slot4, Client = Slot4,
         Payment = Slot5, Finish = Slot5,
-        Back = Slot6, Cancel = Slot6, ReturnButton = Slot6, Balloon = Slot6
+        Back = Slot6, Cancel = Slot6, ReturnButton = Slot6, Balloon = Slot6,
+        Table = Slot1, Status = Slot1
     }
     // How opening a sale ended: go on, the window closed, the opening stopped, or try again.
     enum Direction

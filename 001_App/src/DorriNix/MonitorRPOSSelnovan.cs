@@ -29,10 +29,10 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 
 using AxWMPLib;
-using App.Invoicing;
 using Evsalio;
 using System.Runtime.InteropServices.ComTypes;
 
+#if REPEAT_001
 namespace DorriNix {
 	[DebuggerNonUserCode()]
 	[GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "2.0.0.0")]
@@ -270,14 +270,14 @@ namespace DorriNix {
 	}
 	internal class AssignedSerial: SerialRecord
 	{
-		internal InvoiceLine Owner;
+		internal DocumentLine Owner;
 
-		internal AssignedSerial(SerialRecord original, InvoiceLine _owner):base(original.ProductCode,original.SerialNumber,original.Location)
+		internal AssignedSerial(SerialRecord original, DocumentLine _owner):base(original.ProductCode,original.SerialNumber,original.Location)
 		{
 			Owner = _owner;
 		}
 
-		internal AssignedSerial(string k, string _serial, string _ubic, InvoiceLine _owner) :base(k,_serial,_ubic)
+		internal AssignedSerial(string k, string _serial, string _ubic, DocumentLine _owner) :base(k,_serial,_ubic)
 		{
 			Owner = _owner;
 		}
@@ -297,7 +297,7 @@ namespace DorriNix {
 		{
 			AssignedSerials.Clear();
 			Serials.Clear();
-			DataTable dt = FenviNia.AppHelpers.QueryTable(k, "SELECT s.CodProd, s.NroSerial, s.CodUbic FROM SASERI s WITH (NOLOCK)"+(LocationFilter==""?"":" WHERE s.CodUbic="+FenviNia.AppHelpers.SqlQuote(LocationFilter)));
+			DataTable dt = FenviNia.AppHelpers.GetDataTable(k, "SELECT s.CodProd, s.NroSerial, s.CodUbic FROM SASERI s WITH (NOLOCK)"+(LocationFilter==""?"":" WHERE s.CodUbic="+FenviNia.AppHelpers.QuoteSql(LocationFilter)));
 			string cp, com, ubi;
 			foreach (DataRow dr in dt.Rows)
 			{
@@ -326,12 +326,12 @@ namespace DorriNix {
 			Serials.Add(new SerialRecord(n,cod,ubic));
 		}
 
-		internal void AddAssigned(InvoiceLine n, string cod, string ubic)
+		internal void AddAssigned(DocumentLine n, string cod, string ubic)
 		{
 			AssignedSerials.Add(new AssignedSerial(n.bar, cod, ubic, n));
 		}
 
-		internal bool AssignBySerial(InvoiceLine codpro,string cod)
+		internal bool AssignBySerial(DocumentLine codpro,string cod)
 		{
 			SerialRecord l = null;
 			foreach (var item in Serials)
@@ -349,13 +349,13 @@ namespace DorriNix {
 			return true;
 		}
 
-		internal void AssignRecord(InvoiceLine g, SerialRecord l)
+		internal void AssignRecord(DocumentLine g, SerialRecord l)
 		{
 			Serials.Remove(l);
 			AssignedSerials.Add(new AssignedSerial(l,g));
 		}
 
-		internal void ReleaseSerial(InvoiceLine codpro,string cod,bool eliminarSerial) {
+		internal void ReleaseSerial(DocumentLine codpro,string cod,bool eliminarSerial) {
 			bool removed = true;
 			while (removed)
 			{
@@ -379,6 +379,7 @@ namespace DorriNix {
 		}
 	}
 }
+#endif
 namespace Evsalio {
 	internal class SelectableTile : System.Windows.Forms.UserControl
 	{

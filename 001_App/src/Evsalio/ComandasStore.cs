@@ -1,4 +1,4 @@
-using App.Invoicing;
+using Documents;
 using Norletia;
 using FenviNia;
 using System.Windows.Forms;
@@ -8,7 +8,7 @@ namespace Evsalio
     /// <summary>
     /// Data store registered under ObjectKey with the name PegasoComandas.
     /// </summary>
-    class ComandasStore : DataStore
+    class ComandasStore : RecordFileBase
     {
         internal const string ObjectKey = "PEGASO_COMANDAS_OBJECT";
         internal const string SelectedKey = "COMANDASOBJ_SELECTED";

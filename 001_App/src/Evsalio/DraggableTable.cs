@@ -5,11 +5,9 @@ using System.Windows.Forms;
 using System.Data.Common;
 using System.Data.SqlClient;
 using Norletia;
-using App.Invoicing;
+using Documents;
 using FenviNia;
-using Temponas;
 using Polimnia;
-using SertThings;
 using System.Drawing;
 using Iris;
 using System.Threading;
@@ -27,7 +25,7 @@ namespace Evsalio
         int heightGrowth = RestaurantMapForm.rowHeight-450-10;
         int widthGrowth = RestaurantMapForm.columnWidth-320-10;
 
-        DispatchStatus dispatchStatus;
+        ItemStatus dispatchStatus;
         internal bool needsRefresh;
 
         internal string tableZone;
@@ -41,7 +39,7 @@ namespace Evsalio
         internal string clientCode="";
         internal string orderNote;
         DateTime orderTime;
-        InvoiceData invoiceData;
+        ReferenceData invoiceData;
 
         internal int elapsedMinutesBase;
         internal int elapsedSecondsBase;
@@ -90,7 +88,7 @@ namespace Evsalio
 
         internal void RefreshBill()
         {
-            OrderDocument orderMaster = OrderDocument.bkx(null, invoiceData, invoiceData.Session, Braviro.TableOrder.OrdersById[columnIndex].DocumentNumber, "Ö");
+            OrderDocument orderMaster = OrderDocument.bkx(null, invoiceData, invoiceData.Terminal, Braviro.TableOrder.Orders[columnIndex].DiscountNumber, "Ö");
             if (orderMaster==null)
             {
                 needsRefresh = true;
@@ -98,23 +96,23 @@ namespace Evsalio
             }
 
             txtGuests.Text = "";
-            if (Braviro.TableOrder.OrdersById[columnIndex].SeatStates.Count > 0)
-                {txtGuests.Text = ""+Braviro.TableOrder.OrdersById[columnIndex].SeatStates.Count;}
+            if (Braviro.TableOrder.Orders[columnIndex].SeatStates.Count > 0)
+                {txtGuests.Text = ""+Braviro.TableOrder.Orders[columnIndex].SeatStates.Count;}
 
             // Aquí mostramos una previsualización de la cuenta
 
             gridBill.Rows.Clear();
 
             DocumentLineList orderItems = orderMaster.bld();
-            foreach (InvoiceLine x in orderItems)
+            foreach (DocumentLine x in orderItems)
             {
-                Braviro.GridRenderer.FillGridRow(gridBill, -1, x, true);
+                Braviro.OrderGridRows.AddRow(gridBill, -1, x, true);
             }
 
 
-            Dictionary<DispatchStatus, int> rawTrack = new Dictionary<DispatchStatus,int>(){ { DispatchStatus.NoRead, 0 }, { DispatchStatus.Preparing, 0 }, { DispatchStatus.ToDispatch, 0 } };
+            Dictionary<ItemStatus, int> rawTrack = new Dictionary<ItemStatus,int>(){ { ItemStatus.NotRead, 0 }, { ItemStatus.Preparing, 0 }, { ItemStatus.ReadyToDispatch, 0 } };
 
-            foreach (InvoiceLine x in orderItems)
+            foreach (DocumentLine x in orderItems)
             {
                 rawTrack[x.Status]++;
             }
@@ -137,29 +135,29 @@ namespace Evsalio
 
             needsRefresh=false;
         }
-        internal void Bind(int k, InvoiceData n)
+        internal void Bind(int k, ReferenceData n)
         {
             columnIndex = k;
             invoiceData = n;
             RestaurantMapForm.tableSlots[columnIndex] = this;
 
-            if (Braviro.TableOrder.OrdersById.ContainsKey(columnIndex))
+            if (Braviro.TableOrder.Orders.ContainsKey(columnIndex))
             {
-                tableName = Braviro.TableOrder.OrdersById[columnIndex].Name;
-                orderState = Braviro.TableOrder.OrdersById[columnIndex].State;
-                tableId = Braviro.TableOrder.OrdersById[columnIndex].MasterNumber;
-                tableZone = Braviro.TableOrder.OrdersById[columnIndex].DocumentNumber;
-                sellerName = Braviro.TableOrder.OrdersById[columnIndex].SeatPattern;
-                guestCount = Braviro.TableOrder.OrdersById[columnIndex].Guests;
-                clientName = Braviro.TableOrder.OrdersById[columnIndex].WaiterCode;
-                sellerAlias = Braviro.TableOrder.OrdersById[columnIndex].WaiterName;
-                clientCode = Braviro.TableOrder.OrdersById[columnIndex].CustomerCode;
-                orderNote = Braviro.TableOrder.OrdersById[columnIndex].SeatInfo;
+                tableName = Braviro.TableOrder.Orders[columnIndex].Name;
+                orderState = Braviro.TableOrder.Orders[columnIndex].State;
+                tableId = Braviro.TableOrder.Orders[columnIndex].MasterId;
+                tableZone = Braviro.TableOrder.Orders[columnIndex].DiscountNumber;
+                sellerName = Braviro.TableOrder.Orders[columnIndex].SeatList;
+                guestCount = Braviro.TableOrder.Orders[columnIndex].NumItems;
+                clientName = Braviro.TableOrder.Orders[columnIndex].WaiterCode;
+                sellerAlias = Braviro.TableOrder.Orders[columnIndex].WaiterName;
+                clientCode = Braviro.TableOrder.Orders[columnIndex].ClientCode;
+                orderNote = Braviro.TableOrder.Orders[columnIndex].ClientType;
 
-                int bmo01 = Braviro.TableOrder.OrdersById[columnIndex].Priority;
+                int bmo01 = Braviro.TableOrder.Orders[columnIndex].CreationTime;
                 orderTime = FenviNia.AppHelpers.FromSecondsSince2000(bmo01);
 
-                int bmp02 = Braviro.TableOrder.OrdersById[columnIndex].LastOrderTime;
+                int bmp02 = Braviro.TableOrder.Orders[columnIndex].LastComandaTime;
 
                 TimeSpan t = DateTime.Now.Subtract(new DateTime(2000, 01, 01));
                 int now = (int)t.TotalSeconds;
@@ -197,9 +195,9 @@ namespace Evsalio
                 {ForeColor= Color.Black;}
 
 
-            if (ReportPrinter.IsPrinting) { return; }
+            if (InvoicePrinter.isPrinting) { return; }
 
-            string pullOutCurrencySymbol = Norletia.ConfigForm.sd("currencyMainSymbol");
+            string pullOutCurrencySymbol = Norletia.MainForm.ReadConfigValue("currencyMainSymbol");
             if (pullOutCurrencySymbol=="") { pullOutCurrencySymbol = "B/."; }
 
 
@@ -211,9 +209,9 @@ namespace Evsalio
 
             string cadena = "DESPACHADO";
 
-            waiterText = Braviro.TableOrder.OrdersById[columnIndex].OrderKey;
+            waiterText = Braviro.TableOrder.Orders[columnIndex].Cid;
 
-            if (Braviro.TableOrder.OrdersById[columnIndex].Priority != 0)
+            if (Braviro.TableOrder.Orders[columnIndex].CreationTime != 0)
                 {
                 cadena = (hor == 0 ? "" : NativeConfig.FormatNumber(hor, 2) + " h ") + min + " min";
                 if (dia > 0)
@@ -223,30 +221,30 @@ namespace Evsalio
                 }
 
             txtTime.Text = cadena;
-            txtOrderNumber.Text = ""+Braviro.TableOrder.OrdersById[columnIndex].Number;
+            txtOrderNumber.Text = ""+Braviro.TableOrder.Orders[columnIndex].OrderId;
 
             labelOrder.Text = txtGuests.Text == "" ? "PEDIDO" : "MESA";
             txtHour.Text = orderTime.ToString("hh:mm tt").ToUpper();
             txtDate.Text = orderTime.ToString("dd/MM/yyyy");
 
             txtSellerAlias.Text = sellerAlias;
-            if (!invoiceData.Printer.cat.ContainsKey(clientCode))
+            if (!invoiceData.ActiveWorkflow.cat.ContainsKey(clientCode))
             {
-                DbConnection cnn = FenviNia.AppHelpers.OpenConfiguredConnection();
-                invoiceData.Printer.cav(cnn, true, Norletia.ConfigForm.GetPricePrecision());
+                DbConnection cnn = FenviNia.AppHelpers.GetSqlConnection();
+                invoiceData.ActiveWorkflow.cav(cnn, true, Norletia.MainForm.GetPriceLevel());
                 cnn.Close();
             }
 
-            Customer2 salesguys = invoiceData.Printer.cat[clientCode];
+            Customer2 salesguys = invoiceData.ActiveWorkflow.cat[clientCode];
 
             if (salesguys == null)
                 { txtClientAlias.Text = ""; }
             else
                 { txtClientAlias.Text = salesguys.Name; }
 
-            if (dispatchStatus == DispatchStatus.NoRead) { BackColor = Braviro.MainForm.UnreadStateColor; }
-            if (dispatchStatus == DispatchStatus.Preparing) { BackColor = Braviro.MainForm.PreparingStateColor; }
-            if (dispatchStatus == DispatchStatus.ToDispatch) { BackColor = Braviro.MainForm.DispatchStateColor; }
+            if (dispatchStatus == ItemStatus.NotRead) { BackColor = Braviro.MainForm.UnreadStateColor; }
+            if (dispatchStatus == ItemStatus.Preparing) { BackColor = Braviro.MainForm.PreparingStateColor; }
+            if (dispatchStatus == ItemStatus.ReadyToDispatch) { BackColor = Braviro.MainForm.DispatchStateColor; }
 
 
             if (orderState == "ORD_OPENED")
@@ -294,19 +292,19 @@ namespace Evsalio
         private IContainer components;
         private System.Windows.Forms.Timer timerBlink;
         internal System.Windows.Forms.DataGridView gridBill;
-        protected TranslatedRoundedControl labelGuests;
-        internal TranslatedRoundedControl txtGuests;
-        protected TranslatedRoundedControl labelSeller;
-        protected TranslatedRoundedControl labelClient;
-        internal TranslatedRoundedControl txtSellerAlias;
-        internal TranslatedRoundedControl txtClientAlias;
-        protected TranslatedRoundedControl lblTime;
-        internal TranslatedRoundedControl txtTime;
-        protected TranslatedRoundedControl labelOrder;
+        protected TranslatedLabel labelGuests;
+        internal TranslatedLabel txtGuests;
+        protected TranslatedLabel labelSeller;
+        protected TranslatedLabel labelClient;
+        internal TranslatedLabel txtSellerAlias;
+        internal TranslatedLabel txtClientAlias;
+        protected TranslatedLabel lblTime;
+        internal TranslatedLabel txtTime;
+        protected TranslatedLabel labelOrder;
         private System.Windows.Forms.Panel panelInfo;
-        protected TranslatedRoundedControl txtOrderNumber;
-        protected TranslatedRoundedControl txtDate;
-        protected TranslatedRoundedControl txtHour;
+        protected TranslatedLabel txtOrderNumber;
+        protected TranslatedLabel txtDate;
+        protected TranslatedLabel txtHour;
         private System.Windows.Forms.DataGridViewTextBoxColumn colQuantity;
         private System.Windows.Forms.DataGridViewTextBoxColumn colDescription;
         private System.Windows.Forms.DataGridViewTextBoxColumn colCode;
@@ -314,8 +312,8 @@ namespace Evsalio
         private System.Windows.Forms.DataGridViewTextBoxColumn colDiscount;
         private System.Windows.Forms.DataGridViewTextBoxColumn colTotal;
         private System.Windows.Forms.DataGridViewTextBoxColumn colPadder;
-        protected TranslatedRoundedControl labelShortcut;
-        internal TranslatedRoundedControl txtShortcut;
+        protected TranslatedLabel labelShortcut;
+        internal TranslatedLabel txtShortcut;
 
 		/// <summary>
 		///     Required method for Designer support - do not modify
@@ -341,21 +339,21 @@ namespace Evsalio
             this.colDiscount = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colTotal = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colPadder = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.labelGuests = new Polimnia.TranslatedRoundedControl();
-            this.txtGuests = new Polimnia.TranslatedRoundedControl();
-            this.labelSeller = new Polimnia.TranslatedRoundedControl();
-            this.labelClient = new Polimnia.TranslatedRoundedControl();
-            this.txtSellerAlias = new Polimnia.TranslatedRoundedControl();
-            this.txtClientAlias = new Polimnia.TranslatedRoundedControl();
-            this.lblTime = new Polimnia.TranslatedRoundedControl();
-            this.txtTime = new Polimnia.TranslatedRoundedControl();
-            this.labelOrder = new Polimnia.TranslatedRoundedControl();
+            this.labelGuests = new Polimnia.TranslatedLabel();
+            this.txtGuests = new Polimnia.TranslatedLabel();
+            this.labelSeller = new Polimnia.TranslatedLabel();
+            this.labelClient = new Polimnia.TranslatedLabel();
+            this.txtSellerAlias = new Polimnia.TranslatedLabel();
+            this.txtClientAlias = new Polimnia.TranslatedLabel();
+            this.lblTime = new Polimnia.TranslatedLabel();
+            this.txtTime = new Polimnia.TranslatedLabel();
+            this.labelOrder = new Polimnia.TranslatedLabel();
             this.panelInfo = new System.Windows.Forms.Panel();
-            this.txtOrderNumber = new Polimnia.TranslatedRoundedControl();
-            this.txtHour = new Polimnia.TranslatedRoundedControl();
-            this.txtDate = new Polimnia.TranslatedRoundedControl();
-            this.labelShortcut = new Polimnia.TranslatedRoundedControl();
-            this.txtShortcut = new Polimnia.TranslatedRoundedControl();
+            this.txtOrderNumber = new Polimnia.TranslatedLabel();
+            this.txtHour = new Polimnia.TranslatedLabel();
+            this.txtDate = new Polimnia.TranslatedLabel();
+            this.labelShortcut = new Polimnia.TranslatedLabel();
+            this.txtShortcut = new Polimnia.TranslatedLabel();
             ((System.ComponentModel.ISupportInitialize)(this.gridBill)).BeginInit();
             this.panelInfo.SuspendLayout();
             this.SuspendLayout();

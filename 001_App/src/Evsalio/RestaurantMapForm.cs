@@ -6,7 +6,7 @@ using System.Data.Common;
 using System.Drawing;
 using System.Windows.Forms;
 using Cynero;
-using App.Invoicing;
+using Documents;
 using FenviNia;
 using Polimnia;
 using Norletia;
@@ -37,16 +37,16 @@ namespace Evsalio
         #region Variables Globales
 
         internal Dictionary<String, int> tableIndexByKey = new Dictionary<string, int>();
-        internal List<InvoiceLine> orderLines = new List<InvoiceLine>();
+        internal List<DocumentLine> orderLines = new List<DocumentLine>();
         internal string statusText;
         internal bool isClosing;
 
         #endregion
         #region Variables Locales
 
-        private InvoiceData invoiceData;
+        private ReferenceData invoiceData;
         private int maxTables;
-        private OrderCommandValidator commandInfo;
+        private WaiterOrderCatalog commandInfo;
         private int maxScrollOffset;
         private int scrollOffset;
         private bool layoutChanged;
@@ -62,14 +62,14 @@ namespace Evsalio
 
         private System.ComponentModel.IContainer components;
         private MapControl mapControl;
-        private TranslatedRoundedFrame btnMinimize;
-        private TranslatedRoundedFrame btnExit;
+        private TranslatedRoundedControl btnMinimize;
+        private TranslatedRoundedControl btnExit;
         private System.Windows.Forms.Timer refreshTimer;
         private System.Windows.Forms.Panel panelHeader;
         private AxWMPLib.AxWindowsMediaPlayer hostMusic;
         private ClockLabel clockLabel;
-        private TranslatedRoundedFrame btnSeeUp;
-        private TranslatedRoundedFrame btnSeeDown;
+        private TranslatedRoundedControl btnSeeUp;
+        private TranslatedRoundedControl btnSeeDown;
 
         protected override void Dispose(bool disposing)
         {
@@ -88,10 +88,10 @@ namespace Evsalio
             clockLabel = new ClockLabel();
             hostMusic = new AxWMPLib.AxWindowsMediaPlayer();
             mapControl = new MapControl();
-            btnMinimize = new TranslatedRoundedFrame();
-            btnExit = new TranslatedRoundedFrame();
-            btnSeeUp = new TranslatedRoundedFrame();
-            btnSeeDown = new TranslatedRoundedFrame();
+            btnMinimize = new TranslatedRoundedControl();
+            btnExit = new TranslatedRoundedControl();
+            btnSeeUp = new TranslatedRoundedControl();
+            btnSeeDown = new TranslatedRoundedControl();
             panelHeader.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)hostMusic).BeginInit();
             this.SuspendLayout();
@@ -253,7 +253,7 @@ namespace Evsalio
 
         #region Constructor
 
-        internal RestaurantMapForm(InvoiceData invoice, OrderCommandValidator _comanInfo)
+        internal RestaurantMapForm(ReferenceData invoice, WaiterOrderCatalog _comanInfo)
         {
             InitializeComponent();
 
@@ -267,16 +267,16 @@ namespace Evsalio
             player = hostMusic;
             commandInfo = _comanInfo;
             invoiceData = invoice;
-            Localization.ApplyLayout(this.Controls, true);
+            LanguageSelector.ApplyLanguage(this.Controls, true);
             instance = this;
             // Emptying OrdersById makes the first RefreshTables count as a first load, so orders
             // already open when the form appears never sound the alarm.
-            TableOrder.OrdersById.Clear();
+            TableOrder.Orders.Clear();
             tables.Clear();
             DraggableTable.openTables.Clear();
             maxTables = 0;
             // maxTables stays 0 when the setting is missing or not a number.
-            int.TryParse(ConfigForm.sd("maxMesas"), out maxTables);
+            int.TryParse(Norletia.MainForm.ReadConfigValue("maxMesas"), out maxTables);
             SelectableTile.RequiredGroup = DraggableTable.tableModeKey;
             CenterToScreen();
             needsInitialSync = true;
@@ -290,20 +290,20 @@ namespace Evsalio
 
         #region Metodos Locales
 
-        internal static ItemState Show(InvoiceData invoice, OrderCommandValidator validator, bool flag)
+        internal static ItemState Show(ReferenceData invoice, WaiterOrderCatalog validator, bool flag)
         {
             // Reset before showing, so closing without a selection returns an empty ItemState.
             selectionResult = new ItemState();
-            AppHelpers.ShowTrackedDialog(new RestaurantMapForm(invoice, validator));
+            AppHelpers.ShowFormModal(new RestaurantMapForm(invoice, validator));
             return selectionResult;
         }
 
-        internal bool TrySelectTable(DraggableTable table, EnvironmentEntry entry, ConnectionState2 group)
+        internal bool TrySelectTable(DraggableTable table, AliasEntry entry, ConnectionState2 group)
         {
             // A new result is built on each attempt, so a refused selection leaves no earlier
             // group or rowIndex behind.
             selectionResult = new ItemState();
-            selectionResult.document = invoiceData.Session;
+            selectionResult.document = invoiceData.Terminal;
             if (table != null)
             {
                 if (table.tableId != -1)
@@ -335,7 +335,7 @@ namespace Evsalio
             }
             // Delivery tables are recognised only in client mode and only for names loaded into
             // tableNames.
-            if (!ConfigForm.IsClientMode())
+            if (!Norletia.MainForm.IsTableMode())
             {
                 return false;
             }
@@ -343,10 +343,10 @@ namespace Evsalio
             {
                 return false;
             }
-            return CodePrefixes.GetPrefix(tableNames[tableKey]) == "DLV::";
+            return PrefixUtil.GetPrefix(tableNames[tableKey]) == "DLV::";
         }
 
-        internal void SelectTable(DraggableTable table, EnvironmentEntry entry)
+        internal void SelectTable(DraggableTable table, AliasEntry entry)
         {
             // Blocks timer refreshes while the selection closes the form. A successful selection
             // clears the flag again and forces a full reload and redraw.
@@ -387,7 +387,7 @@ namespace Evsalio
         internal void UpdateTableDisplays()
         {
             hasDeliveryOrder = false;
-            if (CodePrefixes.GetPrefix(lastOrderState) == "DLV::")
+            if (PrefixUtil.GetPrefix(lastOrderState) == "DLV::")
             {
                 hasDeliveryOrder = true;
             }
@@ -424,7 +424,7 @@ namespace Evsalio
                 // The alarm file is loaded and stopped at once so it does not start playing.
                 // Failures are ignored so that a missing file or player does not stop the form
                 // from opening.
-                player.URL = AppHelpers.EntryAssemblyDirectory + "\\Images\\TM_Alarma.mp3";
+                player.URL = AppHelpers.ApplicationDirectory + "\\Images\\TM_Alarma.mp3";
                 player.Ctlcontrols.stop();
             }
             catch (System.Exception) { }
@@ -450,7 +450,7 @@ namespace Evsalio
 
         private void btnExit_Click(object sender, System.EventArgs e)
         {
-            if (AppHelpers.ConfirmAction("¿Desea cerrar esta ventana?"))
+            if (AppHelpers.ConfirmPrompt("¿Desea cerrar esta ventana?"))
             {
                 Close();
             }
@@ -459,7 +459,7 @@ namespace Evsalio
 
         private void btnMinimize_Click(object sender, System.EventArgs e)
         {
-            AppHelpers.ShowDesktopAndHide(this);
+            AppHelpers.MinimizeAllWindows(this);
         }
 
         /// <summary>
@@ -500,16 +500,16 @@ namespace Evsalio
         private void RefreshTables()
         {
             bool firstLoad = false;
-            if (TableOrder.OrdersById.Count == 0)
+            if (TableOrder.Orders.Count == 0)
             {
                 firstLoad = true;
             }
-            TableOrder.RefreshOrders(invoiceData, false);
-            foreach (KeyValuePair<int, TableOrder> order in TableOrder.OrdersById)
+            TableOrder.LoadOrders(invoiceData, false);
+            foreach (KeyValuePair<int, TableOrder> order in TableOrder.Orders)
             {
                 // Each OrderKey is handled only once. An order that is not ORD_OPENABLE is not
                 // recorded, so it is checked again on every tick.
-                if (!processedOrderKeys.Contains(order.Value.OrderKey))
+                if (!processedOrderKeys.Contains(order.Value.Cid))
                 {
                     layoutChanged = true;
                     if (!tables.ContainsKey(order.Key))
@@ -518,7 +518,7 @@ namespace Evsalio
                         {
                             // The alarm plays only for priority orders that arrive after the first
                             // load. Those tiles go to the front of the order.
-                            if (!firstLoad && order.Value.Priority != 0)
+                            if (!firstLoad && order.Value.CreationTime != 0)
                             {
                                 // CreateTable runs before the insert, so the new tile is first
                                 // placed after the last tile. layoutChanged then triggers the
@@ -530,7 +530,7 @@ namespace Evsalio
                             {
                                 tables.Add(order.Key, CreateTable(order.Key));
                             }
-                            processedOrderKeys.Add(order.Value.OrderKey);
+                            processedOrderKeys.Add(order.Value.Cid);
                         }
                     }
                     else
@@ -539,7 +539,7 @@ namespace Evsalio
                         if (order.Value.State == "ORD_OPENABLE")
                         {
                             table.RefreshBill();
-                            processedOrderKeys.Add(order.Value.OrderKey);
+                            processedOrderKeys.Add(order.Value.Cid);
                         }
                     }
                 }
@@ -729,11 +729,11 @@ namespace Evsalio
 
         private string GetLatestDocumentNumber(string documentType)
         {
-            DbConnection connection = AppHelpers.OpenConfiguredConnection();
+            DbConnection connection = AppHelpers.GetSqlConnection();
             if (connection != null)
             {
                 // Returns an empty string when there is no connection or no matching row.
-                DataRow row = AppHelpers.GetFirstRow(connection, "SELECT TOP (1) NumeroD FROM SAFACT WHERE TipoFac = " + AppHelpers.SqlQuote(documentType) + " ORDER BY FechaV DESC");
+                DataRow row = AppHelpers.GetFirstRow(connection, "SELECT TOP (1) NumeroD FROM SAFACT WHERE TipoFac = " + AppHelpers.QuoteSql(documentType) + " ORDER BY FechaV DESC");
                 connection.Close();
                 if (row != null)
                 {
@@ -746,10 +746,10 @@ namespace Evsalio
 
         private void ChangeDocumentType(string documentNumber, string oldType, string newType)
         {
-            DbConnection connection = AppHelpers.OpenConfiguredConnection();
+            DbConnection connection = AppHelpers.GetSqlConnection();
             if (connection != null)
             {
-                AppHelpers.TryExecuteCommand(connection, "UPDATE SAFACT SET TipoFac = " + AppHelpers.SqlQuote(newType) + ", FechaV = GETDATE() WHERE TipoFac = " + AppHelpers.SqlQuote(oldType) + " AND NumeroD = " + AppHelpers.SqlQuote(documentNumber));
+                AppHelpers.TryExecute(connection, "UPDATE SAFACT SET TipoFac = " + AppHelpers.QuoteSql(newType) + ", FechaV = GETDATE() WHERE TipoFac = " + AppHelpers.QuoteSql(oldType) + " AND NumeroD = " + AppHelpers.QuoteSql(documentNumber));
                 connection.Close();
             }
         }

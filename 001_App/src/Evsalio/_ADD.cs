@@ -5,7 +5,7 @@ namespace Evsalio
     /// </summary>
     enum ConnectionState2
     {
-        Disconnected , Connecting ,Connected };
+        Disconnected , Connecting ,Connected, Default = Disconnected };
     enum ToggleMode
     {
         Off, On

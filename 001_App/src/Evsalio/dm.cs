@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Cynero;
 using Braviro;
-using KEvents;
 using FenviNia;
 
 namespace Evsalio
@@ -13,11 +12,12 @@ namespace Evsalio
         internal int rowIndex = -1;
         internal string text = "";
         internal int columnIndex = -1;
-        internal App.Invoicing.EnvironmentEntry document;
-        internal Braviro.CustomerCredit menuNode;
+        internal Documents.AliasEntry document;
+        internal Braviro.MemberState menuNode;
         internal ConnectionState2 group;
     }
 
+#if REPEAT_001
 	/// <summary>
 	/// Shows time and date, refreshed by a one-second timer started in the constructor. The text
 	/// stays empty until the first tick.
@@ -71,4 +71,5 @@ namespace Evsalio
 			ResumeLayout(false);
 		}
 	}
+#endif
 }

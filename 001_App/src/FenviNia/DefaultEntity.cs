@@ -6,5 +6,5 @@ namespace FenviNia
     /// Type argument given to RegisterField for fields that are not entity references. It only
     /// satisfies the TEnum constraint.
     /// </summary>
-    class DefaultEntity : StringEnum<DefaultEntity> { }
+    class DefaultEntity : TypedLookupItem<DefaultEntity> { }
 }
