@@ -38,7 +38,7 @@ namespace Braviro
         string currentCode;
         AliasEntry currentEnvironment;
         OrderDocument document;
-        TableButton highlightedButton;
+        ProductTile highlightedButton;
         private Color highlightedBackColor;
         private bool isEditing;
         DbConnection connection;
@@ -672,9 +672,12 @@ namespace Braviro
             this.numericPanel.ResumeLayout(false);
             this.ResumeLayout(false);
         }
-        public MainForm()
+        public MainForm() : this(AppHelpers.OpenDatabaseConnection(""))
         {
-            connection = AppHelpers.OpenDatabaseConnection("");
+        }
+        internal MainForm(DbConnection connection)
+        {
+            this.connection = connection;
             if (connection == null)
             {
                 Close();
@@ -818,7 +821,7 @@ namespace Braviro
                 }
             }
             int nextTable = -1;
-            bool keepTable = document.SeatIndex != -1 && document.sessionContext == ConnectionState2.Default;
+            bool keepTable = document.SeatIndex != -1 && document.Format == ZoneKind.cvu;
             if (keepTable)
             {
                 nextTable = document.TableId;
@@ -839,7 +842,7 @@ namespace Braviro
                 return false;
             }
             selectedRow = new SelectedRowInfo(BillGrid, document);
-            if (selectedRow.Item.HasGiftConflict())
+            if (selectedRow.Item.BlockIfGift())
             {
                 return false;
             }
@@ -977,38 +980,38 @@ namespace Braviro
         }
         private bool IsCurrentTableOpen()
         {
-            return RestaurantMapForm.IsTableOpen(document.TableId);
+            return RestaurantMapForm.IsDeliveryTable(document.TableId);
         }
         private decimal RecalculateTaxBases()
         {
-            document.specialTaxBase = document.discountPool1 + document.specialTaxRemain + document.discountPool3 + document.discountPool4 + document.discountPool5;
-            document.discountPool2 = document.totalDue - document.specialTaxBase;
-            document.remainingTaxBase = -document.discountPool2;
-            if (document.remainingTaxBase < 0)
+            document.PaymentsTotal = document.CardPayments + document.CashPayments + document.VoucherPayments + document.CreditPayments + document.OtherPayments;
+            document.Prepayment = document.AmountToPay - document.PaymentsTotal;
+            document.Overpayment = -document.Prepayment;
+            if (document.Overpayment < 0)
             {
-                document.remainingTaxBase = 0;
+                document.Overpayment = 0;
             }
-            decimal balance = document.discountPool2;
+            decimal balance = document.Prepayment;
             if (balance > 0)
             {
                 balance = 0;
             }
-            if (document.discountPool2 < 0)
+            if (document.Prepayment < 0)
             {
-                document.discountPool2 = 0;
+                document.Prepayment = 0;
             }
             return balance;
         }
         private void RemoveTariffs(ItemStyle style, string code)
         {
-            for (int index = 0; index < document.tariffs.Count; ++index)
+            for (int index = 0; index < document.Payments.Count; ++index)
             {
-                Tariff tariff = document.tariffs[index];
-                if (tariff.TarCode == code)
+                ItemTax tariff = document.Payments[index];
+                if (tariff.TaxCode == code)
                 {
                     if (tariff.Style == style)
                     {
-                        document.tariffs.Remove(tariff);
+                        document.Payments.Remove(tariff);
                         index = -1;
                     }
                 }
@@ -1040,9 +1043,9 @@ namespace Braviro
         }
         private void FillBillGrid()
         {
-            if (!document.isCredit)
+            if (!document.IsReturned)
             {
-                document.isCredit = true;
+                document.IsReturned = true;
             }
             int index = 0;
             foreach (DocumentLine line in document.Lines)
@@ -1116,16 +1119,16 @@ namespace Braviro
             ClearHighlight();
             ResetSelection();
             ResetInput();
-            if (!panel.IsEditable)
+            if (!panel.IsSelected)
             {
-                panel.IsEditable = true;
+                panel.IsSelected = true;
                 if (ControlsFrame.Controls.IndexOf(panel) < 0)
                 {
                     ControlsFrame.Controls.Add(panel);
                 }
             }
             this.LoadGroup(panel, filter, false, extra);
-            panel.UpdateTitle();
+            panel.UpdateCaption();
             panel.Visible = true;
             panel.Enabled = true;
             if (panel != currentPanel)
@@ -1142,7 +1145,7 @@ namespace Braviro
                 title = title.Substring(0, newline);
             }
             currentPanel = panel;
-            currentPanel.Tags = null;
+            currentPanel.Keys = null;
             ArrangeVisible(currentPanel);
             currentPanel.BringToFront();
         }
@@ -1164,7 +1167,7 @@ namespace Braviro
                 highlightedButton = null;
             }
         }
-        private TableButton FindButton(string key)
+        private ProductTile FindButton(string key)
         {
             if (TableMapForm.buttonsByKey.ContainsKey(key))
             {
@@ -1172,20 +1175,20 @@ namespace Braviro
             }
             return null;
         }
-        private TableButton FindButtonByExtra(string extra)
+        private ProductTile FindButtonByExtra(string extra)
         {
-            TableButton[] buttons = TableMapForm.TakeAllButtons();
+            ProductTile[] buttons = TableMapForm.TakeAllButtons();
             for (int index = 0; index < buttons.Length; ++index)
             {
-                TableButton button = buttons[index];
-                if (button.Extra == extra)
+                ProductTile button = buttons[index];
+                if (button.ExisValue == extra)
                 {
                     return button;
                 }
             }
             return null;
         }
-        private void HighlightButton(TableButton button)
+        private void HighlightButton(ProductTile button)
         {
             ClearHighlight();
             highlightedButton = button;
@@ -1261,16 +1264,16 @@ namespace Braviro
             }
             File.WriteAllText("Info\\BraviroButton.info", content);
         }
-        private int GetButtonOrder(TableButton button)
+        private int GetButtonOrder(ProductTile button)
         {
-            return button.Index * (columnCount * rowCount) + button.Column * columnCount + button.Row;
+            return button.Level * (columnCount * rowCount) + button.PosY * columnCount + button.PosX;
         }
-        private void SwapButtons(TableButton target, TableButton source)
+        private void SwapButtons(ProductTile target, ProductTile source)
         {
-            TableMapForm.SaveAxis(target, source.Row, source.Column, source.Index, true);
-            if (source.IsActive)
+            TableMapForm.SaveAxis(target, source.PosX, source.PosY, source.Level, true);
+            if (source.IsHighlighted)
             {
-                TableButton next = FindAdjacentButton(source.Row, source.Column, source.Index, GetButtonOrder(highlightedButton) > GetButtonOrder(source));
+                ProductTile next = FindAdjacentButton(source.PosX, source.PosY, source.Level, GetButtonOrder(highlightedButton) > GetButtonOrder(source));
                 if (next != null && next != target && next != highlightedButton)
                 {
                     SwapButtons(source, next);
@@ -1280,12 +1283,12 @@ namespace Braviro
                 {
                     target = highlightedButton;
                 }
-                TableMapForm.SaveAxis(source, target.Row, target.Column, target.Index, true);
+                TableMapForm.SaveAxis(source, target.PosX, target.PosY, target.Level, true);
             }
         }
-        private TableButton FindAdjacentButton(int row, int column, int page, bool forward)
+        private ProductTile FindAdjacentButton(int row, int column, int page, bool forward)
         {
-            TableButton found;
+            ProductTile found;
             if (forward)
             {
                 found = FindButtonAt(row + 1, column, page);
@@ -1312,13 +1315,13 @@ namespace Braviro
             }
             return found;
         }
-        private TableButton FindButtonAt(int row, int column, int page)
+        private ProductTile FindButtonAt(int row, int column, int page)
         {
-            foreach (TableButton button in TableMapForm.buttonPool)
+            foreach (ProductTile button in TableMapForm.buttonPool)
             {
-                if (button.Detail == currentPanel.Code && button.Row == row && button.Column == column)
+                if (button.PriceValue == currentPanel.Code && button.PosX == row && button.PosY == column)
                 {
-                    if (button.Index == page)
+                    if (button.Level == page)
                     {
                         return button;
                     }
@@ -1471,11 +1474,11 @@ namespace Braviro
         }
         private void TableButton_Click(object sender, EventArgs e)
         {
-            TableButton button = (TableButton)sender;
-            int number = int.Parse(button.Code.Replace("MESA::", ""));
-            OpenTable(TableOrder.GetOrCreate(Session, number), sellerEnvironment == null ? defaultEnvironment : sellerEnvironment, null, -1, false, ConnectionState2.Default);
+            ProductTile button = (ProductTile)sender;
+            int number = int.Parse(button.Unit.Replace("MESA::", ""));
+            OpenTable(TableOrder.GetOrCreate(Session, number), sellerEnvironment == null ? defaultEnvironment : sellerEnvironment, null, -1, false, ZoneKind.cvu);
         }
-        private bool OpenTable(TableOrder order, AliasEntry environment, MemberState credit, int tableId, bool fromMap, ConnectionState2 state)
+        private bool OpenTable(TableOrder order, AliasEntry environment, MemberState credit, int tableId, bool fromMap, ZoneKind state)
         {
             OrderDocument loaded = null;
             if (order.IsPending)
@@ -1504,7 +1507,7 @@ namespace Braviro
             document = loaded;
             if (credit != null)
             {
-                if (loaded.isTable)
+                if (loaded.HasSeatTable)
                 {
                     if (!RestaurantMapForm.tableNames.ContainsKey(document.TableId))
                     {
@@ -1512,7 +1515,7 @@ namespace Braviro
                     }
                     if (credit.Code == "CredCliente")
                     {
-                        loaded.waiterCode = credit.Code;
+                        loaded.Station = credit.Code;
                     }
                     ApplyCredit(credit);
                     if (order.SeatStates == null)
@@ -1535,11 +1538,11 @@ namespace Braviro
             }
             else if (Norletia.MainForm.IsTableMode() || !Norletia.MainForm.IsMultiUser())
             {
-                if (state == ConnectionState2.Default)
+                if (state == ZoneKind.cvu)
                 {
                     ShowDocument();
                 }
-                document.sessionContext = state;
+                document.Format = state;
             }
             else
             {
@@ -1648,7 +1651,7 @@ namespace Braviro
         }
         private void RestoreTables()
         {
-            if (RestaurantMapForm.IsTableOpen(document.TableId))
+            if (RestaurantMapForm.IsDeliveryTable(document.TableId))
             {
                 if (document.CodeType == "B")
                 {
@@ -1662,12 +1665,12 @@ namespace Braviro
             }
             if (document.TableId != -1)
             {
-                if (document.seatNumbers != null)
+                if (document.SeatIndexes != null)
                 {
                     DbConnection restoreConnection = FenviNia.AppHelpers.GetSqlConnection();
                     if (restoreConnection != null)
                     {
-                        foreach (int seat in document.seatNumbers)
+                        foreach (int seat in document.SeatIndexes)
                         {
                             OrderStore.RestorePreviousState(restoreConnection, seat);
                         }
@@ -1685,23 +1688,23 @@ namespace Braviro
         {
             foreach (TableOrder order in TableOrder.Orders.Values)
             {
-                TableButton button = FindButton("MESA::" + order.OrderId);
+                ProductTile button = FindButton("MESA::" + order.OrderId);
                 if (button != null)
                 {
-                    button.Caption = order.WaiterCode;
+                    button.Code = order.WaiterCode;
                     button.NameText = "PEDIDO " + order.OrderId;
-                    button.Style = order.Group;
-                    button.Subtitle = order.State;
-                    if (button.Subtitle == "ORD_RECYCLE")
+                    button.CurrentItem = order.Group;
+                    button.Description = order.State;
+                    if (button.Description == "ORD_RECYCLE")
                     {
                         button.BackColor = RecycledOrderColor;
                     }
-                    else if (button.Subtitle == "ORD_OPENABLE" || button.Subtitle == "ORD_ROADING" || button.Subtitle == "ORD_CONFIRMABLE")
+                    else if (button.Description == "ORD_OPENABLE" || button.Description == "ORD_ROADING" || button.Description == "ORD_CONFIRMABLE")
                     {
                         button.BackColor = OpenOrderColor;
                         button.NameText += "\n" + NativeConfig.CursorToTextAlt(order.Total);
                     }
-                    else if (button.Subtitle == "ORD_SLAVE")
+                    else if (button.Description == "ORD_SLAVE")
                     {
                         button.BackColor = OpenOrderColor;
                     }
@@ -1715,15 +1718,15 @@ namespace Braviro
         private void BuildStateButtons()
         {
             MenuItem node = new MenuItem();
-            AddSpec(node, "CESTADO::" + ItemStatus.NotRead.GetName(), "No Leído", new EventHandler(StateButton_Click), ButtonKind.Status).color = UnreadStateColor;
-            AddSpec(node, "CESTADO::" + ItemStatus.Preparing.GetName(), "Preparación", new EventHandler(StateButton_Click), ButtonKind.Status).color = PreparingStateColor;
-            AddSpec(node, "CESTADO::" + ItemStatus.ReadyToDispatch.GetName(), "Por Despachar", new EventHandler(StateButton_Click), ButtonKind.Status).color = DispatchStateColor;
+            AddSpec(node, "CESTADO::" + ItemStatus.NotRead.GetName(), "No Leído", new EventHandler(StateButton_Click), ButtonKind.Status).Color = UnreadStateColor;
+            AddSpec(node, "CESTADO::" + ItemStatus.Preparing.GetName(), "Preparación", new EventHandler(StateButton_Click), ButtonKind.Status).Color = PreparingStateColor;
+            AddSpec(node, "CESTADO::" + ItemStatus.ReadyToDispatch.GetName(), "Por Despachar", new EventHandler(StateButton_Click), ButtonKind.Status).Color = DispatchStateColor;
             AddButtons(statesPanel.Code, node);
         }
         private void StateButton_Click(object sender, EventArgs e)
         {
-            TableButton button = (TableButton)sender;
-            ItemStatus status = TypedLookupItem<ItemStatus>.Get(button.Code.Replace("CESTADO::", ""));
+            ProductTile button = (ProductTile)sender;
+            ItemStatus status = TypedLookupItem<ItemStatus>.Get(button.Unit.Replace("CESTADO::", ""));
             SetItemsStatus(status);
         }
         private void SetItemsStatus(ItemStatus status)

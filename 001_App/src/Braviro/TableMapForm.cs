@@ -33,11 +33,11 @@ namespace Braviro
         /// (IsActive), buttonPool every created button, buttonsByKey only registered ones, and
         /// savedPositions is keyed by button Code.
         /// </summary>
-        protected static List<TableButton> allButtons = new List<TableButton>();
+        protected static List<ProductTile> allButtons = new List<ProductTile>();
         protected static Dictionary<string, buttonAxis> savedPositions = new Dictionary<string, buttonAxis>();
         protected Point[, ,] cellPositions = new Point[max, max, max];
-        protected static List<TableButton> buttonPool = new List<TableButton>();
-        protected static Dictionary<string, TableButton> buttonsByKey = new Dictionary<string, TableButton>();
+        protected static List<ProductTile> buttonPool = new List<ProductTile>();
+        protected static Dictionary<string, ProductTile> buttonsByKey = new Dictionary<string, ProductTile>();
 
         private EventHandler defaultClickHandler;
         private MouseEventHandler defaultMouseUpHandler;
@@ -47,9 +47,9 @@ namespace Braviro
         /// column. An active button takes the first empty cell after its own saved cell
         /// (SelectedIndex = column, Level = row, Position = page).
         /// </summary>
-        protected void FindFreeCell(TableButton[, ,] grid, TableButton button)
+        protected void FindFreeCell(ProductTile[, ,] grid, ProductTile button)
         {
-            bool replace = !button.IsActive;
+            bool replace = !button.IsHighlighted;
             for (int page = 0; page < max; page++)
             {
                 for (int row = 0; row < rowCount; row++)
@@ -66,7 +66,7 @@ namespace Braviro
                         }
                         if (!replace)
                         {
-                            if (column == button.SelectedIndex && row == button.Level && page == button.Position)
+                            if (column == button.SelectedIndex && row == button.Quantity && page == button.Rank)
                             {
                                 replace = true;
                             }
@@ -103,31 +103,31 @@ namespace Braviro
         /// Items, belongs to this panel (Detail == Code), or its Code starts with prefix. The
         /// search text then narrows the candidates.
         /// </summary>
-        protected void ArrangeButton(TableButton[, ,] grid, string prefix, ItemPanel panel, TableButton button, bool clearFilter, string search)
+        protected void ArrangeButton(ProductTile[, ,] grid, string prefix, ItemPanel panel, ProductTile button, bool clearFilter, string search)
         {
             bool inGroup = false;
             // A panel without tags gets its own code as the only tag, so its own Items list is
             // checked.
-            if (panel.Tags == null)
+            if (panel.Keys == null)
             {
-                panel.Tags = new List<string>();
-                panel.Tags.Add(panel.Code);
+                panel.Keys = new List<string>();
+                panel.Keys.Add(panel.Code);
             }
-            foreach (var tag in panel.Tags)
+            foreach (var tag in panel.Keys)
             {
                 ItemPanel group = FindGroupByCode(tag);
-                if (group.Items != null && group.Items.IndexOf(button) >= 0)
+                if (group.Children != null && group.Children.IndexOf(button) >= 0)
                 {
                     inGroup = true;
                 }
             }
-            if (!button.IsHighlighted && (inGroup || panel.Code == button.Detail || (prefix == "" ? false : button.Code.IndexOf(prefix) == 0)))
+            if (!button.IsLocked && (inGroup || panel.Code == button.PriceValue || (prefix == "" ? false : button.Unit.IndexOf(prefix) == 0)))
             {
                 // Spaces are removed, accents stripped, and the text is split on ";;". Any one
                 // word found in Extra + Note admits the button, case-sensitively. Example: "ca
                 // fe;;te" gives "cafe" and "te".
-                string[] words = AppHelpers.SplitRemovingEmpty(AppHelpers.RemoveAccents(search.Replace(" ", "")), ";;");
-                var text = AppHelpers.RemoveAccents((button.Extra + button.Note).Replace(" ", ""));
+                string[] words = AppHelpers.SplitNonEmpty(AppHelpers.RemoveAccents(search.Replace(" ", "")), ";;");
+                var text = AppHelpers.RemoveAccents((button.ExisValue + button.ImagePath).Replace(" ", ""));
                 var prefixOnly = prefix != "" && search == "";
                 // With neither a search nor a prefix, every candidate is admitted.
                 var add = words.Length == 0 && !prefixOnly;
@@ -146,18 +146,18 @@ namespace Braviro
                 {
                     if (prefixOnly)
                     {
-                        add = panel.Code == button.Detail && button.Code.IndexOf(prefix) == 0;
+                        add = panel.Code == button.PriceValue && button.Unit.IndexOf(prefix) == 0;
                     }
                     else
                     {
-                        add = panel.Code == button.Detail && prefix != "";
+                        add = panel.Code == button.PriceValue && prefix != "";
                     }
                 }
-                bool filtered = IsFiltered(button.Code);
+                bool filtered = IsFiltered(button.Unit);
                 // The code is removed from filterCodes for good, not only for this pass.
                 if (clearFilter)
                 {
-                    filterCodes.Remove(button.Code);
+                    filterCodes.Remove(button.Unit);
                     filtered = false;
                 }
 
@@ -166,7 +166,7 @@ namespace Braviro
                     button.ExisText = "";
                     button.PriceText = "";
                     button.Tag = "";
-                    if (button.IsActive)
+                    if (button.IsHighlighted)
                     {
                         PlaceAtSavedPosition(grid, button);
                     }
@@ -184,7 +184,7 @@ namespace Braviro
             }
         }
 
-        protected static TableButton[] TakeAllButtons()
+        protected static ProductTile[] TakeAllButtons()
         {
             // Returns a snapshot, so buttons added to the pool later are not in the returned
             // array.
@@ -197,20 +197,20 @@ namespace Braviro
         /// </summary>
         protected void LoadGroup(ItemPanel panel, string prefix, bool clearFilter, string search)
         {
-            TableButton[, ,] grid = new TableButton[max, max, max];
+            ProductTile[, ,] grid = new ProductTile[max, max, max];
             panel.Controls.Clear();
             usedPages = 0;
             foreach (var button in allButtons)
             {
-                if (button.IsActive)
+                if (button.IsHighlighted)
                 {
                     ArrangeButton(grid, prefix, panel, button, clearFilter, search);
                 }
             }
-            TableButton[] pool = TakeAllButtons();
+            ProductTile[] pool = TakeAllButtons();
             foreach (var button in pool)
             {
-                if (!button.IsActive)
+                if (!button.IsHighlighted)
                 {
                     ArrangeButton(grid, prefix, panel, button, clearFilter, search);
                 }
@@ -240,10 +240,10 @@ namespace Braviro
                         {
                             if (gapFound)
                             {
-                                TableButton moved = grid[column, row, page];
+                                ProductTile moved = grid[column, row, page];
                                 moved.SelectedIndex = targetColumn;
-                                moved.Level = targetRow;
-                                moved.Position = targetPage;
+                                moved.Quantity = targetRow;
+                                moved.Rank = targetPage;
                                 PlaceAtSavedPosition(grid, moved);
                                 // The source cell is cleared after placement. The target always
                                 // lies before it because a gap precedes it.
@@ -361,44 +361,44 @@ namespace Braviro
         /// column, row and page. With remember set, the position is stored by Code, replacing any
         /// earlier entry.
         /// </summary>
-        protected static void SaveAxis(TableButton button, int x, int y, int z, bool remember)
+        protected static void SaveAxis(ProductTile button, int x, int y, int z, bool remember)
         {
-            if (!button.IsActive)
+            if (!button.IsHighlighted)
             {
                 allButtons.Add(button);
-                button.IsActive = true;
+                button.IsHighlighted = true;
             }
             buttonAxis axis = new buttonAxis();
             axis.AxisX = button.SelectedIndex = x;
-            axis.AxisY = button.Level = y;
-            axis.AxisZ = button.Position = z;
+            axis.AxisY = button.Quantity = y;
+            axis.AxisZ = button.Rank = z;
             if (remember)
             {
-                if (!savedPositions.ContainsKey(button.Code))
+                if (!savedPositions.ContainsKey(button.Unit))
                 {
-                    savedPositions.Add(button.Code, axis);
+                    savedPositions.Add(button.Unit, axis);
                 }
                 else
                 {
-                    savedPositions[button.Code] = axis;
+                    savedPositions[button.Unit] = axis;
                 }
             }
         }
 
-        private void Deactivate(TableButton button)
+        private void Deactivate(ProductTile button)
         {
-            button.IsActive = false;
+            button.IsHighlighted = false;
         }
 
         /// <summary>
         /// Row receives the column index, Column the row index and Index the page.
         /// </summary>
-        private void PlaceButton(TableButton[, ,] grid, TableButton button, int column, int row, int page)
+        private void PlaceButton(ProductTile[, ,] grid, ProductTile button, int column, int row, int page)
         {
             grid[column, row, page] = button;
-            button.Row = column;
-            button.Column = row;
-            button.Index = page;
+            button.PosX = column;
+            button.PosY = row;
+            button.Level = page;
             // Tracks the highest page used so LoadGroup knows how many pages to compact.
             if (page + 1 > usedPages)
             {
@@ -411,19 +411,19 @@ namespace Braviro
         /// Column and row are clamped to the grid; the page is not. An occupied cell sends the
         /// button to the first free cell after it.
         /// </summary>
-        private void PlaceAtSavedPosition(TableButton[, ,] grid, TableButton button)
+        private void PlaceAtSavedPosition(ProductTile[, ,] grid, ProductTile button)
         {
             if (button.SelectedIndex >= columnCount)
             {
                 button.SelectedIndex = columnCount - 1;
             }
-            if (button.Level >= rowCount)
+            if (button.Quantity >= rowCount)
             {
-                button.Level = rowCount - 1;
+                button.Quantity = rowCount - 1;
             }
-            if (grid[button.SelectedIndex, button.Level, button.Position] == null)
+            if (grid[button.SelectedIndex, button.Quantity, button.Rank] == null)
             {
-                PlaceButton(grid, button, button.SelectedIndex, button.Level, button.Position);
+                PlaceButton(grid, button, button.SelectedIndex, button.Quantity, button.Rank);
             }
             else
             {
@@ -486,39 +486,39 @@ namespace Braviro
         /// register also adds it to buttonsByKey, where Dictionary.Add throws ArgumentException on
         /// a duplicate key.
         /// </summary>
-        private static TableButton CreateButton(string group, string key, string title, string note, string units, ServiceHandle action, EventHandler click, PaintEventHandler paint, Color color, Image icon, bool register, EventHandler extraClick, MouseEventHandler mouseUp)
+        private static ProductTile CreateButton(string group, string key, string title, string note, string units, ServiceHandle action, EventHandler click, PaintEventHandler paint, Color color, Image icon, bool register, EventHandler extraClick, MouseEventHandler mouseUp)
         {
-            TableButton button = new TableButton();
+            ProductTile button = new ProductTile();
 
             if (color == Color.Black)
             {
                 color = template.BackColor;
             }
 
-            button.ApplyColor(color);
+            button.SetTileColor(color);
 
-            button.Note = note;
+            button.ImagePath = note;
 
             if (units != "" && units != null)
             {
                 button.UnitsText = units;
             }
 
-            button.Detail = group;
-            button.IsHighlighted = false;
+            button.PriceValue = group;
+            button.IsLocked = false;
 
             ApplyTemplate(button, click, paint, extraClick, mouseUp);
 
             string name = title;
-            button.Style = action;
+            button.CurrentItem = action;
 
-            button.Extra = button.NameText = name;
+            button.ExisValue = button.NameText = name;
 
-            button.Code = key;
+            button.Unit = key;
 
             if (icon != null)
             {
-                button.ShowImage(icon);
+                button.ShowCenterImage(icon);
             }
 
             buttonPool.Add(button);
@@ -533,7 +533,7 @@ namespace Braviro
         /// Buttons start hidden until ArrangeVisible reveals them. A green back color overrides the
         /// template font and fore color. click is attached before extraClick, so it runs first.
         /// </summary>
-        private static void ApplyTemplate(TableButton button, EventHandler click, PaintEventHandler paint, EventHandler extraClick, MouseEventHandler mouseUp)
+        private static void ApplyTemplate(ProductTile button, EventHandler click, PaintEventHandler paint, EventHandler extraClick, MouseEventHandler mouseUp)
         {
             button.Font = template.Font;
             button.Visible = false;
@@ -572,7 +572,7 @@ namespace Braviro
                 {
                     continue;
                 }
-                TableButton button = CreateButton(group, child.Key, child.Label, child.Tooltip, child.Hint, child.Command, child.Click, child.Paint, child.Color, child.Icon, child.IsExpanded, clickHandler, mouseUpHandler);
+                ProductTile button = CreateButton(group, child.Key, child.Label, child.Tooltip, child.Hint, child.Command, child.Click, child.Paint, child.Color, child.Icon, child.IsExpanded, clickHandler, mouseUpHandler);
                 int page = 0;
                 bool remember = false;
                 // A saved position applies only to nodes without a fixed one. Fixed nodes land on

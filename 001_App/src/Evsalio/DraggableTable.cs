@@ -88,7 +88,7 @@ namespace Evsalio
 
         internal void RefreshBill()
         {
-            OrderDocument orderMaster = OrderDocument.bkx(null, invoiceData, invoiceData.Terminal, Braviro.TableOrder.Orders[columnIndex].DiscountNumber, "Ö");
+            OrderDocument orderMaster = OrderDocument.CreateDocument(null, invoiceData, invoiceData.Terminal, Braviro.TableOrder.Orders[columnIndex].DiscountNumber, "Ö");
             if (orderMaster==null)
             {
                 needsRefresh = true;
@@ -103,7 +103,7 @@ namespace Evsalio
 
             gridBill.Rows.Clear();
 
-            DocumentLineList orderItems = orderMaster.bld();
+            ItemLineList orderItems = orderMaster.GetPrinterLines();
             foreach (DocumentLine x in orderItems)
             {
                 Braviro.OrderGridRows.AddRow(gridBill, -1, x, true);
@@ -155,7 +155,7 @@ namespace Evsalio
                 orderNote = Braviro.TableOrder.Orders[columnIndex].ClientType;
 
                 int bmo01 = Braviro.TableOrder.Orders[columnIndex].CreationTime;
-                orderTime = FenviNia.AppHelpers.FromSecondsSince2000(bmo01);
+                orderTime = FenviNia.AppHelpers.FromUnixTime(bmo01);
 
                 int bmp02 = Braviro.TableOrder.Orders[columnIndex].LastComandaTime;
 
@@ -228,14 +228,14 @@ namespace Evsalio
             txtDate.Text = orderTime.ToString("dd/MM/yyyy");
 
             txtSellerAlias.Text = sellerAlias;
-            if (!invoiceData.ActiveWorkflow.cat.ContainsKey(clientCode))
+            if (!invoiceData.ActiveWorkflow.Customers.ContainsKey(clientCode))
             {
                 DbConnection cnn = FenviNia.AppHelpers.GetSqlConnection();
-                invoiceData.ActiveWorkflow.cav(cnn, true, Norletia.MainForm.GetPriceLevel());
+                invoiceData.ActiveWorkflow.LoadCustomers(cnn, true, Norletia.MainForm.GetPriceLevel());
                 cnn.Close();
             }
 
-            Customer2 salesguys = invoiceData.ActiveWorkflow.cat[clientCode];
+            Customer2 salesguys = invoiceData.ActiveWorkflow.Customers[clientCode];
 
             if (salesguys == null)
                 { txtClientAlias.Text = ""; }

@@ -298,7 +298,7 @@ namespace Evsalio
             return selectionResult;
         }
 
-        internal bool TrySelectTable(DraggableTable table, AliasEntry entry, ConnectionState2 group)
+        internal bool TrySelectTable(DraggableTable table, AliasEntry entry, ZoneKind group)
         {
             // A new result is built on each attempt, so a refused selection leaves no earlier
             // group or rowIndex behind.
@@ -351,7 +351,7 @@ namespace Evsalio
             // Blocks timer refreshes while the selection closes the form. A successful selection
             // clears the flag again and forces a full reload and redraw.
             isClosing = true;
-            if (TrySelectTable(table, entry, default(ConnectionState2)))
+            if (TrySelectTable(table, entry, default(ZoneKind)))
             {
                 SelectableTile.SelectedTiles.Clear();
                 isClosing = false;

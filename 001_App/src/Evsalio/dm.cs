@@ -14,7 +14,7 @@ namespace Evsalio
         internal int columnIndex = -1;
         internal Documents.AliasEntry document;
         internal Braviro.MemberState menuNode;
-        internal ConnectionState2 group;
+        internal ZoneKind group;
     }
 
 #if REPEAT_001

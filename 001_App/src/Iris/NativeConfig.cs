@@ -30,15 +30,15 @@ namespace Iris {
         
         [DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAs(UnmanagedType.LPStr)]
-        internal static extern string CursorToText([MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "Norletia.NorletiaCur")] object value);
+        internal static extern string CursorToText([MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "Norletia.NorletiaCur, Braviro")] object value);
         
         [DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAs(UnmanagedType.LPStr)]
-        internal static extern string CursorToTextAlt([MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "Norletia.NorletiaCur")] object value);
+        internal static extern string CursorToTextAlt([MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "Norletia.NorletiaCur, Braviro")] object value);
         
         [DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
         [return: MarshalAs(UnmanagedType.LPStr)]
-        internal static extern string CursorToTextBrief([MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "Norletia.NorletiaCur")] object value);
+        internal static extern string CursorToTextBrief([MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "Norletia.NorletiaCur, Braviro")] object value);
         
         [DllImport("Confx.dll", CallingConvention = CallingConvention.StdCall)]
         internal static extern void Reset();

@@ -79,6 +79,7 @@ namespace Braviro
         internal int     MasterId;
         internal int     OrderId;
         internal bool    IsPending;
+        internal static bool IsLoaded;
         internal string  DiscountNumber;
         internal decimal Total;
         internal string  SeatList;
