@@ -1681,7 +1681,7 @@ namespace Braviro
         }
         private void RefreshTables()
         {
-            TableOrder.LoadOrders(Session, false);
+            TableOrder.RefreshOrders(Session, false);
             UpdateTableButtons();
         }
         private void UpdateTableButtons()

@@ -504,7 +504,7 @@ namespace Evsalio
             {
                 firstLoad = true;
             }
-            TableOrder.LoadOrders(invoiceData, false);
+            TableOrder.RefreshOrders(invoiceData, false);
             foreach (KeyValuePair<int, TableOrder> order in TableOrder.Orders)
             {
                 // Each OrderKey is handled only once. An order that is not ORD_OPENABLE is not

@@ -227,6 +227,49 @@ namespace Braviro
         }
 
         //--------------------------------------------------------------------------
+        // The kitchen monitor's orders: the 'Ö' documents the till sends (sendPegasus), by order number; Notas1 holds
+        // "order;seats" and Notas2 the time it was sent (0 once its items are ready to dispatch).
+        //--------------------------------------------------------------------------
+        internal static void RefreshOrders(ReferenceData reference, bool loadReservations)
+        {
+            Orders.Clear();
+
+            DbConnection    connection = AppHelpers.GetSqlConnection();
+            if (connection == null)
+            {
+                AppHelpers.ShowOrDeferMessage("", true);
+                return;
+            }
+            DbCommand       command = connection.CreateCommand();
+            command.CommandText = "SELECT NumeroD, Notas1, Notas2, CodVend, CodClie, MtoTotal FROM SAFACT WHERE TipoFac = @tipo";
+            DbParameter     parameter = command.CreateParameter();
+            parameter.ParameterName = "@tipo";
+            parameter.Value = OrderDocument.ViewerCodeOe;
+            command.Parameters.Add(parameter);
+            DataTable       table = new DataTable();
+            using (DbDataReader reader = command.ExecuteReader())   table.Load(reader);
+
+            int             number, seats, sent;
+            string[]        notes;
+            List<string>    seatStates;
+
+            foreach (DataRow row in table.Rows)
+            {
+                notes = AppHelpers.SplitNonEmpty(row["Notas1"].ToString(), ";");
+                if (notes.Length < 2 || !int.TryParse(notes[0], out number) || !int.TryParse(notes[1], out seats))    continue;
+                int.TryParse(row["Notas2"].ToString(), out sent);
+
+                seatStates = new List<string>();
+                for (int seat = 0; seat < seats; seat++)    seatStates.Add(OrderDocument.SeatOccupiedCode);
+
+                Orders[number] = new TableOrder(number, "", "ORD_OPENABLE", -1, row["NumeroD"].ToString(), (decimal)row["MtoTotal"], "", seats, sent, -1, row["CodVend"].ToString(), "", row["CodClie"].ToString(), "", new OrderGroup(), 0, 0, -1, "", seatStates, row["NumeroD"].ToString());
+                Orders[number].IsPending = true;
+            }
+
+            connection.Close();
+        }
+
+        //--------------------------------------------------------------------------
         //--------------------------------------------------------------------------
 
         private static ReservationState        reservationState            = new ReservationState();

@@ -1,0 +1,149 @@
+extern alias pos;
+extern alias kitchen;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Linq;
+using System.Windows.Forms;
+using pos::Documents;
+using Tests.Pos;
+using Xunit;
+using AppHelpers = pos::FenviNia.AppHelpers;
+using CatalogLoader = pos::Braviro.CatalogLoader;
+using DraggableTable = kitchen::Evsalio.DraggableTable;
+using DocumentFactory = pos::Braviro.DocumentFactory;
+using ItemSelectionBase = pos::Norletia.ItemSelectionBase;
+using ItemTreeNode = pos::Norletia.ItemTreeNode;
+using OrderGridRows = pos::Braviro.OrderGridRows;
+using OrderTicketPrinter = pos::Cynero.OrderTicketPrinter;
+using PosMainForm = pos::Norletia.MainForm;
+using ProductTile = pos::Braviro.ProductTile;
+using RestaurantMapForm = kitchen::Evsalio.RestaurantMapForm;
+using SalesScreen = pos::Braviro.SalesScreen;
+using TableMapForm = kitchen::Braviro.TableMapForm;
+using WaiterOrderCatalog = pos::Cynero.WaiterOrderCatalog;
+
+namespace Tests.Kitchen
+{
+	// The kitchen order monitor (P3), jobs 34 and 35 (notes/jobs.md): the orders the till sends as 'Ö' documents, on the
+	// order map and in the monitor window, against the SQL Server stand-in.
+	public class KitchenTests
+	{
+		// A station past the data layer's licence check whose till sends its orders to the monitor (sendPegasus) and whose
+		// kitchen printer COCINA prints coffee; the host database with the till's columns (SalesScreen.2.cs EnsureSchema),
+		// the salesman 01, the customer CONTADO and the coffee CAFE1; the till's reference data as it loads it.
+		private static ReferenceData Behind(DbConnection db)
+		{
+			foreach (string sql in new[] {
+				"INSERT INTO SAVEND (CodVend, Descrip, Activo) VALUES ('01', 'Ana', 1)",
+				"INSERT INTO SACLIE (CodClie, Descrip, ID3, Activo) VALUES ('CONTADO', 'Contado', '000', 1)",
+				"INSERT INTO SAINSTA (CodInst, Descrip) VALUES (1, 'Bebidas')",
+				"INSERT INTO SAPROD (CodProd, Descrip, CodInst, Activo, Precio1, Precio2, Precio3) VALUES ('CAFE1', 'Cafe', 1, 1, 2.5, 2.5, 2.5)",
+				"INSERT INTO SACORRELSIS (CodSucu, FieldName, ValueInt) VALUES ('00000', 'PrxVisor', 1)",
+			})
+				Assert.True(AppHelpers.ExecuteCommand(db, null, sql, false) && AppHelpers.LastError == "", AppHelpers.LastError + ": " + sql);
+			SalesScreen till = (SalesScreen)FormatterServices.GetUninitializedObject(typeof(SalesScreen));
+			typeof(SalesScreen).GetField("Connection", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(till, db);
+			typeof(SalesScreen).GetMethod("EnsureSchema", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(till, new object[] { db });
+			PosMainForm.WriteConfigPair("sendPegasus", "X");
+			PosMainForm.WriteConfigPair("useVend", "01");
+			PosMainForm.WriteConfigPair("useClie", "CONTADO");
+			PosMainForm.WriteConfigPair("configMode", "1");
+			PosMainForm.WriteConfigPair("maxMesas", "10");
+			OrderGridRows.FilterTags.Clear();
+			OrderGridRows.FilterTags.Add("COCINA");
+
+			ReferenceData data = new ReferenceData(true);
+			data.LoadReferenceTables(db);
+			new DocumentProcessor(data, db, false, "", PosMainForm.GetPriceLevel());
+			data.ActiveWorkflow = new CustomerCache(data);
+			SalesScreen.LoadSessionData(data, db, false);
+			data.Terminal = new AliasEntry(data, "01");
+			return data;
+		}
+
+		// The till sends a table's coffee to the kitchen (Cynero/io.Comanda.cs DispatchOrder with sendPegasus set).
+		private static void Send(ReferenceData data, int table)
+		{
+			WaiterOrderCatalog printers = new WaiterOrderCatalog();
+			printers.SaveSelection("COCINA");
+			printers.FindValidItem("COCINA").Value = ItemSelectionBase.ItemPrefix + "CAFE1" + ItemSelectionBase.CodeSeparator;
+			printers.LoadCodes();
+			ItemTreeNode.ResetTree(0);
+			ItemTreeNode.AddProductNode("CAFE1", 0);
+
+			OrderDocument order = DocumentFactory.CreateDocument(data, data.Terminal, table, null);
+			order.SeatNames = new List<string> { "SSO" };
+			new DocumentLine(order, "CAFE1").Initialize(data.Company.Items.GetProduct("CAFE1", true), "", 1m, 0m, 0m, true, 1, "ST_NEW", ItemStatus.NotRead, null, "", false, false, "01", "", true, false, "", null, -1, false, false);
+			new OrderTicketPrinter(order, printers).DispatchOrder(order.Lines, false);
+		}
+
+		// The kitchen document of a table's order.
+		private static DataRow Sent(DbConnection db, int table)
+		{
+			return AppHelpers.GetFirstRow(db, "SELECT NumeroD, TipoFac FROM SAFACT WHERE Notas1 = '" + table + ";1'");
+		}
+
+		private static List<DraggableTable> Tiles(RestaurantMapForm map)
+		{
+			return Forms.Field<Control>(map, "mapControl").Controls.OfType<DraggableTable>().ToList();
+		}
+
+		// The window's timers run for a second, as while the cook looks at it (a tile takes its order's key on its first
+		// blink).
+		private static void Pump(Form form)
+		{
+			for (DateTime end = DateTime.Now.AddSeconds(1); DateTime.Now < end; System.Threading.Thread.Sleep(20))
+				Application.DoEvents();
+		}
+
+		// A key on a window, as its KeyUp handler takes it.
+		private static void Key(Form form, Keys key)
+		{
+			form.GetType().GetMethod(form is RestaurantMapForm ? "RestaurantMapForm_KeyUp" : "MainForm_KeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, new KeyEventArgs(key) });
+			Application.DoEvents();
+		}
+
+		// Job 34: the order the till sends shows on the order map as a tile, with the alarm for an order that arrives while
+		// the map is open; C marks the selected order done ('Ö' → 'Ä'), D recalls it, and its digit opens it.
+		[Fact]
+		public void AnOrderFromTheTillShowsWithTheAlarmAndTheKeysMarkItDoneRecallAndOpenIt()
+		{
+			Station.New();
+			using (DbConnection db = Station.Database("kitchen_tests"))
+			{
+				ReferenceData data = Behind(db);
+				Send(data, 1);
+				using (RestaurantMapForm map = new RestaurantMapForm(data, new CatalogLoader()))
+				{
+					map.Show();
+					Application.DoEvents();
+					Assert.Equal(new[] { (string)Sent(db, 1)["NumeroD"] }, Tiles(map).Select(tile => tile.tableZone));
+					Assert.False(Forms.Field<bool>(RestaurantMapForm.player.Ctlcontrols, "Playing"));
+
+					Send(data, 2);
+					map.GetType().GetMethod("refreshTimer_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(map, new object[] { null, null });
+					Assert.True(Forms.Field<bool>(RestaurantMapForm.player.Ctlcontrols, "Playing"));
+					Assert.Equal(2, Tiles(map).Count);
+
+					Pump(map);
+					Key(map, Keys.C);
+					Assert.Equal("Ä", Sent(db, 2)["TipoFac"]);
+					Assert.Equal(new[] { (string)Sent(db, 1)["NumeroD"] }, Tiles(map).Select(tile => tile.tableZone));
+					Key(map, Keys.D);
+					Assert.Equal("Ö", Sent(db, 2)["TipoFac"]);
+					Assert.Equal(2, Tiles(map).Count);
+
+					int first = Tiles(map).Single(tile => tile.tableNumber == 1).columnIndex;
+					Key(map, Keys.D1);
+					Assert.False(map.Visible);
+					object selection = typeof(RestaurantMapForm).GetField("selectionResult", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+					Assert.Equal(first, Forms.Field<int>(selection, "rowIndex"));
+				}
+			}
+		}
+	}
+}
