@@ -14,6 +14,7 @@ using Xunit;
 using AppHelpers = pos::FenviNia.AppHelpers;
 using CatalogLoader = pos::Braviro.CatalogLoader;
 using DraggableTable = kitchen::Evsalio.DraggableTable;
+using MainForm = kitchen::Braviro.MainForm;
 using DocumentFactory = pos::Braviro.DocumentFactory;
 using ItemSelectionBase = pos::Norletia.ItemSelectionBase;
 using ItemTreeNode = pos::Norletia.ItemTreeNode;
@@ -53,6 +54,7 @@ namespace Tests.Kitchen
 			PosMainForm.WriteConfigPair("useClie", "CONTADO");
 			PosMainForm.WriteConfigPair("configMode", "1");
 			PosMainForm.WriteConfigPair("maxMesas", "10");
+			PosMainForm.WriteConfigPair("maxPedidos", "10");
 			OrderGridRows.FilterTags.Clear();
 			OrderGridRows.FilterTags.Add("COCINA");
 
@@ -113,7 +115,7 @@ namespace Tests.Kitchen
 		public void AnOrderFromTheTillShowsWithTheAlarmAndTheKeysMarkItDoneRecallAndOpenIt()
 		{
 			Station.New();
-			using (DbConnection db = Station.Database("kitchen_tests"))
+			using (DbConnection db = Station.Database("kitchen_tests_map"))
 			{
 				ReferenceData data = Behind(db);
 				Send(data, 1);
@@ -144,6 +146,46 @@ namespace Tests.Kitchen
 					Assert.Equal(first, Forms.Field<int>(selection, "rowIndex"));
 				}
 			}
+		}
+
+		private static ItemStatus Status(Form monitor)
+		{
+			return Forms.Field<OrderDocument>(monitor, "document").Lines[0].Status;
+		}
+
+		// Job 35: in the monitor window, the status button and keys set the preparation status of the order's kitchen items
+		// (SetItemsStatus → SaveDocument), and the order opened again from the map reads it back.
+		[Fact]
+		public void TheStatusButtonAndKeysSetThePreparationStatusOfTheOrdersItems()
+		{
+			Station.New();
+			List<ItemStatus> read = new List<ItemStatus>();
+			IDisposable window = null;
+			using (DbConnection db = Station.Database("kitchen_tests_status"))
+			{
+				Send(Behind(db), 1);
+				AppHelpers.DeferMessages = true;
+				Action<Form> open = map => Key(map, Keys.D1);
+				// The monitor window opens on its map; once the first order is open, its buttons and keys are answered.
+				using (Dialogs.Answer(monitor => { }, map => { window = Dialogs.Answer(Statuses(read)); open(map); }, open, open))
+					new MainForm(AppHelpers.GetSqlConnection());
+			}
+			window.Dispose();
+			Assert.Equal(new[] { ItemStatus.NotRead, ItemStatus.Preparing, ItemStatus.ReadyToDispatch }, read);
+		}
+
+		// The status button Preparación, then the key B (to dispatch), each saving the order and opening the map again.
+		private static Action<Form> Statuses(List<ItemStatus> read)
+		{
+			return monitor =>
+			{
+				read.Add(Status(monitor));
+				((Dictionary<string, ProductTile>)typeof(TableMapForm).GetField("buttonsByKey", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))["CESTADO::PREPARING"].RaiseClick();
+				read.Add(Status(monitor));
+				Key(monitor, Keys.B);
+				read.Add(Status(monitor));
+				monitor.GetType().GetMethod("ExitButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(monitor, new object[] { null, null });
+			};
 		}
 	}
 }
