@@ -4,9 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
-using System.Linq;
 using System.Windows.Forms;
 using pos::Documents;
 using Tests.Pos;
@@ -98,7 +98,7 @@ namespace Tests.Kitchen
 
 		// The window's timers run for a second, as while the cook looks at it (a tile takes its order's key on its first
 		// blink).
-		private static void Pump(Form form)
+		private static void Pump()
 		{
 			for (DateTime end = DateTime.Now.AddSeconds(1); DateTime.Now < end; System.Threading.Thread.Sleep(20))
 				Application.DoEvents();
@@ -133,7 +133,7 @@ namespace Tests.Kitchen
 					Assert.True(Forms.Field<bool>(RestaurantMapForm.player.Ctlcontrols, "Playing"));
 					Assert.Equal(2, Tiles(map).Count);
 
-					Pump(map);
+					Pump();
 					Key(map, Keys.C);
 					Assert.Equal("Ä", Sent(db, 2)["TipoFac"]);
 					Assert.Equal(new[] { (string)Sent(db, 1)["NumeroD"] }, Tiles(map).Select(tile => tile.tableZone));
