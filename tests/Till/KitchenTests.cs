@@ -1,0 +1,85 @@
+extern alias pos;
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using pos::Norletia;
+using Xunit;
+using AppHelpers = pos::FenviNia.AppHelpers;
+using InvoicePrinter = pos::Documents.InvoicePrinter;
+using ProductTile = pos::Braviro.ProductTile;
+using SalesScreen = pos::Braviro.SalesScreen;
+using WaiterOrderCatalog = pos::Cynero.WaiterOrderCatalog;
+
+namespace Tests.Till
+{
+	// Job 11 (notes/jobs.md): COMANDAR sends a fast-food order to the kitchen (OnPayClick → CompleteSale →
+	// Cynero.OrderTicketPrinter.DispatchOrder). Each new line prints on the kitchen printers the routing sends its product
+	// to, through System.Drawing.Printing: the printer "Cocina" is the stand-in CUPS queue of cups-pdf that .ci/run
+	// installs, which writes each job as a PDF into $HOME/PDF.
+	public class KitchenTests
+	{
+		// A soup (routed to Cocina) and fries (routed nowhere) ordered on PEDIDO 1 and sent with COMANDAR; the station's
+		// settings as given.
+		private static DbConnection SendOrder(string catalog, params string[] settings)
+		{
+			DbConnection db = Till.Station(catalog, Till.FastFood);
+			foreach (string setting in settings)
+				MainForm.SetSettingFlag(setting, true);
+			WaiterOrderCatalog routing = new WaiterOrderCatalog();
+			routing.FindValidItem("Cocina").Value = "ITEM::SOPA;CODE;;";
+			routing.Add(WaiterOrderCatalog.OrderCopiesKey, "Cocina", "0");
+			routing.Save();
+			using (SalesScreen till = Till.Open(db))
+			{
+				foreach (string tile in new[] { "MESA::1", "FOLDER::1", "PROD::SOPA", "PROD::PAPAS" })
+					((ProductTile)Till.Call(till, "FindButton", tile)).RaiseClick();
+				Forms.Field<Button>(till, "PaymentPanel").PerformClick();
+				for (int i = 0; i < 100 && InvoicePrinter.isPrinting; i++)
+					Thread.Sleep(100);
+			}
+			return db;
+		}
+
+		// The text of the PDF the stand-in printer wrote since the given time that shows the given text ("" if none comes).
+		private static string Printed(DateTime since, string text)
+		{
+			string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+			for (int i = 0; i < 100; i++, Thread.Sleep(200))
+				foreach (string pdf in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf") : new string[0])
+					if (File.GetLastWriteTimeUtc(pdf) >= since)
+						using (Process pdftotext = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+						{
+							string printed = pdftotext.StandardOutput.ReadToEnd();
+							if (printed.Contains(text))
+								return printed;
+						}
+			return "";
+		}
+
+		private static string[] Rows(DbConnection db, string sql)
+		{
+			return AppHelpers.GetDataTable(db, sql).Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray)).ToArray();
+		}
+
+		// The kitchen ticket shows the dish routed to it, and with sendPegasus the order is written as an 'Ö' document,
+		// which the kitchen monitor reads, beside the order itself ('E').
+		[Fact]
+		public void SendsTheOrderToTheKitchen()
+		{
+			DateTime since = DateTime.UtcNow.AddSeconds(-1);
+			using (DbConnection db = SendOrder("till_kitchen", "sendPegasus"))
+			{
+				string ticket = Printed(since, "Sopa");
+				Assert.Contains("1 x Sopa", ticket);
+				Assert.Contains("CANT.", ticket);
+				Assert.DoesNotContain("Papas", ticket);
+				Assert.Equal(new[] { "E SOPA", "E PAPAS", "Ö SOPA", "Ö PAPAS" }, Rows(db, "SELECT TipoFac, CodItem FROM SAITEMFAC ORDER BY TipoFac, NroLinea"));
+			}
+		}
+	}
+}
