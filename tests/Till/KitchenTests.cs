@@ -23,9 +23,9 @@ namespace Tests.Till
 	// installs, which writes each job as a PDF into $HOME/PDF.
 	public class KitchenTests
 	{
-		// A soup (routed to Cocina) and fries (routed nowhere) ordered on PEDIDO 1 and sent with COMANDAR; the station's
-		// settings as given.
-		private static DbConnection SendOrder(string catalog, params string[] settings)
+		// A fast-food station whose kitchen routing sends the soup to the printer Cocina and the fries nowhere; the
+		// station's settings as given.
+		private static DbConnection Kitchen(string catalog, params string[] settings)
 		{
 			DbConnection db = Till.Station(catalog, Till.FastFood);
 			foreach (string setting in settings)
@@ -34,15 +34,17 @@ namespace Tests.Till
 			routing.FindValidItem("Cocina").Value = "ITEM::SOPA;CODE;;";
 			routing.Add(WaiterOrderCatalog.OrderCopiesKey, "Cocina", "0");
 			routing.Save();
-			using (SalesScreen till = Till.Open(db))
-			{
-				foreach (string tile in new[] { "MESA::1", "FOLDER::1", "PROD::SOPA", "PROD::PAPAS" })
-					((ProductTile)Till.Call(till, "FindButton", tile)).RaiseClick();
-				Forms.Field<Button>(till, "PaymentPanel").PerformClick();
-				for (int i = 0; i < 100 && InvoicePrinter.isPrinting; i++)
-					Thread.Sleep(100);
-			}
 			return db;
+		}
+
+		// The tiles clicked in turn, then COMANDAR, waiting for the printing it starts.
+		private static void Send(SalesScreen till, params string[] tiles)
+		{
+			foreach (string tile in tiles)
+				((ProductTile)Till.Call(till, "FindButton", tile)).RaiseClick();
+			Forms.Field<Button>(till, "PaymentPanel").PerformClick();
+			for (int i = 0; i < 100 && InvoicePrinter.isPrinting; i++)
+				Thread.Sleep(100);
 		}
 
 		// The text of the PDF the stand-in printer wrote since the given time that shows the given text ("" if none comes).
@@ -72,13 +74,50 @@ namespace Tests.Till
 		public void SendsTheOrderToTheKitchen()
 		{
 			DateTime since = DateTime.UtcNow.AddSeconds(-1);
-			using (DbConnection db = SendOrder("till_kitchen", "sendPegasus"))
+			using (DbConnection db = Kitchen("till_kitchen", "sendPegasus"))
+			using (SalesScreen till = Till.Open(db))
 			{
+				Send(till, "MESA::1", "FOLDER::1", "PROD::SOPA", "PROD::PAPAS");
 				string ticket = Printed(since, "Sopa");
 				Assert.Contains("1 x Sopa", ticket);
 				Assert.Contains("CANT.", ticket);
 				Assert.DoesNotContain("Papas", ticket);
 				Assert.Equal(new[] { "E SOPA", "E PAPAS", "Ö SOPA", "Ö PAPAS" }, Rows(db, "SELECT TipoFac, CodItem FROM SAITEMFAC ORDER BY TipoFac, NroLinea"));
+			}
+		}
+
+		// With the host system's report format (saintFmtComanda) each kitchen printer gets its own 'Ü' document of the
+		// lines routed to it, printed by prnReports.dll's format "Comanda" on that printer.
+		[Fact]
+		public void WithTheHostFormatEachKitchenPrinterGetsItsDocument()
+		{
+			using (DbConnection db = Kitchen("till_kitchen_fmt", "saintFmtComanda"))
+			using (SalesScreen till = Till.Open(db))
+			{
+				Send(till, "MESA::1", "FOLDER::1", "PROD::SOPA", "PROD::PAPAS");
+				Assert.Equal(new[] { "Ü SOPA" }, Rows(db, "SELECT TipoFac, CodItem FROM SAITEMFAC WHERE TipoFac <> 'E'"));
+				string number = Rows(db, "SELECT NumeroD FROM SAFACT WHERE TipoFac = 'Ü'").Single();
+				string journal = Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "prnReports.txt");
+				Assert.Contains("REPORT Comanda TO Printer Cocina COPIES 1 FILTER Tipofac,NumeroD = 'Ü','" + number + "'", File.ReadAllText(journal));
+			}
+		}
+
+		// A dish removed from an order already sent is voided in the kitchen: its printer gets it marked as void and it
+		// is recorded among the voided items.
+		[Fact]
+		public void ARemovedDishIsVoidedInTheKitchen()
+		{
+			using (DbConnection db = Kitchen("till_kitchen_void"))
+			using (SalesScreen till = Till.Open(db))
+			{
+				Send(till, "MESA::1", "FOLDER::1", "PROD::SOPA");
+				((ProductTile)Till.Call(till, "FindButton", "MESA::1")).RaiseClick();
+				Forms.Field<DataGridView>(till, "ItemsGrid").Rows[0].Selected = true;
+				Forms.Field<Button>(till, "removeItemButton").PerformClick();
+				DateTime since = DateTime.UtcNow.AddSeconds(-1);
+				Send(till);
+				Assert.Contains("1 x Sopa [UND]\n( ITEM ANULADO )", Printed(since, "ANULADO"));
+				Assert.Equal(new[] { "SOPA Sopa [UND] 1 1" }, Rows(db, "SELECT ProdCode, ProdDesc, Mesa, Cantidad FROM SACANCELLEDITEMS_BRAVIRO"));
 			}
 		}
 	}
