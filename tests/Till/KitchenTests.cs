@@ -10,7 +10,11 @@ using System.Windows.Forms;
 using pos::Norletia;
 using Xunit;
 using AppHelpers = pos::FenviNia.AppHelpers;
+using FiscalPrinter = pos::Cynero.FiscalPrinter;
 using InvoicePrinter = pos::Documents.InvoicePrinter;
+using InvoiceRecorder = pos::Documents.InvoiceRecorder;
+using LabelTextControl = pos::Braviro.LabelTextControl;
+using OrderDocument = pos::Documents.OrderDocument;
 using ProductTile = pos::Braviro.ProductTile;
 using SalesScreen = pos::Braviro.SalesScreen;
 using WaiterOrderCatalog = pos::Cynero.WaiterOrderCatalog;
@@ -37,11 +41,16 @@ namespace Tests.Till
 			return db;
 		}
 
-		// The tiles clicked in turn, then COMANDAR, waiting for the printing it starts.
-		private static void Send(SalesScreen till, params string[] tiles)
+		private static void Click(SalesScreen till, params string[] tiles)
 		{
 			foreach (string tile in tiles)
 				((ProductTile)Till.Call(till, "FindButton", tile)).RaiseClick();
+		}
+
+		// The tiles clicked in turn, then COMANDAR, waiting for the printing it starts.
+		private static void Send(SalesScreen till, params string[] tiles)
+		{
+			Click(till, tiles);
 			Forms.Field<Button>(till, "PaymentPanel").PerformClick();
 			for (int i = 0; i < 100 && InvoicePrinter.isPrinting; i++)
 				Thread.Sleep(100);
@@ -111,13 +120,39 @@ namespace Tests.Till
 			using (SalesScreen till = Till.Open(db))
 			{
 				Send(till, "MESA::1", "FOLDER::1", "PROD::SOPA");
-				((ProductTile)Till.Call(till, "FindButton", "MESA::1")).RaiseClick();
+				Click(till, "MESA::1");
 				Forms.Field<DataGridView>(till, "ItemsGrid").Rows[0].Selected = true;
 				Forms.Field<Button>(till, "removeItemButton").PerformClick();
 				DateTime since = DateTime.UtcNow.AddSeconds(-1);
 				Send(till);
 				Assert.Contains("1 x Sopa [UND]\n( ITEM ANULADO )", Printed(since, "ANULADO"));
 				Assert.Equal(new[] { "SOPA Sopa [UND] 1 1" }, Rows(db, "SELECT ProdCode, ProdDesc, Mesa, Cantidad FROM SACANCELLEDITEMS_BRAVIRO"));
+			}
+		}
+
+		// The non-fiscal receipt of a "No Fiscal" station prints through System.Drawing.Printing on the printer its setting
+		// usePrinters names (the stand-in queue Caja): a sale of 2.05 soups, recorded and printed as CompleteSale and
+		// InvoicePrinter do it, shows its quantity as it is.
+		[Fact]
+		public void TheReceiptShowsAFractionalQuantity()
+		{
+			using (DbConnection db = Till.Station("till_kitchen_receipt", Till.FastFood))
+			{
+				MainForm.WriteConfigPair(MainForm.PrinterNameKey, "No Fiscal");
+				MainForm.WriteConfigPair("usePrinters", "Caja");
+				using (SalesScreen till = Till.Open(db))
+				{
+					Click(till, "MESA::1", "FOLDER::1", "PROD::SOPA");
+					Forms.Field<DataGridView>(till, "ItemsGrid").Rows[0].Selected = true;
+					Forms.Field<Button>(till, "CancelButton").PerformClick();
+					Forms.Field<LabelTextControl>(till, "AmountInput").ValueText = "2.05";
+					Till.Call(till, "ConfirmAmountEntry", null, null);
+					OrderDocument sale = Forms.Field<OrderDocument>(till, "CurrentSale");
+					new InvoiceRecorder(sale).BuildRecord(false, "", "");
+					DateTime since = DateTime.UtcNow.AddSeconds(-1);
+					Assert.True(FiscalPrinter.PrintInvoice(sale), AppHelpers.PendingMessage);
+					Assert.Contains("2.05 x 5.00", Printed(since, "Sopa"));
+				}
 			}
 		}
 	}

@@ -433,7 +433,7 @@ namespace Cynero
             this.RunningTotal += lineTotal - discount;
             decimal lineTax = System.Math.Round(((lineTotal - discount) * taxRate) / 100, 2);
             this.taxTotal += lineTax;
-            string quantityText = Iris.ReportService.FormatMoneyPlain(quantity).Replace(".0", "") + " x " + Iris.ReportService.FormatMoney(price + (pricesIncludeTax ? lineTax : 0));
+            string quantityText = System.Text.RegularExpressions.Regex.Replace(Iris.ReportService.FormatMoneyPlain(quantity), "\\.0$", "") + " x " + Iris.ReportService.FormatMoney(price + (pricesIncludeTax ? lineTax : 0));
             // descriptionParts is read from 1 to 9, so it needs at least 10 entries. Entry 0 is
             // ignored and empty parts are skipped.
             string description = descriptionParts[(int)1];
@@ -471,7 +471,7 @@ namespace Cynero
             }
             else if (!this.ShowDetails() && (this.ProxyPrinter == null && !ShowAmounts || this.IsCourtesy || ShowAmounts))
             {
-                description = Iris.ReportService.FormatMoneyPlain(quantity).Replace(".0", "") + " x " + description;
+                description = System.Text.RegularExpressions.Regex.Replace(Iris.ReportService.FormatMoneyPlain(quantity), "\\.0$", "") + " x " + description;
             }
             if (!hideCode)
             {
