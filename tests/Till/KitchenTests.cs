@@ -78,7 +78,7 @@ namespace Tests.Till
 		}
 
 		// The kitchen ticket shows the dish routed to it, and with sendPegasus the order is written as an 'Ö' document,
-		// which the kitchen monitor reads, beside the order itself ('E').
+		// which the kitchen monitor reads, beside the order itself ('E'); each line keeps the printers it went to.
 		[Fact]
 		public void SendsTheOrderToTheKitchen()
 		{
@@ -91,7 +91,7 @@ namespace Tests.Till
 				Assert.Contains("1 x Sopa", ticket);
 				Assert.Contains("CANT.", ticket);
 				Assert.DoesNotContain("Papas", ticket);
-				Assert.Equal(new[] { "E SOPA", "E PAPAS", "Ö SOPA", "Ö PAPAS" }, Rows(db, "SELECT TipoFac, CodItem FROM SAITEMFAC ORDER BY TipoFac, NroLinea"));
+				Assert.Equal(new[] { "E SOPA Cocina", "E PAPAS ", "Ö SOPA Cocina", "Ö PAPAS " }, Rows(db, "SELECT TipoFac, CodItem, BraviroCPrinter FROM SAITEMFAC ORDER BY TipoFac, NroLinea"));
 			}
 		}
 
