@@ -27,6 +27,9 @@ namespace Tests.Till
 			Tests.Pos.Station.New();
 			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info"));
 			Directory.CreateDirectory("Info");
+			// A fresh station has no statements queued for the database (the queue and its file, from an earlier station).
+			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Info", "Braviro.sql.cache"));
+			((System.Collections.IList)typeof(pos::FenviNia.PendingQueryCache).GetField("pendingQueries", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			MainForm.WriteConfigPair(MainForm.PrinterNameKey, "TFHKA (PA) 2.0");
 			MainForm.WriteConfigPair(MainForm.PrinterPortKey, "COM3");
 			MainForm.WriteConfigPair("configCountry", "Panamá");
