@@ -31,8 +31,14 @@ namespace Tests.Kitchen
 {
 	// The kitchen order monitor (P3), jobs 34 and 35 (notes/jobs.md): the orders the till sends as 'Ö' documents, on the
 	// order map and in the monitor window, against the SQL Server stand-in.
-	public class KitchenTests
+	public class KitchenTests : IDisposable
 	{
+		// The monitor's kitchen printers are the tests' own: the till's tests after them show every line.
+		public void Dispose()
+		{
+			OrderGridRows.FilterTags.Clear();
+		}
+
 		// A station past the data layer's licence check whose till sends its orders to the monitor (sendPegasus) and whose
 		// kitchen printer COCINA prints coffee; the host database with the till's columns (SalesScreen.2.cs EnsureSchema),
 		// the salesman 01, the customer CONTADO and the coffee CAFE1; the till's reference data as it loads it.
@@ -167,10 +173,13 @@ namespace Tests.Kitchen
 			{
 				Send(Behind(db), 1);
 				AppHelpers.DeferMessages = true;
-				Action<Form> open = map => Key(map, Keys.D1);
+				// The windows shown modally stay undisposed once closed: the test disposes them (their tiles' timers stop).
+				List<Form> shown = new List<Form>();
+				Action<Form> open = map => { shown.Add(map); Key(map, Keys.D1); };
 				// The monitor window opens on its map; once the first order is open, its buttons and keys are answered.
-				using (Dialogs.Answer(monitor => { }, map => { window = Dialogs.Answer(Statuses(read)); open(map); }, open, open))
+				using (Dialogs.Answer(shown.Add, map => { window = Dialogs.Answer(Statuses(read)); open(map); }, open, open))
 					new MainForm(AppHelpers.GetSqlConnection());
+				shown.ForEach(form => form.Dispose());
 			}
 			window.Dispose();
 			Assert.Equal(new[] { ItemStatus.NotRead, ItemStatus.Preparing, ItemStatus.ReadyToDispatch }, read);
