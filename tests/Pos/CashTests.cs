@@ -271,6 +271,7 @@ namespace Tests.Pos
 			Directory.CreateDirectory(folder);
 			Environment.SetEnvironmentVariable("CONFX_SETTINGS", Path.Combine(folder, "Confx.settings"));
 			Environment.SetEnvironmentVariable("FISCAL_JOURNAL_DIR", Path.Combine(folder, "FiscalJournal"));
+			WebServiceTests.ShippedSettings();
 			MainForm.ReloadConfig();
 			AppHelpers.DeferMessages = true;
 			AppHelpers.HasPendingMessage = false;

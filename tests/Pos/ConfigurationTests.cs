@@ -94,7 +94,7 @@ namespace Tests.Pos
 
 		// The configuration menu as OnAuthenticate opens it once the settings load (SetPanelVisible(true)); the load
 		// itself is behind the same licence machinery (TryLoadConfiguration), so the test opens the menu behind it.
-		private static MainForm OpenConfiguration()
+		internal static MainForm OpenConfiguration()
 		{
 			MainForm form = Launcher();
 			Call(form, "SetPanelVisible", true);
@@ -102,7 +102,7 @@ namespace Tests.Pos
 			return form;
 		}
 
-		private static void Click(Form form, string button)
+		internal static void Click(Form form, string button)
 		{
 			Forms.Field<Button>(form, button).PerformClick();
 			Application.DoEvents();

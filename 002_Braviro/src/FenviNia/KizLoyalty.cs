@@ -25,7 +25,7 @@ namespace FenviNia{
         /// every call.
         /// </summary>
         internal static string BuildApiUrl(string methodName){
-            return "https://api-dot-zipory-alpha.appspot.com/alpha/api/"+methodName+"?InputType=Json&MimeType=application/json&api-key="+Norletia.MainForm.ReadConfigValue(Norletia.MainForm.ComoApiKey);
+            return DorriNix.Properties.Settings.Default.LoyaltyApiUrl+methodName+"?InputType=Json&MimeType=application/json&api-key="+Norletia.MainForm.ReadConfigValue(Norletia.MainForm.ComoApiKey);
         }
 		
         internal static bool HasCredentials(){

@@ -18,7 +18,7 @@ namespace FenviNia {
         static InternetExplorer browser;
 
         internal static string GetTaxQueryUrl() {
-            return @"https://etax2.mef.gob.pa/etax2web/Par/AdministrarParametro.aspx?vista=ConsultaNoContribuyenteITBMS";
+            return DorriNix.Properties.Settings.Default.PanamaTaxQueryUrl;
         }
 
         internal static bool IsExtractionEnabled() {

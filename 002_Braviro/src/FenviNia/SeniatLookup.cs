@@ -6,11 +6,11 @@ namespace FenviNia {
     internal static class SeniatLookup {
           
         internal static String BuildRifUrl(string k) {
-            return @"http://contribuyente.seniat.gob.ve/getContribuyente/getrif?rif=" + k;
+            return DorriNix.Properties.Settings.Default.SeniatRifUrl + k;
         }
 
         internal static string BuildCedulaUrl(char k, string n) {
-            return @"http://www.cne.gob.ve/web/registro_electoral/ce.php?nacionalidad=" + k + "&cedula=" + n;
+            return DorriNix.Properties.Settings.Default.CneCedulaUrl + k + "&cedula=" + n;
         }
 
         internal static bool IsSeniatExtractionEnabled() {

@@ -37,7 +37,7 @@ namespace Iris
                     decimal num2 = 0m;
 					string text2 = Norletia.MainForm.ReadConfigValue(string.Concat(Norletia.MainForm.CurrencyTasaKey, i.ToString())).Replace(",", ".");
 					if(text2 == "") {
-						string address = "http://finance.yahoo.com/d/quotes.csv?e=.csv&f=sl1d1t1&s=" + text + array2[i] + "=X";
+						string address = DorriNix.Properties.Settings.Default.CurrencyQuotesUrl + text + array2[i] + "=X";
 						string[] array3 = FenviNia.AppHelpers.SplitNonEmpty(webClient.DownloadString(address), ",");
 						num2 = (num = decimal.Parse(array3[1]));
 					} else {
