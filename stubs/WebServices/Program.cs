@@ -163,7 +163,7 @@ JsonObject Loyalty(string method, JsonNode call)
 	else if (method == "SubmitPurchase")
 	{
 		// One point per whole unit paid; a negative total (a return) takes the points back.
-		string confirmation = "C" + (purchases.Count + 1) + "-" + transaction;
+		string confirmation = "C" + Guid.NewGuid().ToString("N").Substring(0, 12);
 		purchases[confirmation] = (member, total / 100, transaction);
 		Change(member, 7, total / 100);
 		result["Status"] = "Ok";
