@@ -127,7 +127,7 @@ JsonObject Loyalty(string method, JsonNode call)
 	JsonObject result = Accept();
 	if (method == "GetMemberDetails")
 	{
-		result["Membership"] = new JsonArray(new JsonObject { ["Key"] = member[0], ["PhoneNumber"] = member[1], ["GovID"] = member[2], ["FirstName"] = member[3], ["LastName"] = member[4], ["Email"] = member[5], ["AddressLine1"] = member[6], ["Points"] = member[7], ["BudgetWeighted"] = member[8], ["Status"] = "Active", ["MembershipStatus"] = "Active" });
+		result["Membership"] = new JsonArray(new JsonObject { ["Key"] = member[0], ["PhoneNumber"] = member[1], ["GovID"] = member[2], ["FirstName"] = member[3], ["LastName"] = member[4], ["Email"] = member[5], ["AddressLine1"] = member[6], ["Points"] = member[7], ["WeightedPoints"] = member[8], ["BudgetWeighted"] = member[8], ["Status"] = "Active", ["MembershipStatus"] = "Active" });
 	}
 	else if (method == "GetMemberBenefits")
 	{

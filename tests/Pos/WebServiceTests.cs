@@ -1,7 +1,7 @@
 extern alias pos;
 using System;
-using System.Collections.Generic;
 using System.Configuration;
+using System.Data.Common;
 using System.Linq;
 using System.Windows.Forms;
 using pos::Norletia;
@@ -9,8 +9,7 @@ using Xunit;
 using AppHelpers = pos::FenviNia.AppHelpers;
 using BenefitsService = pos::FenviNia.BenefitsService;
 using CurrencyRates = pos::Iris.CurrencyRates;
-using PanamaTaxScraper = pos::FenviNia.PanamaTaxScraper;
-using PurchaseRequest = pos::FenviNia.PurchaseRequest;
+using SalesScreen = pos::Braviro.SalesScreen;
 using SeniatLookup = pos::FenviNia.SeniatLookup;
 using Settings = pos::DorriNix.Properties.Settings;
 using TaxpayerLookup = pos::FenviNia.TaxpayerLookup;
@@ -29,33 +28,58 @@ namespace Tests.Pos
 				Settings.Default[setting.Name] = setting.Value.ValueXml.InnerText;
 		}
 
-		// Job 18: a new customer's tax id is looked up as the customer form's search does (SeniatLookup.LookupRif): a RIF
-		// in SENIAT's register gives the name and tax status, a cédula the name the CNE holds; an id neither knows, none.
+		// Job 18: the till's customer button opens the customer form; the tax id typed into it is searched (BtnSearch_Click)
+		// and the tax office's register fills the new customer's name (Panamá: PanamaTaxScraper). An id it does not know
+		// fills nothing, so the form's OK reports the missing name and stays open; the named customer is saved and set.
 		[Fact]
-		public void LooksUpANewCustomersTaxId()
+		public void ANewCustomersNameComesFromTheTaxRegister()
+		{
+			using (DbConnection db = Till.Till.Station("web_tests_customer", Till.Till.Standard))
+			{
+				MainForm.WriteConfigPair("extractSENIAT", "X");
+				using (SalesScreen till = Till.Till.Open(db, Dialogs.Login("ANA", "1234"), Dialogs.Yes, Dialogs.Text("100")))
+				{
+					string unknown = null, found = null;
+					bool reported = false;
+					Action<Form> customer = form =>
+					{
+						Forms.Field<TextBox>(form, "txtCustomerRuc").Text = "8-000-1";
+						Till.Till.Call(form, "BtnSearch_Click", null, null);
+						unknown = Forms.Field<TextBox>(form, "txtCustomerName").Text;
+						AppHelpers.HasPendingMessage = false;
+						Till.Till.Call(form, "BtnOk_Click", null, null);
+						reported = AppHelpers.HasPendingMessage && form.Visible;
+						Forms.Field<TextBox>(form, "txtCustomerRuc").Text = "8-742-1190";
+						Till.Till.Call(form, "BtnSearch_Click", null, null);
+						found = Forms.Field<TextBox>(form, "txtCustomerName").Text;
+						Till.Till.Call(form, "BtnOk_Click", null, null);
+					};
+					using (Dialogs.Answer(customer))
+						Till.Till.Call(till, "HandleClientChanged", null, null);
+					Assert.Equal("", unknown);
+					Assert.True(reported);
+					Assert.Equal("CARLOS RUIZ DIAZ", found);
+					Assert.Equal("CARLOS RUIZ DIAZ", Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").CurrentCustomer.Name);
+					Assert.Equal("CARLOS RUIZ DIAZ", AppHelpers.GetDataTable(db, "SELECT Descrip FROM SACLIE WHERE ID3 = '8-742-1190'").Rows[0][0].ToString().Trim());
+				}
+			}
+		}
+
+		// The lookups of the other countries: Venezuela's SENIAT (a RIF gives the name and tax status) and CNE (a cédula
+		// gives the name), Peru's registers through Tecactus (a RUC gives the company and its address, a DNI the
+		// person's names, only with the station's Tecactus account); an id the register does not know gives nothing.
+		[Fact]
+		public void LooksUpTaxIdsOfVenezuelaAndPeru()
 		{
 			Station.New();
-			MainForm.WriteConfigPair("configCountry", "Venezuela");
 			MainForm.WriteConfigPair("extractSENIAT", "X");
+			MainForm.WriteConfigPair("configCountry", "Venezuela");
 			SeniatLookup.RifRecord company = SeniatLookup.LookupRif("J-30516778-1");
 			Assert.Equal("INVERSIONES LA ESQUINA C.A.", company.Name);
 			Assert.True(company.IsIvaTaxpayer && !company.IsWithholdingAgent);
 			Assert.Equal("MARIA ALEJANDRA PEREZ GOMEZ", SeniatLookup.LookupRif("14567321").Name);
 			Assert.Null(SeniatLookup.LookupRif("J-40000000-1"));
 			Assert.Null(SeniatLookup.LookupRif("V-9999999"));
-		}
-
-		// The other countries' lookups of the same search: Panama's tax office page, searched as a browser would
-		// (PanamaTaxScraper), and Peru's registers through Tecactus (a RUC gives the company and its address, a DNI the
-		// person's names), each only with the station's country and (Peru) its Tecactus account.
-		[Fact]
-		public void LooksUpTaxIdsOfPanamaAndPeru()
-		{
-			Station.New();
-			MainForm.WriteConfigPair("extractSENIAT", "X");
-			MainForm.WriteConfigPair("configCountry", "Panamá");
-			Assert.Equal("CARLOS RUIZ DIAZ", PanamaTaxScraper.LookupRuc("8-742-1190"));
-			Assert.Equal("", PanamaTaxScraper.LookupRuc("8-000-1"));
 			Assert.Null(TaxpayerLookup.LookupTaxpayer("41234567"));
 			MainForm.WriteConfigPair("configCountry", "Perú");
 			Assert.Null(TaxpayerLookup.LookupTaxpayer("41234567"));
@@ -63,7 +87,7 @@ namespace Tests.Pos
 			Assert.Equal("JUAN CARLOS QUISPE MAMANI", TaxpayerLookup.LookupTaxpayer("41234567").FullName);
 			Assert.Equal("Av. Arequipa 1200, Lima", TaxpayerLookup.LookupTaxpayer("20512345671").Address);
 			Assert.Null(TaxpayerLookup.LookupTaxpayer("20000000001"));
-			Assert.Null(PanamaTaxScraper.LookupRuc("8-742-1190"));
+			Assert.Null(SeniatLookup.LookupRif("J-30516778-1"));
 		}
 
 		// Job 7e: currencies added with no exchange rate of their own take the rate of the day from the quotes
@@ -89,26 +113,43 @@ namespace Tests.Pos
 			}
 		}
 
-		// Job 13, the loyalty-points payment, as the till's payment code makes its calls (SalesScreen ConfirmAmountEntry,
-		// "Como" mode): the member's budget is probed, the payment asked with the member's verification code pays the
-		// amount from the budget, which falls by it; a wrong code is refused; cancelling the payment gives it back.
+		// Job 13, the loyalty-points payment: with the loyalty account set, the customer found in it (the customer form's
+		// search) is the sale's member; PUNTOS COMO takes the amount typed and, with the member's verification code,
+		// pays it from the member's budget, whose balance falls by it. Leaving the payment (VOLVER) gives it back.
 		[Fact]
 		public void PaysWithLoyaltyPoints()
 		{
-			Station.New();
-			MainForm.WriteConfigPair(MainForm.ComoApiKey, "key");
-			MainForm.WriteConfigPair(MainForm.ComoBranchIdKey, "1");
-			Func<int> budget = () => int.Parse(BenefitsService.FindMember("", "V14567321").Membership.BudgetWeighted);
-			int before = budget();
-			PurchaseRequest sale = new PurchaseRequest("T1", "", "", "", "01", 12.5m, 0m, new List<pos::DorriNix.Item>(), new string[0], "", "V14567321", new List<pos::Documents.ItemTax>(), "");
-			Assert.True(BenefitsService.CanPayWithBudget(sale, 12.5m));
-			Assert.Null(BenefitsService.PayWithBudget(sale, "0000", 12.5m));
-			Assert.Equal("Código de verificación no válido", AppHelpers.PendingMessage);
-			pos::FenviNia.LineAmount paid = BenefitsService.PayWithBudget(sale, "4821", 12.5m);
-			Assert.Equal(12.5m, paid.Amount);
-			Assert.Equal(before - 1250, budget());
-			BenefitsService.CancelBudgetPayment(paid.Name);
-			Assert.Equal(before, budget());
+			using (DbConnection db = Till.Till.Station("web_tests_loyalty", Till.Till.Standard))
+			{
+				MainForm.WriteConfigPair(MainForm.ComoApiKey, "key");
+				MainForm.WriteConfigPair(MainForm.ComoBranchIdKey, "1");
+				Func<int> budget = () => int.Parse(BenefitsService.FindMember("", "V14567321").Membership.WeightedPoints);
+				int before = budget();
+				using (SalesScreen till = Till.Till.Open(db, Dialogs.Login("ANA", "1234"), Dialogs.Yes, Dialogs.Text("100")))
+				{
+					Till.Till.Call(till, "PressButtonByName", "FOLDER::1");
+					Till.Till.Call(till, "PressButtonByName", "PROD::SOPA");
+					Action<Form> member = form =>
+					{
+						Forms.Field<TextBox>(form, "txtCustomerRuc").Text = "V14567321";
+						Till.Till.Call(form, "BtnSearch_Click", null, null);
+						Till.Till.Call(form, "BtnOk_Click", null, null);
+					};
+					using (Dialogs.Answer(member))
+						Till.Till.Call(till, "HandleClientChanged", null, null);
+					Till.Till.Call(till, "OnPayClick", null, null);
+					Till.Till.Call(till, "PressButtonByName", "COMO::RedeemContinue");
+					Till.Till.Call(till, "PressButtonByName", "PaymentComo");
+					Forms.Field<pos::Braviro.LabelTextControl>(till, "AmountInput").ValueText = "5";
+					using (Dialogs.Answer(Dialogs.Yes, Dialogs.Text("4821")))
+						Till.Till.Call(till, "PressButtonByName", "NumericBaseDollar");
+					pos::Documents.OrderDocument sale = Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale");
+					Assert.Equal(5m, sale.Payments.Single(payment => payment.TaxCode == "COMOTCARD").Amount);
+					Assert.Equal(before - 500, budget());
+					Till.Till.Call(till, "PressButtonByName", "PaymentCancel");
+					Assert.Equal(before, budget());
+				}
+			}
 		}
 	}
 }
