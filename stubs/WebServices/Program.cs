@@ -162,10 +162,10 @@ JsonObject Loyalty(string method, JsonNode call)
 	}
 	else if (method == "SubmitPurchase")
 	{
-		// One point per whole unit paid; a negative total (a return) takes the points back.
+		// One point per unit paid (in hundredths, as the total in cents); the negative total of a return takes them back.
 		string confirmation = "C" + Guid.NewGuid().ToString("N").Substring(0, 12);
-		purchases[confirmation] = (member, total / 100, transaction);
-		Change(member, 7, total / 100);
+		purchases[confirmation] = (member, total, transaction);
+		Change(member, 7, total);
 		result["Status"] = "Ok";
 		result["Confirmation"] = confirmation;
 		result["ExpectedTotalSum"] = total.ToString();
@@ -193,7 +193,7 @@ JsonObject Loyalty(string method, JsonNode call)
 	return result;
 }
 
-// Changes a member's points (column 7) or budget in cents (column 8) and writes the members back.
+// Changes a member's points (column 7) or budget (column 8), both in hundredths, and writes the members back.
 void Change(string[] member, int column, int by)
 {
 	member[column] = (int.Parse(member[column]) + by).ToString();
