@@ -68,6 +68,9 @@ namespace Tests.Till
 			using (Dialogs.Answer(map))
 				Till.Call(till, "OnPayClick", null, null);
 			Application.DoEvents();
+			// What the map printed prints on a thread of its own (InvoicePrinter).
+			for (int i = 0; i < 100 && pos::Documents.InvoicePrinter.isPrinting; i++)
+				System.Threading.Thread.Sleep(100);
 		}
 
 		// A table of the map as its click opens or picks it (HandleTableClick).
@@ -205,9 +208,6 @@ namespace Tests.Till
 					});
 					map.Close();
 				});
-				// The printing runs on a thread of its own (InvoicePrinter).
-				for (int i = 0; i < 100 && pos::Documents.InvoicePrinter.isPrinting; i++)
-					System.Threading.Thread.Sleep(100);
 				Assert.True(shown, AppHelpers.PendingMessage);
 				string journal = Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR");
 				Assert.Contains("Sopa", File.ReadAllText(Directory.GetFiles(journal, "*.txt")[0]));
