@@ -101,29 +101,44 @@ namespace Tests.Till
 			Application.DoEvents();
 		}
 
-		// 31. The editor places a table, chair, wall, other and arrow, renumbers the table and comments it, deletes the
-		// chair, makes a sub-map and saves: the Info file and SACOMUNES_BRAVIRO hold the map, which the operating mode
-		// reads back.
+		// 31. On the station's map (three tables) the editor places a chair, wall, other and arrow, renumbers a table and
+		// comments it, deletes the chair, makes a sub-map (SubMapEditorForm) and places a table there, and saves: the
+		// Info file and SACOMUNES_BRAVIRO hold the map, which the till's map reads back.
 		[Fact]
 		public void TheEditorPlacesTheMapAndSavesIt()
 		{
 			using (DbConnection db = Station("map_editor"))
 			{
 				TableMapForm editor = Map(null, null, true);
-				foreach (string add in new[] { "AddTableButton_Click", "AddChairButton_Click", "AddBlockButton_Click", "AddOtherButton_Click", "AddArrowButton_Click" })
+				foreach (string add in new[] { "AddChairButton_Click", "AddBlockButton_Click", "AddOtherButton_Click", "AddArrowButton_Click" })
 					Press(editor, add);
-				Assert.Equal(8, Forms.Field<Control>(editor, "braviroRest_Main1").Controls.Count);
-				TableButton table = TableMapForm.TableSlots[1];
-				pos::Evsalio.DraggableLabel.SelectedItems.Add(table);
+				Control plan = Forms.Field<Control>(editor, "braviroRest_Main1");
+				Assert.Equal(7, plan.Controls.Count);
+				pos::Evsalio.DraggableLabel.SelectedItems.Add(TableMapForm.TableSlots[1]);
 				Press(editor, "ChangeNumberButton_Click", Dialogs.Text("7"));
 				Press(editor, "AddCommentButton_Click", Dialogs.Text("Ventana"));
-				Assert.Equal(7, table.TableNumber);
-				Assert.Equal("Ventana", table.ExtraField2.Value);
+				pos::Evsalio.DraggableLabel.SelectedItems.Clear();
+				pos::Evsalio.DraggableLabel.SelectedItems.Add(System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<pos::Evsalio.RestChair>(plan.Controls)));
+				Press(editor, "DeleteButton_Click");
+				Press(editor, "ConfigureSubmapButton_Click", sub =>
+				{
+					Within(() => Till.Call(sub, "btnNewSubMap_Click", null, null), Dialogs.Text("Terraza"));
+					Till.Call(sub, "btnShowSubMap_Click", null, null);
+				});
+				Press(editor, "AddTableButton_Click");
 				Press(editor, "SaveButton_Click");
 				Assert.False(editor.Visible, AppHelpers.PendingMessage);
 				string text = File.ReadAllText(pos::FenviNia.RecordFileBase.GetFilePath("BraviroRest"));
-				Assert.Contains("Ventana", text);
 				Assert.Equal(text, (string)AppHelpers.GetFirstRow(db, "SELECT FileText FROM SACOMUNES_BRAVIRO WHERE FileName = 'BraviroRest'")["FileText"]);
+				Assert.DoesNotContain("REST_CHAIR", text);
+				Assert.Contains("REST_ARROW", text);
+				string read = "";
+				Open(db, map =>
+				{
+					read = TableMapForm.TableSlots[7].ExtraField2.Value + " " + TableMapForm.TableSlots[1].Caption.Trim() + " " + ((TableMapForm)map).ZoneNames.Count;
+					Till.Call(map, "QuickBillButton_Click", null, null);
+				}).Dispose();
+				Assert.Equal("Ventana TERRAZA 2", read);
 			}
 		}
 
