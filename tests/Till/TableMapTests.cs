@@ -94,6 +94,14 @@ namespace Tests.Till
 				work();
 		}
 
+		// The customer picker (SelectClientForm) takes a new customer by name and tax id.
+		private static readonly Action<Form> Customer = form =>
+		{
+			Forms.Field<TextBox>(form, "txtCustomerName").Text = "Marta Diaz";
+			Forms.Field<TextBox>(form, "txtCustomerRuc").Text = "8-123-456";
+			Till.Call(form, "BtnOk_Click", null, null);
+		};
+
 		private static void Press(Form form, string handler, params Action<Form>[] answers)
 		{
 			using (Dialogs.Answer(answers))
@@ -142,13 +150,22 @@ namespace Tests.Till
 			}
 		}
 
-		// 24. The till opens on the map; a free table is opened from it and the till goes on with that table's order.
+		// 24. The till opens on the map; a single table (an account by name) is placed on it, then a free table is opened
+		// and the till goes on with that table's order.
 		[Fact]
 		public void OpensATableFromTheMap()
 		{
+			string single = "";
 			using (DbConnection db = Station("map_open"))
-			using (SalesScreen till = Open(db, map => Till.Call(TableMapForm.TableSlots[2], "mesa_Click", null, null)))
+			using (SalesScreen till = Open(db, map =>
 			{
+				Till.Call(map, "SingleTableButton_Click", null, null);
+				Within(() => Till.Call(map, "braviroRest_Main1_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 300, 200, 0)), Dialogs.Text("Barra"));
+				single = TableMapForm.TableSlots[10000].DisplayName + " " + TableMapForm.TableSlots[10000].OrderState;
+				Click(2);
+			}))
+			{
+				Assert.Equal("Barra ORD_OPENABLE", single);
 				Assert.Equal(2, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
 			}
 		}
@@ -261,6 +278,47 @@ namespace Tests.Till
 			{
 				Assert.Equal(-1, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
 				Assert.Equal(12.5m, (decimal)AppHelpers.GetFirstRow(db, "SELECT Value FROM SAEGRESOS_BRAVIRO WHERE Descrip = 'Compra de hielo'")["Value"]);
+			}
+		}
+
+		// 24. On the delivery map the editor made the map's first, a delivery order for a new customer, which the till
+		// opens.
+		[Fact]
+		public void OpensADeliveryOrder()
+		{
+			using (DbConnection db = Station("map_delivery"))
+			{
+				TableMapForm editor = Map(null, null, true);
+				Press(editor, "ConfigureSubmapButton_Click", sub =>
+				{
+					Within(() => Till.Call(sub, "btnNewSubMap_Click", Forms.Field<object>(sub, "btnNewSubMapDelivery"), null), Dialogs.Text("Domicilio"));
+					Till.Call(sub, "btnChangeMainMap", null, null);
+					Till.Call(sub, "btnShowSubMap_Click", null, null);
+				});
+				Press(editor, "AddBlockButton_Click");
+				Press(editor, "SaveButton_Click");
+				using (SalesScreen till = Open(db, map => Within(() => Till.Call(map, "TempDeliveryButton_Click", null, null), Customer)))
+				{
+					pos::Documents.OrderDocument sale = Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale");
+					Assert.Equal(10000, sale.TableId);
+					Assert.Equal("DOMICILIO", sale.SpecialTableName);
+				}
+			}
+		}
+
+		// 28. A free table is reserved for a new customer, a day and time (ReservationTimeForm) and four guests.
+		[Fact]
+		public void ReservesATable()
+		{
+			using (DbConnection db = Station("map_reserve"))
+			using (SalesScreen till = Open(db, map =>
+			{
+				Till.Call(map, "ReserveButton_Click", Forms.Field<object>(map, "ReserveButton"), null);
+				Within(() => Click(2), Customer, time => Till.Call(time, "btnOk_Click", null, null), Dialogs.Text("4"));
+				Till.Call(map, "QuickBillButton_Click", null, null);
+			}))
+			{
+				Assert.Equal(4, Convert.ToInt32(AppHelpers.GetFirstRow(db, "SELECT * FROM SARESERVADOC_BRAVIRO WHERE MesaIndex = 2")["CantComensales"]));
 			}
 		}
 	}

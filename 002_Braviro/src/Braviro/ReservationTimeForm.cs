@@ -180,8 +180,8 @@ namespace Braviro
         {
             InitializeComponent();
             // Past days cannot be picked, and the default day is tomorrow.
-            this.calendarioReserva.MinDate = DateTime.Now;
             calendarioReserva.SetDate(DateTime.Now.Date.AddDays(1));
+            this.calendarioReserva.MinDate = DateTime.Now;
         }
 
 

@@ -2734,6 +2734,7 @@ namespace Evsalio
         private void BraviroRestForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             IsBusy = true;
+            braviroRest_FastTimer.Stop();
         }
 
         private void TempDeliveryButton_Click(object sender, EventArgs e)
