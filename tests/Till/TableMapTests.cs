@@ -212,10 +212,20 @@ namespace Tests.Till
 					Click(1);
 					Click(3);
 					states = TableMapForm.TableSlots[1].OrderState + " " + TableMapForm.TableSlots[2].OrderState + " " + TableMapForm.TableSlots[2].JoinedTableNumber + " " + TableMapForm.TableSlots[3].OrderState;
+					Till.Call(map, "MoveItemButton_Click", null, null);
+					Within(() => Click(3), bill =>
+					{
+						DataGridView grid = Forms.Field<DataGridView>(bill, "BillGrid");
+						grid.ClearSelection();
+						grid.Rows[1].Selected = true;
+						Till.Call(bill, "btMoveItem_Click", null, null);
+					});
+					Click(1);
 					map.Close();
 				});
 				Assert.Equal("ORD_RECYCLE ORD_SLAVE 3 ORD_OPENABLE", states);
-				Assert.Equal(2, (int)AppHelpers.GetFirstRow(db, "SELECT COUNT(*) AS n FROM SAITEMFAC WHERE TipoFac = 'E' AND BraviroMesa = 'Mesa 3'")["n"]);
+				Assert.Equal("Mesa 3", (string)AppHelpers.GetFirstRow(db, "SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'SOPA'")["BraviroMesa"]);
+				Assert.Equal("Mesa 1", (string)AppHelpers.GetFirstRow(db, "SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'PAPAS'")["BraviroMesa"]);
 			}
 		}
 
