@@ -275,19 +275,69 @@ namespace Tests.Till
 			}
 		}
 
-		// 30. The map hands back to the till: a quick bill opens a sale of no table, and an expense voucher is saved.
+		// 30. The map hands back to the till: a credit note asks the invoice to return (one the host does not hold brings
+		// the map back); an expense voucher is saved; a quick bill opens a sale of no table.
 		[Fact]
 		public void HandsBackToTheTill()
 		{
+			int maps = 0;
 			using (DbConnection db = Station("map_back"))
 			using (SalesScreen till = Open(db, map =>
 			{
+				maps++;
+				Till.Call(map, "CreditNoteButton_Click", null, null);
+			}, Dialogs.Text("F0099"), map =>
+			{
+				maps++;
 				Within(() => Till.Call(map, "ExpenseButton_Click", null, null), Dialogs.Text("Compra de hielo"), Dialogs.Text("12.5"));
 				Till.Call(map, "QuickBillButton_Click", null, null);
 			}))
 			{
+				Assert.Equal(2, maps);
 				Assert.Equal(-1, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
 				Assert.Equal(12.5m, (decimal)AppHelpers.GetFirstRow(db, "SELECT Value FROM SAEGRESOS_BRAVIRO WHERE Descrip = 'Compra de hielo'")["Value"]);
+			}
+		}
+
+		// The station's map with the delivery map the editor made its first.
+		private static DbConnection DeliveryStation(string catalog)
+		{
+			DbConnection db = Station(catalog);
+			TableMapForm editor = Map(null, null, true);
+			Press(editor, "ConfigureSubmapButton_Click", sub =>
+			{
+				Within(() => Till.Call(sub, "btnNewSubMap_Click", Forms.Field<object>(sub, "btnNewSubMapDelivery"), null), Dialogs.Text("Domicilio"));
+				Till.Call(sub, "btnChangeMainMap", null, null);
+				Till.Call(sub, "btnShowSubMap_Click", null, null);
+			});
+			Press(editor, "AddBlockButton_Click");
+			Press(editor, "SaveButton_Click");
+			return db;
+		}
+
+		// 30. The map follows what other stations do to its orders (its refresh timer): a delivery order sent to the
+		// kitchen is invoiced elsewhere (on its way), and its delivery is confirmed from the map.
+		[Fact]
+		public void ConfirmsADeliveryOnItsWay()
+		{
+			using (DbConnection db = DeliveryStation("map_roading"))
+			using (SalesScreen till = Open(db, map => Within(() => Till.Call(map, "TempDeliveryButton_Click", null, null), Customer)))
+			{
+				string states = "";
+				Order(till, "SOPA", map =>
+				{
+					states = TableMapForm.TableSlots[10000].OrderState;
+					using (DbConnection other = AppHelpers.GetSqlConnection())
+						AppHelpers.ExecuteWithParameters(other, "UPDATE SAORDENES_BRAVIRO SET Estado = @Estado WHERE Pedido = 10000", new System.Collections.Generic.Dictionary<string, string> { { "Estado", "ORD_ROADING" } });
+					Till.Call(map, "braviroRest_FastTimer_Tick", null, null);
+					states += " " + TableMapForm.TableSlots[10000].OrderState;
+					Till.Call(map, "MarkPaidButton_Click", null, null);
+					Click(10000);
+					states += " " + TableMapForm.TableSlots[10000].OrderState;
+					map.Close();
+				});
+				Assert.Equal("ORD_OPENABLE ORD_ROADING ORD_RECYCLE", states);
+				Assert.Null(AppHelpers.GetFirstRow(db, "SELECT Estado FROM SAORDENES_BRAVIRO WHERE Pedido = 10000 AND Estado = 'ORD_ROADING'"));
 			}
 		}
 
@@ -296,17 +346,8 @@ namespace Tests.Till
 		[Fact]
 		public void OpensADeliveryOrder()
 		{
-			using (DbConnection db = Station("map_delivery"))
+			using (DbConnection db = DeliveryStation("map_delivery"))
 			{
-				TableMapForm editor = Map(null, null, true);
-				Press(editor, "ConfigureSubmapButton_Click", sub =>
-				{
-					Within(() => Till.Call(sub, "btnNewSubMap_Click", Forms.Field<object>(sub, "btnNewSubMapDelivery"), null), Dialogs.Text("Domicilio"));
-					Till.Call(sub, "btnChangeMainMap", null, null);
-					Till.Call(sub, "btnShowSubMap_Click", null, null);
-				});
-				Press(editor, "AddBlockButton_Click");
-				Press(editor, "SaveButton_Click");
 				using (SalesScreen till = Open(db, map => Within(() => Till.Call(map, "TempDeliveryButton_Click", null, null), Customer)))
 				{
 					pos::Documents.OrderDocument sale = Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale");
