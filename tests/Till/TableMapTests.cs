@@ -256,22 +256,43 @@ namespace Tests.Till
 			}
 		}
 
-		// 29. The waiter of a table is changed (SellerPickerForm).
+		// 29. The waiter of a table is changed (SellerPickerForm), and a message for the table goes to the kitchen
+		// (KitchenMessageForm) on the kitchen printer of the station's routing, the stand-in CUPS queue "Cocina" (a PDF).
 		[Fact]
-		public void ChangesTheWaiter()
+		public void ChangesTheWaiterAndMessagesTheKitchen()
 		{
+			DateTime since = DateTime.UtcNow.AddSeconds(-1);
 			using (DbConnection db = Station("map_waiter"))
-			using (SalesScreen till = Open(db, map => Click(1)))
 			{
+				pos::Cynero.WaiterOrderCatalog routing = new pos::Cynero.WaiterOrderCatalog();
+				routing.FindValidItem("Cocina").Value = "ITEM::SOPA;CODE;;";
+				routing.Add(pos::Cynero.WaiterOrderCatalog.OrderCopiesKey, "Cocina", "0");
+				routing.Save();
 				string waiter = "";
-				Order(till, "SOPA", map =>
-				{
-					Till.Call(map, "ChangeWaiterButton_Click", Forms.Field<object>(map, "ChangeWaiterButton"), null);
-					Within(() => Click(1), picker => Forms.Field<ListBox>(picker, "listSaloneros").SelectedIndex = 1);
-					waiter = TableMapForm.TableSlots[1].Remarks;
-					map.Close();
-				});
+				using (SalesScreen till = Open(db, map => Click(1)))
+					Order(till, "SOPA", map =>
+					{
+						Till.Call(map, "ChangeWaiterButton_Click", Forms.Field<object>(map, "ChangeWaiterButton"), null);
+						Within(() => Click(1), picker => Forms.Field<ListBox>(picker, "listSaloneros").SelectedIndex = 1);
+						waiter = TableMapForm.TableSlots[1].Remarks;
+						Till.Call(map, "MessageKitchenButton_Click", null, null);
+						Within(() => Click(1), message =>
+						{
+							Forms.Field<TextBox>(message, "txtInput").Text = "Sin sal, por favor";
+							Till.Call(message, "sendButton_Click", null, null);
+						});
+						map.Close();
+					});
 				Assert.Equal("02", waiter);
+				string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+				string printed = "";
+				for (int i = 0; i < 50 && !printed.Contains("Sin sal"); i++, System.Threading.Thread.Sleep(200))
+					foreach (string pdf in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf") : new string[0])
+						if (File.GetLastWriteTimeUtc(pdf) >= since)
+							using (System.Diagnostics.Process text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+								printed += text.StandardOutput.ReadToEnd();
+				Assert.Contains("MENSAJE DE SALA", printed);
+				Assert.Contains("MESA: 1", printed);
 			}
 		}
 
