@@ -393,5 +393,37 @@ namespace Tests.Till
 				Assert.Equal(4, Convert.ToInt32(AppHelpers.GetFirstRow(db, "SELECT * FROM SARESERVADOC_BRAVIRO WHERE MesaIndex = 2")["CantComensales"]));
 			}
 		}
+
+		// 30. In Colombia with the cashier confirming the waiters' tables (restCaja): a table another station posted is
+		// confirmed from the map, and an open table is handed to the till to invoice.
+		[Fact]
+		public void ConfirmsATableAndHandsOneToInvoice()
+		{
+			using (DbConnection db = Station("map_colombia"))
+			{
+				pos::Norletia.MainForm.WriteConfigPair("configCountry", "Colombia");
+				pos::Norletia.MainForm.WriteConfigPair("restCaja", "X");
+				string states = "";
+				using (SalesScreen till = Open(db, map => Click(1)))
+				{
+					Order(till, "SOPA", map => Click(2));
+					Order(till, "PAPAS", map =>
+					{
+						using (DbConnection other = AppHelpers.GetSqlConnection())
+							AppHelpers.ExecuteWithParameters(other, "UPDATE SAORDENES_BRAVIRO SET Estado = @Estado WHERE Pedido = 1", new System.Collections.Generic.Dictionary<string, string> { { "Estado", "ORD_CONFIRMABLE" } });
+						Till.Call(map, "braviroRest_FastTimer_Tick", null, null);
+						Till.Call(map, "ConfirmTableButton_Click", Forms.Field<object>(map, "ConfirmTableButton"), null);
+						Click(1);
+						states = TableMapForm.TableSlots[1].OrderState;
+						Till.Call(map, "InvoiceButton_Click", Forms.Field<object>(map, "InvoiceButton"), null);
+						Click(2);
+					});
+					Assert.Equal("ORD_RECYCLE", states);
+					pos::Documents.OrderDocument sale = Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale");
+					Assert.Equal(2, sale.TableId);
+					Assert.Equal(pos::Evsalio.ZoneKind.Invoice, sale.Format);
+				}
+			}
+		}
 	}
 }
