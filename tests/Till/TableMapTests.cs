@@ -9,7 +9,6 @@ using AppHelpers = pos::FenviNia.AppHelpers;
 using Dialogs = Tests.Pos.Dialogs;
 using FiscalItem = pos::Evsalio.FiscalItem;
 using SalesScreen = pos::Braviro.SalesScreen;
-using TableButton = pos::Evsalio.TableButton;
 using TableMapForm = pos::Evsalio.TableMapForm;
 
 namespace Tests.Till
@@ -102,6 +101,13 @@ namespace Tests.Till
 			Till.Call(form, "BtnOk_Click", null, null);
 		};
 
+		// A row of the station's database, read on a connection of its own (the till closes and reopens its own).
+		private static System.Data.DataRow Row(string sql)
+		{
+			using (DbConnection db = AppHelpers.GetSqlConnection())
+				return AppHelpers.GetFirstRow(db, sql);
+		}
+
 		private static void Press(Form form, string handler, params Action<Form>[] answers)
 		{
 			using (Dialogs.Answer(answers))
@@ -193,15 +199,15 @@ namespace Tests.Till
 			}
 		}
 
-		// 25. Two tables with orders: one is joined to the other, whose order is then swapped onto a free table, and an
-		// item is moved from it back to the joined table's order.
+		// 25. Two tables with orders: one is joined to the other, whose order is then swapped onto a free table; an item
+		// is moved from it to another table, whose order is then transferred back to it.
 		[Fact]
 		public void JoinsSwapsAndMovesItemsBetweenTables()
 		{
 			using (DbConnection db = Station("map_join"))
 			using (SalesScreen till = Open(db, map => Click(1)))
 			{
-				string states = "";
+				string states = "", moved = "";
 				Order(till, "SOPA", map => Click(2));
 				Order(till, "PAPAS", map =>
 				{
@@ -221,11 +227,16 @@ namespace Tests.Till
 						Till.Call(bill, "btMoveItem_Click", null, null);
 					});
 					Click(1);
+					moved = (string)Row("SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'PAPAS'")["BraviroMesa"];
+					Till.Call(map, "JoinTablesButton_Click", Forms.Field<object>(map, "TransferTablesButton"), null);
+					Click(1);
+					Click(3);
+					states += " " + TableMapForm.TableSlots[1].OrderState;
 					map.Close();
 				});
-				Assert.Equal("ORD_RECYCLE ORD_SLAVE 3 ORD_OPENABLE", states);
-				Assert.Equal("Mesa 3", (string)AppHelpers.GetFirstRow(db, "SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'SOPA'")["BraviroMesa"]);
-				Assert.Equal("Mesa 1", (string)AppHelpers.GetFirstRow(db, "SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'PAPAS'")["BraviroMesa"]);
+				Assert.Equal("ORD_RECYCLE ORD_SLAVE 3 ORD_OPENABLE ORD_RECYCLE", states);
+				Assert.Equal("Mesa 1", moved);
+				Assert.Equal("Mesa 3", (string)AppHelpers.GetFirstRow(db, "SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'PAPAS'")["BraviroMesa"]);
 			}
 		}
 
