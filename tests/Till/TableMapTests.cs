@@ -9,7 +9,6 @@ using AppHelpers = pos::FenviNia.AppHelpers;
 using Dialogs = Tests.Pos.Dialogs;
 using FiscalItem = pos::Evsalio.FiscalItem;
 using SalesScreen = pos::Braviro.SalesScreen;
-using TableButton = pos::Evsalio.TableButton;
 using TableMapForm = pos::Evsalio.TableMapForm;
 
 namespace Tests.Till
@@ -68,6 +67,9 @@ namespace Tests.Till
 			using (Dialogs.Answer(map))
 				Till.Call(till, "OnPayClick", null, null);
 			Application.DoEvents();
+			// What the map printed prints on a thread of its own (InvoicePrinter).
+			for (int i = 0; i < 100 && pos::Documents.InvoicePrinter.isPrinting; i++)
+				System.Threading.Thread.Sleep(100);
 		}
 
 		// A table of the map as its click opens or picks it (HandleTableClick).
@@ -91,6 +93,21 @@ namespace Tests.Till
 				work();
 		}
 
+		// The customer picker (SelectClientForm) takes a new customer by name and tax id.
+		private static readonly Action<Form> Customer = form =>
+		{
+			Forms.Field<TextBox>(form, "txtCustomerName").Text = "Marta Diaz";
+			Forms.Field<TextBox>(form, "txtCustomerRuc").Text = "8-123-456";
+			Till.Call(form, "BtnOk_Click", null, null);
+		};
+
+		// A row of the station's database, read on a connection of its own (the till closes and reopens its own).
+		private static System.Data.DataRow Row(string sql)
+		{
+			using (DbConnection db = AppHelpers.GetSqlConnection())
+				return AppHelpers.GetFirstRow(db, sql);
+		}
+
 		private static void Press(Form form, string handler, params Action<Form>[] answers)
 		{
 			using (Dialogs.Answer(answers))
@@ -98,39 +115,63 @@ namespace Tests.Till
 			Application.DoEvents();
 		}
 
-		// 31. The editor places a table, chair, wall, other and arrow, renumbers the table and comments it, deletes the
-		// chair, makes a sub-map and saves: the Info file and SACOMUNES_BRAVIRO hold the map, which the operating mode
-		// reads back.
+		// 31. On the station's map (three tables) the editor places a chair, wall, other and arrow, renumbers a table and
+		// comments it, deletes the chair, makes a sub-map (SubMapEditorForm) and places a table there, and saves: the
+		// Info file and SACOMUNES_BRAVIRO hold the map, which the till's map reads back.
 		[Fact]
 		public void TheEditorPlacesTheMapAndSavesIt()
 		{
 			using (DbConnection db = Station("map_editor"))
 			{
 				TableMapForm editor = Map(null, null, true);
-				foreach (string add in new[] { "AddTableButton_Click", "AddChairButton_Click", "AddBlockButton_Click", "AddOtherButton_Click", "AddArrowButton_Click" })
+				foreach (string add in new[] { "AddChairButton_Click", "AddBlockButton_Click", "AddOtherButton_Click", "AddArrowButton_Click" })
 					Press(editor, add);
-				Assert.Equal(8, Forms.Field<Control>(editor, "braviroRest_Main1").Controls.Count);
-				TableButton table = TableMapForm.TableSlots[1];
-				pos::Evsalio.DraggableLabel.SelectedItems.Add(table);
+				Control plan = Forms.Field<Control>(editor, "braviroRest_Main1");
+				Assert.Equal(7, plan.Controls.Count);
+				pos::Evsalio.DraggableLabel.SelectedItems.Add(TableMapForm.TableSlots[1]);
 				Press(editor, "ChangeNumberButton_Click", Dialogs.Text("7"));
 				Press(editor, "AddCommentButton_Click", Dialogs.Text("Ventana"));
-				Assert.Equal(7, table.TableNumber);
-				Assert.Equal("Ventana", table.ExtraField2.Value);
+				pos::Evsalio.DraggableLabel.SelectedItems.Clear();
+				pos::Evsalio.DraggableLabel.SelectedItems.Add(System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<pos::Evsalio.RestChair>(plan.Controls)));
+				Press(editor, "DeleteButton_Click");
+				Press(editor, "ConfigureSubmapButton_Click", sub =>
+				{
+					Within(() => Till.Call(sub, "btnNewSubMap_Click", null, null), Dialogs.Text("Terraza"));
+					Till.Call(sub, "btnShowSubMap_Click", null, null);
+				});
+				Press(editor, "AddTableButton_Click");
 				Press(editor, "SaveButton_Click");
 				Assert.False(editor.Visible, AppHelpers.PendingMessage);
 				string text = File.ReadAllText(pos::FenviNia.RecordFileBase.GetFilePath("BraviroRest"));
-				Assert.Contains("Ventana", text);
 				Assert.Equal(text, (string)AppHelpers.GetFirstRow(db, "SELECT FileText FROM SACOMUNES_BRAVIRO WHERE FileName = 'BraviroRest'")["FileText"]);
+				Assert.DoesNotContain("REST_CHAIR", text);
+				Assert.Contains("REST_ARROW", text);
+				string read = "";
+				Open(db, map =>
+				{
+					read = TableMapForm.TableSlots[7].ExtraField2.Value + " " + TableMapForm.TableSlots[1].Caption.Trim() + " " + ((TableMapForm)map).ZoneNames.Count;
+					Till.Call(map, "QuickBillButton_Click", null, null);
+				}).Dispose();
+				Assert.Equal("Ventana TERRAZA 2", read);
 			}
 		}
 
-		// 24. The till opens on the map; a free table is opened from it and the till goes on with that table's order.
+		// 24. The till opens on the map; a single table (an account by name) is placed on it, then a free table is opened
+		// and the till goes on with that table's order.
 		[Fact]
 		public void OpensATableFromTheMap()
 		{
+			string single = "";
 			using (DbConnection db = Station("map_open"))
-			using (SalesScreen till = Open(db, map => Till.Call(TableMapForm.TableSlots[2], "mesa_Click", null, null)))
+			using (SalesScreen till = Open(db, map =>
 			{
+				Till.Call(map, "SingleTableButton_Click", null, null);
+				Within(() => Till.Call(map, "braviroRest_Main1_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 300, 200, 0)), Dialogs.Text("Barra"));
+				single = TableMapForm.TableSlots[10000].DisplayName + " " + TableMapForm.TableSlots[10000].OrderState;
+				Click(2);
+			}))
+			{
+				Assert.Equal("Barra ORD_OPENABLE", single);
 				Assert.Equal(2, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
 			}
 		}
@@ -158,15 +199,15 @@ namespace Tests.Till
 			}
 		}
 
-		// 25. Two tables with orders: one is joined to the other, whose order is then swapped onto a free table, and an
-		// item is moved from it back to the joined table's order.
+		// 25. Two tables with orders: one is joined to the other, whose order is then swapped onto a free table; an item
+		// is moved from it to another table, whose order is then transferred back to it.
 		[Fact]
 		public void JoinsSwapsAndMovesItemsBetweenTables()
 		{
 			using (DbConnection db = Station("map_join"))
 			using (SalesScreen till = Open(db, map => Click(1)))
 			{
-				string states = "";
+				string states = "", moved = "";
 				Order(till, "SOPA", map => Click(2));
 				Order(till, "PAPAS", map =>
 				{
@@ -177,10 +218,25 @@ namespace Tests.Till
 					Click(1);
 					Click(3);
 					states = TableMapForm.TableSlots[1].OrderState + " " + TableMapForm.TableSlots[2].OrderState + " " + TableMapForm.TableSlots[2].JoinedTableNumber + " " + TableMapForm.TableSlots[3].OrderState;
+					Till.Call(map, "MoveItemButton_Click", null, null);
+					Within(() => Click(3), bill =>
+					{
+						DataGridView grid = Forms.Field<DataGridView>(bill, "BillGrid");
+						grid.ClearSelection();
+						grid.Rows[1].Selected = true;
+						Till.Call(bill, "btMoveItem_Click", null, null);
+					});
+					Click(1);
+					moved = (string)Row("SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'PAPAS'")["BraviroMesa"];
+					Till.Call(map, "JoinTablesButton_Click", Forms.Field<object>(map, "TransferTablesButton"), null);
+					Click(1);
+					Click(3);
+					states += " " + TableMapForm.TableSlots[1].OrderState;
 					map.Close();
 				});
-				Assert.Equal("ORD_RECYCLE ORD_SLAVE 3 ORD_OPENABLE", states);
-				Assert.Equal(2, (int)AppHelpers.GetFirstRow(db, "SELECT COUNT(*) AS n FROM SAITEMFAC WHERE TipoFac = 'E' AND BraviroMesa = 'Mesa 3'")["n"]);
+				Assert.Equal("ORD_RECYCLE ORD_SLAVE 3 ORD_OPENABLE ORD_RECYCLE", states);
+				Assert.Equal("Mesa 1", moved);
+				Assert.Equal("Mesa 3", (string)AppHelpers.GetFirstRow(db, "SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'PAPAS'")["BraviroMesa"]);
 			}
 		}
 
@@ -205,47 +261,179 @@ namespace Tests.Till
 					});
 					map.Close();
 				});
-				// The printing runs on a thread of its own (InvoicePrinter).
-				for (int i = 0; i < 100 && pos::Documents.InvoicePrinter.isPrinting; i++)
-					System.Threading.Thread.Sleep(100);
 				Assert.True(shown, AppHelpers.PendingMessage);
 				string journal = Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR");
 				Assert.Contains("Sopa", File.ReadAllText(Directory.GetFiles(journal, "*.txt")[0]));
 			}
 		}
 
-		// 29. The waiter of a table is changed (SellerPickerForm).
+		// 29. The waiter of a table is changed (SellerPickerForm), and a message for the table goes to the kitchen
+		// (KitchenMessageForm) on the kitchen printer of the station's routing, the stand-in CUPS queue "Cocina" (a PDF).
 		[Fact]
-		public void ChangesTheWaiter()
+		public void ChangesTheWaiterAndMessagesTheKitchen()
 		{
+			DateTime since = DateTime.UtcNow.AddSeconds(-1);
 			using (DbConnection db = Station("map_waiter"))
-			using (SalesScreen till = Open(db, map => Click(1)))
 			{
+				pos::Cynero.WaiterOrderCatalog routing = new pos::Cynero.WaiterOrderCatalog();
+				routing.FindValidItem("Cocina").Value = "ITEM::SOPA;CODE;;";
+				routing.Add(pos::Cynero.WaiterOrderCatalog.OrderCopiesKey, "Cocina", "0");
+				routing.Save();
 				string waiter = "";
-				Order(till, "SOPA", map =>
-				{
-					Till.Call(map, "ChangeWaiterButton_Click", Forms.Field<object>(map, "ChangeWaiterButton"), null);
-					Within(() => Click(1), picker => Forms.Field<ListBox>(picker, "listSaloneros").SelectedIndex = 1);
-					waiter = TableMapForm.TableSlots[1].Remarks;
-					map.Close();
-				});
+				using (SalesScreen till = Open(db, map => Click(1)))
+					Order(till, "SOPA", map =>
+					{
+						Till.Call(map, "ChangeWaiterButton_Click", Forms.Field<object>(map, "ChangeWaiterButton"), null);
+						Within(() => Click(1), picker => Forms.Field<ListBox>(picker, "listSaloneros").SelectedIndex = 1);
+						waiter = TableMapForm.TableSlots[1].Remarks;
+						Till.Call(map, "MessageKitchenButton_Click", null, null);
+						Within(() => Click(1), message =>
+						{
+							Forms.Field<TextBox>(message, "txtInput").Text = "Sin sal, por favor";
+							Till.Call(message, "sendButton_Click", null, null);
+						});
+						map.Close();
+					});
 				Assert.Equal("02", waiter);
+				string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+				string printed = "";
+				for (int i = 0; i < 50 && !printed.Contains("Sin sal"); i++, System.Threading.Thread.Sleep(200))
+					foreach (string pdf in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf") : new string[0])
+						if (File.GetLastWriteTimeUtc(pdf) >= since)
+							using (System.Diagnostics.Process text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+								printed += text.StandardOutput.ReadToEnd();
+				Assert.Contains("MENSAJE DE SALA", printed);
+				Assert.Contains("MESA: 1", printed);
 			}
 		}
 
-		// 30. The map hands back to the till: a quick bill opens a sale of no table, and an expense voucher is saved.
+		// 30. The map hands back to the till: a credit note asks the invoice to return (one the host does not hold brings
+		// the map back); an expense voucher is saved; a quick bill opens a sale of no table.
 		[Fact]
 		public void HandsBackToTheTill()
 		{
+			int maps = 0;
 			using (DbConnection db = Station("map_back"))
 			using (SalesScreen till = Open(db, map =>
 			{
+				maps++;
+				Till.Call(map, "CreditNoteButton_Click", null, null);
+			}, Dialogs.Text("F0099"), map =>
+			{
+				maps++;
 				Within(() => Till.Call(map, "ExpenseButton_Click", null, null), Dialogs.Text("Compra de hielo"), Dialogs.Text("12.5"));
 				Till.Call(map, "QuickBillButton_Click", null, null);
 			}))
 			{
+				Assert.Equal(2, maps);
 				Assert.Equal(-1, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
 				Assert.Equal(12.5m, (decimal)AppHelpers.GetFirstRow(db, "SELECT Value FROM SAEGRESOS_BRAVIRO WHERE Descrip = 'Compra de hielo'")["Value"]);
+			}
+		}
+
+		// The station's map with the delivery map the editor made its first.
+		private static DbConnection DeliveryStation(string catalog)
+		{
+			DbConnection db = Station(catalog);
+			TableMapForm editor = Map(null, null, true);
+			Press(editor, "ConfigureSubmapButton_Click", sub =>
+			{
+				Within(() => Till.Call(sub, "btnNewSubMap_Click", Forms.Field<object>(sub, "btnNewSubMapDelivery"), null), Dialogs.Text("Domicilio"));
+				Till.Call(sub, "btnChangeMainMap", null, null);
+				Till.Call(sub, "btnShowSubMap_Click", null, null);
+			});
+			Press(editor, "AddBlockButton_Click");
+			Press(editor, "SaveButton_Click");
+			return db;
+		}
+
+		// 30. The map follows what other stations do to its orders (its refresh timer): a delivery order sent to the
+		// kitchen is invoiced elsewhere (on its way), and its delivery is confirmed from the map.
+		[Fact]
+		public void ConfirmsADeliveryOnItsWay()
+		{
+			using (DbConnection db = DeliveryStation("map_roading"))
+			using (SalesScreen till = Open(db, map => Within(() => Till.Call(map, "TempDeliveryButton_Click", null, null), Customer)))
+			{
+				string states = "";
+				Order(till, "SOPA", map =>
+				{
+					states = TableMapForm.TableSlots[10000].OrderState;
+					using (DbConnection other = AppHelpers.GetSqlConnection())
+						AppHelpers.ExecuteWithParameters(other, "UPDATE SAORDENES_BRAVIRO SET Estado = @Estado WHERE Pedido = 10000", new System.Collections.Generic.Dictionary<string, string> { { "Estado", "ORD_ROADING" } });
+					Till.Call(map, "braviroRest_FastTimer_Tick", null, null);
+					states += " " + TableMapForm.TableSlots[10000].OrderState;
+					Till.Call(map, "MarkPaidButton_Click", null, null);
+					Click(10000);
+					states += " " + TableMapForm.TableSlots[10000].OrderState;
+					map.Close();
+				});
+				Assert.Equal("ORD_OPENABLE ORD_ROADING ORD_RECYCLE", states);
+				Assert.Null(AppHelpers.GetFirstRow(db, "SELECT Estado FROM SAORDENES_BRAVIRO WHERE Pedido = 10000 AND Estado = 'ORD_ROADING'"));
+			}
+		}
+
+		// 24. On the delivery map the editor made the map's first, a delivery order for a new customer, which the till
+		// opens.
+		[Fact]
+		public void OpensADeliveryOrder()
+		{
+			using (DbConnection db = DeliveryStation("map_delivery"))
+			{
+				using (SalesScreen till = Open(db, map => Within(() => Till.Call(map, "TempDeliveryButton_Click", null, null), Customer)))
+				{
+					pos::Documents.OrderDocument sale = Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale");
+					Assert.Equal(10000, sale.TableId);
+					Assert.Equal("DOMICILIO", sale.SpecialTableName);
+				}
+			}
+		}
+
+		// 28. A free table is reserved for a new customer, a day and time (ReservationTimeForm) and four guests.
+		[Fact]
+		public void ReservesATable()
+		{
+			using (DbConnection db = Station("map_reserve"))
+			using (SalesScreen till = Open(db, map =>
+			{
+				Till.Call(map, "ReserveButton_Click", Forms.Field<object>(map, "ReserveButton"), null);
+				Within(() => Click(2), Customer, time => Till.Call(time, "btnOk_Click", null, null), Dialogs.Text("4"));
+				Till.Call(map, "QuickBillButton_Click", null, null);
+			}))
+			{
+				Assert.Equal(4, Convert.ToInt32(AppHelpers.GetFirstRow(db, "SELECT * FROM SARESERVADOC_BRAVIRO WHERE MesaIndex = 2")["CantComensales"]));
+			}
+		}
+
+		// 30. In Colombia with the cashier confirming the waiters' tables (restCaja): a table another station posted is
+		// confirmed from the map, and an open table is handed to the till to invoice.
+		[Fact]
+		public void ConfirmsATableAndHandsOneToInvoice()
+		{
+			using (DbConnection db = Station("map_colombia"))
+			{
+				pos::Norletia.MainForm.WriteConfigPair("configCountry", "Colombia");
+				pos::Norletia.MainForm.WriteConfigPair("restCaja", "X");
+				string states = "";
+				using (SalesScreen till = Open(db, map => Click(1)))
+				{
+					Order(till, "SOPA", map => Click(2));
+					Order(till, "PAPAS", map =>
+					{
+						using (DbConnection other = AppHelpers.GetSqlConnection())
+							AppHelpers.ExecuteWithParameters(other, "UPDATE SAORDENES_BRAVIRO SET Estado = @Estado WHERE Pedido = 1", new System.Collections.Generic.Dictionary<string, string> { { "Estado", "ORD_CONFIRMABLE" } });
+						Till.Call(map, "braviroRest_FastTimer_Tick", null, null);
+						Till.Call(map, "ConfirmTableButton_Click", Forms.Field<object>(map, "ConfirmTableButton"), null);
+						Click(1);
+						states = TableMapForm.TableSlots[1].OrderState;
+						Till.Call(map, "InvoiceButton_Click", Forms.Field<object>(map, "InvoiceButton"), null);
+						Click(2);
+					});
+					Assert.Equal("ORD_RECYCLE", states);
+					pos::Documents.OrderDocument sale = Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale");
+					Assert.Equal(2, sale.TableId);
+					Assert.Equal(pos::Evsalio.ZoneKind.Invoice, sale.Format);
+				}
 			}
 		}
 	}
