@@ -1,6 +1,7 @@
 extern alias pos;
 using System;
 using System.Data.Common;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using AppHelpers = pos::FenviNia.AppHelpers;
@@ -21,6 +22,19 @@ namespace Tests.Till
 		{
 			foreach (string sql in sqls)
 				Assert.True(AppHelpers.ExecuteCommand(db, null, sql, false) && AppHelpers.LastError == "", AppHelpers.LastError + ": " + sql);
+		}
+
+		// An entry of a launcher editor's store as the editor leaves it (AddEntry, its products ticked, GUARDAR): kept in
+		// SACOMUNES_BRAVIRO, the station's Info file removed so the till reads it from there.
+		private static void Entry(pos::Braviro.BraviroObject store, string file, string entry, string[] settings, params string[] products)
+		{
+			store.SaveSelection(entry);
+			for (int i = 0; i < settings.Length; i += 2)
+				store.Add(settings[i], entry, settings[i + 1]);
+			foreach (string product in products)
+				store.FindValidItem(entry).Value += "ITEM::" + product + ";CODE;;";
+			store.Handler.SaveDownloadInfo();
+			System.IO.File.Delete(pos::FenviNia.RecordFileBase.GetFilePath(file));
 		}
 
 		// Job 9: fries sold by the fraction (ExDecimal, with the station's balanDecs) take the quantity the cashier's price
@@ -54,6 +68,34 @@ namespace Tests.Till
 					});
 					Assert.Equal("Serial S9 no disponible", AppHelpers.PendingMessage);
 					Assert.Equal(new[] { "PAPAS\nPapas Fritas [UND] | 0.5000 | 2.50 | 0 | 1.25", "SOPA\nSopa [UND] | 2 | 5.00 | 0 | 10.00" }, Till.Lines(till));
+				}
+			}
+		}
+
+		// Job 9, the line's options (ShowLineOptions): the soup offers its side dish (the group Guarniciones, one of its
+		// products) and then its combo (Menu, a drink of its products): each choice is a line of the soup's, included in
+		// its price.
+		[Fact]
+		public void ADishTakesItsSideDishAndItsCombo()
+		{
+			using (DbConnection db = Till.Station("till_dish_options", Till.Standard))
+			{
+				pos::Norletia.MainForm.EnsureDatabaseSchema(db);
+				var sides = new pos::Braviro.AdicGroupObject();
+				sides.Add("ADICITEMOBJ", "VALUE", "ITEM::PAPAS", "Guarniciones", "Papas Fritas");
+				Entry(sides, "BraviroAdic", "Guarniciones", new[] { "CONTORNO", "Contorno", "MAXITEMS", "1" }, "SOPA");
+				Entry(new pos::Braviro.ComboDetails(), "BraviroCombos", "Menu**,**Bebida", new[] { "CONTORNO", "", "MAXITEMS", "1" }, "PAPAS");
+				Entry(new pos::Braviro.ComboMembers(), "BraviroCombos", "Menu**,**Bebida", new string[0], "SOPA");
+				using (SalesScreen till = Standard(db))
+				{
+					Till.Press(till, "FOLDER::1");
+					Till.Press(till, "PROD::SOPA");
+					Till.Press(till, "PROD::PAPAS");
+					Till.Press(till, "PROD::PAPAS");
+					pos::Documents.OrderDocument sale = Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale");
+					Assert.Equal(new[] { "Contorno", "COMBO::Menu**,**Bebida" }, sale.Lines[0].ChildLines.Select(line => line.GroupKey));
+					Assert.Equal("PAPAS\nPapas Fritas [UND] | 1 | 0 | 0 | 0", Till.Lines(till)[2]);
+					Assert.Equal("5.35", Forms.Field<Control>(till, "TotalBox").Text);
 				}
 			}
 		}
