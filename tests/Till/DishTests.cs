@@ -99,5 +99,28 @@ namespace Tests.Till
 				}
 			}
 		}
+
+		// Job 9, promotions: the promotion Almuerzo (the soup and the fries at 20% off, PROMO) adds both dishes at its
+		// price; the fries' discount, two for one (quantity 1, promotion 2), doubles the fries and halves their price.
+		[Fact]
+		public void PromotionsAndDiscountsSetTheDishesPrices()
+		{
+			using (DbConnection db = Till.Station("till_dish_promo", Till.Standard))
+			{
+				pos::Norletia.MainForm.EnsureDatabaseSchema(db);
+				string[] today = { "DAYS", DateTime.Today.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture), "HOUR_START", "0000", "HOUR_END", "2359", "WEEKDAYS", "0;1;2;3;4;5;6;", "PRICE", "0" };
+				Entry(new pos::Braviro.PromoObject(), "BraviroPromo", "Almuerzo", today.Concat(new[] { "PERCENT", "20", "CANTIDAD", "0", "PROMOCION", "0" }).ToArray(), "SOPA", "PAPAS");
+				Entry(new pos::Braviro.DiscountObject(), "BraviroDesc", "DosPorUno", today.Concat(new[] { "PERCENT", "0", "CANTIDAD", "1", "PROMOCION", "2" }).ToArray(), "PAPAS");
+				using (SalesScreen till = Standard(db))
+				{
+					Till.Press(till, "OpenPromo::0");
+					Till.Press(till, "PROMO::Almuerzo");
+					Till.Press(till, "FOLDER::1");
+					Till.Press(till, "PROD::PAPAS");
+					Assert.Equal(new[] { "SOPA\nSopa [UND]\nAlmuerzo | 1 | 5.00 | 20.0 | 4.00", "PAPAS\nPapas Fritas [UND]\nAlmuerzo | 1 | 2.50 | 20.0 | 2.00", "PAPAS\nPapas Fritas [UND] | 2 | 2.50 | 50.0 | 2.50" }, Till.Lines(till));
+					Assert.Equal("8.78", Forms.Field<Control>(till, "TotalBox").Text);
+				}
+			}
+		}
 	}
 }
