@@ -122,5 +122,42 @@ namespace Tests.Till
 				}
 			}
 		}
+
+		// Job 12: table 1's bill is split by diner: the order's one diner takes the soup and the fries, and a new diner
+		// (NUEVO COMENSAL, the cell its grid selects) is given the selected fries; sent to the kitchen (COMANDAR), the
+		// table is invoiced from the map (FACTURAR) by diner: the first's soup (5.35) is paid with 10 and printed alone,
+		// and the table is reopened with the second diner's fries.
+		[Fact]
+		public void TheBillIsSplitByDiner()
+		{
+			using (DbConnection db = TableMapTests.Station("till_dish_diners"))
+			using (SalesScreen till = TableMapTests.Open(db, map => TableMapTests.Click(1)))
+			{
+				Till.Call(till, "PressButtonByName", "SEAT::1");
+				Till.Press(till, "FOLDER::1");
+				Till.Press(till, "PROD::SOPA");
+				Till.Press(till, "PROD::PAPAS");
+				OrderTests.Select(till, 1);
+				Till.Call(till, "OnClearClick", null, null);
+				// The till is no longer shown (TableMapTests.Open), so its seat grid raises no SelectionChanged.
+				Till.Call(till, "HandleSelectionChanged", null, EventArgs.Empty);
+				Assert.Equal(new[] { 1, 2 }, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").Lines.Select(line => line.LineKind));
+				using (Dialogs.Answer(map => { Till.Call(map, "InvoiceButton_Click", Forms.Field<object>(map, "InvoiceButton"), null); TableMapTests.Click(1); }))
+					Till.Call(till, "OnPayClick", null, null);
+				Till.Press(till, "FACT::1");
+				Assert.Equal(1, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").SeatIndex);
+				foreach (string key in new[] { "Payment0", "NumericBase1", "NumericBase0" })
+					Till.Press(till, key);
+				string change = null;
+				Till.Press(till, "NumericBaseDollar", summary => { change = summary.Controls["txtChange"].Text; summary.Close(); });
+				Assert.Equal("4.65", change);
+				string journal = System.IO.File.ReadAllText(System.IO.Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "TFHKA-PA.txt"));
+				Assert.Contains("ITEM !000000050000001000SOPA Sopa [UND]", journal);
+				Assert.DoesNotContain("PAPAS", journal);
+				Assert.Equal("Comensal 1", (string)Till.Row("SELECT Notas3 FROM SAFACT WHERE TipoFac = 'A'")[0]);
+				Assert.Equal(1, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
+				Assert.Equal(new[] { "PAPAS\nPapas Fritas [UND] | 1.0000 | 2.5 | 0 | 2.50" }, Till.Lines(till));
+			}
+		}
 	}
 }

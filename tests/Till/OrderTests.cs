@@ -131,7 +131,7 @@ namespace Tests.Till
 			}
 		}
 
-		private static void Select(SalesScreen till, int row)
+		internal static void Select(SalesScreen till, int row)
 		{
 			DataGridView grid = Forms.Field<DataGridView>(till, "ItemsGrid");
 			grid.ClearSelection();
@@ -140,7 +140,7 @@ namespace Tests.Till
 			Application.DoEvents();
 		}
 
-		private static void Click(SalesScreen till, string button, params Action<Form>[] answers)
+		internal static void Click(SalesScreen till, string button, params Action<Form>[] answers)
 		{
 			using (Dialogs.Answer(answers))
 				Forms.Field<Button>(till, button).PerformClick();

@@ -30,7 +30,7 @@ namespace Tests.Till
 
 		// The station's map as the editor leaves it (31): tables 1 to 3, saved, on the database as the launcher's settings
 		// load leaves it for the configuration (LoadSettings).
-		private static DbConnection Station(string catalog)
+		internal static DbConnection Station(string catalog)
 		{
 			DbConnection db = Till.Station(catalog, Till.Tables);
 			pos::Norletia.MainForm.EnsureDatabaseSchema(db);
@@ -46,7 +46,7 @@ namespace Tests.Till
 		// shows itself modally and, as it loads, opens the map (OpenMap(..., false)) that the answers work. The till's
 		// window is closed to hand back to the test once its order is open (it is not shown again: that would load it,
 		// and open the map, once more).
-		private static SalesScreen Open(DbConnection db, params Action<Form>[] map)
+		internal static SalesScreen Open(DbConnection db, params Action<Form>[] map)
 		{
 			Action<Form>[] answers = new Action<Form>[] { Dialogs.Login("ANA", "1234"), Dialogs.Yes, Dialogs.Text("50"), till => till.Close() };
 			Array.Resize(ref answers, 4 + map.Length);
@@ -71,7 +71,7 @@ namespace Tests.Till
 		}
 
 		// A table of the map as its click opens or picks it (HandleTableClick).
-		private static void Click(int table)
+		internal static void Click(int table)
 		{
 			Till.Call(TableMapForm.TableSlots[table], "mesa_Click", null, null);
 		}

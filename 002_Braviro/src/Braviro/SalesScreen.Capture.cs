@@ -667,7 +667,7 @@ namespace Braviro
 
             if (CurrentSale.IsSeatedMode())
             {
-                DetailPanel.Visible = seatsBackLabel.Visible = CellGrid.Visible = (PrefixUtil.GetPrefix(TableMapForm.CurrentZone) != "DLV::");
+                assignSeatsButton.Visible = DetailPanel.Visible = seatsBackLabel.Visible = CellGrid.Visible = (PrefixUtil.GetPrefix(TableMapForm.CurrentZone) != "DLV::");
             }
             else if (!MainForm.IsFastFoodMode())
             {
