@@ -11,8 +11,15 @@ using SalesScreen = pos::Braviro.SalesScreen;
 namespace Tests.Till
 {
 	// The till's remaining ways to add dishes (job 9) and the bill split by diner (job 12, notes/jobs.md).
-	public class DishTests
+	public class DishTests : IDisposable
 	{
+		// The editors' Info files the till exported from this test's database are removed, so no other test's till reads them.
+		public void Dispose()
+		{
+			foreach (string file in new[] { "BraviroAdic", "BraviroCombos", "BraviroPromo", "BraviroDesc" })
+				System.IO.File.Delete(pos::FenviNia.RecordFileBase.GetFilePath(file));
+		}
+
 		private static SalesScreen Standard(DbConnection db)
 		{
 			return Till.Open(db, Dialogs.Login("ANA", "1234"), Dialogs.Yes, Dialogs.Text("50"));
