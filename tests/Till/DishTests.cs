@@ -13,11 +13,15 @@ namespace Tests.Till
 	// The till's remaining ways to add dishes (job 9) and the bill split by diner (job 12, notes/jobs.md).
 	public class DishTests : IDisposable
 	{
-		// The editors' Info files the till exported from this test's database are removed, so no other test's till reads them.
+		private readonly System.Collections.Generic.List<Form> maps = new System.Collections.Generic.List<Form>();
+
+		// The editors' Info files the till exported from this test's database are removed, so no other test's till reads
+		// them; the table maps the till opened, closed but not disposed, are disposed so their refresh timers stop.
 		public void Dispose()
 		{
 			foreach (string file in new[] { "BraviroAdic", "BraviroCombos", "BraviroPromo", "BraviroDesc" })
 				System.IO.File.Delete(pos::FenviNia.RecordFileBase.GetFilePath(file));
+			maps.ForEach(map => map.Dispose());
 		}
 
 		private static SalesScreen Standard(DbConnection db)
@@ -149,7 +153,7 @@ namespace Tests.Till
 				// The till is no longer shown (TableMapTests.Open), so its seat grid raises no SelectionChanged.
 				Till.Call(till, "HandleSelectionChanged", null, EventArgs.Empty);
 				Assert.Equal(new[] { 1, 2 }, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").Lines.Select(line => line.LineKind));
-				using (Dialogs.Answer(map => { Till.Call(map, "InvoiceButton_Click", Forms.Field<object>(map, "InvoiceButton"), null); TableMapTests.Click(1); }))
+				using (Dialogs.Answer(map => { maps.Add(map); Till.Call(map, "InvoiceButton_Click", Forms.Field<object>(map, "InvoiceButton"), null); TableMapTests.Click(1); }))
 					Till.Call(till, "OnPayClick", null, null);
 				Till.Press(till, "FACT::1");
 				Assert.Equal(1, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").SeatIndex);
