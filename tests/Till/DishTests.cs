@@ -24,11 +24,6 @@ namespace Tests.Till
 			maps.ForEach(map => map.Dispose());
 		}
 
-		private static SalesScreen Standard(DbConnection db)
-		{
-			return Till.Open(db, Dialogs.Login("ANA", "1234"), Dialogs.Yes, Dialogs.Text("50"));
-		}
-
 		private static void Host(DbConnection db, params string[] sqls)
 		{
 			foreach (string sql in sqls)
@@ -60,7 +55,7 @@ namespace Tests.Till
 				pos::Norletia.MainForm.WriteConfigPair("useUbic", "01");
 				Host(db, "UPDATE SAPROD SET ExDecimal = 1 WHERE CodProd = 'PAPAS'", "UPDATE SAPROD SET DEsSeri = 1 WHERE CodProd = 'SOPA'",
 					"INSERT INTO SASERI (CodProd, NroSerial, CodUbic) VALUES ('SOPA', 'S1', '01')", "INSERT INTO SASERI (CodProd, NroSerial, CodUbic) VALUES ('SOPA', 'S2', '01')");
-				using (SalesScreen till = Standard(db))
+				using (SalesScreen till = OrderTests.Standard(db))
 				{
 					Till.Press(till, "FOLDER::1");
 					Till.Press(till, "PROD::PAPAS", units =>
@@ -97,7 +92,7 @@ namespace Tests.Till
 				Entry(sides, "BraviroAdic", "Guarniciones", new[] { "CONTORNO", "Contorno", "MAXITEMS", "1" }, "SOPA");
 				Entry(new pos::Braviro.ComboDetails(), "BraviroCombos", "Menu**,**Bebida", new[] { "CONTORNO", "", "MAXITEMS", "1" }, "PAPAS");
 				Entry(new pos::Braviro.ComboMembers(), "BraviroCombos", "Menu**,**Bebida", new string[0], "SOPA");
-				using (SalesScreen till = Standard(db))
+				using (SalesScreen till = OrderTests.Standard(db))
 				{
 					Till.Press(till, "FOLDER::1");
 					Till.Press(till, "PROD::SOPA");
@@ -122,7 +117,7 @@ namespace Tests.Till
 				string[] today = { "DAYS", DateTime.Today.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture), "HOUR_START", "0000", "HOUR_END", "2359", "WEEKDAYS", "0;1;2;3;4;5;6;", "PRICE", "0" };
 				Entry(new pos::Braviro.PromoObject(), "BraviroPromo", "Almuerzo", today.Concat(new[] { "PERCENT", "20", "CANTIDAD", "0", "PROMOCION", "0" }).ToArray(), "SOPA", "PAPAS");
 				Entry(new pos::Braviro.DiscountObject(), "BraviroDesc", "DosPorUno", today.Concat(new[] { "PERCENT", "0", "CANTIDAD", "1", "PROMOCION", "2" }).ToArray(), "PAPAS");
-				using (SalesScreen till = Standard(db))
+				using (SalesScreen till = OrderTests.Standard(db))
 				{
 					Till.Press(till, "OpenPromo::0");
 					Till.Press(till, "PROMO::Almuerzo");

@@ -15,7 +15,7 @@ namespace Tests.Till
 	public class OrderTests
 	{
 		// A standard (retail) till: the cashier signs in (Ana, PIN 1234) and opens her shift with a float of 50.
-		private static SalesScreen Standard(DbConnection db)
+		internal static SalesScreen Standard(DbConnection db)
 		{
 			return Till.Open(db, Dialogs.Login("ANA", "1234"), Dialogs.Yes, Dialogs.Text("50"));
 		}
