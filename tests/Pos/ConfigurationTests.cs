@@ -20,7 +20,8 @@ namespace Tests.Pos
 	// Launcher job 7, the configuration (Norletia.MainForm), section by section from the handlers its buttons are wired to.
 	public class ConfigurationTests : IDisposable
 	{
-		private const string Catalog = "config_tests";
+		// A database of its own for each run of the tests.
+		private static readonly string Catalog = "config_tests_" + DateTime.Now.ToString("MMddHHmmss");
 		private static readonly string ConnectionString = "Data Source=" + TestDatabase.Server + ";Persist Security Info=true;Initial Catalog=" + Catalog + ";User Id=" + TestDatabase.User + ";Password=" + TestDatabase.Password;
 		private static bool databaseMade;
 
