@@ -1,0 +1,82 @@
+extern alias pos;
+using System;
+using System.Data.Common;
+using System.IO;
+using System.Windows.Forms;
+using pos::Norletia;
+using Xunit;
+using AppHelpers = pos::FenviNia.AppHelpers;
+using SalesScreen = pos::Braviro.SalesScreen;
+
+namespace Tests.Till
+{
+	// The till's other jobs (14-23, notes/jobs.md) from its own buttons, keys and dialogs.
+	public class TillJobsTests
+	{
+		// A retail till (standard mode): Ana logs in and opens her shift with a float of 50.
+		private static SalesScreen Open(DbConnection db, params string[] settings)
+		{
+			for (int i = 0; i < settings.Length; i += 2)
+				MainForm.WriteConfigPair(settings[i], settings[i + 1]);
+			return Till.Open(db, Tests.Pos.Dialogs.Login("ANA", "1234"), Tests.Pos.Dialogs.Yes, Tests.Pos.Dialogs.Text("50"));
+		}
+
+		private static void Click(SalesScreen till, string button, params Action<Form>[] answers)
+		{
+			using (Tests.Pos.Dialogs.Answer(answers))
+				Forms.Field<Button>(till, button).PerformClick();
+			Application.DoEvents();
+		}
+
+		// A press of one of the till's own buttons (its grids of tiles), with the answers to the dialogs it opens.
+		private static void Press(SalesScreen till, string key, params Action<Form>[] answers)
+		{
+			using (Tests.Pos.Dialogs.Answer(answers))
+				Assert.True((bool)Till.Call(till, "PressButtonByName", key), key);
+			Application.DoEvents();
+		}
+
+		private static string Journal()
+		{
+			return File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "TFHKA-PA.txt"));
+		}
+
+		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
+		// and asked again) and an amount, and prints with the drawer opened.
+		[Fact]
+		public void TheDrawerOpensAndAnExpenseVoucherPrints()
+		{
+			using (DbConnection db = Till.Station("till_j20", Till.Standard))
+			using (SalesScreen till = Open(db, "configCierre", "Fiscal"))
+			{
+				Click(till, "openDrawerButton");
+				Assert.Contains("DRAWER OPEN", Journal());
+				Click(till, "egressButton", Tests.Pos.Dialogs.Text("hielo"), Tests.Pos.Dialogs.Text("Compra de hielo"));
+				Forms.Field<pos::Braviro.LabelTextControl>(till, "AmountInput").ValueText = "12.5";
+				Press(till, "NumericBaseDollar");
+				Assert.Contains("NON-FISCAL TEXT ASUNTO:         Compra de hielo", Journal());
+				Assert.Contains("NON-FISCAL TEXT MONTO EGRESADO:      12.50", Journal());
+				Assert.Equal(12.5m, AppHelpers.GetFirstRow(db, "SELECT Value FROM SAEGRESOS_BRAVIRO WHERE Descrip = 'Compra de hielo'")[0]);
+			}
+		}
+
+		// Job 21: the price checker shows a product's name, price, tax and total.
+		[Fact]
+		public void ThePriceCheckerShowsAProductsPriceAndTax()
+		{
+			using (DbConnection db = Till.Station("till_j21", Till.Standard))
+			using (SalesScreen till = Open(db))
+			{
+				string shown = null;
+				Click(till, "priceViewerButton", form =>
+				{
+					Forms.Field<Control>(form, "txtCodeProduct").Text = "SOPA";
+					Till.Call(form, "btnOK_Click", null, null);
+					shown = Forms.Field<Control>(form, "txtNameProduct").Text + " " + Forms.Field<Control>(form, "txtPriceProduct").Text + " " + Forms.Field<Control>(form, "txtTaxProduct").Text + " " + Forms.Field<Control>(form, "txtTotalProduct").Text;
+					form.Close();
+				});
+				Assert.Equal("Sopa 5.00 0.35 5.35", shown);
+			}
+		}
+	}
+}
