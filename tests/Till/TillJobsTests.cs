@@ -41,6 +41,45 @@ namespace Tests.Till
 			return File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "TFHKA-PA.txt"));
 		}
 
+		// A product scanned into the sale (its code typed and Enter).
+		private static void Scan(SalesScreen till, string code)
+		{
+			Forms.Field<pos::Braviro.LabelTextControl>(till, "InputBox2").ValueText = code;
+			Till.Call(till, "OnSearchEnter", null, EventArgs.Empty);
+			Application.DoEvents();
+		}
+
+		private static dynamic Sale(SalesScreen till)
+		{
+			return Forms.Field<object>(till, "CurrentSale");
+		}
+
+		// Job 18: the customer button opens the customer form; a customer without a name is refused, one with its name and
+		// tax id is created in the host database and becomes the sale's customer.
+		[Fact]
+		public void ACustomerIsCreatedFromTheTill()
+		{
+			using (DbConnection db = Till.Station("till_j18", Till.Standard))
+			using (SalesScreen till = Open(db))
+			{
+				Scan(till, "SOPA");
+				Click(till, "PaymentPanel");
+				bool refused = false;
+				Press(till, "ClienteAction", form =>
+				{
+					Forms.Field<Control>(form, "txtCustomerRuc").Text = "8-123-456";
+					Till.Call(form, "BtnOk_Click", null, null);
+					refused = AppHelpers.HasPendingMessage && form.Visible;
+					Forms.Field<Control>(form, "txtCustomerName").Text = "Rosa Diaz";
+					Forms.Field<Control>(form, "txtCustomerPhone").Text = "6000-1234";
+					Till.Call(form, "BtnOk_Click", null, null);
+				});
+				Assert.True(refused);
+				Assert.Equal("Rosa Diaz", AppHelpers.GetFirstRow(db, "SELECT Descrip FROM SACLIE WHERE ID3 = '8-123-456'")[0]);
+				Assert.Equal("Rosa Diaz", Sale(till).CurrentCustomer.Name);
+			}
+		}
+
 		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
 		// and asked again) and an amount, and prints with the drawer opened.
 		[Fact]
