@@ -14,10 +14,14 @@ namespace Tests.Till
 	public class TillJobsTests
 	{
 		// A retail till (standard mode): Ana logs in and opens her shift with a float of 50.
-		private static SalesScreen Open(DbConnection db, params string[] settings)
+		// Settings (name, value) and rows (SQL) a test adds to the station come first.
+		private static SalesScreen Open(DbConnection db, params string[] station)
 		{
-			for (int i = 0; i < settings.Length; i += 2)
-				MainForm.WriteConfigPair(settings[i], settings[i + 1]);
+			for (int i = 0; i < station.Length; i++)
+				if (station[i].StartsWith("INSERT "))
+					Assert.True(AppHelpers.ExecuteCommand(db, null, station[i], false), AppHelpers.LastError);
+				else
+					MainForm.WriteConfigPair(station[i], station[++i]);
 			return Till.Open(db, Tests.Pos.Dialogs.Login("ANA", "1234"), Tests.Pos.Dialogs.Yes, Tests.Pos.Dialogs.Text("50"));
 		}
 
@@ -77,6 +81,47 @@ namespace Tests.Till
 				Assert.True(refused);
 				Assert.Equal("Rosa Diaz", AppHelpers.GetFirstRow(db, "SELECT Descrip FROM SACLIE WHERE ID3 = '8-123-456'")[0]);
 				Assert.Equal("Rosa Diaz", Sale(till).CurrentCustomer.Name);
+			}
+		}
+
+		// The customer form's search by tax id, which fills in the one customer it finds, and its OK.
+		private static Action<Form> Customer(string taxId)
+		{
+			return form =>
+			{
+				Forms.Field<Control>(form, "txtCustomerRuc").Text = taxId;
+				Till.Call(form, "BtnSearch_Click", null, null);
+				Till.Call(form, "BtnOk_Click", null, null);
+			};
+		}
+
+		// Job 19: a customer's balance shows and prints; the advance receipt shows what an order on hold leaves to pay; a top-up in cash raises it and prints its receipt.
+		[Fact]
+		public void ACustomersBalanceShowsAndIsToppedUp()
+		{
+			using (DbConnection db = Till.Station("till_j19", Till.Standard))
+			using (SalesScreen till = Open(db, "INSERT INTO SACLIE (FechaUV, CodClie, Descrip, ID3, Activo, TipoCli, PagosA) VALUES (GETDATE(), 'ROSA', 'Rosa Diaz', '8-123-456', 1, 0, 15)"))
+			{
+				string shown = null;
+				Click(till, "balanceQueryButton", Customer("8-123-456"), form =>
+				{
+					shown = Forms.Field<Control>(form, "txtMessage").Text + " " + Forms.Field<Control>(form, "txtInput").Text;
+					Till.Call(form, "btnOtherOption_Click", null, null);
+				});
+				Assert.Equal("Saldo de: Rosa Diaz 15.00", shown);
+				Assert.Contains("NON-FISCAL TEXT SALDO          :", Journal());
+
+				Click(till, "topUpButton");
+				Press(till, "RECARGA::E");
+				Forms.Field<pos::Braviro.LabelTextControl>(till, "AmountInput").ValueText = "20";
+				Press(till, "NumericBaseDollar", Customer("8-123-456"));
+				Assert.Contains("NON-FISCAL TEXT NUEVO MONTO:", Journal());
+				Assert.Equal(35m, AppHelpers.GetFirstRow(db, "SELECT PagosA FROM SACLIE WHERE CodClie = 'ROSA'")[0]);
+
+				Assert.True(AppHelpers.ExecuteCommand(AppHelpers.GetSqlConnection(), null, "INSERT INTO SAFACT (CodSucu, NumeroD, TipoFac, CodClie, FechaE, MtoTotal) VALUES ('00000', 'P0007', 'E', 'ROSA', GETDATE(), 40)", false), AppHelpers.LastError);
+				Click(till, "rechargeQueryButton", Customer("8-123-456"));
+				Assert.Contains("NON-FISCAL TEXT SALDO PENDIENTE:        5.00", Journal());
+				Assert.Contains("NON-FISCAL TEXT #PEDIDO: P0007", Journal());
 			}
 		}
 
