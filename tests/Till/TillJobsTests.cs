@@ -125,6 +125,35 @@ namespace Tests.Till
 			}
 		}
 
+		// Job 23: the customer's second screen (what the till opens when its setting is on) plays the video folder and
+		// shows the sale; the till minimises, and its exit, confirmed, closes both.
+		[Fact]
+		public void TheSecondScreenFollowsTheSaleAndClosesWithTheTill()
+		{
+			using (DbConnection db = Till.Station("till_j23", Till.Standard))
+			using (SalesScreen till = Open(db, "useVideo", "X", "dirImages", Path.GetTempPath()))
+			{
+				Till.Call(till, "ShowSecondWindow");
+				for (int i = 0; i < 50 && till.receiptView == null; i++)
+					System.Threading.Thread.Sleep(100);
+				Form display = till.receiptView;
+				// Mono disables every other window while a modal one runs, of any thread (Windows those of its own thread).
+				Assert.False(till.Enabled);
+				till.Enabled = true;
+				Assert.Equal(Path.GetTempPath(), Forms.Field<dynamic>(display, "hostVideo").URL);
+				Scan(till, "SOPA");
+				Assert.Contains("Sopa [UND]", (string)Forms.Field<DataGridView>(display, "billGrid").Rows[0].Cells[1].Value);
+				// Xvfb has no window manager to iconify a window: the minimise button's handler runs, its state stays.
+				Click(till, "minimizeButton");
+				// The second screen, a modal window too, is the first the answers meet: it takes none.
+				Click(till, "exitButton", form => { }, Tests.Pos.Dialogs.Yes, Tests.Pos.Dialogs.Yes);
+				for (int i = 0; i < 50 && till.receiptView != null; i++)
+					System.Threading.Thread.Sleep(100);
+				Assert.Null(till.receiptView);
+				Assert.False(till.Visible);
+			}
+		}
+
 		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
 		// and asked again) and an amount, and prints with the drawer opened.
 		[Fact]

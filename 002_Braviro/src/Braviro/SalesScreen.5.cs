@@ -99,7 +99,7 @@ namespace Braviro
                 this.ClearOrderState(true, true);
             }
             CustomerDisplayForm.closeRequested = true;
-            CustomerDisplayForm.closeRequested = true;
+            CustomerDisplayForm2.closeRequested = true;
             base.Close();
         }
 
