@@ -154,6 +154,64 @@ namespace Tests.Till
 			}
 		}
 
+		// The product buttons of the panel shown: key and place (column, row, page).
+		private static string Tiles(SalesScreen till)
+		{
+			var tiles = new System.Collections.Generic.SortedSet<string>();
+			foreach (Control control in Forms.Field<Control>(till, "ActivePanel").Controls)
+			{
+				dynamic tile = control;
+				tiles.Add(tile.Unit + " " + tile.PosX + "," + tile.PosY + "," + tile.Level);
+			}
+			return string.Join(" ", tiles);
+		}
+
+		private static void RightClick(SalesScreen till, string key)
+		{
+			Control tile = null;
+			foreach (Control control in Forms.Field<Control>(till, "ActivePanel").Controls)
+				if (((dynamic)control).Unit == key)
+					tile = control;
+			typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tile, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0) });
+			Application.DoEvents();
+		}
+
+		// Job 22: with the move toggle a product button takes another's place, with the hide toggle one goes; the layout is
+		// saved as the till closes and is the same when it opens again (on Ana's open shift).
+		[Fact]
+		public void ProductButtonsMovedAndHiddenStaySo()
+		{
+			// The layout file is the station's (beside the program): this test starts without one, the others' till too.
+			File.Delete(Path.Combine("Info", "BraviroButton.info"));
+			using (DbConnection db = Till.Station("till_j22", Till.Standard))
+			try
+			{
+				using (SalesScreen till = Open(db))
+				{
+					Press(till, "FOLDER::1");
+					Assert.Equal("OpenMenu::1 0,0,0 PROD::PAPAS 2,0,0 PROD::SOPA 1,0,0", Tiles(till));
+					Forms.Field<CheckBox>(till, "editPriceToggle").Checked = true;
+					RightClick(till, "PROD::PAPAS");
+					RightClick(till, "PROD::SOPA");
+					Assert.Equal("OpenMenu::1 0,0,0 PROD::PAPAS 1,0,0 PROD::SOPA 2,0,0", Tiles(till));
+					Forms.Field<CheckBox>(till, "editPriceToggle").Checked = false;
+					Forms.Field<CheckBox>(till, "multiSelectToggle").Checked = true;
+					RightClick(till, "PROD::SOPA");
+					Assert.Equal("OpenMenu::1 0,0,0 PROD::PAPAS 1,0,0", Tiles(till));
+					Click(till, "exitButton", Tests.Pos.Dialogs.Yes);
+				}
+				using (SalesScreen till = Till.Open(AppHelpers.GetSqlConnection(), Tests.Pos.Dialogs.Login("ANA", "1234"), Tests.Pos.Dialogs.Yes))
+				{
+					Press(till, "FOLDER::1");
+					Assert.Equal("OpenMenu::1 0,0,0 PROD::PAPAS 1,0,0", Tiles(till));
+				}
+			}
+			finally
+			{
+				File.Delete(Path.Combine("Info", "BraviroButton.info"));
+			}
+		}
+
 		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
 		// and asked again) and an amount, and prints with the drawer opened.
 		[Fact]

@@ -577,7 +577,7 @@ namespace Braviro
 
       private void LoadButtonLayout()
       {
-         string text = "Info\\BraviroButton.info";
+         string text = Path.Combine("Info", "BraviroButton.info");
          SavedPositions.Clear();
          AllButtons.Clear();
          if (File.Exists(text))
