@@ -212,6 +212,23 @@ namespace Tests.Till
 			}
 		}
 
+		// Job 16: a sale put on hold under a name leaves the till empty; the held invoices list it, and it comes back.
+		[Fact]
+		public void AnInvoiceIsPutOnHoldAndRecalled()
+		{
+			using (DbConnection db = Till.Station("till_j16", Till.Standard))
+			using (SalesScreen till = Open(db))
+			{
+				Scan(till, "SOPA");
+				Click(till, "saveInvoiceButton", Tests.Pos.Dialogs.Text("Mesa de Rosa"));
+				Assert.Equal(0, Sale(till).Lines.Count);
+				Click(till, "openArchiveButton");
+				Assert.Equal("Mesa de Rosa", ((dynamic)Till.Call(till, "FindButton", "ARCHIVE::1")).NameText);
+				Press(till, "ARCHIVE::1");
+				Assert.Equal("SOPA", Sale(till).Lines[0].ProductCode);
+			}
+		}
+
 		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
 		// and asked again) and an amount, and prints with the drawer opened.
 		[Fact]
