@@ -229,6 +229,24 @@ namespace Tests.Till
 			}
 		}
 
+		// Job 17: with the host's orders (setting doPedidoSaint), a pending order of the host system (an 'E' document)
+		// shows among the orders and comes into the sale with its lines.
+		[Fact]
+		public void AHostOrderIsPulledIntoTheSale()
+		{
+			using (DbConnection db = Till.Station("till_j17", Till.Standard))
+			using (SalesScreen till = Open(db, "doPedidoSaint", "X",
+				"INSERT INTO SAFACT (CodSucu, NumeroD, TipoFac, CodClie, FechaE, Monto, MtoTotal) VALUES ('00000', '00000042', 'E', 'CONTADO', GETDATE(), 5, 5)",
+				"INSERT INTO SAITEMFAC (CodSucu, NumeroD, TipoFac, NroLinea, CodItem, CodUbic, Descrip1, Precio, Cantidad, TotalItem, FechaE) VALUES ('00000', '00000042', 'E', 1, 'PAPAS', '01', 'Papas Fritas', 2.5, 2, 5, GETDATE())"))
+			{
+				Click(till, "getOrderButton");
+				Assert.StartsWith("00000042\n", ((dynamic)Till.Call(till, "FindButton", "PEDIDO::1")).NameText);
+				Press(till, "PEDIDO::1");
+				Assert.Equal("PAPAS", Sale(till).Lines[0].ProductCode);
+				Assert.Equal(2m, Sale(till).Lines[0].Quantity);
+			}
+		}
+
 		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
 		// and asked again) and an amount, and prints with the drawer opened.
 		[Fact]
