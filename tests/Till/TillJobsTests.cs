@@ -247,6 +247,34 @@ namespace Tests.Till
 			}
 		}
 
+		// Job 15: a credit note takes the invoice's number, brings its lines back, and prints on the fiscal printer.
+		[Fact]
+		public void ACreditNoteReturnsAnInvoiceOnTheFiscalPrinter()
+		{
+			using (DbConnection db = Till.Station("till_j15", Till.Standard))
+			using (SalesScreen till = Open(db,
+				"INSERT INTO SAFACT (CodSucu, NumeroD, TipoFac, CodClie, CodEsta, Signo, FechaE, FechaT, Monto, MtoTotal, Descto1, NumeroF, NumeroP) VALUES ('00000', '00000007', 'A', 'CONTADO', 'CAJA1', 1, GETDATE(), GETDATE(), 5, 5.35, 0, '00000007', 'TFHKA01')",
+				"INSERT INTO SAITEMFAC (CodSucu, NumeroD, TipoFac, NroLinea, CodItem, CodUbic, Descrip1, Precio, Cantidad, TotalItem, FechaE) VALUES ('00000', '00000007', 'A', 1, 'SOPA', '01', 'Sopa', 5, 1, 5, GETDATE())"))
+			{
+				Click(till, "creditNoteButton", Tests.Pos.Dialogs.Text("00000007"));
+				Assert.Equal("B", Sale(till).CodeType);
+				Assert.Equal("SOPA", Sale(till).Lines[0].ProductCode);
+				Click(till, "PaymentPanel");
+				Press(till, "Payment0");
+				Forms.Field<pos::Braviro.LabelTextControl>(till, "AmountInput").ValueText = "5.35";
+				Press(till, "NumericBaseDollar", summary => summary.Close());
+				Assert.Contains("HEADER jF00000007", Journal());
+				Assert.Contains("ITEM d1000000050000001000SOPA Sopa [UND]", Journal());
+				Assert.Contains("CLOSE CREDIT NOTE #1", Journal());
+				// The till writes the document to the host database from its queue, after printing.
+				System.Data.DataRow note = null;
+				for (int i = 0; i < 50 && note == null; i++, Application.DoEvents(), System.Threading.Thread.Sleep(100))
+					using (DbConnection host = AppHelpers.GetSqlConnection())
+						note = AppHelpers.GetFirstRow(host, "SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'B'");
+				Assert.Equal(5.35m, note[0]);
+			}
+		}
+
 		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
 		// and asked again) and an amount, and prints with the drawer opened.
 		[Fact]
