@@ -266,12 +266,48 @@ namespace Tests.Till
 				Assert.Contains("HEADER jF00000007", Journal());
 				Assert.Contains("ITEM d1000000050000001000SOPA Sopa [UND]", Journal());
 				Assert.Contains("CLOSE CREDIT NOTE #1", Journal());
-				// The till writes the document to the host database from its queue, after printing.
-				System.Data.DataRow note = null;
-				for (int i = 0; i < 50 && note == null; i++, Application.DoEvents(), System.Threading.Thread.Sleep(100))
-					using (DbConnection host = AppHelpers.GetSqlConnection())
-						note = AppHelpers.GetFirstRow(host, "SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'B'");
-				Assert.Equal(5.35m, note[0]);
+				Assert.Equal(5.35m, Written("SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'B'")[0]);
+			}
+		}
+
+		// A row the till writes to the host database from its queue (after printing), waited for.
+		private static System.Data.DataRow Written(string sql)
+		{
+			System.Data.DataRow row = null;
+			for (int i = 0; i < 50 && row == null; i++, Application.DoEvents(), System.Threading.Thread.Sleep(100))
+				using (DbConnection host = AppHelpers.GetSqlConnection())
+					row = AppHelpers.GetFirstRow(host, sql);
+			Assert.True(row != null, sql);
+			return row;
+		}
+
+		private static void Key(SalesScreen till, Keys key, params Action<Form>[] answers)
+		{
+			using (Tests.Pos.Dialogs.Answer(answers))
+				typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(till, new object[] { new KeyEventArgs(key) });
+			Application.DoEvents();
+		}
+
+		// Job 14: on the payment screen a global discount above the user's limit (Ana's 25 %) is refused, one within it
+		// taken; F7 makes the sale a quote, written with its discount.
+		[Fact]
+		public void AGlobalDiscountAndAQuote()
+		{
+			using (DbConnection db = Till.Station("till_j14", Till.Standard))
+			using (SalesScreen till = Open(db))
+			{
+				Scan(till, "SOPA");
+				Click(till, "PaymentPanel");
+				Press(till, "PaymentDescuento");
+				Forms.Field<pos::Braviro.LabelTextControl>(till, "AmountInput").ValueText = "30";
+				Press(till, "NumericBasePercent");
+				Assert.StartsWith("Descuento no puede ser mayor de 25 %", AppHelpers.PendingMessage);
+				Forms.Field<pos::Braviro.LabelTextControl>(till, "AmountInput").ValueText = "10";
+				Press(till, "NumericBasePercent");
+				Assert.Equal(10m, Sale(till).DiscountPercent);
+				Key(till, Keys.F7);
+				Assert.Equal(4.82m, Written("SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'F'")[0]);
+				Assert.Equal(0, Sale(till).Lines.Count);
 			}
 		}
 
