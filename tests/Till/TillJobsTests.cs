@@ -311,6 +311,31 @@ namespace Tests.Till
 			}
 		}
 
+		// Job 14: from the payment screen F6 keeps the sale as an order, NOTA DE ENTREGA (with the delivery note on the
+		// fiscal printer) and CORTESÍA print and write their documents.
+		[Fact]
+		public void AnOrderADeliveryNoteAndACourtesy()
+		{
+			using (DbConnection db = Till.Station("till_j14b", Till.Standard))
+			using (SalesScreen till = Open(db, "useNotaEntrega", "X", "useNotaEntregaFiscal", "X"))
+			{
+				Scan(till, "SOPA");
+				Click(till, "PaymentPanel");
+				Key(till, Keys.F6);
+				Assert.Equal(5.35m, Written("SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'E'")[0]);
+				Scan(till, "PAPAS");
+				Click(till, "PaymentPanel");
+				Press(till, "PaymentEntrega", summary => summary.Close());
+				Assert.Equal(2.5m, Written("SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'C'")[0]);
+				Assert.Contains("NON-FISCAL TEXT NOTA DE ENTREGA #00000001", Journal());
+				Scan(till, "SOPA");
+				Click(till, "PaymentPanel");
+				Press(till, "PaymentCortesia", summary => summary.Close());
+				Assert.Equal(0m, Written("SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'A'")[0]);
+				Assert.Contains("NON-FISCAL TEXT FACTURA DE CORTESÍA #00000001", Journal());
+			}
+		}
+
 		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
 		// and asked again) and an amount, and prints with the drawer opened.
 		[Fact]
