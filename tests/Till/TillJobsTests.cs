@@ -19,7 +19,7 @@ namespace Tests.Till
 		{
 			for (int i = 0; i < station.Length; i++)
 				if (station[i].StartsWith("INSERT "))
-					Assert.True(AppHelpers.ExecuteCommand(db, null, station[i], false), AppHelpers.LastError);
+					Assert.True(AppHelpers.ExecuteCommand(db, null, station[i], false) && AppHelpers.LastError == "", AppHelpers.LastError);
 				else
 					MainForm.WriteConfigPair(station[i], station[++i]);
 			return Till.Open(db, Tests.Pos.Dialogs.Login("ANA", "1234"), Tests.Pos.Dialogs.Yes, Tests.Pos.Dialogs.Text("50"));
@@ -333,6 +333,31 @@ namespace Tests.Till
 				Press(till, "PaymentCortesia", summary => summary.Close());
 				Assert.Equal(0m, Written("SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'A'")[0]);
 				Assert.Contains("NON-FISCAL TEXT FACTURA DE CORTESÍA #00000001", Journal());
+			}
+		}
+
+		// Job 14: the member card (CARNET) takes the card holder's discount and pays the sale from the card's balance.
+		[Fact]
+		public void AMemberCardPaysWithItsDiscount()
+		{
+			using (DbConnection db = Till.Station("till_j14c", Till.Standard))
+			using (SalesScreen till = Open(db, "useCarnet", "X", "desCarnet", "10"))
+			using (DbConnection host = AppHelpers.GetSqlConnection())
+			{
+				// The card's column is one the till's first session adds to the host's customers.
+				Assert.True(AppHelpers.ExecuteCommand(host, null, "INSERT INTO SACLIE (FechaUV, FechaE, CodClie, Descrip, ID3, Activo, TipoCli, PagosA, CarnetDescuento) VALUES (GETDATE(), GETDATE(), 'ROSA', 'Rosa Diaz', '8-123-456', 1, 0, 15, 1)", false) && AppHelpers.LastError == "", AppHelpers.LastError);
+				Scan(till, "SOPA");
+				Click(till, "PaymentPanel");
+				Press(till, "ClienteActionCarnet", form =>
+				{
+					Forms.Field<Control>(form, "txtFindClient").Text = "8-123-456";
+					Till.Call(form, "BtnSearchSpecial_Click", null, null);
+				}, summary => summary.Close());
+				System.Data.DataRow invoice = Written("SELECT MtoTotal, CodClie FROM SAFACT WHERE TipoFac = 'A'");
+				Assert.Equal(4.82m, invoice[0]);
+				Assert.Equal("ROSA", invoice[1]);
+				Assert.Contains("TEXT  (CON DESCUENTO: 4.50)", Journal());
+				Assert.Contains("CLOSE INVOICE #1", Journal());
 			}
 		}
 
