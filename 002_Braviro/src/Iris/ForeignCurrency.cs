@@ -13,6 +13,7 @@ namespace Iris
 		internal static List<decimal> rateValues = new List<decimal>(); internal static List<string> rateDescriptions = new List<string>(); internal static int selectedRate = 0; internal static int currentRateIndex = -1;
 		internal static void LoadRates() {
 			mainCurrency = "";
+			rates.Clear(); rateValues.Clear(); symbols.Clear(); rateDescriptions.Clear();
 			mainSymbol = Norletia.MainForm.ReadConfigValue("currencyMainSymbol");
 			if(mainSymbol == "") {
 				return;
@@ -25,7 +26,6 @@ namespace Iris
 			WebClient webClient = new WebClient();
             string[] array = FenviNia.AppHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeMainKey), "[,]");
             string[] array2 = FenviNia.AppHelpers.SplitNonEmpty(Norletia.MainForm.ReadConfigValue(Norletia.MainForm.CurrencyCodeTypesKey), "[,]");
-			rates.Clear(); rateValues.Clear(); symbols.Clear(); rateDescriptions.Clear();
 			for(int i = 0; i < array.Length; i++) {
                 try
                 {
