@@ -22,7 +22,11 @@ namespace Tests.Till
 					Assert.True(AppHelpers.ExecuteCommand(db, null, station[i], false) && AppHelpers.LastError == "", AppHelpers.LastError);
 				else
 					MainForm.WriteConfigPair(station[i], station[++i]);
-			return Till.Open(db, Tests.Pos.Dialogs.Login("ANA", "1234"), Tests.Pos.Dialogs.Yes, Tests.Pos.Dialogs.Text("50"));
+			SalesScreen till = Till.Open(db, Tests.Pos.Dialogs.Login("ANA", "1234"), Tests.Pos.Dialogs.Yes, Tests.Pos.Dialogs.Text("50"));
+			// As the cashier, the test waits for the till to have its products and customers loaded ("En línea").
+			for (int i = 0; i < 50 && Forms.Field<Control>(till, "StatusLabel2").Text != "En línea"; i++, System.Threading.Thread.Sleep(100))
+				Application.DoEvents();
+			return till;
 		}
 
 		private static void Click(SalesScreen till, string button, params Action<Form>[] answers)
@@ -222,6 +226,7 @@ namespace Tests.Till
 				Scan(till, "SOPA");
 				Click(till, "saveInvoiceButton", Tests.Pos.Dialogs.Text("Mesa de Rosa"));
 				Assert.Equal(0, Sale(till).Lines.Count);
+				Written("SELECT Name FROM SAARCHIVOS_BRAVIRO");
 				Click(till, "openArchiveButton");
 				Assert.Equal("Mesa de Rosa", ((dynamic)Till.Call(till, "FindButton", "ARCHIVE::1")).NameText);
 				Press(till, "ARCHIVE::1");
