@@ -62,8 +62,8 @@ namespace Tests.Till
 			return Forms.Field<object>(till, "CurrentSale");
 		}
 
-		// Job 18: the customer button opens the customer form; a customer without a name is refused, one with its name and
-		// tax id is created in the host database and becomes the sale's customer.
+		// Job 18: CAMBIAR CLIENTE (payment screen) opens the customer form; a customer without a name is refused, one with
+		// its name and tax id is created in the host database and becomes the sale's customer.
 		[Fact]
 		public void ACustomerIsCreatedFromTheTill()
 		{
@@ -122,7 +122,8 @@ namespace Tests.Till
 				Assert.Contains("NON-FISCAL TEXT NUEVO MONTO:", Journal());
 				Assert.Equal(35m, AppHelpers.GetFirstRow(db, "SELECT PagosA FROM SACLIE WHERE CodClie = 'ROSA'")[0]);
 
-				Assert.True(AppHelpers.ExecuteCommand(AppHelpers.GetSqlConnection(), null, "INSERT INTO SAFACT (CodSucu, NumeroD, TipoFac, CodClie, FechaE, MtoTotal) VALUES ('00000', 'P0007', 'E', 'ROSA', GETDATE(), 40)", false), AppHelpers.LastError);
+				using (DbConnection host = AppHelpers.GetSqlConnection())
+					Assert.True(AppHelpers.ExecuteCommand(host, null, "INSERT INTO SAFACT (CodSucu, NumeroD, TipoFac, CodClie, FechaE, MtoTotal) VALUES ('00000', 'P0007', 'E', 'ROSA', GETDATE(), 40)", false), AppHelpers.LastError);
 				Click(till, "rechargeQueryButton", Customer("8-123-456"));
 				Assert.Contains("NON-FISCAL TEXT SALDO PENDIENTE:        5.00", Journal());
 				Assert.Contains("NON-FISCAL TEXT #PEDIDO: P0007", Journal());
