@@ -19,9 +19,10 @@ chown postgres "$dir"
 if [ ! -f "$dir/pg/PG_VERSION" ]; then
   runuser -u postgres -- "$pgbin/initdb" -D "$dir/pg" -E UTF8 --locale=C.UTF-8 --auth-local=peer --auth-host=scram-sha-256 >"$dir/initdb.log"
 fi
+# Each client session of the stand-in is a PostgreSQL connection, and the programs keep a pool for each database.
 if ! runuser -u postgres -- "$pgbin/pg_ctl" -D "$dir/pg" status >/dev/null 2>&1; then
   runuser -u postgres -- "$pgbin/pg_ctl" -D "$dir/pg" -w -l "$dir/postgresql.log" \
-    -o "-p $pgport -k $dir -c listen_addresses=127.0.0.1" start >/dev/null
+    -o "-p $pgport -k $dir -c listen_addresses=127.0.0.1 -c max_connections=500" start >/dev/null
 fi
 runuser -u postgres -- "$pgbin/psql" -h "$dir" -p "$pgport" -d postgres -q -v ON_ERROR_STOP=1 \
   -v user="$user" -v password="$password" <<'EOF'

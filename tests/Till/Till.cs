@@ -30,7 +30,8 @@ namespace Tests.Till
 			// A fresh station has no statements queued for the database (the queue and its file, from an earlier station).
 			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Info", "Braviro.sql.cache"));
 			((System.Collections.IList)typeof(pos::FenviNia.PendingQueryCache).GetField("pendingQueries", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-			// Nor the orders of an earlier station's tables.
+			// Nor the button layout an earlier station's till saved as it closed, nor the orders of its tables.
+			File.Delete(Path.Combine("Info", "BraviroButton.info"));
 			pos::Braviro.TableOrder.Orders.Clear();
 			MainForm.WriteConfigPair(MainForm.PrinterNameKey, "TFHKA (PA) 2.0");
 			MainForm.WriteConfigPair(MainForm.PrinterPortKey, "COM3");
