@@ -63,8 +63,6 @@ namespace Tests.Kitchen
 			PosMainForm.WriteConfigPair("maxPedidos", "10");
 			OrderGridRows.FilterTags.Clear();
 			OrderGridRows.FilterTags.Add("COCINA");
-			// The queue of statements still to send starts empty, as in a fresh program (the printing tests leave theirs).
-			((System.Collections.IList)typeof(pos::FenviNia.PendingQueryCache).GetField("pendingQueries", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 
 			ReferenceData data = new ReferenceData(true);
 			data.LoadReferenceTables(db);

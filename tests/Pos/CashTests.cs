@@ -34,12 +34,7 @@ namespace Tests.Pos
 				"INSERT INTO SAESTA (CodEsta, Descrip) VALUES ('CAJA1', 'Caja')",
 			})
 				Assert.True(AppHelpers.ExecuteCommand(db, null, sql, false) && AppHelpers.LastError == "", AppHelpers.LastError + ": " + sql);
-			BraviroUser.LoadUsers(db);
-			BraviroUser user = BraviroUser.FindUser("01", false);
-			user.Code = "ANA";
-			user.SetPassword("1234");
-			user.Config = ":MesaFact:";
-			BraviroUser.SaveUsers(db);
+			Station.User(db, ":MesaFact:");
 			return db;
 		}
 
@@ -276,7 +271,21 @@ namespace Tests.Pos
 			AppHelpers.DeferMessages = true;
 			AppHelpers.HasPendingMessage = false;
 			AppHelpers.PendingMessage = "";
+			// No statements are queued for the database, as in a fresh program (the queue and its file, from an earlier station).
+			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Info", "Braviro.sql.cache"));
+			((System.Collections.IList)typeof(pos::FenviNia.PendingQueryCache).GetField("pendingQueries", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			return Path.Combine(folder, "FiscalJournal");
+		}
+
+		// The salesman 01 as the user Ana (code ANA, password 1234) with the given permissions.
+		internal static void User(DbConnection db, string config)
+		{
+			BraviroUser.LoadUsers(db);
+			BraviroUser user = BraviroUser.FindUser("01", false);
+			user.Code = "ANA";
+			user.SetPassword("1234");
+			user.Config = config;
+			BraviroUser.SaveUsers(db);
 		}
 
 		private static readonly string RunId = DateTime.Now.ToString("MMddHHmmss");

@@ -2,7 +2,6 @@ extern alias pos;
 using System;
 using System.Data;
 using System.Data.Common;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -56,22 +55,6 @@ namespace Tests.Till
 				Thread.Sleep(100);
 		}
 
-		// The text of the PDF the stand-in printer wrote since the given time that shows the given text ("" if none comes).
-		private static string Printed(DateTime since, string text)
-		{
-			string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
-			for (int i = 0; i < 100; i++, Thread.Sleep(200))
-				foreach (string pdf in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf") : new string[0])
-					if (File.GetLastWriteTimeUtc(pdf) >= since)
-						using (Process pdftotext = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
-						{
-							string printed = pdftotext.StandardOutput.ReadToEnd();
-							if (printed.Contains(text))
-								return printed;
-						}
-			return "";
-		}
-
 		private static string[] Rows(DbConnection db, string sql)
 		{
 			return AppHelpers.GetDataTable(db, sql).Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray)).ToArray();
@@ -87,7 +70,7 @@ namespace Tests.Till
 			using (SalesScreen till = Till.Open(db))
 			{
 				Send(till, "MESA::1", "FOLDER::1", "PROD::SOPA", "PROD::PAPAS");
-				string ticket = Printed(since, "Sopa");
+				string ticket = Till.Printed(since, "Sopa");
 				Assert.Contains("1 x Sopa", ticket);
 				Assert.Contains("CANT.", ticket);
 				Assert.DoesNotContain("Papas", ticket);
@@ -125,7 +108,7 @@ namespace Tests.Till
 				Forms.Field<Button>(till, "removeItemButton").PerformClick();
 				DateTime since = DateTime.UtcNow.AddSeconds(-1);
 				Send(till);
-				Assert.Contains("1 x Sopa [UND]\n( ITEM ANULADO )", Printed(since, "ANULADO"));
+				Assert.Contains("1 x Sopa [UND]\n( ITEM ANULADO )", Till.Printed(since, "ANULADO"));
 				Assert.Equal(new[] { "SOPA Sopa [UND] 1 1" }, Rows(db, "SELECT ProdCode, ProdDesc, Mesa, Cantidad FROM SACANCELLEDITEMS_BRAVIRO"));
 			}
 		}
@@ -151,7 +134,7 @@ namespace Tests.Till
 					new InvoiceRecorder(sale).BuildRecord(false, "", "");
 					DateTime since = DateTime.UtcNow.AddSeconds(-1);
 					Assert.True(FiscalPrinter.PrintInvoice(sale), AppHelpers.PendingMessage);
-					Assert.Contains("2.05 x 5.00", Printed(since, "Sopa"));
+					Assert.Contains("2.05 x 5.00", Till.Printed(since, "Sopa"));
 				}
 			}
 		}

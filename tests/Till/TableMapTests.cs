@@ -101,13 +101,6 @@ namespace Tests.Till
 			Till.Call(form, "BtnOk_Click", null, null);
 		};
 
-		// A row of the station's database, read on a connection of its own (the till closes and reopens its own).
-		private static System.Data.DataRow Row(string sql)
-		{
-			using (DbConnection db = AppHelpers.GetSqlConnection())
-				return AppHelpers.GetFirstRow(db, sql);
-		}
-
 		private static void Press(Form form, string handler, params Action<Form>[] answers)
 		{
 			using (Dialogs.Answer(answers))
@@ -227,7 +220,7 @@ namespace Tests.Till
 						Till.Call(bill, "btMoveItem_Click", null, null);
 					});
 					Click(1);
-					moved = (string)Row("SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'PAPAS'")["BraviroMesa"];
+					moved = (string)Till.Row("SELECT BraviroMesa FROM SAITEMFAC WHERE TipoFac = 'E' AND CodItem = 'PAPAS'")["BraviroMesa"];
 					Till.Call(map, "JoinTablesButton_Click", Forms.Field<object>(map, "TransferTablesButton"), null);
 					Click(1);
 					Click(3);
@@ -295,13 +288,7 @@ namespace Tests.Till
 						map.Close();
 					});
 				Assert.Equal("02", waiter);
-				string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
-				string printed = "";
-				for (int i = 0; i < 50 && !printed.Contains("Sin sal"); i++, System.Threading.Thread.Sleep(200))
-					foreach (string pdf in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf") : new string[0])
-						if (File.GetLastWriteTimeUtc(pdf) >= since)
-							using (System.Diagnostics.Process text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
-								printed += text.StandardOutput.ReadToEnd();
+				string printed = Till.Printed(since, "Sin sal");
 				Assert.Contains("MENSAJE DE SALA", printed);
 				Assert.Contains("MESA: 1", printed);
 			}

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using pos::Norletia;
 using Xunit;
 using AppHelpers = pos::FenviNia.AppHelpers;
-using BraviroUser = pos::FenviNia.BraviroUser;
 using InvoicePrinter = pos::Documents.InvoicePrinter;
 using ProductTile = pos::Braviro.ProductTile;
 using SalesScreen = pos::Braviro.SalesScreen;
@@ -27,10 +26,7 @@ namespace Tests.Till
 			Tests.Pos.Station.New();
 			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info"));
 			Directory.CreateDirectory("Info");
-			// A fresh station has no statements queued for the database (the queue and its file, from an earlier station).
-			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Info", "Braviro.sql.cache"));
-			((System.Collections.IList)typeof(pos::FenviNia.PendingQueryCache).GetField("pendingQueries", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-			// Nor the button layout an earlier station's till saved as it closed, nor the orders of its tables.
+			// A fresh station has no button layout an earlier station's till saved as it closed, nor the orders of its tables.
 			File.Delete(Path.Combine("Info", "BraviroButton.info"));
 			pos::Braviro.TableOrder.Orders.Clear();
 			MainForm.WriteConfigPair(MainForm.PrinterNameKey, "TFHKA (PA) 2.0");
@@ -59,12 +55,7 @@ namespace Tests.Till
 				"INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES ('PAPAS', '01', 40)",
 			})
 				Assert.True(AppHelpers.ExecuteCommand(db, null, sql, false) && AppHelpers.LastError == "", AppHelpers.LastError + ": " + sql);
-			BraviroUser.LoadUsers(db);
-			BraviroUser user = BraviroUser.FindUser("01", false);
-			user.Code = "ANA";
-			user.SetPassword("1234");
-			user.Config = ":ConfigApp:PermCanConfig:";
-			BraviroUser.SaveUsers(db);
+			Tests.Pos.Station.User(db, ":ConfigApp:PermCanConfig:");
 			// Behind the licence checks: what the data layer's licence machinery hands on (the station's machine code and
 			// the database's code) and the station's record as ValidateLicense's success path leaves it.
 			AppHelpers.PrimaryCode = "SFX0A1B2C3D4E5F";
@@ -120,6 +111,22 @@ namespace Tests.Till
 		{
 			using (DbConnection db = AppHelpers.GetSqlConnection())
 				return AppHelpers.GetFirstRow(db, sql);
+		}
+
+		// The text of the PDF the stand-in printer wrote since the given time that shows the given text ("" if none comes).
+		internal static string Printed(DateTime since, string text)
+		{
+			string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+			for (int i = 0; i < 100; i++, System.Threading.Thread.Sleep(200))
+				foreach (string pdf in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf") : new string[0])
+					if (File.GetLastWriteTimeUtc(pdf) >= since)
+						using (System.Diagnostics.Process pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+						{
+							string printed = pdftotext.StandardOutput.ReadToEnd();
+							if (printed.Contains(text))
+								return printed;
+						}
+			return "";
 		}
 
 		internal static object Call(object target, string method, params object[] args)
