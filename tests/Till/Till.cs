@@ -29,6 +29,8 @@ namespace Tests.Till
 			// A fresh station has no button layout an earlier station's till saved as it closed, nor the orders of its tables.
 			File.Delete(Path.Combine("Info", "BraviroButton.info"));
 			pos::Braviro.TableOrder.Orders.Clear();
+			// Nor a close request of the customer's display left by an earlier till's exit.
+			pos::Braviro.CustomerDisplayForm.closeRequested = false;
 			MainForm.WriteConfigPair(MainForm.PrinterNameKey, "TFHKA (PA) 2.0");
 			MainForm.WriteConfigPair(MainForm.PrinterPortKey, "COM3");
 			MainForm.WriteConfigPair("configCountry", "Panamá");
