@@ -262,6 +262,10 @@ namespace Tests.Pos
 	{
 		internal static string New()
 		{
+			// An earlier station's invoice printer (a thread of its own) ends first: it still writes that station's queue.
+			for (DateTime end = DateTime.Now.AddSeconds(60); pos::Documents.InvoicePrinter.isPrinting && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+				Application.DoEvents();
+			Collect();
 			string folder = Path.Combine(Path.GetTempPath(), "station-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			Environment.SetEnvironmentVariable("CONFX_SETTINGS", Path.Combine(folder, "Confx.settings"));
@@ -275,6 +279,14 @@ namespace Tests.Pos
 			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Info", "Braviro.sql.cache"));
 			((System.Collections.IList)typeof(pos::FenviNia.PendingQueryCache).GetField("pendingQueries", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			return Path.Combine(folder, "FiscalJournal");
+		}
+
+		// The windows an earlier test left are finalized now, while no window makes fonts: under Mono, libgdiplus can free
+		// a font twice when the finalizer thread deletes fonts as the window's thread makes new ones (a native crash).
+		internal static void Collect()
+		{
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 		}
 
 		// The salesman 01 as the user Ana (code ANA, password 1234) with the given permissions.

@@ -71,12 +71,18 @@ namespace Tests.Till
 		internal static SalesScreen Open(DbConnection db, params Action<Form>[] answers)
 		{
 			SalesScreen till;
+			Tests.Pos.Station.Collect();
 			using (Tests.Pos.Dialogs.Answer(answers))
 			{
 				till = new SalesScreen(db);
 				till.Show();
 				Application.DoEvents();
 			}
+			// As the cashier waits for the till's products (the status bar's "En línea"): they load on a thread of their own
+			// (ProductCatalog), which a press on the till would otherwise race.
+			pos::Documents.ReferenceData data = Forms.Field<pos::Documents.ReferenceData>(till, "ClientSource");
+			for (DateTime end = DateTime.Now.AddSeconds(60); data.Company != null && !data.Company.Items.LoadComplete && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+				Application.DoEvents();
 			return till;
 		}
 

@@ -22,11 +22,7 @@ namespace Tests.Till
 					Assert.True(AppHelpers.ExecuteCommand(db, null, station[i], false) && AppHelpers.LastError == "", AppHelpers.LastError);
 				else
 					MainForm.WriteConfigPair(station[i], station[++i]);
-			SalesScreen till = Till.Open(db, Tests.Pos.Dialogs.Login("ANA", "1234"), Tests.Pos.Dialogs.Yes, Tests.Pos.Dialogs.Text("50"));
-			// As the cashier, the test waits for the till to have its products and customers loaded ("En línea").
-			for (int i = 0; i < 50 && Forms.Field<Control>(till, "StatusLabel2").Text != "En línea"; i++, System.Threading.Thread.Sleep(100))
-				Application.DoEvents();
-			return till;
+			return Till.Open(db, Tests.Pos.Dialogs.Login("ANA", "1234"), Tests.Pos.Dialogs.Yes, Tests.Pos.Dialogs.Text("50"));
 		}
 
 		private static void Click(SalesScreen till, string button, params Action<Form>[] answers)
@@ -34,6 +30,7 @@ namespace Tests.Till
 			using (Tests.Pos.Dialogs.Answer(answers))
 				Forms.Field<Button>(till, button).PerformClick();
 			Application.DoEvents();
+			Till.Settle();
 		}
 
 		// A press of one of the till's own buttons (its grids of tiles), with the answers to the dialogs it opens.
@@ -42,6 +39,7 @@ namespace Tests.Till
 			using (Tests.Pos.Dialogs.Answer(answers))
 				Assert.True((bool)Till.Call(till, "PressButtonByName", key), key);
 			Application.DoEvents();
+			Till.Settle();
 		}
 
 		private static string Journal()
