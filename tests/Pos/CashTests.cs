@@ -263,8 +263,7 @@ namespace Tests.Pos
 		internal static string New()
 		{
 			// An earlier station's invoice printer (a thread of its own) ends first: it still writes that station's queue.
-			for (DateTime end = DateTime.Now.AddSeconds(60); pos::Documents.InvoicePrinter.isPrinting && DateTime.Now < end; System.Threading.Thread.Sleep(50))
-				Application.DoEvents();
+			Tests.Till.Till.Settle();
 			Collect();
 			string folder = Path.Combine(Path.GetTempPath(), "station-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
