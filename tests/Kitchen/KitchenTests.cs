@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -24,8 +25,8 @@ using PosMainForm = pos::Norletia.MainForm;
 using ProductTile = pos::Braviro.ProductTile;
 using RestaurantMapForm = kitchen::Evsalio.RestaurantMapForm;
 using SalesScreen = pos::Braviro.SalesScreen;
+using SharedComanObject = pos::Braviro.SharedComanObject;
 using TableMapForm = kitchen::Braviro.TableMapForm;
-using WaiterOrderCatalog = pos::Cynero.WaiterOrderCatalog;
 
 namespace Tests.Kitchen
 {
@@ -33,15 +34,16 @@ namespace Tests.Kitchen
 	// order map and in the monitor window, against the SQL Server stand-in.
 	public class KitchenTests : IDisposable
 	{
-		// The monitor's kitchen printers are the tests' own: the till's tests after them show every line.
+		// The monitor's session leaves its kitchen printers in the process: the till's tests after them show every line.
 		public void Dispose()
 		{
 			OrderGridRows.FilterTags.Clear();
 		}
 
 		// A station past the data layer's licence check whose till sends its orders to the monitor (sendPegasus) and whose
-		// kitchen printer COCINA prints coffee; the host database with the till's columns (SalesScreen.2.cs EnsureSchema),
-		// the salesman 01, the customer CONTADO and the coffee CAFE1; the till's reference data as it loads it.
+		// routing sends coffee to the kitchen printer COCINA, saved as the launcher's kitchen-printer editor saves it (in the
+		// Info folder beside the program); the host database with the till's columns (SalesScreen.2.cs EnsureSchema), the
+		// salesman 01, the customer CONTADO and the coffee CAFE1; the till's reference data as it loads it.
 		private static ReferenceData Behind(DbConnection db)
 		{
 			foreach (string sql in new[] {
@@ -61,8 +63,11 @@ namespace Tests.Kitchen
 			PosMainForm.WriteConfigPair("configMode", "1");
 			PosMainForm.WriteConfigPair("maxMesas", "10");
 			PosMainForm.WriteConfigPair("maxPedidos", "10");
-			OrderGridRows.FilterTags.Clear();
-			OrderGridRows.FilterTags.Add("COCINA");
+			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info"));
+			SharedComanObject routing = new SharedComanObject();
+			routing.SaveSelection("COCINA");
+			routing.FindValidItem("COCINA").Value = ItemSelectionBase.ItemPrefix + "CAFE1" + ItemSelectionBase.CodeSeparator;
+			routing.Handler.SaveDownloadInfo();
 
 			ReferenceData data = new ReferenceData(true);
 			data.LoadReferenceTables(db);
@@ -76,17 +81,13 @@ namespace Tests.Kitchen
 		// The till sends a table's coffee to the kitchen (Cynero/io.Comanda.cs DispatchOrder with sendPegasus set).
 		private static void Send(ReferenceData data, int table)
 		{
-			WaiterOrderCatalog printers = new WaiterOrderCatalog();
-			printers.SaveSelection("COCINA");
-			printers.FindValidItem("COCINA").Value = ItemSelectionBase.ItemPrefix + "CAFE1" + ItemSelectionBase.CodeSeparator;
-			printers.LoadCodes();
 			ItemTreeNode.ResetTree(0);
 			ItemTreeNode.AddProductNode("CAFE1", 0);
 
 			OrderDocument order = DocumentFactory.CreateDocument(data, data.Terminal, table, null);
 			order.SeatNames = new List<string> { "SSO" };
 			new DocumentLine(order, "CAFE1").Initialize(data.Company.Items.GetProduct("CAFE1", true), "", 1m, 0m, 0m, true, 1, "ST_NEW", ItemStatus.NotRead, null, "", false, false, "01", "", true, false, "", null, -1, false, false);
-			new OrderTicketPrinter(order, printers).DispatchOrder(order.Lines, false);
+			new OrderTicketPrinter(order, new CatalogLoader()).DispatchOrder(order.Lines, false);
 		}
 
 		// The kitchen document of a table's order.
@@ -108,6 +109,14 @@ namespace Tests.Kitchen
 				Application.DoEvents();
 		}
 
+		// The monitor as its Main opens it, behind the data layer's licence check: the licence's expiry notice of its
+		// session (LoadSession) is closed, then its windows are answered in order.
+		private static void Monitor(params Action<Form>[] answers)
+		{
+			using (Dialogs.Answer(new Action<Form>[] { notice => notice.Close() }.Concat(answers).ToArray()))
+				new MainForm(AppHelpers.GetSqlConnection());
+		}
+
 		// A key on a window, as its KeyUp handler takes it.
 		private static void Key(Form form, Keys key)
 		{
@@ -115,8 +124,8 @@ namespace Tests.Kitchen
 			Application.DoEvents();
 		}
 
-		// Job 34: the order the till sends shows on the order map as a tile, with the alarm for an order that arrives while
-		// the map is open; C marks the selected order done ('Ö' → 'Ä'), D recalls it, and its digit opens it.
+		// Job 34: the order the till sends shows on the monitor's order map as a tile, with the alarm for an order that
+		// arrives while the map is open; C marks the selected order done ('Ö' → 'Ä'), D recalls it, and its digit opens it.
 		[Fact]
 		public void AnOrderFromTheTillShowsWithTheAlarmAndTheKeysMarkItDoneRecallAndOpenIt()
 		{
@@ -125,6 +134,10 @@ namespace Tests.Kitchen
 			{
 				ReferenceData data = Behind(db);
 				Send(data, 1);
+				List<string> shown = null;
+				Monitor(monitor => { }, map => { shown = Tiles((RestaurantMapForm)map).Select(tile => tile.tableZone).ToList(); map.Close(); });
+				Assert.Equal(new[] { (string)Sent(db, 1)["NumeroD"] }, shown);
+				// The map as the monitor shows it, on the kitchen printers of the monitor's session.
 				using (RestaurantMapForm map = new RestaurantMapForm(data, new CatalogLoader()))
 				{
 					map.Show();
@@ -151,6 +164,32 @@ namespace Tests.Kitchen
 					object selection = typeof(RestaurantMapForm).GetField("selectionResult", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 					Assert.Equal(first, Forms.Field<int>(selection, "rowIndex"));
 				}
+			}
+		}
+
+		// A fast-food till's order ("PEDIDO 1") shows on a fast-food station's monitor as its order's tile, which opens it
+		// with the coffee.
+		[Fact]
+		public void AFastFoodOrderShowsOnTheMonitorAndOpens()
+		{
+			Station.New();
+			using (DbConnection db = Station.Database("kitchen_tests_fast_food"))
+			{
+				ReferenceData data = Behind(db);
+				PosMainForm.WriteConfigPair("configMode", "2");
+				Send(data, 1);
+				string state = null;
+				int lines = 0;
+				Monitor(monitor =>
+				{
+					ProductTile tile = ((Dictionary<string, ProductTile>)typeof(TableMapForm).GetField("buttonsByKey", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))["MESA::1"];
+					state = tile.Description;
+					tile.RaiseClick();
+					lines = Forms.Field<OrderDocument>(monitor, "document").GetPrinterLines().Count;
+					monitor.Close();
+				});
+				Assert.Equal("ORD_OPENABLE", state);
+				Assert.Equal(1, lines);
 			}
 		}
 

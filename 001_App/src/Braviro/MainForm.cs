@@ -1373,6 +1373,7 @@ namespace Braviro
             }
             Norletia.MainForm.ActivateLicense(AppHelpers.PrimaryCode);
             sharedMenu = new CatalogLoader();
+            OrderGridRows.FilterTags = sharedMenu.GetItemNames();
             discountConfig = new DiscountObject();
             promoConfig = new PromoObject();
             addonConfig = new AdicGroupObject();

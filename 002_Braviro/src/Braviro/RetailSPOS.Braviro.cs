@@ -228,7 +228,8 @@ namespace Braviro
 
         //--------------------------------------------------------------------------
         // The kitchen monitor's orders: the 'Ö' documents the till sends (sendPegasus), by order number; Notas1 holds
-        // "order;seats" and Notas2 the time it was sent (0 once its items are ready to dispatch).
+        // "order;seats" (a fast-food till's "<nameMesas> order", no seats) and Notas2 the time it was sent (0 once its
+        // items are ready to dispatch).
         //--------------------------------------------------------------------------
         internal static void RefreshOrders(ReferenceData reference, bool loadReservations)
         {
@@ -256,6 +257,7 @@ namespace Braviro
             foreach (DataRow row in table.Rows)
             {
                 notes = AppHelpers.SplitNonEmpty(row["Notas1"].ToString(), ";");
+                if (notes.Length == 1)    notes = new string[] { notes[0].Substring(notes[0].LastIndexOf(' ') + 1), "0" };
                 if (notes.Length < 2 || !int.TryParse(notes[0], out number) || !int.TryParse(notes[1], out seats))    continue;
                 int.TryParse(row["Notas2"].ToString(), out sent);
 
