@@ -7,6 +7,7 @@ namespace Documents {
     internal static class ColorPalette {
         static Color[] CreateBrandColors() {
             Color[] b = new Color[6];
+            b[0] = Color.Black;
             b[1] = Color.FromArgb(209, 156, 7);
             b[2] = Color.FromArgb(102, 45, 145);
             b[3] = Color.FromArgb(41, 171, 226);
