@@ -220,7 +220,7 @@ namespace Evsalio
             // ShowMap
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.White;
             ClientSize = new System.Drawing.Size(1024, 768);
             ControlBox = false;

@@ -1398,7 +1398,7 @@ namespace Braviro
 			// CustomerDisplayForm
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.BackColor = System.Drawing.Color.FromArgb(79, 79, 79);
 			this.ClientSize = new System.Drawing.Size(1024, 768);
 			this.Controls.Add(this.billFrame);

@@ -1364,7 +1364,7 @@ private void InitializeComponent()
 	// ShowItemsSmall
 	// 
 	this.AutoScaleDimensions = new SizeF(6F, 13F);
-	this.AutoScaleMode = AutoScaleMode.Font;
+	this.AutoScaleMode = AutoScaleMode.None;
 	this.BackColor = Color.FromArgb(79, 79, 79);
 	this.ClientSize = new Size(800, 600);
 	this.Controls.Add(this.billFrame);

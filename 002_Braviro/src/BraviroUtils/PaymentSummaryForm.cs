@@ -182,7 +182,7 @@ namespace BraviroUtils
 				// ShowTotal
 				// 
 				this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-				this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+				this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 				this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(79)))), ((int)(((byte)(79)))), ((int)(((byte)(79)))));
 				this.ClientSize = new System.Drawing.Size(722, 668);
 				this.ControlBox = false;
