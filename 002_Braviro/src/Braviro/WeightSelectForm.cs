@@ -276,6 +276,7 @@ namespace Braviro
 				this.txtScale.Text = "0.0";
 			}
 			WeightSelectForm.selectedWeight = decimal.Parse(this.txtScale.Text);
+			this.ctUpdate.Enabled = false;
 			base.Close();
 		}
 		internal static void ClosePort()
