@@ -342,6 +342,19 @@ namespace Tests.Pos
 			};
 		}
 
+		// The scale's window (WeightSelectForm) once it shows a reading, which is passed on, then accepted (ACEPTAR).
+		internal static Action<Form> Weight(Action<string> shown)
+		{
+			return form =>
+			{
+				Control scale = Forms.Field<Control>(form, "txtScale");
+				for (int i = 0; scale.Text == "" && i < 30; i++, System.Threading.Thread.Sleep(100))
+					Application.DoEvents();
+				shown(scale.Text);
+				form.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, null });
+			};
+		}
+
 		internal static IDisposable Answer(params Action<Form>[] answers)
 		{
 			Queue<Action<Form>> queue = new Queue<Action<Form>>(answers);

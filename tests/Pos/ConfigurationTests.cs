@@ -229,7 +229,7 @@ namespace Tests.Pos
 		}
 
 		// c. The scale-label pattern previews where price and weight sit in a barcode; the scale test saves the
-		// settings first and, with no scale configured, says so. (A scale itself is a serial device not had here.)
+		// settings first and, with no scale configured, says so.
 		[Fact]
 		public void SetsTheScaleLabelPattern()
 		{
@@ -247,6 +247,27 @@ namespace Tests.Pos
 				Assert.Equal("No se pudo encontrar una balanza", AppHelpers.PendingMessage);
 				Assert.Equal("2", MainForm.ReadConfigValue("valBalanProdInit"));
 				Assert.Equal("3", MainForm.ReadConfigValue("valBalanMedDec"));
+			}
+		}
+
+		// c. The scale test weighs on the port picked from the port list: the stand-in scale on /dev/ttyUSB0 (stubs/Scale),
+		// which answers the activation byte 5 with its weight between the bytes 2 and 3, six long, here with 3 decimals.
+		[Fact]
+		public void TestsTheScale()
+		{
+			File.WriteAllText("/tmp/serial-stand-in/weight.txt", "1.250");
+			using (MainForm form = OpenConfiguration())
+			{
+				Click(form, "roundedControl25");
+				ComboBox ports = Forms.Field<ComboBox>(form, "scalePortSelector");
+				Assert.Contains("/dev/ttyUSB0", ports.Items.Cast<string>());
+				ports.SelectedItem = "/dev/ttyUSB0";
+				foreach (string[] box in new[] { new[] { "scaleActivationByteBox", "5" }, new[] { "scaleFirstByteBox", "2" }, new[] { "scaleLastByteBox", "3" }, new[] { "scaleLengthBox", "6" }, new[] { "scaleDecimalsBox", "3" } })
+					Forms.Field<TextBox>(form, box[0]).Text = box[1];
+				string weight = null;
+				using (Dialogs.Answer(Dialogs.Weight(shown => weight = shown)))
+					Click(form, "roundedControl52");
+				Assert.Equal("1.25", weight);
 			}
 		}
 

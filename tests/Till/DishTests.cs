@@ -78,6 +78,33 @@ namespace Tests.Till
 			}
 		}
 
+		// Job 9, a weighed dish (EsPesa): the fries take the weight of the scale the till opened (its settings: the stand-in
+		// scale on /dev/ttyUSB0, stubs/Scale) as their quantity.
+		[Fact]
+		public void AWeighedDishTakesTheScalesWeight()
+		{
+			System.IO.File.WriteAllText("/tmp/serial-stand-in/weight.txt", "0.750");
+			using (DbConnection db = Till.Station("serial_weighed_dish", Till.Standard))
+			{
+				foreach (string[] setting in new[] { new[] { "balanCom", "/dev/ttyUSB0" }, new[] { "balanConfigActivationByte", "5" }, new[] { "balanConfigFirstByte", "2" }, new[] { "balanConfigLastByte", "3" }, new[] { "balanConfigBytesLen", "6" }, new[] { "balanConfigBytesLenDecimals", "3" } })
+					pos::Norletia.MainForm.WriteConfigPair(setting[0], setting[1]);
+				Host(db, "UPDATE SAPROD SET EsPesa = 1 WHERE CodProd = 'PAPAS'");
+				using (SalesScreen till = OrderTests.Standard(db))
+				{
+					// Till.Open shows the till again after its modal run, whose close (HandleFormClosed) closed the scale's port: it
+					// opens again as the till's InitializeScreen opens it.
+					Assert.True(pos::Braviro.WeightSelectForm.OpenPort());
+					Till.Press(till, "FOLDER::1");
+					string weight = null;
+					Till.Press(till, "PROD::PAPAS", Dialogs.Weight(shown => weight = shown));
+					// As the till's exit (HandleFormClosed) does.
+					pos::Braviro.WeightSelectForm.ClosePort();
+					Assert.Equal("0.75", weight);
+					Assert.Equal(new[] { "PAPAS\nPapas Fritas [UND] | 0.75 | 2.50 | 0 | 1.88" }, Till.Lines(till));
+				}
+			}
+		}
+
 		// Job 9, the line's options (ShowLineOptions): the soup offers its side dish (the group Guarniciones, one of its
 		// products) and then its combo (Menu, a drink of its products): each choice is a line of the soup's, included in
 		// its price.

@@ -55,6 +55,34 @@ namespace Tests.Till
 		}
 	
 
+		// Jobs 13 and 23, the pole display (usePole, poleCom: the stand-in on /dev/ttyUSB1, stubs/PoleDisplay) shows each
+		// line added, its description and price, and the sale's TOTAL.
+		[Fact]
+		public void ThePoleDisplayShowsTheLinesAndTheTotal()
+		{
+			string pole = "/tmp/serial-stand-in/pole.txt";
+			long start = new FileInfo(pole).Length;
+			using (DbConnection db = Till.Station("serial_pole", Till.Standard))
+			{
+				pos::Norletia.MainForm.SetSettingFlag("usePole", true);
+				pos::Norletia.MainForm.WriteConfigPair("poleCom", "/dev/ttyUSB1");
+				using (SalesScreen till = Standard(db))
+				{
+					Till.Press(till, "FOLDER::1");
+					Till.Press(till, "PROD::SOPA");
+					Till.Call(till, "OnPayClick", null, null);
+					foreach (string key in new[] { "Payment0", "NumericBase1", "NumericBase0" })
+						Till.Press(till, key);
+					Till.Press(till, "NumericBaseDollar", summary => summary.Close());
+				}
+			}
+			string shown = "";
+			for (int i = 0; !shown.Contains("TOTAL\r\n\n5.35") && i < 20; i++, System.Threading.Thread.Sleep(100))
+				shown = File.ReadAllText(pole).Substring((int)start);
+			Assert.Contains("Sopa [UND]\r\n\n5.00\r\n\n", shown);
+			Assert.Contains("TOTAL\r\n\n5.35\r\n\n", shown);
+		}
+
 		// Job 13, a split payment: 3.00 on the Visa card (the card buttons come from the host's cards), the rest in cash
 		// with 5.00: both payments reach the fiscal printer and the summary shows the change.
 		[Fact]
