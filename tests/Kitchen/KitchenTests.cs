@@ -110,11 +110,14 @@ namespace Tests.Kitchen
 		}
 
 		// The monitor as its Main opens it, behind the data layer's licence check: the licence's expiry notice of its
-		// session (LoadSession) is closed, then its windows are answered in order.
+		// session (LoadSession) is closed, then its windows are answered in order. The windows shown modally stay
+		// undisposed once closed: they are disposed here (their tiles' timers stop).
 		private static void Monitor(params Action<Form>[] answers)
 		{
-			using (Dialogs.Answer(new Action<Form>[] { notice => notice.Close() }.Concat(answers).ToArray()))
+			List<Form> shown = new List<Form>();
+			using (Dialogs.Answer(new Action<Form>[] { notice => notice.Close() }.Concat(answers.Select(answer => (Action<Form>)(form => { shown.Add(form); answer(form); }))).ToArray()))
 				new MainForm(AppHelpers.GetSqlConnection());
+			shown.ForEach(form => form.Dispose());
 		}
 
 		// A key on a window, as its KeyUp handler takes it.
@@ -210,13 +213,9 @@ namespace Tests.Kitchen
 			{
 				Send(Behind(db), 1);
 				AppHelpers.DeferMessages = true;
-				// The windows shown modally stay undisposed once closed: the test disposes them (their tiles' timers stop).
-				List<Form> shown = new List<Form>();
-				Action<Form> open = map => { shown.Add(map); Key(map, Keys.D1); };
+				Action<Form> open = map => Key(map, Keys.D1);
 				// The monitor window opens on its map; once the first order is open, its buttons and keys are answered.
-				using (Dialogs.Answer(shown.Add, map => { window = Dialogs.Answer(Statuses(read)); open(map); }, open, open))
-					new MainForm(AppHelpers.GetSqlConnection());
-				shown.ForEach(form => form.Dispose());
+				Monitor(map => { window = Dialogs.Answer(Statuses(read)); open(map); }, open, open);
 			}
 			window.Dispose();
 			Assert.Equal(new[] { ItemStatus.NotRead, ItemStatus.Preparing, ItemStatus.ReadyToDispatch }, read);
