@@ -120,6 +120,12 @@ namespace Tests.Kitchen
 			shown.ForEach(form => form.Dispose());
 		}
 
+		// A button of the monitor window, by its key.
+		private static ProductTile Button(string key)
+		{
+			return ((Dictionary<string, ProductTile>)typeof(TableMapForm).GetField("buttonsByKey", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))[key];
+		}
+
 		// A key on a window, as its KeyUp handler takes it.
 		private static void Key(Form form, Keys key)
 		{
@@ -185,7 +191,7 @@ namespace Tests.Kitchen
 				int lines = 0;
 				Monitor(monitor =>
 				{
-					ProductTile tile = ((Dictionary<string, ProductTile>)typeof(TableMapForm).GetField("buttonsByKey", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))["MESA::1"];
+					ProductTile tile = Button("MESA::1");
 					state = tile.Description;
 					tile.RaiseClick();
 					lines = Forms.Field<OrderDocument>(monitor, "document").GetPrinterLines().Count;
@@ -227,7 +233,7 @@ namespace Tests.Kitchen
 			return monitor =>
 			{
 				read.Add(Status(monitor));
-				((Dictionary<string, ProductTile>)typeof(TableMapForm).GetField("buttonsByKey", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))["CESTADO::PREPARING"].RaiseClick();
+				Button("CESTADO::PREPARING").RaiseClick();
 				read.Add(Status(monitor));
 				Key(monitor, Keys.B);
 				read.Add(Status(monitor));
