@@ -280,8 +280,8 @@ namespace Tests.Pos
 			return Path.Combine(folder, "FiscalJournal");
 		}
 
-		// The windows an earlier test left are finalized now, while no window makes fonts: under Mono, libgdiplus can free
-		// a font twice when the finalizer thread deletes fonts as the window's thread makes new ones (a native crash).
+		// The windows an earlier test left are finalized now, before this test's windows draw: the finalizer thread is one
+		// more thread in libgdiplus (README: the test host's lock around it).
 		internal static void Collect()
 		{
 			GC.Collect();
