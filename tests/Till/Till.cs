@@ -78,10 +78,11 @@ namespace Tests.Till
 				till.Show();
 				Application.DoEvents();
 			}
-			// As the cashier waits for the till's products (the status bar's "En línea"): they load on a thread of their own
-			// (ProductCatalog), which a press on the till would otherwise race.
+			// As the cashier waits for the till's products (the status bar's "En línea") and its customers: they load on
+			// threads of their own (ProductCatalog; ShowProductSearch's PollAsyncLoad, while which the customer buttons refuse),
+			// which a press on the till would otherwise race.
 			pos::Documents.ReferenceData data = Forms.Field<pos::Documents.ReferenceData>(till, "ClientSource");
-			for (DateTime end = DateTime.Now.AddSeconds(60); data.Company != null && !data.Company.Items.LoadComplete && DateTime.Now < end; System.Threading.Thread.Sleep(50))
+			for (DateTime end = DateTime.Now.AddSeconds(60); (data.Company != null && !data.Company.Items.LoadComplete || data.ActiveWorkflow.IsPaused) && DateTime.Now < end; System.Threading.Thread.Sleep(50))
 				Application.DoEvents();
 			return till;
 		}
