@@ -352,7 +352,7 @@ namespace App.Invoicing
 					}
 				}
 			}
-			result.LoadSerials(dbConnection, _docLoadedRef, _refCodeType, cid);
+			result.LoadSerials(dbConnection, (sourceRow != null) ? linkLabel : _docLoadedRef, _refCodeType, cid);
 			if (_codeType == "B")
 			{
 				// Turns the invoice's header discount into a percent. For example, 15 on 150 gives
