@@ -139,7 +139,10 @@ namespace App.Invoicing
             product = null;
             while (true)
             {
-                product = (StockItem)AppHelpers.GetValueOrNull(productsByCode, code);
+                lock (productsByCode)
+                {
+                    product = (StockItem)AppHelpers.GetValueOrNull(productsByCode, code);
+                }
                 // Precedence makes this (update && flag) ? true : quickMode. With update false and
                 // quickMode true, the item is still reread.
                 update = update && ConfigForm.GetFlag("useProductUpdater") ? true : quickMode;
@@ -155,7 +158,10 @@ namespace App.Invoicing
                 }
                 if (AlternateCodes.ContainsKey(code))
                 {
-                    product = (StockItem)AppHelpers.GetValueOrNull(productsByCode, AlternateCodes[code]);
+                    lock (productsByCode)
+                    {
+                        product = (StockItem)AppHelpers.GetValueOrNull(productsByCode, AlternateCodes[code]);
+                    }
                 }
 
                 if (product != null && !update)
@@ -164,6 +170,7 @@ namespace App.Invoicing
                 }
                 else if (product != null)
                 {
+                    code = AlternateCodes[code];
                     found = true;
                     break;
                 }
@@ -702,16 +709,19 @@ namespace App.Invoicing
             // code, is logged and left out of every list. It is still returned.
             if (isNew)
             {
-                if (productsByCode.ContainsKey(productCode))
+                lock (productsByCode)
                 {
-                    AppHelpers.AppendTimelineEntry("ERROR: Código: " + productCode + " está repetido, o tiene demasiados impuestos");
-                }
-                else
-                {
-                    productsByCode.Add(productCode, product);
-                    Products.Add(product);
-                    node.AddProduct(product);
-                    Norletia.ItemNode.Register(product.ProductCode, nodeCode);
+                    if (productsByCode.ContainsKey(productCode))
+                    {
+                        AppHelpers.AppendTimelineEntry("ERROR: Código: " + productCode + " está repetido, o tiene demasiados impuestos");
+                    }
+                    else
+                    {
+                        productsByCode.Add(productCode, product);
+                        Products.Add(product);
+                        node.AddProduct(product);
+                        Norletia.ItemNode.Register(product.ProductCode, nodeCode);
+                    }
                 }
             }
 
@@ -737,8 +747,8 @@ namespace App.Invoicing
         }
 
         /// <summary>
-        /// Adds each part as a line of the kit. A self-reference is reported and skipped. The first
-        /// component that is missing or is itself a kit stops the loop, so later parts are dropped.
+        /// Adds each part as a line of the kit. A self-reference is reported and skipped. A
+        /// component that is missing or is itself a kit is skipped, and later parts are still added.
         /// Repeated components add up through FindOrAddLine. BatchCost grows by component cost
         /// times quantity: a kit cost of 2.00 plus two units at 1.50 gives 5.00.
         /// </summary>
@@ -766,7 +776,7 @@ namespace App.Invoicing
                 component = (StockItem)AppHelpers.GetValueOrNull(productsByCode, componentCode);
                 if (component == null || component.ProductLines != null)
                 {
-                    break;
+                    continue;
                 }
                 line = product.FindOrAddLine(component);
                 line.Quantity += quantity;
