@@ -127,7 +127,7 @@ namespace App.Invoicing
                     // The insert is queued before the update so that a row exists for the update
                     // to change.
                     PendingSqlCache.Enqueue("INSERT INTO SAEMEC (CodVend , Periodo) VALUES (" + AppHelpers.SqlQuote(vendor) + ", YEARMONTH )", false);
-                    PendingSqlCache.Enqueue("UPDATE SAEMEC SET MtoVentas=ROUND(MtoVentas" + sign + amount + ",2), CntVentas=CntVentas" + sign + this.summaryByVendor[vendor].count + " WHERE (Periodo=YEARMONTH) AND (SAEMEC.CodMeca = " + AppHelpers.SqlQuote(vendor) + ")", true);
+                    PendingSqlCache.Enqueue("UPDATE SAEMEC SET MtoVentas=ROUND(MtoVentas" + sign + amount.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",2), CntVentas=CntVentas" + sign + this.summaryByVendor[vendor].count.ToString(System.Globalization.CultureInfo.InvariantCulture) + " WHERE (Periodo=YEARMONTH) AND (SAEMEC.CodMeca = " + AppHelpers.SqlQuote(vendor) + ")", true);
                 }
             }
         }
