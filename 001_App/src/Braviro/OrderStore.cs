@@ -251,7 +251,7 @@ namespace Braviro
                 {
                     // Subtracts from the stored amount. For example, a stored Total of 50 with
                     // total 12.5 becomes 37.5.
-                    writer.SetField("Total", "Total-" + total.ToString());
+                    writer.SetField("Total", "Total-(" + total.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")");
                 }
 
                 if (numItems != -1)
