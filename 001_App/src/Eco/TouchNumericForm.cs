@@ -47,7 +47,8 @@ namespace Eco {
 			set{
 				KeyDot.Visible=value;
 				// With no TargetText, the value only sets visibility and nothing is tracked. Each
-				// true assignment adds another TextChanged handler.
+				// assignment removes any earlier TextChanged handler before adding one.
+				if (TargetText!=null) TargetText.TextChanged-=ActualizarVisibilidad;
 				if (value && TargetText!=null) {
 					TargetText.TextChanged+=ActualizarVisibilidad;
 					// Applies the rule to the current text at once, so an existing "3.5" hides the
