@@ -72,8 +72,8 @@ namespace FenviNia
         }
 
         /// <summary>
-        /// One delete per queued key set. The list is not emptied here, so a second call issues the
-        /// same deletes again.
+        /// One delete per queued key set. The list is emptied afterwards, so a second call issues
+        /// no deletes until more are queued.
         /// </summary>
         internal static void SaveAllPending(DbConnection connection)
         {
@@ -85,6 +85,7 @@ namespace FenviNia
                 PersistentEntity<T>.ApplyKeyConditions(query, keys);
                 query.Delete(connection);
             }
+            pendingDeletes.Clear();
         }
 
         /// <summary>
