@@ -175,7 +175,7 @@ namespace FenviNia {
 			{
 				currentRow[item]=value;
 			}
-			ReplaceParam(ref whereClause, item, value.ToString());
+			ReplaceParam(ref whereClause, item, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			
 			return this;
 		}
