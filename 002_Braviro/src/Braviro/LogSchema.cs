@@ -220,6 +220,8 @@ class LogSchema
 			}
 
 			source.Commit();
+		} else if (target != null) {
+			target.Commit();
 		}
 	}
 	/// <summary>
