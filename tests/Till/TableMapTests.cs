@@ -260,8 +260,9 @@ namespace Tests.Till
 			}
 		}
 
-		// 29. The waiter of a table is changed (SellerPickerForm), and a message for the table goes to the kitchen
-		// (KitchenMessageForm) on the kitchen printer of the station's routing, the stand-in CUPS queue "Cocina" (a PDF).
+		// 29. The waiter of a table is changed (SellerPickerForm), which leaves the order's customer as it was, and a
+		// message for the table goes to the kitchen (KitchenMessageForm) on the kitchen printer of the station's routing,
+		// the stand-in CUPS queue "Cocina" (a PDF).
 		[Fact]
 		public void ChangesTheWaiterAndMessagesTheKitchen()
 		{
@@ -272,13 +273,16 @@ namespace Tests.Till
 				routing.FindValidItem("Cocina").Value = "ITEM::SOPA;CODE;;";
 				routing.Add(pos::Cynero.WaiterOrderCatalog.OrderCopiesKey, "Cocina", "0");
 				routing.Save();
-				string waiter = "";
+				string waiter = "", before = "", after = "";
+				Func<string> customer = () => Till.Row("SELECT CodeCliente FROM SAORDENES_BRAVIRO WHERE Pedido = 1")["CodeCliente"].ToString();
 				using (SalesScreen till = Open(db, map => Click(1)))
 					Order(till, "SOPA", map =>
 					{
+						before = customer();
 						Till.Call(map, "ChangeWaiterButton_Click", Forms.Field<object>(map, "ChangeWaiterButton"), null);
 						Within(() => Click(1), picker => Forms.Field<ListBox>(picker, "listSaloneros").SelectedIndex = 1);
 						waiter = TableMapForm.TableSlots[1].Remarks;
+						after = customer();
 						Till.Call(map, "MessageKitchenButton_Click", null, null);
 						Within(() => Click(1), message =>
 						{
@@ -288,6 +292,7 @@ namespace Tests.Till
 						map.Close();
 					});
 				Assert.Equal("02", waiter);
+				Assert.Equal(before, after);
 				string printed = Till.Printed(since, "Sin sal");
 				Assert.Contains("MENSAJE DE SALA", printed);
 				Assert.Contains("MESA: 1", printed);

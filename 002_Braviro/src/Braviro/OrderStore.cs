@@ -99,14 +99,14 @@ namespace Braviro {
         /// <param name="whereState">Estado que debe tener la orden para ser modificada</param>
         internal static void SaveOrder(DbConnection connection, int orderId, string state, int master, string owner, string prevState, decimal total, int numItems, string seats, int creationTime, int lastComandaTime, string waiterCode, string waiterName, string clientCode, string clientType, bool subtractTotal, bool byMaster, string whereState) {
             // Forwards with queued false.
-            SaveOrder(connection, orderId, state, master, owner, prevState, total, numItems, seats, creationTime, lastComandaTime, waiterCode, waiterName, waiterCode, waiterName, subtractTotal, byMaster, whereState, false);
+            SaveOrder(connection, orderId, state, master, owner, prevState, total, numItems, seats, creationTime, lastComandaTime, waiterCode, waiterName, clientCode, clientType, subtractTotal, byMaster, whereState, false);
         }
 
         /// <summary>
         /// Leaves name, position, map and document number unset.
         /// </summary>
         internal static void SaveOrder(DbConnection connection, int orderId, string state, int master, string owner, string prevState, decimal total, int numItems, string seats, int creationTime, int lastComandaTime, string waiterCode, string waiterName, string clientCode, string clientType, bool subtractTotal, bool byMaster, string whereState, bool queued) {
-            SaveOrder(connection, orderId, state, master, owner, prevState, total, numItems, seats, creationTime, lastComandaTime, waiterCode, waiterName, waiterCode, waiterName, subtractTotal, byMaster, whereState, "", -1, -1, -1, "", "", queued);
+            SaveOrder(connection, orderId, state, master, owner, prevState, total, numItems, seats, creationTime, lastComandaTime, waiterCode, waiterName, clientCode, clientType, subtractTotal, byMaster, whereState, "", -1, -1, -1, "", "", queued);
         }
 
         /// <summary>
@@ -214,12 +214,12 @@ namespace Braviro {
             if (prevState != "")
                 uf.Set2("PrevEstado", prevState);
             // Subtracting ignores the -1 sentinel and works on the stored value: total 25.5 writes
-            // Total = Total-25.5.
+            // Total = Total-(25.5).
             if (!subtractTotal) {
                 if (total != -1)
                     uf.Set4("Total", total);
             } else
-                uf.SetColumn("Total", "Total-" + total);
+                uf.SetColumn("Total", "Total-(" + total.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")");
 
             if (numItems != -1)
                 uf.Set3("NumItems", numItems);
