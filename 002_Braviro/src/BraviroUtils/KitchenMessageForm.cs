@@ -251,6 +251,7 @@ namespace BraviroUtils
             try
             {
                 printDocument.Print();
+                message = txtInput.Text;
                 // Closes only after Print returns without an exception; on failure the form stays
                 // open for another try.
                 Close();
