@@ -104,6 +104,7 @@ namespace Cynero
             this.IsOrder = referenceNumber == "**PEDIDO**";
             this.RunningTotal = 0;
             this.taxTotal = 0;
+            this.BufferedLines.Clear();
             this.Flag5 = false;
             this.ShowAmounts = this.ShowDetails();
             // Configured header lines are separated by "**ENTER**" markers. The blank spacer is
@@ -335,7 +336,10 @@ namespace Cynero
                 bool offerTip = !ReportService.IsFiscalMode && this.IsTipInvoice() && tip != 0;
                 if (Norletia.MainForm.IsSettingEnabled("askPOSPropina") || (Norletia.Country.GetCurrentCountry() == Norletia.Country.Guatemala && Norletia.MainForm.ShowTipPrompt() || offerTip))
                 {
-                    RunningTotal += tip;
+                    if (!tipAdded)
+                    {
+                        RunningTotal += tip;
+                    }
                     tipAdded = true;
                     this.TipIncluded = true;
                     if (offerTip)
