@@ -215,5 +215,31 @@ namespace Tests.Till
 				Assert.Equal("18.01", Forms.Field<Control>(till, "TotalBox").Text);
 			}
 		}
+
+		// Job 10, a soup sold by the fraction (ExDecimal): 1.5 of them with a partial discount of 0.50 each are 6.75, and
+		// the sale 7.22 with the soup's 7% tax, the discount taken once.
+		[Fact]
+		public void AFractionalLineWithADiscountIsTotalledOnce()
+		{
+			using (DbConnection db = Till.Station("till_fraction_discount", Till.Standard))
+			{
+				AppHelpers.ExecuteCommand(db, null, "UPDATE SAPROD SET ExDecimal = 1 WHERE CodProd = 'SOPA'", false);
+				using (SalesScreen till = Standard(db))
+				{
+					Till.Press(till, "FOLDER::1");
+					Till.Press(till, "PROD::SOPA");
+					Select(till, 0);
+					Click(till, "CancelButton");
+					foreach (string key in new[] { "1", "Dot", "5", "Dollar" })
+						Till.Press(till, "NumericBase" + key);
+					Select(till, 0);
+					Click(till, "EditButton");
+					foreach (string key in new[] { "0", "Dot", "5", "Dollar" })
+						Till.Press(till, "NumericBase" + key);
+					Assert.Equal(new[] { "SOPA\nSopa [UND] | 1.5 | 5.00 | 10 | 6.75" }, Till.Lines(till));
+					Assert.Equal("7.22", Forms.Field<Control>(till, "TotalBox").Text);
+				}
+			}
+		}
 	}
 }

@@ -63,7 +63,7 @@ namespace Documents
                 {
                     // e.g. 1.5 x 10.00 is passed as one unit at 15.00, so the calculator only ever
                     // receives whole quantities.
-                    n_dec_Precio = n_obj_Linea.GetRoundedAmount(false);
+                    n_dec_Precio = n_obj_Linea.GetExtendedPrice();
                     n_dec_Cantidad = 1;
                 }
 
