@@ -11,8 +11,8 @@ namespace Documents
         internal LogRecord(DocumentLog document, string self, DateLogDefinition definition) : base(document, LogEntry.GenerateUniqueId(), definition)
         {
             this.SetSelf(self);
-            // "hh" is the 12-hour clock with no AM/PM marker.
-            this.SetAttribute("LOG_DATE", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
+            // "HH" is the 24-hour clock, so no AM/PM marker is needed.
+            this.SetAttribute("LOG_DATE", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
         }
     }
 }
