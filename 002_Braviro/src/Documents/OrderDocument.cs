@@ -305,6 +305,7 @@ namespace Documents
                 }
 
                 DataTable items = null;
+                string serialDocument = documentNumber;
                 if (header != null)
                 {
                     items = AppHelpers.GetDataTable(connection, SqlQueries.InvoiceItemsQuery(documentNumber + documentType, environ.BraviroExtensionsEnabled, false, false, seatFilter));
@@ -471,7 +472,7 @@ namespace Documents
                     }
                 }
 
-                document.LoadSerials(connection, documentNumber, documentType, lineOffset);
+                document.LoadSerials(connection, serialDocument, documentType, lineOffset);
                 // A credit note keeps the original discount as a percent: Descto1 20 on Monto 200
                 // gives 10. A zero Monto gives 0. ManualTotal then makes Recalculate use the
                 // original discount amount as is.
