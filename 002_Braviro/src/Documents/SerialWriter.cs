@@ -29,6 +29,7 @@ namespace Documents
         {
             // Cleared first so repeated calls do not duplicate payloads.
             _document.Payloads.Clear();
+            _saleSerials = new SqlStatementBuilder2(Result.None, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
             foreach (DocumentLine det in _document.Lines)
                 if (det.IsInventoried)
                     foreach (string serial in det.Notes)
