@@ -3,6 +3,7 @@ using FenviNia;
 using Braviro;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Documents
 {
@@ -38,7 +39,7 @@ namespace Documents
                 {
                     // Without expansion the part is the line itself, so its quantity is used as
                     // is. A component uses line quantity times component quantity, e.g. 3 × 2 = 6.
-                    decimal mCantidad = (object)part == (object)item ? part.Quantity : item.Quantity * part.Quantity;
+                    string mCantidad = ((object)part == (object)item ? part.Quantity : item.Quantity * part.Quantity).ToString(CultureInfo.InvariantCulture);
                     // Queued before any UPDATE for the part, so those updates have a row to hit.
                     PendingQueryCache.Enqueue("INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES (" + AppHelpers.QuoteSql(part.ProductCode) + ", " + AppHelpers.QuoteSql(part.GroupName) + ", 0)", false);  // Por si el producto no tiene existencias
 
@@ -66,7 +67,7 @@ namespace Documents
                             // LotRecords. Otherwise the lot changes relative to its current
                             // amount. A BreakIndex of -1 means the part uses no lot.
                             if (part.SellsByUnit)
-                                PendingQueryCache.Enqueue("UPDATE SALOTE set Cantidad=" + part.ProductData.LotRecords[part.BreakIndex].quantity + ", CantidadU=" + part.ProductData.LotRecords[part.BreakIndex].unitQuantity + "  WHERE NroUnico=" + part.ProductData.LotRecords[part.BreakIndex].uniqueId, true);
+                                PendingQueryCache.Enqueue("UPDATE SALOTE set Cantidad=" + part.ProductData.LotRecords[part.BreakIndex].quantity.ToString(CultureInfo.InvariantCulture) + ", CantidadU=" + part.ProductData.LotRecords[part.BreakIndex].unitQuantity.ToString(CultureInfo.InvariantCulture) + "  WHERE NroUnico=" + part.ProductData.LotRecords[part.BreakIndex].uniqueId, true);
                             else
                                 PendingQueryCache.Enqueue("UPDATE SALOTE set Cantidad=(Cantidad" + SIGN_EXIS + mCantidad + ") WHERE NroUnico=" + part.ProductData.LotRecords[part.BreakIndex].uniqueId, true);
                         }
