@@ -48,6 +48,8 @@ namespace Eco
             set
             {
                 DotKey.Visible = value;
+                if (TargetText != null)
+                    TargetText.TextChanged -= new System.EventHandler(this.TextChanged);
                 // With no TargetText yet, no handler is attached and the dot stays as set,
                 // whatever the text.
                 if (value == true && TargetText != null)
