@@ -29,6 +29,7 @@ namespace Evsalio{
         internal static bool MultiSelect=false;
         internal static string GroupKey="";
         bool wasDragged=false;
+        bool selectedOnPress=false;
         internal int FrameIndex;
         System.ComponentModel.IContainer components=null;
 
@@ -69,19 +70,25 @@ namespace Evsalio{
         internal bool IsSelected=false;
 
         /// <summary>
-        /// Pressing on an unselected item makes it the only selection. Pressing on a selected item
-        /// keeps the group, so the whole group drags together.
+        /// Pressing on an unselected item of the group selects it, as the only selection unless
+        /// MultiSelect is on. Pressing on a selected item keeps the group, so the whole group drags
+        /// together.
         /// </summary>
         void modsalPD_MouseDown(object sender,MouseEventArgs e){
+            selectedOnPress=false;
             if(!IsEditMode)
+                return;
+            if(GroupKey!=""&&PrimaryRef.Key!=GroupKey)
                 return;
             //Cerciorar referencia de quien movemos
             if(activeDragItem==null)
                 activeDragItem=this;
 
             if(SelectedItems.IndexOf(this)<0){
-                SelectedItems.Clear();
+                if(!MultiSelect)
+                    SelectedItems.Clear();
                 SelectedItems.Add(this);
+                selectedOnPress=true;
                 this.Parent.Refresh();
             }
 
@@ -180,9 +187,10 @@ namespace Evsalio{
             // Clicking an already selected item deselects it.
             if(SelectedItems.IndexOf(this)<0){
                 SelectedItems.Add(this);
-            } else{
+            } else if(!selectedOnPress){
                 SelectedItems.Remove(this);
             }
+            selectedOnPress=false;
 
             this.Parent.Refresh();
         }
