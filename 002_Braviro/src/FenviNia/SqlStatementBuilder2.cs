@@ -169,7 +169,7 @@ namespace FenviNia
                 this.Row[ParamName] = cDecimal;
             }
             // Decimals go into the SQL unquoted.
-            this.ReplaceParameter(ref this.Values, ParamName, cDecimal.ToString());
+            this.ReplaceParameter(ref this.Values, ParamName, cDecimal.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
         internal void Unbind()
