@@ -33,13 +33,17 @@ class NorletiaCur : ICustomMarshaler
 		
 		// Each managed thread gets one 8-byte native buffer, reused on every call. The next call
 		// on the same thread overwrites it.
-		if (!pointers.ContainsKey(Thread)) {
-			pointers.Add(Thread, Marshal.AllocHGlobal(8));
+		System.IntPtr buffer;
+		lock (pointers) {
+			if (!pointers.ContainsKey(Thread)) {
+				pointers.Add(Thread, Marshal.AllocHGlobal(8));
+			}
+			buffer = pointers[Thread];
 		}
 		
-		Marshal.WriteInt64(pointers[Thread], Ptr);
+		Marshal.WriteInt64(buffer, Ptr);
 		
-		return pointers[Thread];
+		return buffer;
 	}
 	public object MarshalNativeToManaged(System.IntPtr pNativeData)
 	{
@@ -57,7 +61,9 @@ class NorletiaCur : ICustomMarshaler
 	/// Drops only the calling thread's entry.
 	/// </summary>
 	public static void ReleaseThreadPointer() {
-		pointers.Remove(Thread.CurrentThread.ManagedThreadId);
+		lock (pointers) {
+			pointers.Remove(Thread.CurrentThread.ManagedThreadId);
+		}
 		MainForm.ResetConfig();
 	}
 }
