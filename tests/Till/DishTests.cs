@@ -78,6 +78,23 @@ namespace Tests.Till
 			}
 		}
 
+		// Job 9, a dish made of parts (DEsComp, the host's SAPART): a part the catalogue does not hold is passed over, and
+		// the parts after it still make up the dish.
+		[Fact]
+		public void ADishMadeOfPartsKeepsThePartsAfterOneTheCatalogueLacks()
+		{
+			using (DbConnection db = Till.Station("till_dish_parts", Till.Standard))
+			{
+				Host(db, "UPDATE SAPROD SET DEsComp = 1 WHERE CodProd = 'SOPA'", "INSERT INTO SAPART (CodProd, CodAlte, Cantidad) VALUES ('SOPA', 'AGOTADO', 1)",
+					"INSERT INTO SAPART (CodProd, CodAlte, Cantidad) VALUES ('SOPA', 'PAPAS', 2)");
+				using (SalesScreen till = OrderTests.Standard(db))
+				{
+					pos::Documents.InvoiceLine soup = Forms.Field<pos::Documents.ReferenceData>(till, "ClientSource").Company.Items.GetProduct("SOPA", false);
+					Assert.Equal(new[] { "PAPAS 2" }, soup.Bindings.Select(part => part.Product.ProductCode + " " + part.Quantity.ToString("0.##")));
+				}
+			}
+		}
+
 		// Job 9, a weighed dish (EsPesa): the fries take the weight of the scale the till opened (its settings: the stand-in
 		// scale on /dev/ttyUSB0, stubs/Scale) as their quantity.
 		[Fact]

@@ -134,13 +134,23 @@ namespace Documents
             string instanceCode;
             while (true)
             {
-                line = (InvoiceLine)FenviNia.AppHelpers.GetDictionaryValue(this.productsByCode, code);
+                lock (this.productsByCode)
+                {
+                    line = (InvoiceLine)FenviNia.AppHelpers.GetDictionaryValue(this.productsByCode, code);
+                }
                 // Parsed as (refresh && setting) ? true : forceRefresh. So forceRefresh refreshes
                 // even when the setting is off, while plain refresh also needs the setting.
                 refresh = refresh && Norletia.MainForm.IsSettingEnabled("useProductUpdater") ? true : forceRefresh;
                 if (line == null && this.AlternateCodes.ContainsKey(code))
                 {
-                    line = (InvoiceLine)FenviNia.AppHelpers.GetDictionaryValue(this.productsByCode, this.AlternateCodes[code]);
+                    lock (this.productsByCode)
+                    {
+                        line = (InvoiceLine)FenviNia.AppHelpers.GetDictionaryValue(this.productsByCode, this.AlternateCodes[code]);
+                    }
+                    if (line != null)
+                    {
+                        code = this.AlternateCodes[code];
+                    }
                 }
                 if (line != null)
                 {
@@ -590,17 +600,20 @@ namespace Documents
             {
                 // A repeated code is logged and not registered, but the line is still returned and
                 // its stock filled.
-                if (this.productsByCode.ContainsKey(code))
+                lock (this.productsByCode)
                 {
-                    FenviNia.AppHelpers.LogToTimeline("ERROR: Código: " + code + " está repetido, o tiene demasiados impuestos");
-                }
-                else
-                {
+                    if (this.productsByCode.ContainsKey(code))
+                    {
+                        FenviNia.AppHelpers.LogToTimeline("ERROR: Código: " + code + " está repetido, o tiene demasiados impuestos");
+                    }
+                    else
+                    {
 
-                    this.productsByCode.Add(code, line);
-                    this.ProductList.Add(line);
-                    category.AddItem(line);
-                    Norletia.ItemTreeNode.AddProductNode(line.ProductCode, instanceId);
+                        this.productsByCode.Add(code, line);
+                        this.ProductList.Add(line);
+                        category.AddItem(line);
+                        Norletia.ItemTreeNode.AddProductNode(line.ProductCode, instanceId);
+                    }
                 }
             }
             // Kits get no depot or stock here. For other lines this also runs on refresh, so stock
@@ -623,7 +636,7 @@ namespace Documents
         /// <summary>
         /// Adds each SAPART row's quantity to the kit's binding for that component with +=, not
         /// assignment. A self-reference is reported and skipped. A missing component, or one that
-        /// is itself a kit, stops the remaining rows.
+        /// is itself a kit, is skipped, and the remaining rows are still added.
         /// </summary>
         private void LoadComponents(ProductData data, InvoiceLine line)
         {
@@ -643,7 +656,7 @@ namespace Documents
                         InvoiceLine component = (InvoiceLine)FenviNia.AppHelpers.GetDictionaryValue(this.productsByCode, componentCode);
                         if (component == null || component.Bindings != null)
                         {
-                            break;
+                            continue;
                         }
                         ProductQuantity binding = line.GetBinding(component);
                         binding.Quantity += quantity;
