@@ -68,7 +68,7 @@ namespace FenviNia
         }
 
         /// <summary>
-        /// Deletes the rows matching each queued filter set. The pool itself is not cleared here.
+        /// Deletes the rows matching each queued filter set, then empties the pool.
         /// </summary>
         internal static void FlushPending(DbConnection connection)
         {
@@ -80,6 +80,7 @@ namespace FenviNia
                 _setFilters(x, dictionary);
                 x.DeleteAll(connection);
             }
+            newItemsPool.Clear();
         }
 
         /// <summary>
