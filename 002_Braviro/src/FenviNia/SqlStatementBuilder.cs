@@ -134,7 +134,7 @@ namespace FenviNia
 
         internal SqlStatementBuilder Set4(string k, decimal k2)
         {
-            SetColumn(k, k2 + "");
+            SetColumn(k, k2.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
 

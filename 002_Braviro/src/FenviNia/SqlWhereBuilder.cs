@@ -29,7 +29,7 @@ namespace FenviNia
 
         internal SqlWhereBuilder Set(string k, decimal k2)
         {
-            AddEquality(k, k2 + "");
+            AddEquality(k, k2.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
 

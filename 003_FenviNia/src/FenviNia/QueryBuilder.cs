@@ -165,7 +165,7 @@ namespace FenviNia
     /// <param name="value">Field content</param>
     internal QueryBuilder Set(string name, decimal value)
     {
-      this.SetColumn(name, string.Concat(value));
+      this.SetColumn(name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
       return this;
     }
 

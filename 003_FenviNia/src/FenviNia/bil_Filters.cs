@@ -50,7 +50,7 @@ namespace FenviNia
         }
         internal WhereBuilder Where(string _key, decimal _val)
         {
-            AddCondition(_key, _val.ToString());
+            AddCondition(_key, _val.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
         internal WhereBuilder Where(StringColumn _k, string _val)
