@@ -193,6 +193,10 @@ namespace Braviro
                 }
                 row2.bug();
             }
+            else if (row != null)
+            {
+                row.bug();
+            }
         }
         internal static void LinkTables(System.Data.Common.DbConnection conn, int nroMesa, int pUnionMaster)
         {

@@ -29,7 +29,7 @@ namespace FenviNia
         }
         internal SqlQueryBase AddCondition(string _key, decimal _value)
         {
-            this.AddComparison(_key, _value.ToString());
+            this.AddComparison(_key, _value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
         internal SqlQueryBase AddCondition(StringField _field, string _value)

@@ -140,7 +140,7 @@ namespace FenviNia
 
         internal SqlRecordWriter SetValue(string _key, decimal _value)
         {
-            this.SetField(_key, _value.ToString());
+            this.SetField(_key, _value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
 

@@ -21,13 +21,17 @@ namespace Norletia {
             long pointer_value = (long) ((decimal) ManagedObj * 10000);
             int id = Thread.CurrentThread.ManagedThreadId;
 
-            if (!pointers.ContainsKey(id)) {
-                pointers.Add(id, Marshal.AllocHGlobal(sizeof(long)));
+            System.IntPtr buffer;
+            lock (pointers) {
+                if (!pointers.ContainsKey(id)) {
+                    pointers.Add(id, Marshal.AllocHGlobal(sizeof(long)));
+                }
+                buffer = pointers[id];
             }
 
-            Marshal.WriteInt64(pointers[id], pointer_value);
+            Marshal.WriteInt64(buffer, pointer_value);
 
-            return pointers[id];
+            return buffer;
         }
 
         public object MarshalNativeToManaged(System.IntPtr pNativeData) {
@@ -43,7 +47,9 @@ namespace Norletia {
         }
 
         public static void ReleaseThreadPointer() {
-            pointers.Remove(Thread.CurrentThread.ManagedThreadId);
+            lock (pointers) {
+                pointers.Remove(Thread.CurrentThread.ManagedThreadId);
+            }
             ConfigForm.si();
         }
 

@@ -30,12 +30,17 @@ namespace Norletia
             long val = (long)((decimal)ManagedObj * 10000);
             int k = Thread.CurrentThread.ManagedThreadId;
 
-            if (!pointers.ContainsKey(k))
-                pointers.Add(Thread.CurrentThread.ManagedThreadId, Marshal.AllocHGlobal(8));
+            IntPtr buffer;
+            lock (pointers)
+            {
+                if (!pointers.ContainsKey(k))
+                    pointers.Add(Thread.CurrentThread.ManagedThreadId, Marshal.AllocHGlobal(8));
+                buffer = pointers[k];
+            }
 
-            Marshal.WriteInt64(pointers[k], val);
+            Marshal.WriteInt64(buffer, val);
 
-            return pointers[k];
+            return buffer;
         }
 
         public object MarshalNativeToManaged(IntPtr pNativeData)
@@ -52,7 +57,8 @@ namespace Norletia
 
         public static void ReleaseThread()
         {
-            pointers.Remove(Thread.CurrentThread.ManagedThreadId);
+            lock (pointers)
+                pointers.Remove(Thread.CurrentThread.ManagedThreadId);
             InstallerForm.NoOp();
         }
     }

@@ -60,7 +60,7 @@ namespace App.Invoicing
 
                 if (item.Quantity - Math.Truncate(cantidad01) != 0)
                 {
-                    quantity = item.GetRoundedMargin (false);
+                    quantity = item.GetSubtotal ();
                     cantidad01 = 1;
                 }
 

@@ -27,7 +27,7 @@ namespace App.Invoicing {
 				foreach (InvoiceLine curAux in curRengList) {
 					// A variant's quantity is per parent unit, so 2 of a line whose variant has 3
 					// moves 6.
-					decimal cuanti=(curAux==curReng)?curAux.Quantity:curReng.Quantity*curAux.Quantity;
+					string cuanti=((curAux==curReng)?curAux.Quantity:curReng.Quantity*curAux.Quantity).ToString(System.Globalization.CultureInfo.InvariantCulture);
 					PendingSqlCache.Enqueue("INSERT INTO SAEXIS (CodProd, CodUbic, Existen) VALUES ("
 								+ AppHelpers.SqlQuote(curAux.ProductCode) + ", " + AppHelpers.SqlQuote(curAux.Header) + ", 0)", false);
 					if (curAux.IsReportable) {
@@ -51,8 +51,8 @@ namespace App.Invoicing {
 						}
 						else if(curAux.TierIndex!=-1){
 							if (curAux.IsByUnit) {
-								PendingSqlCache.Enqueue("UPDATE SALOTE set Cantidad=" + curAux.Record.Batches[curAux.TierIndex].Unidades1
-									+ ", CantidadU=" + curAux.Record.Batches[curAux.TierIndex].Unidades2
+								PendingSqlCache.Enqueue("UPDATE SALOTE set Cantidad=" + curAux.Record.Batches[curAux.TierIndex].Unidades1.ToString(System.Globalization.CultureInfo.InvariantCulture)
+									+ ", CantidadU=" + curAux.Record.Batches[curAux.TierIndex].Unidades2.ToString(System.Globalization.CultureInfo.InvariantCulture)
 									+ "  WHERE NroUnico=" + curAux.Record.Batches[curAux.TierIndex].NroUnico, true);
 							}
 							else {

@@ -28,12 +28,13 @@ namespace App.Invoicing
 
         /// <summary>
         /// Rebuilds discountList from empty, with one entry per serial of each reportable line.
-        /// Each serial also appends a clause to invoiceSerialsQuery, which is not reset, so a
-        /// second call appends the clauses again.
+        /// invoiceSerialsQuery is rebuilt from empty as well, with one clause per serial, so a
+        /// second call does not append the clauses again.
         /// </summary>
         internal void BuildInvoiceLines()
         {
             this.document.discountList.Clear();
+            this.invoiceSerialsQuery = new QueryBuilder(SourceKind.Initiate, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
             foreach(InvoiceLine line in this.document.items)
             {
                 if(line.IsReportable)
