@@ -78,7 +78,7 @@ namespace Tests.Kitchen
 			return data;
 		}
 
-		// The till sends a table's coffee to the kitchen (Cynero/io.Comanda.cs DispatchOrder with sendPegasus set).
+		// The till sends a table's coffee to the kitchen (Cynero/OrderTicketPrinter.cs DispatchOrder with sendPegasus set).
 		private static void Send(ReferenceData data, int table)
 		{
 			ItemTreeNode.ResetTree(0);
