@@ -74,7 +74,7 @@ class LogSchema
 		}
 
 		SqlStatementBuilder statement = BeginLog();
-		statement.Set8(LogSchema.StateColumn, TableState.Error).Set(LogSchema.StateColumn, TableState.Opened);
+		statement.SetText(LogSchema.StateColumn, TableState.Error).Set(LogSchema.StateColumn, TableState.Opened);
 		if (byRound) {
 			FilterByRound(statement, roundId);
 		} else {
@@ -131,7 +131,7 @@ class LogSchema
 		row = LoadOpenRow(connection, table);
 		if (row != null) {
 			SqlStatementBuilder statement = BeginLog();
-			statement.Set8(LogSchema.StateColumn, TableState.Closed).Set(LogSchema.CompletedAt, DateTime.Now).Set7(LogSchema.EnvironmentName, Evsalio.TableMapForm.CurrentZone);
+			statement.SetText(LogSchema.StateColumn, TableState.Closed).SetDate(LogSchema.CompletedAt, DateTime.Now).SetText(LogSchema.EnvironmentName, Evsalio.TableMapForm.CurrentZone);
 			if (LogSchema.RoleColumn.GetEnum(row) == TableRole.Master && byRound != false) {
 				FilterByRound(statement, RoundId.ReadString(row));
 			} else {
@@ -167,11 +167,11 @@ class LogSchema
 		// For example, with two rounds already closed today, this one is round 3.
 		int round = LogSchema.CountClosedRounds(connection, table) + 1;
 		if (withRoundId) {
-			statement.Set7(LogSchema.RoundId, LogSchema.NewRoundId(table, round));
+			statement.SetText(LogSchema.RoundId, LogSchema.NewRoundId(table, round));
 		}
 
 		// Invoice number 0 marks the assignment row; invoice rows get 1, 2, and so on.
-		return statement.Set6(LogSchema.TableNumber, table).Set6(LogSchema.RoundNumber, round).Set8(LogSchema.EventColumn, EventKind.TableAssigned).Set8(LogSchema.StateColumn, TableState.Opened).Set6(LogSchema.InvoiceNumber, 0).Set(StartedAt, DateTime.Now);
+		return statement.SetInt(LogSchema.TableNumber, table).SetInt(LogSchema.RoundNumber, round).SetText(LogSchema.EventColumn, EventKind.TableAssigned).SetText(LogSchema.StateColumn, TableState.Opened).SetInt(LogSchema.InvoiceNumber, 0).SetDate(StartedAt, DateTime.Now);
 	}
 	/// <summary>
 	/// Merge order: copied fields (before) go first, then the new round's fields, then the caller's
@@ -191,7 +191,7 @@ class LogSchema
 	}
 	internal static void LogRoundOpened(DbConnection connection, int table, DateTime startedAt, string waiterCode, string waiterName)
 	{
-		LogSchema.WriteRound(connection, table, null, LogSchema.BeginLog().Set(StartedAt, startedAt).Set7(JornadaCode, LogSchema.TodayCode()).Set8(LogSchema.RoleColumn, TableRole.Master).Set7(LogSchema.WaiterCode, waiterCode).Set7(LogSchema.WaiterName, waiterName), true);
+		LogSchema.WriteRound(connection, table, null, LogSchema.BeginLog().SetDate(StartedAt, startedAt).SetText(JornadaCode, LogSchema.TodayCode()).SetText(LogSchema.RoleColumn, TableRole.Master).SetText(LogSchema.WaiterCode, waiterCode).SetText(LogSchema.WaiterName, waiterName), true);
 	}
 	/// <summary>
 	/// Joins sourceTable's round onto targetTable as a slave. The target's open row gets the
@@ -206,7 +206,7 @@ class LogSchema
 			if (target != null) {
 				SqlStatementBuilder statement = BeginLog();
 				// If the target is a master, every row of its round is updated.
-				statement.SetFromRecord(source).Set8(LogSchema.RoleColumn, TableRole.Slave);
+				statement.SetFromRecord(source).SetText(LogSchema.RoleColumn, TableRole.Slave);
 				if (LogSchema.RoleColumn.GetEnum(target) == TableRole.Master) {
 					FilterByRound(statement, RoundId.ReadString(target));
 				} else {
@@ -216,7 +216,7 @@ class LogSchema
 				target.Commit();
 			} else {
 				// No new round id is generated, so the row keeps the source's id.
-				LogSchema.WriteRound(connection, targetTable, LogSchema.BeginLog().SetFromRecord(source), LogSchema.BeginLog().Set8(LogSchema.RoleColumn, TableRole.Slave), false);
+				LogSchema.WriteRound(connection, targetTable, LogSchema.BeginLog().SetFromRecord(source), LogSchema.BeginLog().SetText(LogSchema.RoleColumn, TableRole.Slave), false);
 			}
 
 			source.Commit();
@@ -249,10 +249,10 @@ class LogSchema
 			if (masterTable != -1) {
 				// All rows of the round become slaves first, then only the new master's row is
 				// raised.
-				SqlStatementBuilder update = LogSchema.BeginLog().Set8(LogSchema.RoleColumn, TableRole.Slave);
+				SqlStatementBuilder update = LogSchema.BeginLog().SetText(LogSchema.RoleColumn, TableRole.Slave);
 				FilterByRound(update, roundId);
 				update.Execute(connection, Priority.Update);
-				update = LogSchema.BeginLog().Set8(LogSchema.RoleColumn, TableRole.Master);
+				update = LogSchema.BeginLog().SetText(LogSchema.RoleColumn, TableRole.Master);
 				FilterByTable(update, masterTable);
 				update.Execute(connection, Priority.Update);
 			}
@@ -297,20 +297,20 @@ class LogSchema
 
 		SqlStatementBuilder update = BeginLog();
 		int invoiceCount = LogSchema.InvoiceCount.ReadInt(row) + 1;
-		update.Set5(TotalAmount, LogSchema.TotalAmount.ReadDecimal(row) + amount).Set6(ItemCount, LogSchema.ItemCount.ReadInt(row) + items).Set6(DishCount, LogSchema.DishCount.ReadInt(row) + dishes).Set6(InvoiceCount, invoiceCount).Set(CompletedAt, DateTime.Now).Set7(EnvironmentName, Evsalio.TableMapForm.CurrentZone);
+		update.SetDecimal(TotalAmount, LogSchema.TotalAmount.ReadDecimal(row) + amount).SetInt(ItemCount, LogSchema.ItemCount.ReadInt(row) + items).SetInt(DishCount, LogSchema.DishCount.ReadInt(row) + dishes).SetInt(InvoiceCount, invoiceCount).SetDate(CompletedAt, DateTime.Now).SetText(EnvironmentName, Evsalio.TableMapForm.CurrentZone);
 		// Keeps the largest guest count seen in the round.
 		if (guests >= LogSchema.GuestCount.ReadInt(row)) {
-			update.Set6(LogSchema.GuestCount, guests);
+			update.SetInt(LogSchema.GuestCount, guests);
 		}
 		if (closeTable) {
-			update.Set8(LogSchema.StateColumn, TableState.Closed);
+			update.SetText(LogSchema.StateColumn, TableState.Closed);
 		}
 
 		FilterByRound(update, RoundId.ReadString(row));
 		update.Execute(connection, Priority.Update, true);
 
 		// State and role are set to NULL, so open-round filters never match invoice rows.
-		SqlStatementBuilder insert = BeginLog().SetFromRecord(row).Set5(LogSchema.TotalAmount, amount).Set6(LogSchema.ItemCount, items).Set6(DishCount, dishes).Set(CompletedAt, DateTime.Now).Set7(LogSchema.EnvironmentName, Evsalio.TableMapForm.CurrentZone).Set6(LogSchema.GuestCount, guests).SetColumn(LogSchema.StateColumn.columnName, "NULL").SetColumn(LogSchema.RoleColumn.columnName, "NULL").Set8(LogSchema.EventColumn, EventKind.InvoiceCompleted).Set7(LogSchema.WaiterCode, waiterCode).Set7(LogSchema.WaiterName, waiterName).Set7(LogSchema.DocumentNumber, documentNumber).Set6(LogSchema.InvoiceNumber, invoiceCount);
+		SqlStatementBuilder insert = BeginLog().SetFromRecord(row).SetDecimal(LogSchema.TotalAmount, amount).SetInt(LogSchema.ItemCount, items).SetInt(DishCount, dishes).SetDate(CompletedAt, DateTime.Now).SetText(LogSchema.EnvironmentName, Evsalio.TableMapForm.CurrentZone).SetInt(LogSchema.GuestCount, guests).SetColumn(LogSchema.StateColumn.columnName, "NULL").SetColumn(LogSchema.RoleColumn.columnName, "NULL").SetText(LogSchema.EventColumn, EventKind.InvoiceCompleted).SetText(LogSchema.WaiterCode, waiterCode).SetText(LogSchema.WaiterName, waiterName).SetText(LogSchema.DocumentNumber, documentNumber).SetInt(LogSchema.InvoiceNumber, invoiceCount);
 		insert.Execute(connection, Priority.Insert, true);
 
 		// Committed only after both the update and the insert have run.

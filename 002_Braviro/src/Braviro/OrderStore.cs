@@ -53,7 +53,7 @@ namespace Braviro {
         }
 
         internal static void DeleteOrder(DbConnection connection, int orderId) {
-            FenviNia.SqlStatementBuilder.Create("SAORDENES_BRAVIRO").Set3("Pedido", orderId).Execute(connection, FenviNia.Priority.c_delete_records);
+            FenviNia.SqlStatementBuilder.Create("SAORDENES_BRAVIRO").SetInt("Pedido", orderId).Execute(connection, FenviNia.Priority.c_delete_records);
         }
 
         internal static DataTable GetAllOrders(DbConnection connection) {
@@ -188,60 +188,60 @@ namespace Braviro {
             if (whereState != "")
                 uf.Set("Estado", whereState);
             if (name != "")
-                uf.Set2("Nombre", name);
+                uf.SetText("Nombre", name);
             // The literal text "NULL" clears NumeroD to SQL NULL instead of storing the word.
             if (documentNumber != "")
                 if (documentNumber == "NULL")
                     uf.SetColumn("NumeroD", "NULL");
                 else
-                    uf.Set2("NumeroD", documentNumber);
+                    uf.SetText("NumeroD", documentNumber);
             // posIndex wins: when it is set, PosX and PosY are not written. Otherwise both are
             // written as soon as one is set, so posX 120 and posY -1 store PosX 120 and PosY -1.
             if (posIndex != -1)
-                uf.Set3("PosIndex", posIndex);
+                uf.SetInt("PosIndex", posIndex);
             else if (posX != -1 || posY != -1) {
-                uf.Set3("PosX", posX);
-                uf.Set3("PosY", posY);
+                uf.SetInt("PosX", posX);
+                uf.SetInt("PosY", posY);
             }
             if (map != "")
-                uf.Set2("Mapa", map);
+                uf.SetText("Mapa", map);
             if (state != "")
-                uf.Set2("Estado", state);
+                uf.SetText("Estado", state);
             if (master != -1)
-                uf.Set3("Master", master);
+                uf.SetInt("Master", master);
             if (owner != "")
-                uf.Set2("Owner", owner);
+                uf.SetText("Owner", owner);
             if (prevState != "")
-                uf.Set2("PrevEstado", prevState);
+                uf.SetText("PrevEstado", prevState);
             // Subtracting ignores the -1 sentinel and works on the stored value: total 25.5 writes
             // Total = Total-(25.5).
             if (!subtractTotal) {
                 if (total != -1)
-                    uf.Set4("Total", total);
+                    uf.SetDecimal("Total", total);
             } else
                 uf.SetColumn("Total", "Total-(" + total.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")");
 
             if (numItems != -1)
-                uf.Set3("NumItems", numItems);
+                uf.SetInt("NumItems", numItems);
             if (seats != "")
-                uf.Set2("CSeats", seats);
+                uf.SetText("CSeats", seats);
             if (clientCode != "")
-                uf.Set2("CodeCliente", clientCode);
+                uf.SetText("CodeCliente", clientCode);
             if (clientType != "")
-                uf.Set2("TipoCliente", clientType);
+                uf.SetText("TipoCliente", clientType);
             if (creationTime != -1)
-                uf.Set3("CreationTime", creationTime);
+                uf.SetInt("CreationTime", creationTime);
             // CID is rewritten on every save: two random letters A-Z, the time as MMddHHssmm
             // (seconds before minutes), then |orderId| mod 10000. Order 10234 saved in month 03,
             // day 15, at 14:05:37 gets two letters + "0315143705" + "234". The modulo keeps CID
             // within its 16 characters, but orders 234 and 10234 share the suffix.
-            uf.Set2("CID", FenviNia.AppHelpers.RandomChars(2, 'A', 'Z') + DateTime.Now.ToString("MMddHHssmm") + (Math.Abs(orderId) % OrderStore.CidModulo));
+            uf.SetText("CID", FenviNia.AppHelpers.RandomChars(2, 'A', 'Z') + DateTime.Now.ToString("MMddHHssmm") + (Math.Abs(orderId) % OrderStore.CidModulo));
             if (lastComandaTime != -1)
-                uf.Set3("LastComandaTime", lastComandaTime);
+                uf.SetInt("LastComandaTime", lastComandaTime);
             if (waiterCode != "")
-                uf.Set2("CodeMesero", waiterCode);
+                uf.SetText("CodeMesero", waiterCode);
             if (waiterName != "")
-                uf.Set2("NameMesero", waiterName);
+                uf.SetText("NameMesero", waiterName);
             // Queued saves and saves addressed by NumeroD use c_update_records. Only a direct save
             // by Pedido or Master uses c_create_update_records.
             uf.Execute(connection, queued || orderId == -1 ? FenviNia.Priority.c_update_records : FenviNia.Priority.c_create_update_records, queued);
@@ -266,7 +266,7 @@ namespace Braviro {
         }
 
         internal static void ReassignOrderId(DbConnection connection, int orderId, int newOrderId) {
-            FenviNia.SqlStatementBuilder uf = OrderQuery().Set3("Pedido", newOrderId); // Reserva el nuevo número de pedido
+            FenviNia.SqlStatementBuilder uf = OrderQuery().SetInt("Pedido", newOrderId); // Reserva el nuevo número de pedido
             uf.Set("Pedido", orderId);
             uf.Execute(connection, FenviNia.Priority.c_update_records);
         }
@@ -276,7 +276,7 @@ namespace Braviro {
         /// two groups merge; SwapMasters keeps them apart.
         /// </summary>
         internal static void ReassignMaster(DbConnection connection, int master, int newMaster) {
-            FenviNia.SqlStatementBuilder uf = FenviNia.SqlStatementBuilder.Create("SAORDENES_BRAVIRO").Set3("Master", newMaster);
+            FenviNia.SqlStatementBuilder uf = FenviNia.SqlStatementBuilder.Create("SAORDENES_BRAVIRO").SetInt("Master", newMaster);
             uf.Set("Master", master);
             uf.Execute(connection, FenviNia.Priority.c_update_records);
         }

@@ -710,34 +710,34 @@ namespace Braviro
 
                     SqlStatementBuilder euClie = new SqlStatementBuilder("SACLIE");
                     euClie
-                         .Set3("TipoPVP", MainForm.GetPriceLevel())
+                         .SetInt("TipoPVP", MainForm.GetPriceLevel())
                          .SetColumn("FechaUV", "GETDATE()")
                          .SetColumn("FechaE", "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()), 0)")
-                         .Set2("CodClie", compID)
-                        .Set2("Descrip", compName)
-                        .Set2("ID3", compRUC)
-                        .Set3("Activo", 1)
-                        .Set3("CarnetDescuento", chkCarnetDiscount.Checked?1:0);
+                         .SetText("CodClie", compID)
+                        .SetText("Descrip", compName)
+                        .SetText("ID3", compRUC)
+                        .SetInt("Activo", 1)
+                        .SetInt("CarnetDescuento", chkCarnetDiscount.Checked?1:0);
 
                     if (compDirect != "")
                     {
-                        euClie.Set2("DirDomicilio", compDirect);
-                        euClie.Set2("Direc1", ReportService.CenterText(compDirect, 60));
+                        euClie.SetText("DirDomicilio", compDirect);
+                        euClie.SetText("Direc1", ReportService.CenterText(compDirect, 60));
                         if (compDirect.Length > 60)
-                            euClie.Set2("Direc2", ReportService.CenterText(compDirect.Substring(60), 60));
+                            euClie.SetText("Direc2", ReportService.CenterText(compDirect.Substring(60), 60));
                     }
                     if (compEMail != "")
-                        euClie.Set2("Email", compEMail);
+                        euClie.SetText("Email", compEMail);
 
                     if (compPhoneNumber != "")
-                        euClie.Set2("Telef", compPhoneNumber);
+                        euClie.SetText("Telef", compPhoneNumber);
 
                     euClie.Set("CodClie", compID);
 
                     if (selectedCode == "")
                     {
-                        euClie.Set3("TipoCli", clientType);
-                        euClie.Set3("TipoID", idType);
+                        euClie.SetInt("TipoCli", clientType);
+                        euClie.SetInt("TipoID", idType);
                         if (!euClie.Execute(dbDolphinCnn, Priority.Ninguna))
                         {
                             SelectQueryBuilder ibClie = new SelectQueryBuilder("SACLIE");

@@ -228,23 +228,23 @@ namespace FenviNia
         {
             if (iq.GetType() == typeof(DecimalHolder))
             {
-                return f.Set5((DecimalColumn)ebl, ((DecimalHolder)iq).Value);
+                return f.SetDecimal((DecimalColumn)ebl, ((DecimalHolder)iq).Value);
             }
             if (iq.GetType() == typeof(IntHolder))
             {
-                return f.Set6((IntColumn)ebl, ((IntHolder)iq).Value);
+                return f.SetInt((IntColumn)ebl, ((IntHolder)iq).Value);
             }
             if (iq.GetType() == typeof(DateTimeHolder))
             {
-                return f.Set((DateColumn)ebl, ((DateTimeHolder)iq).Value);
+                return f.SetDate((DateColumn)ebl, ((DateTimeHolder)iq).Value);
             }
             if (iq.GetType() == typeof(StringHolder))
             {
-                return f.Set7((StringColumn)ebl, ((StringHolder)iq).Value);
+                return f.SetText((StringColumn)ebl, ((StringHolder)iq).Value);
             }
             if (iq.GetType().IsSubclassOf(typeof(ObjectHolder)))
             {
-                return f.Set8((StringEnumField)ebl, ((ObjectHolder)iq).Value);
+                return f.SetText((StringEnumField)ebl, ((ObjectHolder)iq).Value);
             }
             return null;
         }

@@ -31,42 +31,42 @@ namespace FenviNia
             return new SqlStatementBuilder(k);
         }
 
-        internal SqlStatementBuilder Set2(string k, string k2)
+        internal SqlStatementBuilder SetText(string column, string value)
         {
-            SetColumn(k, AppHelpers.QuoteSql(k2));
+            SetColumn(column, AppHelpers.QuoteSql(value));
             return this;
         }
 
-        internal SqlStatementBuilder SetParameter(string k, string k2)
+        internal SqlStatementBuilder SetParameter(string column, string value)
         {
-            SetColumn(k, "@" + k);
-            parameters.Add(k, k2);
+            SetColumn(column, "@" + column);
+            parameters.Add(column, value);
             return this;
         }
 
-        internal SqlStatementBuilder Set6(IntColumn k, int k2)
+        internal SqlStatementBuilder SetInt(IntColumn column, int value)
         {
-            return Set3(k.columnName, k2);
+            return SetInt(column.columnName, value);
         }
 
-        internal SqlStatementBuilder Set(DateColumn k, DateTime k2)
+        internal SqlStatementBuilder SetDate(DateColumn column, DateTime value)
         {
-            return Set(k.columnName, k2);
+            return SetDate(column.columnName, value);
         }
 
-        internal SqlStatementBuilder Set7(StringColumn k, string k2)
+        internal SqlStatementBuilder SetText(StringColumn column, string value)
         {
-            return Set2(k.columnName, k2);
+            return SetText(column.columnName, value);
         }
 
-        internal SqlStatementBuilder SetParameter(MaxStringColumn k, string k2)
+        internal SqlStatementBuilder SetParameter(MaxStringColumn column, string value)
         {
-            return SetParameter(k.columnName, k2);
+            return SetParameter(column.columnName, value);
         }
 
-        internal SqlStatementBuilder Set8(StringEnumField k, LookupItem k2)
+        internal SqlStatementBuilder SetText(StringEnumField column, LookupItem value)
         {
-            return Set2(k.columnName, k2.GetName());
+            return SetText(column.columnName, value.GetName());
         }
 
         internal SqlStatementBuilder Merge(SqlStatementBuilder k)
@@ -94,17 +94,17 @@ namespace FenviNia
                 {
                     if (column.source == DataType.DateTime)
                     {
-                        Set(name, (DateTime) obj);
+                        SetDate(name, (DateTime) obj);
                     }
 
                     if (column.source == DataType.Decimal)
                     {
-                        Set4(name, (decimal) obj);
+                        SetDecimal(name, (decimal) obj);
                     }
 
                     if (column.source == DataType.Int)
                     {
-                        Set3(name, (int) obj);
+                        SetInt(name, (int) obj);
                     }
 
                     if (column.startIndex == -1)
@@ -113,7 +113,7 @@ namespace FenviNia
                     }
                     else if (column.source == DataType.Varchar)
                     {
-                        Set2(name, (string) obj);
+                        SetText(name, (string) obj);
                     }
                 }
             }
@@ -121,47 +121,47 @@ namespace FenviNia
             return this;
         }
 
-        internal SqlStatementBuilder Set5(DecimalColumn k, decimal k2)
+        internal SqlStatementBuilder SetDecimal(DecimalColumn column, decimal value)
         {
-            return Set4(k.columnName, k2);
+            return SetDecimal(column.columnName, value);
         }
 
-        internal SqlStatementBuilder Set3(string k, int k2)
+        internal SqlStatementBuilder SetInt(string column, int value)
         {
-            SetColumn(k, k2 + "");
+            SetColumn(column, value + "");
             return this;
         }
 
-        internal SqlStatementBuilder Set4(string k, decimal k2)
+        internal SqlStatementBuilder SetDecimal(string column, decimal value)
         {
-            SetColumn(k, k2.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            SetColumn(column, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
 
-        internal SqlStatementBuilder Set(string k, DateTime k2)
+        internal SqlStatementBuilder SetDate(string column, DateTime value)
         {
-            Set2(k, k2.ToString("yyyy-MM-ddTHH:mm:ss"));
+            SetText(column, value.ToString("yyyy-MM-ddTHH:mm:ss"));
             return this;
         }
 
-        internal SqlStatementBuilder SetColumn(string k, string k2)
+        internal SqlStatementBuilder SetColumn(string column, string value)
         {
-            UpsertInsertValue(k, k2);
-            UpsertUpdateValue(k, k2, false);
+            UpsertInsertValue(column, value);
+            UpsertUpdateValue(column, value, false);
             return this;
         }
 
-        internal SqlStatementBuilder UpsertInsertValue(string k, string k2)
+        internal SqlStatementBuilder UpsertInsertValue(string column, string value)
         {
-            var num = insertColumns.IndexOf(k);
+            var num = insertColumns.IndexOf(column);
             if (num >= 0)
             {
-                insertValues[num] = k2;
+                insertValues[num] = value;
             }
             else
             {
-                insertColumns.Add(k);
-                insertValues.Add(k2);
+                insertColumns.Add(column);
+                insertValues.Add(value);
             }
 
             return this;

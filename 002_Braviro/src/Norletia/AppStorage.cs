@@ -45,7 +45,7 @@ namespace Norletia
 
         internal static string StoreFile(DbConnection connection, string fileName, string text)
         {
-            ((SqlStatementBuilder)AppStorage.GetTableSet().Set7(AppStorage.FileNameColumn, fileName).Set7(AppStorage.IdColumn, AppStorage.NewUpdateId()).SetParameter(AppStorage.TextColumn, text).Set(AppStorage.FileNameColumn, fileName)).Execute(connection, Priority.Default);
+            ((SqlStatementBuilder)AppStorage.GetTableSet().SetText(AppStorage.FileNameColumn, fileName).SetText(AppStorage.IdColumn, AppStorage.NewUpdateId()).SetParameter(AppStorage.TextColumn, text).Set(AppStorage.FileNameColumn, fileName)).Execute(connection, Priority.Default);
             return AppStorage.LoadFile(connection, fileName);
         }
 

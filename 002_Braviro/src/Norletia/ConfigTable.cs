@@ -41,7 +41,7 @@ namespace Norletia
         /// </summary>
         internal static void SaveConfig(DbConnection connection, string type, int index, string value)
         {
-            GetConfigTable().Set7(TypeColumn, type).Set6(IndexColumn, index).Set7(ValueColumn, value).Execute(connection, Priority.Normal);
+            GetConfigTable().SetText(TypeColumn, type).SetInt(IndexColumn, index).SetText(ValueColumn, value).Execute(connection, Priority.Normal);
         }
     }
 }

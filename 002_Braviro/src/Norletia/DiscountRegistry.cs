@@ -55,10 +55,10 @@ namespace Norletia
         //--------------------------------------------------------------------------
 		internal static void RecordDiscount(string clientCode, string productCode, string discountNumber)
 		{
-			GetQuery().Set7(ClientCodeColumn, clientCode)
-                .Set7(ProductCodeColumn, productCode)
-				.Set(SaleDateColumn, DateTime.Now)
-                .Set7(DiscountNumberColumn, discountNumber)
+			GetQuery().SetText(ClientCodeColumn, clientCode)
+                .SetText(ProductCodeColumn, productCode)
+				.SetDate(SaleDateColumn, DateTime.Now)
+                .SetText(DiscountNumberColumn, discountNumber)
                 .Execute(null, Priority.Normal, true);
 		}
 

@@ -38,11 +38,11 @@ namespace Norletia {
 
         internal static void InsertExpense(DbConnection db, string codeStat, string codeVendor, string descrip, decimal val) {
             NewQuery().
-               Set7(CodeColumn, codeStat).
-               Set7(SellerColumn, codeVendor).
-               Set(TimeColumn, DateTime.Now).
-               Set7(DescriptionColumn, descrip).
-               Set5(ValueColumn, val).
+               SetText(CodeColumn, codeStat).
+               SetText(SellerColumn, codeVendor).
+               SetDate(TimeColumn, DateTime.Now).
+               SetText(DescriptionColumn, descrip).
+               SetDecimal(ValueColumn, val).
                Execute(db, default(Priority))
             ;
         }

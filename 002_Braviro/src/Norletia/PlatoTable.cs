@@ -55,7 +55,7 @@ namespace Norletia
         /// </summary>
         internal static void Insert(DbConnection connection, string codigoP, int idPlato)
         {
-            CreateQuery().Set7(CodProdColumn, codigoP).Set6(CodPlatoColumn, idPlato).Execute(connection, Priority.Normal);
+            CreateQuery().SetText(CodProdColumn, codigoP).SetInt(CodPlatoColumn, idPlato).Execute(connection, Priority.Normal);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Norletia
         /// </summary>
         internal static void Insert(DbConnection connection, int idPlato, string descripPlato)
         {
-            CreateQuery().Set6(CodPlatoColumn, idPlato).Set7(DescripColumn, descripPlato).Execute(connection, Priority.Normal);
+            CreateQuery().SetInt(CodPlatoColumn, idPlato).SetText(DescripColumn, descripPlato).Execute(connection, Priority.Normal);
         }
     }
 }
