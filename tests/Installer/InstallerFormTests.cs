@@ -8,7 +8,8 @@ using Xunit;
 
 namespace Tests.Installer
 {
-	// Jobs 32 and 33 through Norletia.InstallerForm, as its Main starts it.
+	// Choosing the install folder and installing or updating a station, through Norletia.InstallerForm as its Main
+	// starts it.
 	public class InstallerFormTests
 	{
 		private static void Click(InstallerForm form, string button)

@@ -30,8 +30,8 @@ using TableMapForm = kitchen::Braviro.TableMapForm;
 
 namespace Tests.Kitchen
 {
-	// The kitchen order monitor (P3), jobs 34 and 35 (notes/jobs.md): the orders the till sends as 'Ö' documents, on the
-	// order map and in the monitor window, against the SQL Server stand-in.
+	// The kitchen order monitor (P3): the orders the till sends as 'Ö' documents, on the order map and in the monitor
+	// window, against the SQL Server stand-in.
 	public class KitchenTests : IDisposable
 	{
 		// The monitor's session leaves its kitchen printers in the process: the till's tests after them show every line.
@@ -42,7 +42,7 @@ namespace Tests.Kitchen
 
 		// A station past the data layer's licence check whose till sends its orders to the monitor (sendPegasus) and whose
 		// routing sends coffee to the kitchen printer COCINA, saved as the launcher's kitchen-printer editor saves it (in the
-		// Info folder beside the program); the host database with the till's columns (SalesScreen.2.cs EnsureSchema), the
+		// Info folder beside the program); the host database with the till's columns (SalesScreen.Setup.cs EnsureSchema), the
 		// salesman 01, the customer CONTADO and the coffee CAFE1; the till's reference data as it loads it.
 		private static ReferenceData Behind(DbConnection db)
 		{
@@ -133,8 +133,8 @@ namespace Tests.Kitchen
 			Application.DoEvents();
 		}
 
-		// Job 34: the order the till sends shows on the monitor's order map as a tile, with the alarm for an order that
-		// arrives while the map is open; C marks the selected order done ('Ö' → 'Ä'), D recalls it, and its digit opens it.
+		// The order the till sends shows on the monitor's order map as a tile, with the alarm for an order that arrives while
+		// the map is open; C marks the selected order done ('Ö' → 'Ä'), D recalls it, and its digit opens it.
 		[Fact]
 		public void AnOrderFromTheTillShowsWithTheAlarmAndTheKeysMarkItDoneRecallAndOpenIt()
 		{
@@ -207,7 +207,7 @@ namespace Tests.Kitchen
 			return Forms.Field<OrderDocument>(monitor, "document").Lines[0].Status;
 		}
 
-		// Job 35: in the monitor window, the status button and keys set the preparation status of the order's kitchen items
+		// In the monitor window, the status button and keys set the preparation status of the order's kitchen items
 		// (SetItemsStatus → SaveDocument), and the order opened again from the map reads it back.
 		[Fact]
 		public void TheStatusButtonAndKeysSetThePreparationStatusOfTheOrdersItems()

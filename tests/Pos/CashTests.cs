@@ -15,8 +15,8 @@ using CashDrawerData = pos::Cynero.CashDrawerData;
 
 namespace Tests.Pos
 {
-	// Launcher jobs 5 and 6 (notes/jobs.md): the cash and fiscal panel and the cash close, from MainForm's own handlers,
-	// on a station past activation, against the SQL Server stand-in and the fiscal printer stand-in.
+	// The launcher's cash and fiscal panel and its cash close, from MainForm's own handlers, on a station past activation,
+	// against the SQL Server stand-in and the fiscal printer stand-in.
 	public class CashTests
 	{
 		// A station past activation: the fiscal printer, station and fiscal cash close its configuration chose, a fresh
@@ -94,7 +94,7 @@ namespace Tests.Pos
 			return Convert.ToString(Row(Forms.Field<DataGridView>(form, grid), label).Cells[1].Value);
 		}
 
-		// The till's side: the columns and tables its first session adds (SalesScreen.2.cs LoadSession), a shift opened
+		// The till's side: the columns and tables its first session adds (SalesScreen.Setup.cs LoadSession), a shift opened
 		// with its float, and a cash sale of 20 in it.
 		private static void Shift(DbConnection db)
 		{
@@ -109,8 +109,8 @@ namespace Tests.Pos
 			return File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "TFHKA-PA.txt"));
 		}
 
-		// Job 5: the panel opens for a user with MesaFact; X and Z reports, a reprint and the two document buttons reach
-		// the fiscal printer the settings choose.
+		// The panel opens for a user with MesaFact; X and Z reports, a reprint and the two document buttons reach the fiscal
+		// printer the settings choose.
 		[Fact]
 		public void TheFiscalPanelPrintsReportsReprintsAndCancelsThroughTheFiscalPrinter()
 		{
@@ -139,7 +139,7 @@ namespace Tests.Pos
 			}
 		}
 
-		// Job 6, view: without an open shift the close says so; with one it shows the denominations and the shift's
+		// Cash close, view: without an open shift the close says so; with one it shows the denominations and the shift's
 		// figures (float, cash sales, what the system expects in the drawer).
 		[Fact]
 		public void TheCashCloseShowsTheOpenShift()
@@ -168,7 +168,7 @@ namespace Tests.Pos
 			return row[0];
 		}
 
-		// Job 6, count: a count of notes fills its line and the cash total, an amount typed for a card total fills the
+		// Cash close, count: a count of notes fills its line and the cash total, an amount typed for a card total fills the
 		// drawer total and the difference against the system; the system's own lines take no input.
 		[Fact]
 		public void CountingTheDrawerFillsItsTotalAndTheDifference()
@@ -190,7 +190,8 @@ namespace Tests.Pos
 			}
 		}
 
-		// Job 6, pre-close: the counted close prints on the fiscal printer (configCierre Fiscal) and the shift stays open.
+		// Cash close, pre-close: the counted close prints on the fiscal printer (configCierre Fiscal) and the
+		// shift stays open.
 		[Fact]
 		public void APreCloseReportsTheCountAndKeepsTheShiftOpen()
 		{
@@ -211,7 +212,7 @@ namespace Tests.Pos
 			}
 		}
 
-		// Job 6, final close: the close prints with its number and closes the shift with the counted figures.
+		// Cash close, final close: the close prints with its number and closes the shift with the counted figures.
 		[Fact]
 		public void TheFinalCloseClosesTheShiftWithTheCount()
 		{
@@ -232,7 +233,7 @@ namespace Tests.Pos
 			}
 		}
 
-		// Job 6, denominations: a list typed in replaces the station's denominations (a new one gets its column in the
+		// Cash close, denominations: a list typed in replaces the station's denominations (a new one gets its column in the
 		// close table); the defaults button brings the country's list back.
 		[Fact]
 		public void TheDenominationListIsEditedAndRestored()

@@ -17,7 +17,7 @@ using TableMapForm = pos::Evsalio.TableMapForm;
 
 namespace Tests.Pos
 {
-	// Launcher job 7, the configuration (Norletia.MainForm), section by section from the handlers its buttons are wired to.
+	// The launcher's configuration (Norletia.MainForm), section by section from the handlers its buttons are wired to.
 	public class ConfigurationTests : IDisposable
 	{
 		// A database of its own for each run of the tests.
@@ -187,7 +187,7 @@ namespace Tests.Pos
 			}
 		}
 
-		// a. The server test button reports whether the server in its box answers.
+		// The server test button reports whether the server in its box answers.
 		[Fact]
 		public void TestsTheDatabaseServer()
 		{
@@ -205,8 +205,8 @@ namespace Tests.Pos
 			}
 		}
 
-		// b. The printer model shows the port only for models on a port; detecting saves the model and opens the
-		// printer (the Bematech stand-in opens its port).
+		// The printer model shows the port only for models on a port; detecting saves the model and opens the printer (the
+		// Bematech stand-in opens its port).
 		[Fact]
 		public void DetectsTheFiscalPrinter()
 		{
@@ -228,8 +228,8 @@ namespace Tests.Pos
 			}
 		}
 
-		// c. The scale-label pattern previews where price and weight sit in a barcode; the scale test saves the
-		// settings first and, with no scale configured, says so.
+		// The scale-label pattern previews where price and weight sit in a barcode; the scale test saves the settings first
+		// and, with no scale configured, says so.
 		[Fact]
 		public void SetsTheScaleLabelPattern()
 		{
@@ -250,7 +250,7 @@ namespace Tests.Pos
 			}
 		}
 
-		// c. The scale test weighs on the port picked from the port list: the stand-in scale on /dev/ttyUSB0 (stubs/Scale),
+		// The scale test weighs on the port picked from the port list: the stand-in scale on /dev/ttyUSB0 (stubs/Scale),
 		// which answers the activation byte 5 with its weight between the bytes 2 and 3, six long, here with 3 decimals.
 		[Fact]
 		public void TestsTheScale()
@@ -271,9 +271,9 @@ namespace Tests.Pos
 			}
 		}
 
-		// d. Users: code (PIN), password and permissions edited in the users pane are kept when another salesman is
-		// picked and saved to SATALIA_USERS; with passConfigDB a user then signs in with them, and each section opens
-		// only with its permission. Saving the users and opening the menu go behind the data layer's licence check.
+		// Users: code (PIN), password and permissions edited in the users pane are kept when another salesman is picked and
+		// saved to SATALIA_USERS; with passConfigDB a user then signs in with them, and each section opens only with its
+		// permission. Saving the users and opening the menu go behind the data layer's licence check.
 		[Fact]
 		public void UsersSignInWithTheirCodePasswordAndPermissions()
 		{
@@ -325,8 +325,8 @@ namespace Tests.Pos
 			}
 		}
 
-		// e. A currency added with its exchange rate reaches the rates the till loads (CurrencyRates.LoadRates), a
-		// changed rate replaces the old one there, and a removed currency leaves the list.
+		// A currency added with its exchange rate reaches the rates the till loads (CurrencyRates.LoadRates), a changed rate
+		// replaces the old one there, and a removed currency leaves the list.
 		[Fact]
 		public void KeepsCurrenciesAndExchangeRates()
 		{
@@ -354,8 +354,8 @@ namespace Tests.Pos
 			}
 		}
 
-		// f. Discounts by amount: a range is added, an overlapping one refused, and once saved the discount applies to
-		// amounts within it (GetDiscountForAmount); a removed range no longer applies.
+		// Discounts by amount: a range is added, an overlapping one refused, and once saved the discount applies to amounts
+		// within it (GetDiscountForAmount); a removed range no longer applies.
 		[Fact]
 		public void KeepsDiscountsByAmountRange()
 		{
@@ -381,7 +381,7 @@ namespace Tests.Pos
 			}
 		}
 
-		// g. Sending the report now (OnAnnualClicked) saves the e-mail and report settings; the report
+		// Sending the report now (OnAnnualClicked) saves the e-mail and report settings; the report
 		// (ReportService.GenerateReport) opens its connection through MainForm.OpenConnection, behind the data layer's
 		// licence machinery and ValidateLicense, so the click sends nothing here. Behind them, with the connection
 		// AppHelpers.OpenConnection opens, the report is generated from the database by the report queries the program
@@ -424,7 +424,7 @@ namespace Tests.Pos
 			}
 		}
 
-		// h. The number of tables is stored and the table-map editor opens in edit mode with it (its work: job 31,
+		// The number of tables is stored and the table-map editor opens in edit mode with it (its work is
 		// Tests.Till.TableMapTests).
 		[Fact]
 		public void OpensTheTableMapEditorWithTheNumberOfTables()
@@ -451,10 +451,10 @@ namespace Tests.Pos
 			}
 		}
 
-		// i. An editor of the menu and catalogue (ApplyModeLayout) opened from its button in the catalogue section, with
-		// the station's Info file of its entries removed. The product tree loads through GetConnection, the data layer's
-		// licence check: the first opening is refused, the test loads the tree (LoadTree) behind it, and the next opening
-		// goes on with it (EnsureProductsLoaded does not try again).
+		// An editor of the menu and catalogue (ApplyModeLayout) opened from its button in the catalogue section, with the
+		// station's Info file of its entries removed. The product tree loads through GetConnection, the data layer's licence
+		// check: the first opening is refused, the test loads the tree (LoadTree) behind it, and the next opening goes on
+		// with it (EnsureProductsLoaded does not try again).
 		private static MainForm Editor(string button, string file)
 		{
 			File.Delete(pos::FenviNia.RecordFileBase.GetFilePath(file));
@@ -650,7 +650,7 @@ namespace Tests.Pos
 			}
 		}
 
-		// j. Saving stores the settings of every section and closes the menu.
+		// Saving stores the settings of every section and closes the menu.
 		[Fact]
 		public void SavesTheSettings()
 		{

@@ -29,7 +29,8 @@ namespace Tests.Pos
 			}
 		}
 
-		// Launcher jobs 1-4 (notes/jobs.md) from the handlers the launcher's buttons are wired to.
+		// Activating the licence, validating, checking for updates and launching the till, from the handlers the launcher's
+		// buttons are wired to.
 		private const string Catalog = "launcher_tests";
 		private static readonly string ConnectionString = "Data Source=" + TestDatabase.Server + ";Persist Security Info=true;Initial Catalog=" + Catalog + ";User Id=" + TestDatabase.User + ";Password=" + TestDatabase.Password;
 

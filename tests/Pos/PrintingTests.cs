@@ -12,8 +12,8 @@ using AppHelpers = pos::FenviNia.AppHelpers;
 
 namespace Tests.Pos
 {
-	// The printing path of a sale (job 13): the till hands its document to Cynero.FiscalPrinter, which opens the driver
-	// the station's settings choose (Iris.ReportService.OpenPrinter) and prints the invoice through it
+	// The printing path of a sale: the till hands its document to Cynero.FiscalPrinter, which opens the driver the
+	// station's settings choose (Iris.ReportService.OpenPrinter) and prints the invoice through it
 	// (ReportService.PrintInvoice). The fiscal printer stand-in keeps what it was sent in its journal.
 	public class PrintingTests
 	{

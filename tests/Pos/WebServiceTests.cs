@@ -16,8 +16,8 @@ using TaxpayerLookup = pos::FenviNia.TaxpayerLookup;
 
 namespace Tests.Pos
 {
-	// The POS's calls to web services (job 18's tax-id lookups, job 13's loyalty payment, job 7e's exchange rates),
-	// answered by the web services stand-in (stubs/WebServices) at the addresses of the POS's settings.
+	// The POS's calls to web services (the tax-id lookups, the loyalty payment, the exchange rates), answered by the web
+	// services stand-in (stubs/WebServices) at the addresses of the POS's settings.
 	public class WebServiceTests
 	{
 		// The test host reads no Braviro.exe.config: the POS's settings are taken from it, as the program reads them.
@@ -28,9 +28,9 @@ namespace Tests.Pos
 				Settings.Default[setting.Name] = setting.Value.ValueXml.InnerText;
 		}
 
-		// Job 18: the till's customer button opens the customer form; the tax id typed into it is searched (BtnSearch_Click)
-		// and the tax office's register fills the new customer's name (Panamá: PanamaTaxScraper). An id it does not know
-		// fills nothing, so the form's OK reports the missing name and stays open; the named customer is saved and set.
+		// The till's customer button opens the customer form; the tax id typed into it is searched (BtnSearch_Click) and the
+		// tax office's register fills the new customer's name (Panamá: PanamaTaxScraper). An id it does not know fills
+		// nothing, so the form's OK reports the missing name and stays open; the named customer is saved and set.
 		[Fact]
 		public void ANewCustomersNameComesFromTheTaxRegister()
 		{
@@ -90,7 +90,7 @@ namespace Tests.Pos
 			Assert.Null(SeniatLookup.LookupRif("J-30516778-1"));
 		}
 
-		// Job 7e: currencies added with no exchange rate of their own take the rate of the day from the quotes
+		// Currencies added with no exchange rate of their own take the rate of the day from the quotes
 		// (CurrencyRates.LoadRates asks for one main-currency unit in each); a pair with no quote is left out, and said.
 		[Fact]
 		public void TakesExchangeRatesFromTheQuotes()
@@ -113,9 +113,9 @@ namespace Tests.Pos
 			}
 		}
 
-		// Job 13, the loyalty-points payment: with the loyalty account set, the customer found in it (the customer form's
-		// search) is the sale's member; PUNTOS COMO takes the amount typed and, with the member's verification code,
-		// pays it from the member's budget, whose balance falls by it. Leaving the payment (VOLVER) gives it back.
+		// The loyalty-points payment: with the loyalty account set, the customer found in it (the customer form's search) is
+		// the sale's member; PUNTOS COMO takes the amount typed and, with the member's verification code, pays it from the
+		// member's budget, whose balance falls by it. Leaving the payment (VOLVER) gives it back.
 		[Fact]
 		public void PaysWithLoyaltyPoints()
 		{

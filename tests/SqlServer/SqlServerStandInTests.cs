@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Tests.SqlServer
 {
-	// The statements of notes/statements.txt, by kind, through the installer's data layer (FenviNia.AppHelpers and
-	// SqlFactory) against the SQL Server stand-in that .ci/run starts, with the types the code unboxes.
+	// The statements the code sends, by kind, through the installer's data layer (FenviNia.AppHelpers and SqlFactory)
+	// against the SQL Server stand-in that .ci/run starts, with the types the code unboxes.
 	public class SqlServerStandInTests : IClassFixture<SqlServerStandInTests.HostDatabase>
 	{
 		// A fresh host database for this run, with a few rows a user would have entered.
@@ -159,8 +159,8 @@ namespace Tests.SqlServer
 			}
 		}
 
-		// One statement for each construct of notes/tsql_features.txt: a statement the code sends (setup, may be
-		// null) and a query whose column must come back with the type the code unboxes and the value.
+		// One statement for each T-SQL construct the code uses: a statement the code sends (setup, may be null) and a query
+		// whose column must come back with the type the code unboxes and the value.
 		[Theory]
 		[InlineData(null, "SELECT s.CodInst, s.Descrip, s.InsPadre, s.TipoIns FROM SAINSTA s WITH (NOLOCK) ORDER BY s.InsPadre", "TipoIns", typeof(short), "2")]
 		[InlineData(null, "SELECT TOP 1 convert(varchar(19), FechaCierre, 120) AS StrDate FROM SACIERRESDECAJA_BRAVIRO s WITH (NOLOCK) WHERE CodeEsta='CAJA1' ORDER BY Number DESC", "StrDate", typeof(string), "2024-05-02 08:09:10")]

@@ -10,7 +10,7 @@ using SalesScreen = pos::Braviro.SalesScreen;
 
 namespace Tests.Till
 {
-	// The till's remaining ways to add dishes (job 9) and the bill split by diner (job 12, notes/jobs.md).
+	// The till's remaining ways to add dishes and the bill split by diner.
 	public class DishTests : IDisposable
 	{
 		private readonly System.Collections.Generic.List<Form> maps = new System.Collections.Generic.List<Form>();
@@ -43,9 +43,9 @@ namespace Tests.Till
 			System.IO.File.Delete(pos::FenviNia.RecordFileBase.GetFilePath(file));
 		}
 
-		// Job 9: fries sold by the fraction (ExDecimal, with the station's balanDecs) take the quantity the cashier's price
-		// buys (UnitsSelectionForm: 1.25 of 2.50 is 0.5); a dish with serial numbers (DEsSeri) takes those of the host's
-		// SASERI that are in the station's depot, one unit each, and refuses one that is not.
+		// Fries sold by the fraction (ExDecimal, with the station's balanDecs) take the quantity the cashier's price buys
+		// (UnitsSelectionForm: 1.25 of 2.50 is 0.5); a dish with serial numbers (DEsSeri) takes those of the host's SASERI
+		// that are in the station's depot, one unit each, and refuses one that is not.
 		[Fact]
 		public void DishesAreAddedByUnitsAndBySerialNumbers()
 		{
@@ -78,8 +78,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 9, a dish made of parts (DEsComp, the host's SAPART): a part the catalogue does not hold is passed over, and
-		// the parts after it still make up the dish.
+		// A dish made of parts (DEsComp, the host's SAPART): a part the catalogue does not hold is passed over, and the parts
+		// after it still make up the dish.
 		[Fact]
 		public void ADishMadeOfPartsKeepsThePartsAfterOneTheCatalogueLacks()
 		{
@@ -95,8 +95,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 9, a weighed dish (EsPesa): the fries take the weight of the scale the till opened (its settings: the stand-in
-		// scale on /dev/ttyUSB0, stubs/Scale) as their quantity.
+		// A weighed dish (EsPesa): the fries take the weight of the scale the till opened (its settings: the stand-in scale
+		// on /dev/ttyUSB0, stubs/Scale) as their quantity.
 		[Fact]
 		public void AWeighedDishTakesTheScalesWeight()
 		{
@@ -122,9 +122,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 9, the line's options (ShowLineOptions): the soup offers its side dish (the group Guarniciones, one of its
-		// products) and then its combo (Menu, a drink of its products): each choice is a line of the soup's, included in
-		// its price.
+		// The line's options (ShowLineOptions): the soup offers its side dish (the group Guarniciones, one of its products)
+		// and then its combo (Menu, a drink of its products): each choice is a line of the soup's, included in its price.
 		[Fact]
 		public void ADishTakesItsSideDishAndItsCombo()
 		{
@@ -150,8 +149,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 9, promotions: the promotion Almuerzo (the soup and the fries at 20% off, PROMO) adds both dishes at its
-		// price; the fries' discount, two for one (quantity 1, promotion 2), doubles the fries and halves their price.
+		// Promotions: the promotion Almuerzo (the soup and the fries at 20% off, PROMO) adds both dishes at its price; the
+		// fries' discount, two for one (quantity 1, promotion 2), doubles the fries and halves their price.
 		[Fact]
 		public void PromotionsAndDiscountsSetTheDishesPrices()
 		{
@@ -173,10 +172,10 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 12: table 1's bill is split by diner: the order's one diner takes the soup and the fries, and a new diner
-		// (NUEVO COMENSAL, the cell its grid selects) is given the selected fries; sent to the kitchen (COMANDAR), the
-		// table is invoiced from the map (FACTURAR) by diner: the first's soup (5.35) is paid with 10 and printed alone,
-		// and the table is reopened with the second diner's fries.
+		// Table 1's bill is split by diner: the order's one diner takes the soup and the fries, and a new diner (NUEVO
+		// COMENSAL, the cell its grid selects) is given the selected fries; sent to the kitchen (COMANDAR), the table is
+		// invoiced from the map (FACTURAR) by diner: the first's soup (5.35) is paid with 10 and printed alone, and the table
+		// is reopened with the second diner's fries.
 		[Fact]
 		public void TheBillIsSplitByDiner()
 		{

@@ -20,7 +20,7 @@ using WaiterOrderCatalog = pos::Cynero.WaiterOrderCatalog;
 
 namespace Tests.Till
 {
-	// Job 11 (notes/jobs.md): COMANDAR sends a fast-food order to the kitchen (OnPayClick → CompleteSale →
+	// COMANDAR sends a fast-food order to the kitchen (OnPayClick → CompleteSale →
 	// Cynero.OrderTicketPrinter.DispatchOrder). Each new line prints on the kitchen printers the routing sends its product
 	// to, through System.Drawing.Printing: the printer "Cocina" is the stand-in CUPS queue of cups-pdf that .ci/run
 	// installs, which writes each job as a PDF into $HOME/PDF.

@@ -11,7 +11,7 @@ using SalesScreen = pos::Braviro.SalesScreen;
 
 namespace Tests.Till
 {
-	// The till's order and payment jobs (8-13, notes/jobs.md) from its own buttons and keys.
+	// The till's orders and payments, from its own buttons and keys.
 	public class OrderTests
 	{
 		// A standard (retail) till: the cashier signs in (Ana, PIN 1234) and opens her shift with a float of 50.
@@ -25,9 +25,9 @@ namespace Tests.Till
 			return File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "TFHKA-PA.txt"));
 		}
 
-		// Jobs 8, 9 and 13: a standard sale of a soup (5.00 plus 7% tax) and fries (2.50) from the category and product
-		// buttons, paid with 20 in cash on the keypad: the fiscal invoice prints, the summary shows the change of 12.15
-		// and the invoice is in the host database.
+		// A standard sale of a soup (5.00 plus 7% tax) and fries (2.50) from the category and product buttons, paid with 20
+		// in cash on the keypad: the fiscal invoice prints, the summary shows the change of 12.15 and the invoice is in the
+		// host database.
 		[Fact]
 		public void AStandardSaleIsPaidInCashAndPrintedOnTheFiscalPrinter()
 		{
@@ -55,8 +55,8 @@ namespace Tests.Till
 		}
 	
 
-		// Jobs 13 and 23, the pole display (usePole, poleCom: the stand-in on /dev/ttyUSB1, stubs/PoleDisplay) shows each
-		// line added, its description and price, and the sale's TOTAL.
+		// The pole display (usePole, poleCom: the stand-in on /dev/ttyUSB1, stubs/PoleDisplay) shows each line added, its
+		// description and price, and the sale's TOTAL.
 		[Fact]
 		public void ThePoleDisplayShowsTheLinesAndTheTotal()
 		{
@@ -83,8 +83,8 @@ namespace Tests.Till
 			Assert.Contains("TOTAL\r\n\n5.35\r\n\n", shown);
 		}
 
-		// Job 13, a split payment: 3.00 on the Visa card (the card buttons come from the host's cards), the rest in cash
-		// with 5.00: both payments reach the fiscal printer and the summary shows the change.
+		// A split payment: 3.00 on the Visa card (the card buttons come from the host's cards), the rest in cash with 5.00:
+		// both payments reach the fiscal printer and the summary shows the change.
 		[Fact]
 		public void ASaleIsPaidPartlyByCardAndTheRestInCash()
 		{
@@ -104,7 +104,7 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 13 in a foreign currency: the euro at 0.5 to the dollar (the launcher's currency settings); 20 euros in cash
+		// A payment in a foreign currency: the euro at 0.5 to the dollar (the launcher's currency settings); 20 euros in cash
 		// pay the 2.68 euros due (5.35 dollars) as 40 dollars, with 34.65 dollars of change.
 		[Fact]
 		public void ASaleIsPaidInAForeignCurrency()
@@ -138,8 +138,8 @@ namespace Tests.Till
 			Click(till, "hiddenScanButton");
 		}
 
-		// Jobs 8 and 9 on a fast-food till: order 1 opened by its number, a dish scanned by its code and a weighed one
-		// from a scale label (code at 3 for 5, weight at 8 for 5 with 3 decimals, the launcher's label patterns).
+		// On a fast-food till: order 1 opened by its number, a dish scanned by its code and a weighed one from a scale label
+		// (code at 3 for 5, weight at 8 for 5 with 3 decimals, the launcher's label patterns).
 		[Fact]
 		public void AFastFoodOrderIsOpenedByNumberAndItsDishesScanned()
 		{
@@ -175,8 +175,8 @@ namespace Tests.Till
 			Till.Settle();
 		}
 
-		// Job 10: the selected line's quantity typed on the keypad; a line removed; the second price tier; a partial
-		// discount above the allowed 25% refused, then one of 1.00; a price typed with its tax.
+		// The selected line's quantity typed on the keypad; a line removed; the second price tier; a partial discount above
+		// the allowed 25% refused, then one of 1.00; a price typed with its tax.
 		[Fact]
 		public void LinesAreEdited()
 		{
@@ -216,8 +216,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 10, a soup sold by the fraction (ExDecimal): 1.5 of them with a partial discount of 0.50 each are 6.75, and
-		// the sale 7.22 with the soup's 7% tax, the discount taken once.
+		// A soup sold by the fraction (ExDecimal): 1.5 of them with a partial discount of 0.50 each are 6.75, and the sale
+		// 7.22 with the soup's 7% tax, the discount taken once.
 		[Fact]
 		public void AFractionalLineWithADiscountIsTotalledOnce()
 		{

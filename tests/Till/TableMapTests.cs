@@ -13,8 +13,8 @@ using TableMapForm = pos::Evsalio.TableMapForm;
 
 namespace Tests.Till
 {
-	// The table map's jobs (24-31, notes/jobs.md): its editor as the configuration opens it and its operating mode as
-	// the till opens it, from the map's own handlers.
+	// The table map: its editor as the configuration opens it and its operating mode as the till opens it, from the map's
+	// own handlers.
 	public class TableMapTests
 	{
 		// The map as OpenMap shows it (its result reset), shown without blocking so the test can press its buttons.
@@ -108,7 +108,7 @@ namespace Tests.Till
 			Application.DoEvents();
 		}
 
-		// 31. On the station's map (three tables) the editor places a chair, wall, other and arrow, renumbers a table and
+		// On the station's map (three tables) the editor places a chair, wall, other and arrow, renumbers a table and
 		// comments it, deletes the chair, makes a sub-map (SubMapEditorForm) and places a table there, and saves: the
 		// Info file and SACOMUNES_BRAVIRO hold the map, which the till's map reads back.
 		[Fact]
@@ -149,8 +149,8 @@ namespace Tests.Till
 			}
 		}
 
-		// 24. The till opens on the map; a single table (an account by name) is placed on it, then a free table is opened
-		// and the till goes on with that table's order.
+		// The till opens on the map; a single table (an account by name) is placed on it, then a free table is opened and the
+		// till goes on with that table's order.
 		[Fact]
 		public void OpensATableFromTheMap()
 		{
@@ -169,8 +169,8 @@ namespace Tests.Till
 			}
 		}
 
-		// 27. A table with an order sent to the kitchen is voided from the map: the cancelled ticket is logged
-		// (CancelledFactLog) and the order's rows are deleted.
+		// A table with an order sent to the kitchen is voided from the map: the cancelled ticket is logged (CancelledFactLog)
+		// and the order's rows are deleted.
 		[Fact]
 		public void VoidsATable()
 		{
@@ -192,8 +192,8 @@ namespace Tests.Till
 			}
 		}
 
-		// 25. Two tables with orders: one is joined to the other, whose order is then swapped onto a free table; an item
-		// is moved from it to another table, whose order is then transferred back to it.
+		// Two tables with orders: one is joined to the other, whose order is then swapped onto a free table; an item is moved
+		// from it to another table, whose order is then transferred back to it.
 		[Fact]
 		public void JoinsSwapsAndMovesItemsBetweenTables()
 		{
@@ -233,8 +233,8 @@ namespace Tests.Till
 			}
 		}
 
-		// 26. The pre-bill of a table (ViewTableButton, its diner in BillItemsForm, btnPreCuenta) is printed on the
-		// fiscal printer, as the station's setting asks.
+		// The pre-bill of a table (ViewTableButton, its diner in BillItemsForm, btnPreCuenta) is printed on the fiscal
+		// printer, as the station's setting asks.
 		[Fact]
 		public void PrintsThePreBill()
 		{
@@ -260,9 +260,9 @@ namespace Tests.Till
 			}
 		}
 
-		// 29. The waiter of a table is changed (SellerPickerForm), which leaves the order's customer as it was, and a
-		// message for the table goes to the kitchen (KitchenMessageForm) on the kitchen printer of the station's routing,
-		// the stand-in CUPS queue "Cocina" (a PDF).
+		// The waiter of a table is changed (SellerPickerForm), which leaves the order's customer as it was, and a message for
+		// the table goes to the kitchen (KitchenMessageForm) on the kitchen printer of the station's routing, the stand-in
+		// CUPS queue "Cocina" (a PDF).
 		[Fact]
 		public void ChangesTheWaiterAndMessagesTheKitchen()
 		{
@@ -299,8 +299,8 @@ namespace Tests.Till
 			}
 		}
 
-		// 30. The map hands back to the till: a credit note asks the invoice to return (one the host does not hold brings
-		// the map back); an expense voucher is saved; a quick bill opens a sale of no table.
+		// The map hands back to the till: a credit note asks the invoice to return (one the host does not hold brings the map
+		// back); an expense voucher is saved; a quick bill opens a sale of no table.
 		[Fact]
 		public void HandsBackToTheTill()
 		{
@@ -339,8 +339,8 @@ namespace Tests.Till
 			return db;
 		}
 
-		// 30. The map follows what other stations do to its orders (its refresh timer): a delivery order sent to the
-		// kitchen is invoiced elsewhere (on its way), and its delivery is confirmed from the map.
+		// The map follows what other stations do to its orders (its refresh timer): a delivery order sent to the kitchen is
+		// invoiced elsewhere (on its way), and its delivery is confirmed from the map.
 		[Fact]
 		public void ConfirmsADeliveryOnItsWay()
 		{
@@ -365,8 +365,7 @@ namespace Tests.Till
 			}
 		}
 
-		// 24. On the delivery map the editor made the map's first, a delivery order for a new customer, which the till
-		// opens.
+		// On the delivery map the editor made the map's first, a delivery order for a new customer, which the till opens.
 		[Fact]
 		public void OpensADeliveryOrder()
 		{
@@ -381,7 +380,7 @@ namespace Tests.Till
 			}
 		}
 
-		// 28. A free table is reserved for a new customer, a day and time (ReservationTimeForm) and four guests.
+		// A free table is reserved for a new customer, a day and time (ReservationTimeForm) and four guests.
 		[Fact]
 		public void ReservesATable()
 		{
@@ -397,8 +396,8 @@ namespace Tests.Till
 			}
 		}
 
-		// 30. In Colombia with the cashier confirming the waiters' tables (restCaja): a table another station posted is
-		// confirmed from the map, and an open table is handed to the till to invoice.
+		// In Colombia with the cashier confirming the waiters' tables (restCaja): a table another station posted is confirmed
+		// from the map, and an open table is handed to the till to invoice.
 		[Fact]
 		public void ConfirmsATableAndHandsOneToInvoice()
 		{

@@ -10,7 +10,7 @@ using SalesScreen = pos::Braviro.SalesScreen;
 
 namespace Tests.Till
 {
-	// The till's other jobs (14-23, notes/jobs.md) from its own buttons, keys and dialogs.
+	// The till's other functions, from its own buttons, keys and dialogs.
 	public class TillJobsTests
 	{
 		// A retail till (standard mode): Ana logs in and opens her shift with a float of 50.
@@ -60,8 +60,8 @@ namespace Tests.Till
 			return Forms.Field<object>(till, "CurrentSale");
 		}
 
-		// Job 18: CAMBIAR CLIENTE (payment screen) opens the customer form; a customer without a name is refused, one with
-		// its name and tax id is created in the host database and becomes the sale's customer.
+		// CAMBIAR CLIENTE (payment screen) opens the customer form; a customer without a name is refused, one with its name
+		// and tax id is created in the host database and becomes the sale's customer.
 		[Fact]
 		public void ACustomerIsCreatedFromTheTill()
 		{
@@ -97,7 +97,7 @@ namespace Tests.Till
 			};
 		}
 
-		// Job 19: a customer's balance shows and prints; the advance receipt shows what an order on hold leaves to pay; a top-up in cash raises it and prints its receipt.
+		// A customer's balance shows and prints; the advance receipt shows what an order on hold leaves to pay; a top-up in cash raises it and prints its receipt.
 		[Fact]
 		public void ACustomersBalanceShowsAndIsToppedUp()
 		{
@@ -128,8 +128,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 23: the customer's second screen (what the till opens when its setting is on) plays the video folder and
-		// shows the sale; the till minimises, and its exit, confirmed, closes both.
+		// The customer's second screen (what the till opens when its setting is on) plays the video folder and shows the
+		// sale; the till minimises, and its exit, confirmed, closes both.
 		[Fact]
 		public void TheSecondScreenFollowsTheSaleAndClosesWithTheTill()
 		{
@@ -179,8 +179,8 @@ namespace Tests.Till
 			Application.DoEvents();
 		}
 
-		// Job 22: with the move toggle a product button takes another's place, with the hide toggle one goes; the layout is
-		// saved as the till closes and is the same when it opens again (on Ana's open shift).
+		// With the move toggle a product button takes another's place, with the hide toggle one goes; the layout is saved as
+		// the till closes and is the same when it opens again (on Ana's open shift).
 		[Fact]
 		public void ProductButtonsMovedAndHiddenStaySo()
 		{
@@ -215,7 +215,7 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 16: a sale put on hold under a name leaves the till empty; the held invoices list it, and it comes back.
+		// A sale put on hold under a name leaves the till empty; the held invoices list it, and it comes back.
 		[Fact]
 		public void AnInvoiceIsPutOnHoldAndRecalled()
 		{
@@ -233,8 +233,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 17: with the host's orders (setting doPedidoSaint), a pending order of the host system (an 'E' document)
-		// shows among the orders and comes into the sale with its lines.
+		// With the host's orders (setting doPedidoSaint), a pending order of the host system (an 'E' document) shows among
+		// the orders and comes into the sale with its lines.
 		[Fact]
 		public void AHostOrderIsPulledIntoTheSale()
 		{
@@ -251,7 +251,7 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 15: a credit note takes the invoice's number, brings its lines back, and prints on the fiscal printer.
+		// A credit note takes the invoice's number, brings its lines back, and prints on the fiscal printer.
 		[Fact]
 		public void ACreditNoteReturnsAnInvoiceOnTheFiscalPrinter()
 		{
@@ -292,8 +292,8 @@ namespace Tests.Till
 			Application.DoEvents();
 		}
 
-		// Job 14: on the payment screen a global discount above the user's limit (Ana's 25 %) is refused, one within it
-		// taken; F7 makes the sale a quote, written with its discount.
+		// On the payment screen a global discount above the user's limit (Ana's 25 %) is refused, one within it taken; F7
+		// makes the sale a quote, written with its discount.
 		[Fact]
 		public void AGlobalDiscountAndAQuote()
 		{
@@ -315,8 +315,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 14: from the payment screen F6 keeps the sale as an order, NOTA DE ENTREGA (with the delivery note on the
-		// fiscal printer) and CORTESÍA print and write their documents.
+		// From the payment screen F6 keeps the sale as an order, NOTA DE ENTREGA (with the delivery note on the fiscal
+		// printer) and CORTESÍA print and write their documents.
 		[Fact]
 		public void AnOrderADeliveryNoteAndACourtesy()
 		{
@@ -340,7 +340,7 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 14: the member card (CARNET) takes the card holder's discount and pays the sale from the card's balance.
+		// The member card (CARNET) takes the card holder's discount and pays the sale from the card's balance.
 		[Fact]
 		public void AMemberCardPaysWithItsDiscount()
 		{
@@ -365,8 +365,8 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 20: the drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused
-		// and asked again) and an amount, and prints with the drawer opened.
+		// The drawer opens through the fiscal printer; an expense voucher takes a reason (one too short is refused and asked
+		// again) and an amount, and prints with the drawer opened.
 		[Fact]
 		public void TheDrawerOpensAndAnExpenseVoucherPrints()
 		{
@@ -384,7 +384,7 @@ namespace Tests.Till
 			}
 		}
 
-		// Job 21: the price checker shows a product's name, price, tax and total.
+		// The price checker shows a product's name, price, tax and total.
 		[Fact]
 		public void ThePriceCheckerShowsAProductsPriceAndTax()
 		{
