@@ -165,16 +165,16 @@ namespace App.Invoicing
             try 
             {
                 string ConnString = ConfigForm.sd("ConnectionString");
-                string Copias = EsBoleta == false ? "0" : "2";
+                string GenRep = EsBoleta == false ? "0" : "2";
                 string Formato = Tipo;
                 string Device = impresora;
-                string Filtro = "1";
+                string Copias = "1";
                 string FldNames = "Tipofac,NumeroD";
                 // Single quotes in the number are doubled. For example, O'1 becomes 'A','O''1'.
                 string FldValues = "'" + TipoDocumento + "','" + (Numero ?? "").Replace("'", "''") + "'";
                 string Operadores = "=";
 
-                ImprimirRPT(ConnString, Copias, Formato, Device, Filtro, FldNames, FldValues, Operadores,
+                ImprimirRPT(ConnString, GenRep, Formato, Device, Copias, FldNames, FldValues, Operadores,
                                 ConfigForm.GetFlag("saintFmtPreview") == true ? "Screen" : "Printer");
             }
             catch(Exception pEx)
