@@ -22,7 +22,7 @@ namespace FenviNia
         /// Holds the filter dictionaries of loaded records queued by QueueCurrent; FlushPending
         /// deletes their rows unless a later Save with the same filter values takes them out first.
         /// </summary>
-        private static List<Dictionary<ValueHolderBase, QueryParameterBase>> newItemsPool = new List<Dictionary<ValueHolderBase, QueryParameterBase>>();
+        private static List<Dictionary<ValueHolderBase, QueryParameterBase>> pendingDeletes = new List<Dictionary<ValueHolderBase, QueryParameterBase>>();
         private static Dictionary<string, QueryParameterBase> _fields = new Dictionary<string, QueryParameterBase>();
         private Dictionary<ValueHolderBase, QueryParameterBase> _values = new Dictionary<ValueHolderBase, QueryParameterBase>();
         private Dictionary<ValueHolderBase, QueryParameterBase> _filters = new Dictionary<ValueHolderBase, QueryParameterBase>();
@@ -39,7 +39,7 @@ namespace FenviNia
                 _table = table;
         }
 
-        internal void DeleteFromTable(DbConnection connection)
+        internal void CreateTable(DbConnection connection)
         {
             AppHelpers.TryExecute(connection, _structure.BuildCreateTable(_table, new QueryParameterBase[0]));
         }
@@ -52,15 +52,15 @@ namespace FenviNia
         internal T LoadRecord(DbConnection connection)
         {
             SelectQueryBuilder q = SelectQueryBuilder.Select(_table);
-            QueryParameterBase[] eze = _getFieldsArray();
-            q.Select(eze);
+            QueryParameterBase[] columns = _getFieldsArray();
+            q.Select(columns);
             this._setFilters(q);
-            RowReader g = q.Fetch(connection, _structure, false);
-            if (g != null)
+            RowReader row = q.Fetch(connection, _structure, false);
+            if (row != null)
             {
                 foreach (KeyValuePair<ValueHolderBase, QueryParameterBase> pair in _values)
-                    _getValue(g, pair.Key, pair.Value);
-                g.Commit();
+                    _getValue(row, pair.Key, pair.Value);
+                row.Commit();
                 this._loaded = true;
                 return (T)this;
             }
@@ -72,15 +72,15 @@ namespace FenviNia
         /// </summary>
         internal static void FlushPending(DbConnection connection)
         {
-            foreach (Dictionary<ValueHolderBase, QueryParameterBase> dictionary in newItemsPool)
+            foreach (Dictionary<ValueHolderBase, QueryParameterBase> dictionary in pendingDeletes)
             {
-                SelectQueryBuilder x = SelectQueryBuilder.Select(_table);
-                QueryParameterBase[] eze = _getFieldsArray();
-                x.Select(eze);
-                _setFilters(x, dictionary);
-                x.DeleteAll(connection);
+                SelectQueryBuilder query = SelectQueryBuilder.Select(_table);
+                QueryParameterBase[] columns = _getFieldsArray();
+                query.Select(columns);
+                _setFilters(query, dictionary);
+                query.DeleteAll(connection);
             }
-            newItemsPool.Clear();
+            pendingDeletes.Clear();
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace FenviNia
         internal void QueueCurrent()
         {
             if (this._loaded)
-                newItemsPool.Add(this._filters);
+                pendingDeletes.Add(this._filters);
         }
 
         /// <summary>
@@ -100,53 +100,53 @@ namespace FenviNia
         /// </summary>
         private void _mergePending()
         {
-            List<Dictionary<ValueHolderBase, QueryParameterBase>> cyb = new List<Dictionary<ValueHolderBase, QueryParameterBase>>();
+            List<Dictionary<ValueHolderBase, QueryParameterBase>> matched = new List<Dictionary<ValueHolderBase, QueryParameterBase>>();
 
-            string cyc = _renderFilt(this._filters);
-            foreach (Dictionary<ValueHolderBase, QueryParameterBase> test in newItemsPool)
+            string filterText = _renderFilters(this._filters);
+            foreach (Dictionary<ValueHolderBase, QueryParameterBase> queued in pendingDeletes)
             {
-                string ccyb = _renderFilt(test);
-                if (ccyb == cyc)
+                string queuedText = _renderFilters(queued);
+                if (queuedText == filterText)
                 {
                     _loaded = true;
-                    cyb.Add(test);
+                    matched.Add(queued);
                 }
             }
 
-            foreach (Dictionary<ValueHolderBase, QueryParameterBase> trash in cyb)
-                newItemsPool.Remove(trash);
+            foreach (Dictionary<ValueHolderBase, QueryParameterBase> entry in matched)
+                pendingDeletes.Remove(entry);
         }
 
         /// <summary>
         /// One "column:=value;;;" piece per filter, in dictionary order. For example, CodPlato = 7
         /// gives "CodPlato:=7;;;". Two filter sets match only when the whole text is equal.
         /// </summary>
-        private static string _renderFilt(Dictionary<ValueHolderBase, QueryParameterBase> _items)
+        private static string _renderFilters(Dictionary<ValueHolderBase, QueryParameterBase> _items)
         {
-            string cyc = "";
+            string filterText = "";
             foreach (KeyValuePair<ValueHolderBase, QueryParameterBase> pair in _items)
-                cyc = cyc + pair.Value.columnName + ":=" + _renderValue(pair.Key) + ";;;";
-            return cyc;
+                filterText = filterText + pair.Value.columnName + ":=" + _renderValue(pair.Key) + ";;;";
+            return filterText;
         }
 
         /// <summary>
         /// convierte el valor a texto
         /// </summary>
-        private static string _renderValue(ValueHolderBase iq)
+        private static string _renderValue(ValueHolderBase holder)
         {
             // Decimal and date holders fall through to null, which concatenates as empty text, so
             // their value never affects the comparison in _mergePending.
-            if (iq.GetType() == typeof(IntHolder))
+            if (holder.GetType() == typeof(IntHolder))
             {
-                return ((IntHolder)iq).Value.ToString();
+                return ((IntHolder)holder).Value.ToString();
             }
-            if (iq.GetType() == typeof(StringHolder))
+            if (holder.GetType() == typeof(StringHolder))
             {
-                return ((StringHolder)iq).Value;
+                return ((StringHolder)holder).Value;
             }
-            if (iq.GetType().IsSubclassOf(typeof(ObjectHolder)))
+            if (holder.GetType().IsSubclassOf(typeof(ObjectHolder)))
             {
-                return ((ObjectHolder)iq).Value.GetName();
+                return ((ObjectHolder)holder).Value.GetName();
             }
             return null;
         }
@@ -159,21 +159,21 @@ namespace FenviNia
         internal static List<T> LoadAll(DbConnection connection, SelectQueryBuilder filter)
         {
             // Any queued deletions are dropped before loading.
-            newItemsPool.Clear();
-            QueryParameterBase[] eze1 = _getFieldsArray();
-            filter.Select(eze1);
+            pendingDeletes.Clear();
+            QueryParameterBase[] columns = _getFieldsArray();
+            filter.Select(columns);
             List<T> list = new List<T>();
-            List<RowReader> g = filter.FetchAll(connection, _structure);
-            if (g != null)
+            List<RowReader> rows = filter.FetchAll(connection, _structure);
+            if (rows != null)
             {
-                foreach (RowReader g1 in g)
+                foreach (RowReader row in rows)
                 {
                     // T's constructor runs the Define calls, which is what fills val._values with
                     // one holder per column.
                     T val = System.Activator.CreateInstance<T>();
                     foreach (KeyValuePair<ValueHolderBase, QueryParameterBase> pair in val._values)
-                        _getValue(g1, pair.Key, pair.Value);
-                    g1.Commit();
+                        _getValue(row, pair.Key, pair.Value);
+                    row.Commit();
                     val._loaded = true;
                     list.Add(val);
                 }
@@ -185,8 +185,7 @@ namespace FenviNia
 
         internal static SelectQueryBuilder CreateCommand()
         {
-            SelectQueryBuilder x = SelectQueryBuilder.Select(_table);
-            return x;
+            return SelectQueryBuilder.Select(_table);
         }
 
         private void _setFilters(SqlWhereBuilder q)
@@ -224,27 +223,27 @@ namespace FenviNia
         /// Dispatch is by exact holder type. EntityHolder types are matched as ObjectHolder
         /// subclasses. Any other type adds nothing and returns null.
         /// </summary>
-        private static SqlStatementBuilder _setCommitFilter(SqlStatementBuilder f, ValueHolderBase iq, QueryParameterBase ebl)
+        private static SqlStatementBuilder _setCommitFilter(SqlStatementBuilder f, ValueHolderBase holder, QueryParameterBase column)
         {
-            if (iq.GetType() == typeof(DecimalHolder))
+            if (holder.GetType() == typeof(DecimalHolder))
             {
-                return f.SetDecimal((DecimalColumn)ebl, ((DecimalHolder)iq).Value);
+                return f.SetDecimal((DecimalColumn)column, ((DecimalHolder)holder).Value);
             }
-            if (iq.GetType() == typeof(IntHolder))
+            if (holder.GetType() == typeof(IntHolder))
             {
-                return f.SetInt((IntColumn)ebl, ((IntHolder)iq).Value);
+                return f.SetInt((IntColumn)column, ((IntHolder)holder).Value);
             }
-            if (iq.GetType() == typeof(DateTimeHolder))
+            if (holder.GetType() == typeof(DateTimeHolder))
             {
-                return f.SetDate((DateColumn)ebl, ((DateTimeHolder)iq).Value);
+                return f.SetDate((DateColumn)column, ((DateTimeHolder)holder).Value);
             }
-            if (iq.GetType() == typeof(StringHolder))
+            if (holder.GetType() == typeof(StringHolder))
             {
-                return f.SetText((StringColumn)ebl, ((StringHolder)iq).Value);
+                return f.SetText((StringColumn)column, ((StringHolder)holder).Value);
             }
-            if (iq.GetType().IsSubclassOf(typeof(ObjectHolder)))
+            if (holder.GetType().IsSubclassOf(typeof(ObjectHolder)))
             {
-                return f.SetText((StringEnumField)ebl, ((ObjectHolder)iq).Value);
+                return f.SetText((StringEnumField)column, ((ObjectHolder)holder).Value);
             }
             return null;
         }
@@ -253,23 +252,23 @@ namespace FenviNia
         /// There is no DateTimeHolder branch, so a date field defined as a filter adds no
         /// condition.
         /// </summary>
-        private static SqlWhereBuilder _setFilter(SqlWhereBuilder f, ValueHolderBase iq, QueryParameterBase ebl)
+        private static SqlWhereBuilder _setFilter(SqlWhereBuilder f, ValueHolderBase holder, QueryParameterBase column)
         {
-            if (iq.GetType() == typeof(DecimalHolder))
+            if (holder.GetType() == typeof(DecimalHolder))
             {
-                return f.Set((DecimalColumn)ebl, ((DecimalHolder)iq).Value);
+                return f.Set((DecimalColumn)column, ((DecimalHolder)holder).Value);
             }
-            if (iq.GetType() == typeof(IntHolder))
+            if (holder.GetType() == typeof(IntHolder))
             {
-                return f.Set((IntColumn)ebl, ((IntHolder)iq).Value);
+                return f.Set((IntColumn)column, ((IntHolder)holder).Value);
             }
-            if (iq.GetType() == typeof(StringHolder))
+            if (holder.GetType() == typeof(StringHolder))
             {
-                return f.Set((StringColumn)ebl, ((StringHolder)iq).Value);
+                return f.Set((StringColumn)column, ((StringHolder)holder).Value);
             }
-            if (iq.GetType().IsSubclassOf(typeof(ObjectHolder)))
+            if (holder.GetType().IsSubclassOf(typeof(ObjectHolder)))
             {
-                return f.Set((StringEnumField)ebl, ((ObjectHolder)iq).Value);
+                return f.Set((StringEnumField)column, ((ObjectHolder)holder).Value);
             }
             return null;
         }
@@ -277,27 +276,27 @@ namespace FenviNia
         /// <summary>
         /// Holder types not listed keep their current value.
         /// </summary>
-        private static void _getValue(RowReader xy, ValueHolderBase iq, QueryParameterBase ebl)
+        private static void _getValue(RowReader row, ValueHolderBase holder, QueryParameterBase column)
         {
-            if (iq.GetType() == typeof(DecimalHolder))
+            if (holder.GetType() == typeof(DecimalHolder))
             {
-                ((DecimalHolder)iq).Value = ((DecimalColumn)ebl).ReadDecimal(xy);
+                ((DecimalHolder)holder).Value = ((DecimalColumn)column).ReadDecimal(row);
             }
-            else if (iq.GetType() == typeof(DateTimeHolder))
+            else if (holder.GetType() == typeof(DateTimeHolder))
             {
-                ((DateTimeHolder)iq).Value = ((DateColumn)ebl).ReadDate(xy);
+                ((DateTimeHolder)holder).Value = ((DateColumn)column).ReadDate(row);
             }
-            else if (iq.GetType() == typeof(IntHolder))
+            else if (holder.GetType() == typeof(IntHolder))
             {
-                ((IntHolder)iq).Value = ((IntColumn)ebl).ReadInt(xy);
+                ((IntHolder)holder).Value = ((IntColumn)column).ReadInt(row);
             }
-            else if (iq.GetType() == typeof(StringHolder))
+            else if (holder.GetType() == typeof(StringHolder))
             {
-                ((StringHolder)iq).Value = ((StringColumn)ebl).ReadString(xy);
+                ((StringHolder)holder).Value = ((StringColumn)column).ReadString(row);
             }
-            else if (iq.GetType().IsSubclassOf(typeof(ObjectHolder)))
+            else if (holder.GetType().IsSubclassOf(typeof(ObjectHolder)))
             {
-                ((ObjectHolder)iq).Value = ((StringEnumField)ebl).GetItem(xy);
+                ((ObjectHolder)holder).Value = ((StringEnumField)column).GetItem(row);
             }
         }
 

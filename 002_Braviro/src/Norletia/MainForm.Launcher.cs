@@ -978,8 +978,8 @@ namespace Norletia
     {
       if (ReadConfigValue("NorletiaCreateProc") != "TCT_1.5.68.b9")
       {
-        new PrintJob().DeleteFromTable(dbs);
-        new ReservationDocument().DeleteFromTable(dbs);
+        new PrintJob().CreateTable(dbs);
+        new ReservationDocument().CreateTable(dbs);
         CashDrawerData.CreateTable(dbs);
         ExpenseTable.CreateTable(dbs);
         AppStorage.RunSchemaQuery(dbs);
