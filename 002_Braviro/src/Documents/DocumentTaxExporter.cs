@@ -7,14 +7,14 @@ namespace Documents
 
     class DocumentTaxExporter
     {
-        private SqlStatementBuilder2 taxBuilder;
+        private InsertStatementBuilder taxBuilder;
         private OrderDocument document;
         internal DocumentTaxExporter(OrderDocument _curDoc) {
 			document = _curDoc;
 			if(document.CurrentCustomer.IsTaxExempt) {
 				return;
 			}
-			taxBuilder = new SqlStatementBuilder2(Result.Insert, "SATAXITF", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroLineaC=0,CodTaxs,CodItem,Monto,TGravable,MtoTax");
+			taxBuilder = new InsertStatementBuilder(Result.Insert, "SATAXITF", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroLineaC=0,CodTaxs,CodItem,Monto,TGravable,MtoTax");
 		} 
 		public void WriteTaxLines() {
 			if(document.CurrentCustomer.IsTaxExempt) {

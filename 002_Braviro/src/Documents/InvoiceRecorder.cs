@@ -12,7 +12,7 @@ namespace Documents
 {
 	internal class InvoiceRecorder
 	{
-		private SqlStatementBuilder2 statement;
+		private InsertStatementBuilder statement;
 		internal OrderDocument Context;
 		private InvoiceItemWriter itemWriter;
 		private TaxPoster taxPoster;
@@ -31,7 +31,7 @@ namespace Documents
 			this.Context = document;
 			document.Context.InvoiceTable.Clear();
 			this.Context.SourceRow = document.Context.InvoiceTable.NewRow();
-			this.statement = new SqlStatementBuilder2(Result.Insert, "SAFACT", "CodSucu='00000',BraviroDocID,BraviroUsaCarnet,DesctoP,NumeroD='VAR_CORREL',NumeroR,TipoFac,CodEsta,CodUsua='001',EsCorrel=1,Signo,FechaT=GETDATE(),FechaV=GETFUTUREDATE(),Factor=1,CodClie,CodVend,CodUbic,Descrip,ID3,Direc1,Direc2,Telef,OrdenC,Monto,MtoTax,TGravable,TExento,CostoPrd,CostoSrv,ComoID,FechaI=GETDATE(),FechaE=GETDATE(),Notas1,Notas2,Notas3,MtoTotal,Contado,Credito,CancelE,CancelC,CancelA,CancelT,Cambio,Descto1,TotalPrd,Cortesia,TotalSrv" + (MainForm.ShowTipPrompt() ? ",CancelTips" : ""), document.SeatNumber);
+			this.statement = new InsertStatementBuilder(Result.Insert, "SAFACT", "CodSucu='00000',BraviroDocID,BraviroUsaCarnet,DesctoP,NumeroD='VAR_CORREL',NumeroR,TipoFac,CodEsta,CodUsua='001',EsCorrel=1,Signo,FechaT=GETDATE(),FechaV=GETFUTUREDATE(),Factor=1,CodClie,CodVend,CodUbic,Descrip,ID3,Direc1,Direc2,Telef,OrdenC,Monto,MtoTax,TGravable,TExento,CostoPrd,CostoSrv,ComoID,FechaI=GETDATE(),FechaE=GETDATE(),Notas1,Notas2,Notas3,MtoTotal,Contado,Credito,CancelE,CancelC,CancelA,CancelT,Cambio,Descto1,TotalPrd,Cortesia,TotalSrv" + (MainForm.ShowTipPrompt() ? ",CancelTips" : ""), document.SeatNumber);
 			this.itemWriter = new InvoiceItemWriter(this.Context);
 			this.taxPoster = new TaxPoster(this.Context);
 			this.receivableWriter = new ReceivableWriter(this.Context);

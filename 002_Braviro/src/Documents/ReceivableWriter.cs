@@ -6,7 +6,7 @@ namespace Documents
 	// Registro de cuentas por cobrar (SAACXC) y de los abonos del cliente (SACLIE.PagosA)
 	class ReceivableWriter
 	{
-		SqlStatementBuilder2 invoiceEntry,   // SAACXC TipoCxc '10', la factura; TaxPoster le cuelga SATAXCXC por VAR_CXC
+		InsertStatementBuilder invoiceEntry,   // SAACXC TipoCxc '10', la factura; TaxPoster le cuelga SATAXCXC por VAR_CXC
 			advanceEntry;                    // SAACXC TipoCxc '50', el abono de un pedido
 
 		OrderDocument document;
@@ -19,7 +19,7 @@ namespace Documents
 			// Same condition as TaxPoster's SATAXCXC, so every VAR_CXC finds its row.
 			if (document.IsStandardKind() && !(ReferenceEquals(document.CurrentCustomer, document.Context.CurrentCustomer)
 				&& MainForm.IsSettingEnabled("disableCXC")))
-				invoiceEntry = new SqlStatementBuilder2(Result.Insert, "SAACXC", "TipoCxc='10',Document='VAR_CORREL',FechaE=GETDATE(),CodClie,CodVend,CodEsta,Monto");
+				invoiceEntry = new InsertStatementBuilder(Result.Insert, "SAACXC", "TipoCxc='10',Document='VAR_CORREL',FechaE=GETDATE(),CodClie,CodVend,CodEsta,Monto");
 		}
 
 		// Prepara los registros antes de abrir el conjunto de consultas
@@ -63,9 +63,9 @@ namespace Documents
 		/// Abono (TipoCxc '50') of amount paid in form payment (E, T or C, giving CancelE, CancelT or
 		/// CancelC). Queued entries take the document number of their query set as Document.
 		/// </summary>
-		internal static SqlStatementBuilder2 BuildAdvanceEntry(Customer2 customer, AliasEntry seller, string payment, decimal amount, bool queued)
+		internal static InsertStatementBuilder BuildAdvanceEntry(Customer2 customer, AliasEntry seller, string payment, decimal amount, bool queued)
 		{
-			SqlStatementBuilder2 entry = new SqlStatementBuilder2(Result.Insert, "SAACXC", "TipoCxc='50',FechaE=GETDATE(),Document,CodClie,CodVend,CodEsta,Monto,Cancel" + payment);
+			InsertStatementBuilder entry = new InsertStatementBuilder(Result.Insert, "SAACXC", "TipoCxc='50',FechaE=GETDATE(),Document,CodClie,CodVend,CodEsta,Monto,Cancel" + payment);
 			entry.Unbind();
 			entry.SetValue("Document", queued ? "VAR_CORREL" : "**NULL**").SetValue("CodClie", customer.CustomerCode).SetValue("CodVend", seller.Key);
 			entry.SetValue("CodEsta", MainForm.ReadConfigValue("useEsta")).SetValue("Monto", amount).SetValue("Cancel" + payment, amount);

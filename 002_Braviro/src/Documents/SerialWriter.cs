@@ -8,8 +8,8 @@ namespace Documents
     /// </summary>
     internal class SerialWriter
     {
-        private SqlStatementBuilder2 _saleSerials;
-        private SqlStatementBuilder2 _stockSerials;
+        private InsertStatementBuilder _saleSerials;
+        private InsertStatementBuilder _stockSerials;
         private OrderDocument _document;
 
         internal SerialWriter(OrderDocument _curDoc)
@@ -17,9 +17,9 @@ namespace Documents
             _document = _curDoc;
             // CodSucu and NumeroD are fixed literals in the column list, so every appended row
             // carries them.
-            _saleSerials = new SqlStatementBuilder2(Result.None, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
+            _saleSerials = new InsertStatementBuilder(Result.None, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
             // The location is read from configuration once, when this writer is built.
-            _stockSerials = new SqlStatementBuilder2(Result.None, "SASERI", "CodProd,NroSerial,CodUbic=" + AppHelpers.QuoteSql(MainForm.ReadConfigValue("useUbic")));
+            _stockSerials = new InsertStatementBuilder(Result.None, "SASERI", "CodProd,NroSerial,CodUbic=" + AppHelpers.QuoteSql(MainForm.ReadConfigValue("useUbic")));
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace Documents
         {
             // Cleared first so repeated calls do not duplicate payloads.
             _document.Payloads.Clear();
-            _saleSerials = new SqlStatementBuilder2(Result.None, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
+            _saleSerials = new InsertStatementBuilder(Result.None, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
             foreach (DocumentLine det in _document.Lines)
                 if (det.IsInventoried)
                     foreach (string serial in det.Notes)

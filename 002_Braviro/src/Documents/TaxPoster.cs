@@ -10,7 +10,7 @@ namespace Documents
 	// Registro de TAXES implicitas
 	class TaxPoster
 	{
-		SqlStatementBuilder2 salesTaxes,   // SATAXVTA
+		InsertStatementBuilder salesTaxes,   // SATAXVTA
 			receivableTaxes;  // SATAXCXC
 
 		OrderDocument document;
@@ -23,9 +23,9 @@ namespace Documents
 			if (!document.IsStandardKind())
 				return;
 
-			salesTaxes = new SqlStatementBuilder2(default(Result), "SATAXVTA", "TipoFac,NumeroD='VAR_CORREL',CodSucu='00000',CodTaxs,Monto,MtoTax,TGravable");
+			salesTaxes = new InsertStatementBuilder(default(Result), "SATAXVTA", "TipoFac,NumeroD='VAR_CORREL',CodSucu='00000',CodTaxs,Monto,MtoTax,TGravable");
 
-			receivableTaxes = new SqlStatementBuilder2(default(Result), "SATAXCXC", "NroPpal=VAR_CXC,CodSucu='00000',CodTaxs,Monto,MtoTax,TGravable");
+			receivableTaxes = new InsertStatementBuilder(default(Result), "SATAXCXC", "NroPpal=VAR_CXC,CodSucu='00000',CodTaxs,Monto,MtoTax,TGravable");
 
 			// con el cliente por defecto puede desabilitar las cxc
 			if (ReferenceEquals(document.CurrentCustomer, document.Context.CurrentCustomer)
@@ -85,7 +85,7 @@ namespace Documents
 	// Registro de ITEMS de factura
 	class InvoiceItemWriter
 	{
-		SqlStatementBuilder2 itemStatement;    // SAITEMFAC
+		InsertStatementBuilder itemStatement;    // SAITEMFAC
 
 		internal OrderDocument currentDoc;
 		internal SerialWriter lotRecorder;
@@ -116,7 +116,7 @@ namespace Documents
 
 			currentDoc.SourceTable = salesLines;
 
-			this.itemStatement = new SqlStatementBuilder2(default(Result), "SAITEMFAC", "CodSucu='00000',BraviroDocID,FechaV,FechaL,Refere,NumeroD='VAR_CORREL',TipoFac,NroLinea,CodItem,CodUbic,OTipo,ONumero,Descrip1,Descrip2,Descrip3,NroLineaC," +
+			this.itemStatement = new InsertStatementBuilder(default(Result), "SAITEMFAC", "CodSucu='00000',BraviroDocID,FechaV,FechaL,Refere,NumeroD='VAR_CORREL',TipoFac,NroLinea,CodItem,CodUbic,OTipo,ONumero,Descrip1,Descrip2,Descrip3,NroLineaC," +
 				(currentDoc.Context.BraviroExtensionsEnabled ? "BraviroSeat,BraviroItemState,BraviroItemCState,BraviroCPrinter,BraviroUUID,BraviroComment,BraviroMesa," : "") +
 				"ExistAnt,ExistAntU,DEsComp,DEsLote,NroUnicoL,NroLote,EsUnid,DEsSeri,Cantidad,CantMayor,Signo=1,CodVend,TotalItem,Costo,Precio,Descto,EsServ,EsExento,CodMeca,UsaServ,FechaE=GETDATE(),MtoTax,PriceO");
 

@@ -8,7 +8,7 @@ namespace FenviNia
 {
     internal static class PendingQueryCache
     {
-        private static List<SqlStatementBuilder2> pendingQueries = new List<SqlStatementBuilder2>();
+        private static List<InsertStatementBuilder> pendingQueries = new List<InsertStatementBuilder>();
 
         private static string cacheFilePath = AppDomain.CurrentDomain.BaseDirectory + "Info\\Braviro.sql.cache";
 
@@ -47,7 +47,7 @@ namespace FenviNia
                             text = text.Replace("***TRY***", "");
                         }
 
-                        var item = new SqlStatementBuilder2
+                        var item = new InsertStatementBuilder
                         {
                             IsInsert = !flag,
                             Sql = text
@@ -311,10 +311,10 @@ namespace FenviNia
 
         internal static void Enqueue(string value, bool bx)
         {
-            pendingQueries.Add(new SqlStatementBuilder2(value, bx));
+            pendingQueries.Add(new InsertStatementBuilder(value, bx));
         }
 
-        internal static void Enqueue(SqlStatementBuilder2 statement)
+        internal static void Enqueue(InsertStatementBuilder statement)
         {
             pendingQueries.Add(statement);
         }

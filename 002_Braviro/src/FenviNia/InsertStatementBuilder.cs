@@ -11,7 +11,7 @@ namespace FenviNia
     /// resets Values from the template, SetValue fills its placeholders, and Append adds the row to
     /// Sql.
     /// </summary>
-    class SqlStatementBuilder2
+    class InsertStatementBuilder
     {
         internal bool HasValues;
         internal string Sql;
@@ -22,7 +22,7 @@ namespace FenviNia
         /// <summary>
         /// Fixed name=value pairs from the insert spec. Bind copies them into every row it binds.
         /// </summary>
-        private List<QuotedNameParts> CTRLCMA_PARAMS_INT = new List<QuotedNameParts>();
+        private List<QuotedNameParts> fixedValues = new List<QuotedNameParts>();
         internal const string DateFormat = "yyyy-MM-dd";
         internal const string TimeFormat = "HH:mm:ss";
         /// <summary>
@@ -31,83 +31,83 @@ namespace FenviNia
         /// </summary>
         internal static int DaysAhead;
         internal string Values = "";
-        internal SqlStatementBuilder2()
+        internal InsertStatementBuilder()
         {
         }
         /// <summary>
         /// Expands and quotes the date macros in raw SQL. The flag is stored in IsInsert as given.
         /// </summary>
-        internal SqlStatementBuilder2(string _lines, bool _useTransaction)
+        internal InsertStatementBuilder(string sql, bool isInsert)
         {
-            this.Sql = ReplaceDateMacros(_lines, true);
-            this.IsInsert = _useTransaction;
+            this.Sql = ReplaceDateMacros(sql, true);
+            this.IsInsert = isInsert;
         }
-        internal SqlStatementBuilder2(Result _status, string tabla, string params1, int cantidad_dias)
+        internal InsertStatementBuilder(Result action, string table, string columnSpec, int daysAhead)
         {
             // Set before BuildInsert so that GETFUTUREDATE() in the spec uses the new count.
-            SqlStatementBuilder2.DaysAhead = cantidad_dias;
-            this.BuildInsert(_status, tabla, params1);
+            InsertStatementBuilder.DaysAhead = daysAhead;
+            this.BuildInsert(action, table, columnSpec);
         }
-        internal SqlStatementBuilder2(Result _status, string tabla, string params1)
+        internal InsertStatementBuilder(Result action, string table, string columnSpec)
         {
-            this.BuildInsert(_status, tabla, params1);
+            this.BuildInsert(action, table, columnSpec);
         }
-        internal void BuildInsert(Result _status, string tabla, string params1)
+        internal void BuildInsert(Result action, string table, string columnSpec)
         {
             this.IsInsert = true;
-            this.Action = _status;
-            if (_status == Result.INSERT)
+            this.Action = action;
+            if (action == Result.INSERT)
             {
                 // Macros are expanded before splitting, so the spec must not contain ',' inside a
                 // value. An entry with more than one '=' is taken as a bare name. Example: "A,B=1"
                 // gives columns "(A,B)" and template "(**PARAM**A**PARAM**1**PARAM**)", where only
                 // A is left for SetValue.
-                params1 = ReplaceDateMacros(params1, true);
-                string[] strlow = params1.Split(new char[] {
+                columnSpec = ReplaceDateMacros(columnSpec, true);
+                string[] entries = columnSpec.Split(new char[] {
                     ','
                 });
-                string paramInit = "(";
+                string columnList = "(";
                 this.ValuesTemplate = "(";
-                foreach (string p in strlow)
+                foreach (string entry in entries)
                 {
-                    string[] param = p.Split(new char[] {
+                    string[] parts = entry.Split(new char[] {
                         '='
                     });
-                    string pn = param[0];
-                    string pv;
-                    if (param.Length == 2)
+                    string name = parts[0];
+                    string value;
+                    if (parts.Length == 2)
                     {
-                        pv = param[1];
-                        this.CTRLCMA_PARAMS_INT.Add(new QuotedNameParts(pn, pv));
+                        value = parts[1];
+                        this.fixedValues.Add(new QuotedNameParts(name, value));
                     }
                     else
                     {
-                        pv = pn;
+                        value = name;
                     }
-                    paramInit += "**PARAM**" + pn;
-                    this.ValuesTemplate += "**PARAM**" + pv;
+                    columnList += "**PARAM**" + name;
+                    this.ValuesTemplate += "**PARAM**" + value;
                 }
                 this.ValuesTemplate += "**PARAM**)";
-                paramInit += "**PARAM**)";
-                this.Sql = "INSERT INTO " + tabla + " " + CleanParameters(paramInit) + " VALUES ";
+                columnList += "**PARAM**)";
+                this.Sql = "INSERT INTO " + table + " " + CleanParameters(columnList) + " VALUES ";
             }
         }
         /// <summary>
-        /// With _IncluirHoras true each expansion is quoted. SetValue passes false because it
+        /// With quoted true each expansion is quoted. SetValue passes false because it
         /// quotes the whole value itself. YEARMONTHDAY must be replaced before YEARMONTH; YEARMONTH
         /// is its prefix, and the reverse order would leave a stray "DAY". GETTIME() uses the
         /// 1899-12-30 base date.
         /// </summary>
-        internal static string ReplaceDateMacros(string k, bool _IncluirHoras)
+        internal static string ReplaceDateMacros(string text, bool quoted)
         {
             DateTime dTime = DateTime.Now;
             string YearMonth = dTime.Year + DateTime.Now.Month.ToString().PadLeft(2, '0');
             string YearMonthDay = YearMonth + DateTime.Now.Day.ToString().PadLeft(2, '0');
             string GetDay = DateTime.Now.ToString("yyyy-MM-dd") + "T00:00:00";
             string GetTime = "1899-12-30T" + DateTime.Now.ToString("HH:mm:ss");
-            string GetFutureDate = DateTime.Now.AddDays((double)SqlStatementBuilder2.DaysAhead).ToString("yyyy-MM-ddTHH:mm:ss");
+            string GetFutureDate = DateTime.Now.AddDays(InsertStatementBuilder.DaysAhead).ToString("yyyy-MM-ddTHH:mm:ss");
             string GetDate = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss");
-            if (_IncluirHoras)
+            if (quoted)
             {
                 GetDay = AppHelpers.QuoteSql(GetDay);
                 GetTime = AppHelpers.QuoteSql(GetTime);
@@ -116,60 +116,59 @@ namespace FenviNia
                 YearMonthDay = AppHelpers.QuoteSql(YearMonthDay);
                 YearMonth = AppHelpers.QuoteSql(YearMonth);
             }
-            k = k.Replace("GETDAY()", GetDay);
-            k = k.Replace("GETTIME()", GetTime);
-            k = k.Replace("GETFUTUREDATE()", GetFutureDate);
-            k = k.Replace("GETDATE()", GetDate);
-            k = k.Replace("YEARMONTHDAY", YearMonthDay);
-            k = k.Replace("YEARMONTH", YearMonth);
-            return k;
+            text = text.Replace("GETDAY()", GetDay);
+            text = text.Replace("GETTIME()", GetTime);
+            text = text.Replace("GETFUTUREDATE()", GetFutureDate);
+            text = text.Replace("GETDATE()", GetDate);
+            text = text.Replace("YEARMONTHDAY", YearMonthDay);
+            text = text.Replace("YEARMONTH", YearMonth);
+            return text;
         }
         /// <summary>
         /// Markers are matched on both sides, so a name such as "Cod" cannot replace part of
         /// "CodProd". Every placeholder in the template is bracketed this way, including the first
         /// and the last.
         /// </summary>
-        internal void ReplaceParameter(ref string k, string n, string q)
+        internal void ReplaceParameter(ref string text, string name, string value)
         {
-            k = k.Replace("**PARAM**" + n + "**PARAM**", "**PARAM**" + q + "**PARAM**");
+            text = text.Replace("**PARAM**" + name + "**PARAM**", "**PARAM**" + value + "**PARAM**");
         }
-        internal SqlStatementBuilder2 SetValue(string ParamName, string cStr)
+        internal InsertStatementBuilder SetValue(string name, string value)
         {
-            cStr = ReplaceDateMacros(cStr, false);
+            value = ReplaceDateMacros(value, false);
             object objValue;
             // The "**NULL**" value stores DBNull in the row and an unquoted NULL in the SQL.
-            if (!(cStr == "**NULL**"))
+            if (!(value == "**NULL**"))
             {
-                objValue = cStr;
+                objValue = value;
             }
             else
             {
                 objValue = System.DBNull.Value;
             }
-            object pyValue = objValue;
             if (this.Row != null)
             {
-                this.Row[ParamName] = pyValue;
+                this.Row[name] = objValue;
             }
-            if (cStr == "**NULL**")
+            if (value == "**NULL**")
             {
-                cStr = "NULL";
+                value = "NULL";
             }
             else
             {
-                cStr = AppHelpers.QuoteSql(cStr);
+                value = AppHelpers.QuoteSql(value);
             }
-            this.ReplaceParameter(ref this.Values, ParamName, cStr);
+            this.ReplaceParameter(ref this.Values, name, value);
             return this;
         }
-        internal SqlStatementBuilder2 SetValue(string ParamName, decimal cDecimal)
+        internal InsertStatementBuilder SetValue(string name, decimal value)
         {
             if (this.Row != null)
             {
-                this.Row[ParamName] = cDecimal;
+                this.Row[name] = value;
             }
             // Decimals go into the SQL unquoted.
-            this.ReplaceParameter(ref this.Values, ParamName, cDecimal.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            this.ReplaceParameter(ref this.Values, name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             return this;
         }
         internal void Unbind()
@@ -180,14 +179,14 @@ namespace FenviNia
         /// Call this before the SetValue calls for each row, because it resets Values to the
         /// template. With a null row it only does that reset.
         /// </summary>
-        internal void Bind(DataRow _Rows)
+        internal void Bind(DataRow row)
         {
-            this.Row = _Rows;
+            this.Row = row;
             if (this.Row != null)
             {
-                foreach (QuotedNameParts p in this.CTRLCMA_PARAMS_INT)
+                foreach (QuotedNameParts pair in this.fixedValues)
                 {
-                    _Rows[p.Key] = p.Label;
+                    row[pair.Key] = pair.Label;
                 }
             }
             this.Values = this.ValuesTemplate;
@@ -211,12 +210,12 @@ namespace FenviNia
         /// "(**PARAM**A**PARAM**B**PARAM**)" becomes "(A,B)". A bare name never passed to SetValue
         /// stays in VALUES as written.
         /// </summary>
-        internal static string CleanParameters(string CtrlCmma)
+        internal static string CleanParameters(string values)
         {
-            CtrlCmma = CtrlCmma.Replace("(**PARAM**", "(");
-            CtrlCmma = CtrlCmma.Replace("**PARAM**)", ")");
-            CtrlCmma = CtrlCmma.Replace("**PARAM**", ",");
-            return CtrlCmma;
+            values = values.Replace("(**PARAM**", "(");
+            values = values.Replace("**PARAM**)", ")");
+            values = values.Replace("**PARAM**", ",");
+            return values;
         }
     }
 }
