@@ -27,21 +27,21 @@ class NorletiaCur : ICustomMarshaler
 	public System.IntPtr MarshalManagedToNative(object ManagedObj)
 	{
 		// The cast drops any digits beyond the fourth decimal place.
-		long Ptr = (long)((decimal)ManagedObj * new decimal(10000));
+		long scaled = (long)((decimal)ManagedObj * new decimal(10000));
 		
-		int Thread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+		int threadId = Thread.CurrentThread.ManagedThreadId;
 		
 		// Each managed thread gets one 8-byte native buffer, reused on every call. The next call
 		// on the same thread overwrites it.
 		System.IntPtr buffer;
 		lock (pointers) {
-			if (!pointers.ContainsKey(Thread)) {
-				pointers.Add(Thread, Marshal.AllocHGlobal(8));
+			if (!pointers.ContainsKey(threadId)) {
+				pointers.Add(threadId, Marshal.AllocHGlobal(8));
 			}
-			buffer = pointers[Thread];
+			buffer = pointers[threadId];
 		}
 		
-		Marshal.WriteInt64(buffer, Ptr);
+		Marshal.WriteInt64(buffer, scaled);
 		
 		return buffer;
 	}
