@@ -74,7 +74,7 @@ namespace Evsalio{
         /// MultiSelect is on. Pressing on a selected item keeps the group, so the whole group drags
         /// together.
         /// </summary>
-        void modsalPD_MouseDown(object sender,MouseEventArgs e){
+        void DraggableLabel_MouseDown(object sender,MouseEventArgs e){
             selectedOnPress=false;
             if(!IsEditMode)
                 return;
@@ -112,7 +112,7 @@ namespace Evsalio{
         /// Each move therefore shifts by the latest offset: grabbed at (10,10) with the mouse now
         /// at (13,8), every selected item shifts by (3,-2).
         /// </summary>
-        void modsalPD_MouseMove(object sender,MouseEventArgs e){
+        void DraggableLabel_MouseMove(object sender,MouseEventArgs e){
             if(!IsDragging)
                 return;
             //Que seamos nosotros, quien sea que este moviendo en este momento
@@ -133,7 +133,7 @@ namespace Evsalio{
             UpdateDisplayValues();
         }
 
-        void modsalPD_MouseUp(object sender,MouseEventArgs e){
+        void DraggableLabel_MouseUp(object sender,MouseEventArgs e){
             if(activeDragItem!=this)
                 return;
 
@@ -145,7 +145,7 @@ namespace Evsalio{
         /// <summary>
         /// Double-click steps to the next image and wraps: with 4 frames, index 3 goes to 0.
         /// </summary>
-        void modsalPD_DoubleClick(object sender,EventArgs e){
+        void DraggableLabel_DoubleClick(object sender,EventArgs e){
             if(!IsEditMode)
                 return;
 
@@ -167,7 +167,7 @@ namespace Evsalio{
                 UpdateDisplayValues();
         }
 
-        void modsalPD_Clicked(object sender,EventArgs e){
+        void DraggableLabel_Clicked(object sender,EventArgs e){
             if(wasDragged){
                 wasDragged=false;
                 return;
@@ -195,7 +195,7 @@ namespace Evsalio{
             this.Parent.Refresh();
         }
 
-        void modsalPD_Paint(object sender,PaintEventArgs e){
+        void DraggableLabel_Paint(object sender,PaintEventArgs e){
             if(SelectedItems.IndexOf(this)>=0)
                 ControlPaint.DrawBorder(e.Graphics,e.ClipRectangle,Color.White,ButtonBorderStyle.Dotted);
         }
@@ -214,12 +214,12 @@ namespace Evsalio{
             this.ForeColor=Color.Black;
             this.Size=new Size(51,50);
             this.TextAlign=ContentAlignment.MiddleCenter;
-            this.Paint+=new PaintEventHandler(modsalPD_Paint);
-            this.DoubleClick+=new EventHandler(modsalPD_DoubleClick);
-            this.MouseMove+=new MouseEventHandler(modsalPD_MouseMove);
-            this.Click+=new EventHandler(modsalPD_Clicked);
-            this.MouseDown+=new MouseEventHandler(modsalPD_MouseDown);
-            this.MouseUp+=new MouseEventHandler(modsalPD_MouseUp);
+            this.Paint+=new PaintEventHandler(DraggableLabel_Paint);
+            this.DoubleClick+=new EventHandler(DraggableLabel_DoubleClick);
+            this.MouseMove+=new MouseEventHandler(DraggableLabel_MouseMove);
+            this.Click+=new EventHandler(DraggableLabel_Clicked);
+            this.MouseDown+=new MouseEventHandler(DraggableLabel_MouseDown);
+            this.MouseUp+=new MouseEventHandler(DraggableLabel_MouseUp);
             this.ResumeLayout(false);
         }
     }
