@@ -8,6 +8,9 @@ namespace Documents
     /// </summary>
     internal class SerialWriter
     {
+        // CodSucu and NumeroD are fixed literals in the column list, so every appended row carries
+        // them.
+        private const string SaleSerialColumns = "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic";
         private InsertStatementBuilder _saleSerials;
         private InsertStatementBuilder _stockSerials;
         private OrderDocument _document;
@@ -15,9 +18,7 @@ namespace Documents
         internal SerialWriter(OrderDocument _curDoc)
         {
             _document = _curDoc;
-            // CodSucu and NumeroD are fixed literals in the column list, so every appended row
-            // carries them.
-            _saleSerials = new InsertStatementBuilder(Result.None, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
+            _saleSerials = new InsertStatementBuilder(Result.None, "SASEPRFAC", SaleSerialColumns);
             // The location is read from configuration once, when this writer is built.
             _stockSerials = new InsertStatementBuilder(Result.None, "SASERI", "CodProd,NroSerial,CodUbic=" + AppHelpers.QuoteSql(MainForm.ReadConfigValue("useUbic")));
         }
@@ -29,7 +30,7 @@ namespace Documents
         {
             // Cleared first so repeated calls do not duplicate payloads.
             _document.Payloads.Clear();
-            _saleSerials = new InsertStatementBuilder(Result.None, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
+            _saleSerials = new InsertStatementBuilder(Result.None, "SASEPRFAC", SaleSerialColumns);
             foreach (DocumentLine det in _document.Lines)
                 if (det.IsInventoried)
                     foreach (string serial in det.Notes)

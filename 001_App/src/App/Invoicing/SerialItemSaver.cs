@@ -13,6 +13,7 @@ namespace App.Invoicing
     /// </summary>
     class SerialItemSaver
     {
+        private const string InvoiceSerialColumns = "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic";
         private QueryBuilder invoiceSerialsQuery;
         private QueryBuilder serialsQuery;
         private OrderDocument document;
@@ -20,7 +21,7 @@ namespace App.Invoicing
         internal SerialItemSaver(OrderDocument _curDoc)
         {
             this.document = _curDoc;
-            this.invoiceSerialsQuery = new QueryBuilder(SourceKind.Initiate, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
+            this.invoiceSerialsQuery = new QueryBuilder(SourceKind.Initiate, "SASEPRFAC", InvoiceSerialColumns);
             // The location setting is read once, at construction, so later changes to it are not
             // seen by this query.
             this.serialsQuery = new QueryBuilder(SourceKind.Initiate, "SASERI", "CodProd,NroSerial,CodUbic=" + AppHelpers.SqlQuote(ConfigForm.GetSetting("useUbic")));
@@ -34,7 +35,7 @@ namespace App.Invoicing
         internal void BuildInvoiceLines()
         {
             this.document.discountList.Clear();
-            this.invoiceSerialsQuery = new QueryBuilder(SourceKind.Initiate, "SASEPRFAC", "CodSucu='00000',TipoFac,NumeroD='VAR_CORREL',NroLinea,NroSerial,CodItem,CodUbic");
+            this.invoiceSerialsQuery = new QueryBuilder(SourceKind.Initiate, "SASEPRFAC", InvoiceSerialColumns);
             foreach(InvoiceLine line in this.document.items)
             {
                 if(line.IsReportable)
