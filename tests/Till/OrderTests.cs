@@ -55,6 +55,31 @@ namespace Tests.Till
 		}
 	
 
+		// A service given by a server (UsaServ; the host's servers, SAMECA): the till asks which server gave it, and the paid
+		// sale adds the service's 5.00 and its unit to that server's sales of the month (SAEMEC).
+		[Fact]
+		public void AServiceGivenByAServerAddsToTheServersSales()
+		{
+			using (DbConnection db = Till.Station("till_server_sales", Till.Standard))
+			{
+				AppHelpers.ExecuteCommand(db, null, "INSERT INTO SASERV (CodServ, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, UsaServ) VALUES ('MASAJE', 'Masaje', 1, 1, 5, 5, 5, 1)", false);
+				AppHelpers.ExecuteCommand(db, null, "INSERT INTO SAMECA (CodMeca, Descrip, Activo) VALUES ('01', 'Pedro', 1)", false);
+				using (SalesScreen till = Standard(db))
+				{
+					Till.Press(till, "FOLDER::1");
+					Till.Press(till, "PROD::MASAJE");
+					Till.Press(till, "SERVER::01");
+					Till.Call(till, "OnPayClick", null, null);
+					Till.Press(till, "Payment0");
+					Till.Press(till, "NumericBase1");
+					Till.Press(till, "NumericBase0");
+					Till.Press(till, "NumericBaseDollar", summary => summary.Close());
+					DataRow sales = Till.Row("SELECT MtoVentas, CntVentas FROM SAEMEC WHERE CodMeca = '01'");
+					Assert.Equal("5.00 1", sales == null ? "" : ((decimal)sales["MtoVentas"]).ToString("0.00") + " " + ((decimal)sales["CntVentas"]).ToString("0"));
+				}
+			}
+		}
+
 		// The pole display (usePole, poleCom: the stand-in on /dev/ttyUSB1, stubs/PoleDisplay) shows each line added, its
 		// description and price, and the sale's TOTAL.
 		[Fact]

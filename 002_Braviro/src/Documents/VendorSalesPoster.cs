@@ -41,7 +41,7 @@ namespace Documents
                     // factor of 0.9 posts 90.00.
                     ventasRounded = System.Math.Round(VendorTotals[vendedor].Amount * Document.GetDiscountFactor(), 2);
                     // Inserts the period row first so the following UPDATE has a row to change.
-                    PendingQueryCache.Enqueue("INSERT INTO SAEMEC (CodVend , Periodo) VALUES (" + AppHelpers.QuoteSql(vendedor) + ", YEARMONTH )", false);
+                    PendingQueryCache.Enqueue("INSERT INTO SAEMEC (CodMeca , Periodo) VALUES (" + AppHelpers.QuoteSql(vendedor) + ", YEARMONTH )", false);
                     // InvariantCulture keeps "." as the decimal separator inside the SQL text
                     // whatever the machine locale.
                     PendingQueryCache.Enqueue("UPDATE SAEMEC SET MtoVentas=ROUND(MtoVentas" + simbolo + ventasRounded.ToString(CultureInfo.InvariantCulture) + ",2), CntVentas=CntVentas" + simbolo + VendorTotals[vendedor].Count.ToString(CultureInfo.InvariantCulture) + " WHERE (Periodo=YEARMONTH) AND (SAEMEC.CodMeca = " + AppHelpers.QuoteSql(vendedor) + ")", true);

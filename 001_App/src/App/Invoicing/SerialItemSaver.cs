@@ -128,7 +128,7 @@ namespace App.Invoicing
                     decimal amount = System.Math.Round(this.summaryByVendor[vendor].amount * this.document.GetDiscountFactor(), 2);
                     // The insert is queued before the update so that a row exists for the update
                     // to change.
-                    PendingSqlCache.Enqueue("INSERT INTO SAEMEC (CodVend , Periodo) VALUES (" + AppHelpers.SqlQuote(vendor) + ", YEARMONTH )", false);
+                    PendingSqlCache.Enqueue("INSERT INTO SAEMEC (CodMeca , Periodo) VALUES (" + AppHelpers.SqlQuote(vendor) + ", YEARMONTH )", false);
                     PendingSqlCache.Enqueue("UPDATE SAEMEC SET MtoVentas=ROUND(MtoVentas" + sign + amount.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",2), CntVentas=CntVentas" + sign + this.summaryByVendor[vendor].count.ToString(System.Globalization.CultureInfo.InvariantCulture) + " WHERE (Periodo=YEARMONTH) AND (SAEMEC.CodMeca = " + AppHelpers.SqlQuote(vendor) + ")", true);
                 }
             }
