@@ -427,7 +427,7 @@ namespace App.Invoicing
 					if (shortfall > 0m)
 					{
 						decimal available = units;
-						while (available < total)
+						while (available < total && this.Record.Factor > 0m)
 						{
 							available += this.Record.Factor;
 							packs++;
