@@ -141,7 +141,10 @@ namespace Braviro
                 {
                     result.customer = result.customer.Clone();
                     string[] array = AppHelpers.SplitRemovingEmpty(valor, "-");
-                    result.customer.Name = array[1];
+                    if (array.Length > 1)
+                    {
+                        result.customer.Name = array[1];
+                    }
                 }
                 result.specialTableName = "DOMICILIO";
             }
