@@ -738,7 +738,10 @@ namespace Braviro
             {
                 FenviNia.AppHelpers.ShowOrDeferMessage("", true);
             }
-            BuyerLabel.Text += ": " + document.CurrentCustomer.Name;
+            else
+            {
+                BuyerLabel.Text += ": " + document.CurrentCustomer.Name;
+            }
             BuyerLabel.Text = Iris.NativeConfig.FitText(BuyerLabel.Text, 35);
         }
         private void SaveDocument(int tableId)
