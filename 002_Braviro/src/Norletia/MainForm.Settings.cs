@@ -247,6 +247,7 @@ namespace Norletia
       int index;
 
       hours = ReadConfigValue("ZHours");
+      scheduleList.Items.Clear();
       for (index = 0; index < hours.Length; index += 6)
         scheduleList.Items.Add(hours.Substring(index, 5));
     }
@@ -257,7 +258,7 @@ namespace Norletia
       for (int index = 0; index < hours.Length; index += 6)
       {
         string time = hours.Substring(index, 5);
-        times.Add(new System.DateTime(1000, 1, 1, int.Parse(time.Substring(0, 2)), int.Parse(time.Substring(2, 2)), 0));
+        times.Add(new System.DateTime(1000, 1, 1, int.Parse(time.Substring(0, 2)), int.Parse(time.Substring(3, 2)), 0));
       }
       return times;
     }
@@ -268,7 +269,7 @@ namespace Norletia
       string hours = "";
       foreach (string time in scheduleList.Items)
         hours = hours + time + ";";
-      WriteConfigPair("HoraEnvios", hours);
+      WriteConfigPair(ZHoursKey, hours);
     }
     private void LoadSettings(System.Data.Common.DbConnection db)
     {
