@@ -626,6 +626,14 @@ namespace Tests.Pos
 				Assert.True(new pos::Braviro.PlatoObject().HasPlatoItem("HAMB"));
 				Assert.False(new pos::Braviro.PlatoObject().HasPlatoItem("PAPAS"));
 			}
+			// A dish kept without a code (Entradas, second) beside one coded 1 takes a code no other dish holds.
+			var older = new pos::Braviro.PlatoObject();
+			older.SaveSelection("Entradas");
+			older.SaveSelection("Postres");
+			older.Add("PLATOCODE", "Postres", "1");
+			older.Handler.SaveDownloadInfo();
+			var platos = new pos::Braviro.PlatoObject();
+			Assert.Equal(3, new[] { "Fuertes", "Entradas", "Postres" }.Select(dish => platos.GetValue("PLATOCODE", dish)).Distinct().Count());
 		}
 
 		// The combo editors: a combo's groups of choices (OnBorderOptionsClicked: a class, a group in it, its products)
@@ -650,12 +658,16 @@ namespace Tests.Pos
 			}
 		}
 
-		// Saving stores the settings of every section and closes the menu.
+		// Saving stores the settings of every section and closes the menu; the send schedule (00:00 while empty, then a
+		// time added) loads back once, and the till reads it.
 		[Fact]
 		public void SavesTheSettings()
 		{
 			using (MainForm form = OpenConfiguration())
 			{
+				Click(form, "roundedControl20");
+				Forms.Field<MaskedTextBox>(form, "timeBox").Text = "0830";
+				Click(form, "roundedControl34");
 				Click(form, "homeButton");
 				Forms.Field<TextBox>(form, "tableNameBox").Text = "TERRAZA";
 				Forms.Field<TextBox>(form, "maxOrdersBox").Text = "25";
@@ -663,6 +675,10 @@ namespace Tests.Pos
 				Assert.Equal("TERRAZA", MainForm.ReadConfigValue("nameMesas"));
 				Assert.Equal("25", MainForm.ReadConfigValue("maxPedidos"));
 				Assert.False(Forms.Field<Control>(form, "configMenu").Visible);
+				using (DbConnection db = Open())
+					Call(form, "LoadSettings", db);
+				Assert.Equal(new object[] { "00:00", "08:30" }, Forms.Field<ListBox>(form, "scheduleList").Items.Cast<object>().ToArray());
+				Assert.Equal(new[] { 0, 8 * 60 + 30 }, MainForm.ParseScheduleTimes().Select(time => (int)time.TimeOfDay.TotalMinutes));
 			}
 		}
 	}

@@ -72,8 +72,8 @@ namespace Braviro {
         public DishConfig() : 
                 base("PLATOOBJ", "Platos") {
             System.Collections.Generic.List<int> codes = new System.Collections.Generic.List<int>();
+            System.Collections.Generic.List<string> uncoded = new System.Collections.Generic.List<string>();
             this.NextCode = 0;
-            int position = 0;
             System.Collections.Generic.List<string> list;
             System.Collections.IEnumerator enumerator;
             for (list = this.validItems , enumerator = list.GetEnumerator(); enumerator.MoveNext(); ) {
@@ -81,13 +81,17 @@ namespace Braviro {
                 
                 string code = this.GetOrAddRecord("PLATOCODE", dish).bpo;
                 if ((code == "")) {
-                    this.GetOrAddRecord("PLATOCODE", dish).bpo = position.ToString();
+                    uncoded.Add(dish);
+                    continue;
                 }
-                position = (position + 1);
                 codes.Add(this.GetOrAddRecord("PLATOCODE", dish).bpp());
             }
             if ((codes.Count >= 1)) {
                 this.NextCode = (FenviNia.AppHelpers.GetMaxOrNegativeOne(codes) + 1);
+            }
+            // Dishes without a code take the codes after the highest one, so none repeats another's.
+            foreach (string dish in uncoded) {
+                this.GetOrAddRecord("PLATOCODE", dish).bpo = this.TakeNextCode();
             }
         }
         

@@ -175,9 +175,8 @@ namespace Braviro
             : base(PlatoObject.PlatoObjectTag, "Platos")
         {
             List<int> pks = new List<int>();
+            List<string> uncoded = new List<string>();
             this.NextCode = 0;
-
-            int idx = 0;
 
             foreach (string POS in this.ValidCodes)
             {
@@ -186,10 +185,9 @@ namespace Braviro
 
                 if (xpos == "")
                 {
-                    FindOrAdd(PlatoObject.PlatoCodeTag, POS).Value = "" + idx;
+                    uncoded.Add(POS);
+                    continue;
                 }
-
-                idx++;
 
                 pks.Add(FindOrAdd(PlatoObject.PlatoCodeTag, POS).ValueAsInt());
 
@@ -198,6 +196,12 @@ namespace Braviro
             if (pks.Count >= 1)
             {
                 this.NextCode = AppHelpers.MaxValue(pks) + 1;
+            }
+
+            // Dishes without a code take the codes after the highest one, so none repeats another's.
+            foreach (string POS in uncoded)
+            {
+                FindOrAdd(PlatoObject.PlatoCodeTag, POS).Value = TakeNextCode();
             }
 
         }
