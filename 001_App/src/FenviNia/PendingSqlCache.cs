@@ -234,6 +234,13 @@ namespace FenviNia
                             if (query.IndexOf("VAR_CORREL_ABONO") >= 0)
                             {
                                 string prxDisplayNumber = FetchCorrelative("PrxRecibo");
+                                if (prxDisplayNumber == "")
+                                {
+                                    AppHelpers.AppendTimelineEntry("Error al cargar correlativos");
+                                    completed = false;
+                                    saveForLater = true;
+                                    break;
+                                }
                                 query = query.Replace("VAR_CORREL_ABONO", prxDisplayNumber);
                             }
 

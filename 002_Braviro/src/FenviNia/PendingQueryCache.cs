@@ -222,6 +222,12 @@ namespace FenviNia
                                 if (text5.IndexOf("VAR_CORREL_ABONO") >= 0)
                                 {
                                     var value = LoadCorrelative("PrxRecibo");
+                                    if (value == "")
+                                    {
+                                        AppHelpers.LogToTimeline("Error al cargar correlativos");
+                                        saveForLater = true;
+                                        break;
+                                    }
                                     text5 = text5.Replace("VAR_CORREL_ABONO", value);
                                 }
 
