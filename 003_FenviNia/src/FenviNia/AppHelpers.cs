@@ -1025,11 +1025,14 @@ namespace FenviNia
 			return false;
 		}
 		
-		internal static bool ExecuteCommand( DbConnection connection, DbTransaction transaction, string sql, bool reportErrors )
+		internal static bool ExecuteCommand( DbConnection connection, DbTransaction transaction, string sql, bool reportErrors, Dictionary<string, string> parameters = null )
 		{
 			AppHelpers.LastError = "";
 			DbCommand command = SqlFactory.CreateCommand(sql, connection, transaction);
 			command.CommandType = CommandType.Text;
+			if( parameters != null )
+				foreach( string name in parameters.Keys )
+					SqlFactory.AddParameter(command, name, SqlFactory.GetLimit(), -1, parameters[name]);
 			string error = "";
 			int retries = 6;
 			while( true )

@@ -271,7 +271,7 @@ namespace FenviNia
           if (transaction == null)
             done = AppHelpers.TryExecuteWithParams(connection, insertSql, this.parameters);
           else
-            done = AppHelpers.ExecuteCommand(connection, transaction, insertSql, false);
+            done = AppHelpers.ExecuteCommand(connection, transaction, insertSql, false, this.parameters);
         }
       }
 
@@ -286,7 +286,7 @@ namespace FenviNia
             if (transaction == null)
               AppHelpers.ExecuteWithParameters(connection, updateSql, this.parameters);
             else
-              AppHelpers.ExecuteCommand(connection, transaction, updateSql, true);
+              AppHelpers.ExecuteCommand(connection, transaction, updateSql, true, this.parameters);
           }
 
           done = true;
