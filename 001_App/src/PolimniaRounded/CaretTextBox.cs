@@ -121,6 +121,7 @@ namespace PolimniaRounded
         }
 
         private static Bitmap CARETIMAGE = null;
+        private static System.IntPtr CARETHANDLE = System.IntPtr.Zero;
 
         private void Caret_LostFocus(object sender, EventArgs e)
         {
@@ -131,7 +132,9 @@ namespace PolimniaRounded
         {
             InitializeCaret();
             DestroyCaret();
-            CreateCaret(this.Handle, InitializeCaret().GetHbitmap(), 5, 10);
+            if (CARETHANDLE == System.IntPtr.Zero)
+                CARETHANDLE = InitializeCaret().GetHbitmap();
+            CreateCaret(this.Handle, CARETHANDLE, 5, 10);
             ShowCaret(this.Handle);
         }
 

@@ -117,13 +117,16 @@ namespace PolimniaRounded
 			GetCaretBitmap();
 			DestroyCaret();
 
-			CreateCaret(this.Handle, GetCaretBitmap().GetHbitmap(), 5, 10);
+			if (caretHandle == IntPtr.Zero)
+				caretHandle = GetCaretBitmap().GetHbitmap();
+			CreateCaret(this.Handle, caretHandle, 5, 10);
 
 
 			ShowCaret(this.Handle);
 		}
 
 		static Bitmap caretBitmap = null;
+		static IntPtr caretHandle = IntPtr.Zero;
 
 		static Bitmap GetCaretBitmap()
 		{
