@@ -596,7 +596,7 @@ namespace Norletia
 
     private void UpdateVisibility()
     {
-      waiterOptionsPanel.Visible = userModeCombo.SelectedIndex == 1 && countryCombo.SelectedItem.ToString() == Country.Colombia.GetName();
+      waiterOptionsPanel.Visible = userModeCombo.SelectedIndex == 1 && countryCombo.SelectedItem != null && countryCombo.SelectedItem.ToString() == Country.Colombia.GetName();
       userLabel.Visible = userBox.Visible = userModeCombo.SelectedIndex == 2 && !multiUserCheck.Checked;
       venezuelaOptions.Visible = countryCombo.SelectedItem != null && countryCombo.SelectedItem.ToString() == Country.Venezuela.GetName();
       nicaraguaOptions.Visible = countryCombo.SelectedItem != null && countryCombo.SelectedItem.ToString() == Country.Nicaragua.GetName();

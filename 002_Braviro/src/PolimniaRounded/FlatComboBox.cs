@@ -18,6 +18,7 @@ namespace PolimniaRounded
 
 		void AttachHalo(object sender, EventArgs e)
 		{
+			if (this.Parent == null) return;
 			halo.BackColor = this.Parent.BackColor;
 			base.Parent.Controls.Add(halo);
 			halo.ZControl = this;
