@@ -172,7 +172,7 @@ namespace FenviNia
             var num = updateColumns.IndexOf(k);
             if (num >= 0)
             {
-                updateAssignments[num] = k + " = " + k2;
+                updateAssignments[num] = flag ? k2 : k + " = " + k2;
             }
             else
             {

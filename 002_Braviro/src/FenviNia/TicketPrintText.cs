@@ -127,7 +127,7 @@ namespace FenviNia
             // Se totaliza sólo si no es una fila de encabezado, no es para la columna de total
             // y la habilitación para sumar está activa
 
-            if (!_isHeader && _colGen.Total != -1) _colGen.Total += (decimal)_val;
+            if (!_isHeader && _colGen.Total != -1 && _val != DBNull.Value) _colGen.Total += Convert.ToDecimal(_val);
 
             listColumns.Add(new CellWriter(_colGen, _val, _isHeader, _isFinal, _xtotalize));
         }

@@ -597,7 +597,7 @@ namespace Iris
             }
 
             if (!printer.EjectPaper()) {
-                result = true;
+                result = false;
             }
 
             bool printCopy = Norletia.MainForm.IsSettingEnabled("doCopy");
