@@ -326,7 +326,7 @@ namespace Tests.Pos
 		}
 
 		// A currency added with its exchange rate reaches the rates the till loads (CurrencyRates.LoadRates), a changed rate
-		// replaces the old one there, and a removed currency leaves the list.
+		// replaces the old one there, and a removed currency leaves the list, the one after it keeping its own rate.
 		[Fact]
 		public void KeepsCurrenciesAndExchangeRates()
 		{
@@ -349,8 +349,16 @@ namespace Tests.Pos
 				form.SaveAllSettings(false);
 				CurrencyRates.LoadRates();
 				Assert.Equal(new[] { 40m }, CurrencyRates.rateValues.ToArray());
+				Forms.Field<ComboBox>(form, "currencyCombo").SelectedItem = "EUR €";
+				Click(form, "roundedControl40");
+				currencies.SelectedIndex = 1;
+				Forms.Field<TextBox>(form, "exchangeRateBox").Text = "42";
+				currencies.SelectedIndex = 0;
 				Click(form, "roundedControl41");
-				Assert.Equal(0, currencies.Items.Count);
+				Assert.Equal(1, currencies.Items.Count);
+				form.SaveAllSettings(false);
+				CurrencyRates.LoadRates();
+				Assert.Equal(new[] { 42m }, CurrencyRates.rateValues.ToArray());
 			}
 		}
 
@@ -515,7 +523,8 @@ namespace Tests.Pos
 		}
 
 		// The discounts editor (OnPromoSettingsClicked): a preset fills percent, quantity and promotion; with no end date,
-		// the whole day and every weekday, the discount applies to the ticked product where the till looks it up.
+		// the whole day and every weekday, the discount applies to the ticked product where the till looks it up. The preset
+		// list's text shows on its background.
 		[Fact]
 		public void EditsTheDiscounts()
 		{
@@ -523,7 +532,9 @@ namespace Tests.Pos
 			{
 				Click(form, "roundedControl56");
 				Forms.Field<TextBoxBase>(form, "discountHourEndBox").Text = "2359";
-				Forms.Field<ComboBox>(form, "currencySelector").SelectedIndex = 1;
+				ComboBox presets = Forms.Field<ComboBox>(form, "currencySelector");
+				presets.SelectedIndex = 1;
+				Assert.NotEqual(presets.BackColor.ToArgb(), presets.ForeColor.ToArgb());
 				Add(form, "addNewButton", "Almuerzo");
 				CheckedListBox days = Forms.Field<CheckedListBox>(form, "discountWeekDaysList");
 				for (int day = 0; day < 7; day++) days.SetItemChecked(day, true);

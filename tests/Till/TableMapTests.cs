@@ -150,7 +150,7 @@ namespace Tests.Till
 		}
 
 		// The till opens on the map; a single table (an account by name) is placed on it, then a free table is opened and the
-		// till goes on with that table's order.
+		// till goes on with that table's order. The map's pictures are found beside the program from any working folder.
 		[Fact]
 		public void OpensATableFromTheMap()
 		{
@@ -167,6 +167,11 @@ namespace Tests.Till
 				Assert.Equal("Barra ORD_OPENABLE", single);
 				Assert.Equal(2, Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").TableId);
 			}
+			pos::FenviNia.ImageCache.Images.Clear();
+			string folder = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = Path.GetTempPath();
+			try { pos::FenviNia.ImageCache.LoadImages(); } finally { Environment.CurrentDirectory = folder; }
+			Assert.NotEmpty(pos::FenviNia.ImageCache.Images);
 		}
 
 		// A table with an order sent to the kitchen is voided from the map: the cancelled ticket is logged (CancelledFactLog)

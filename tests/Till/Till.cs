@@ -26,6 +26,11 @@ namespace Tests.Till
 			Tests.Pos.Station.New();
 			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Info"));
 			Directory.CreateDirectory("Info");
+			// The map's pictures, beside the program as the build puts them beside Braviro.exe (ImageCache.LoadImages).
+			string images = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Images");
+			Directory.CreateDirectory(images);
+			foreach (string image in Directory.GetFiles("Images"))
+				File.Copy(image, Path.Combine(images, Path.GetFileName(image)), true);
 			// A fresh station has no button layout an earlier station's till saved as it closed, nor the orders of its tables.
 			File.Delete(Path.Combine("Info", "BraviroButton.info"));
 			pos::Braviro.TableOrder.Orders.Clear();

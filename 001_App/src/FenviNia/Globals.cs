@@ -273,7 +273,7 @@ namespace FenviNia
         {
             if (ImageCache.Count <= 0)
             {
-                string _RESOURCES_PATH = AppHelpers.GetExecutableDirectory() + "\\Images";
+                string _RESOURCES_PATH = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "Images");
                 string _RESOURCES_ZIP = AppHelpers.GetExecutableDirectory() + "\\Resources.zip";
                 if (System.IO.File.Exists(_RESOURCES_ZIP))
                 {
@@ -282,10 +282,10 @@ namespace FenviNia
                     System.IO.File.Move(_RESOURCES_ZIP, _RESOURCES_ZIP + ".extracted");
                 }
 
-                string[] _allImgs = System.IO.Directory.GetFiles("Images", "*.PNG");
+                string[] _allImgs = System.IO.Directory.GetFiles(_RESOURCES_PATH, "*.PNG");
                 foreach (string _img in _allImgs)
                 {
-                    ImageCache.Add(_img.Replace("Images\\", "").Replace(".PNG", ""), Image.FromFile(_img));
+                    ImageCache.Add(System.IO.Path.GetFileNameWithoutExtension(_img), Image.FromFile(_img));
                 }
             }
         }

@@ -166,6 +166,10 @@ namespace FenviNia
             {
                 this.SetUpdateValue(_basE.CAMPOS_SET[i], _basE.VALORS_SET[i], true);
             }
+            foreach (KeyValuePair<string, string> _param in _basE.paramValues)
+            {
+                this.paramValues[_param.Key] = _param.Value;
+            }
 
             return this;
         }
@@ -214,7 +218,7 @@ namespace FenviNia
                     }
                     else
                     {
-                        result = AppHelpers.ExecuteCommandWithRetry(connection, transaction, insertString, false);
+                        result = AppHelpers.ExecuteCommandWithRetry(connection, transaction, insertString, false, paramValues);
                     }
                 }
                 else
@@ -234,7 +238,7 @@ namespace FenviNia
                     }
                     else
                     {
-                        AppHelpers.ExecuteCommandWithRetry(connection, transaction, updateString, true);
+                        AppHelpers.ExecuteCommandWithRetry(connection, transaction, updateString, true, paramValues);
                     }
                 }
                 else

@@ -257,7 +257,7 @@ namespace PolimniaRounded
         {
             this.FlatStyle = FlatStyle.Flat;
             BackColor = Color.White;
-            ForeColor = Color.White;
+            ForeColor = Color.Black;
             ParentChanged += FlatComboBox_ParentChanged;
         }
 

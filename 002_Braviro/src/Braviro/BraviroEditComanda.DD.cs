@@ -213,7 +213,7 @@ namespace Braviro {
 			try {
 				connection.Open();
 				FenviNia.AppHelpers.TryExecute(connection, "INSERT INTO " + tableName + " (CodClie, Saldo, Descto, Clase) VALUES (" + FenviNia.AppHelpers.QuoteSql(customer.CustomerCode) + ", 0, 0, 00)");
-				FenviNia.AppHelpers.ExecuteQuery(connection, "UPDATE " + tableName + " SET Saldo=" + Balance + " WHERE CodClie=" + FenviNia.AppHelpers.QuoteSql(customer.CustomerCode));
+				FenviNia.AppHelpers.ExecuteQuery(connection, "UPDATE " + tableName + " SET Saldo=" + Balance.ToString(System.Globalization.CultureInfo.InvariantCulture) + " WHERE CodClie=" + FenviNia.AppHelpers.QuoteSql(customer.CustomerCode));
 				connection.Close();
 				FenviNia.AppHelpers.ShowOrDeferMessage("El nuevo saldo es " + ReportService.FormatMoney(Balance), false);
 
@@ -228,7 +228,7 @@ namespace Braviro {
 
 		internal static void UpdateBalance(decimal amount, string customerCode) {
 			Balance += amount;
-			FenviNia.PendingQueryCache.Enqueue("UPDATE " + tableName + " SET Saldo=" + Balance + " WHERE CodClie=" + FenviNia.AppHelpers.QuoteSql(customerCode), true);
+			FenviNia.PendingQueryCache.Enqueue("UPDATE " + tableName + " SET Saldo=" + Balance.ToString(System.Globalization.CultureInfo.InvariantCulture) + " WHERE CodClie=" + FenviNia.AppHelpers.QuoteSql(customerCode), true);
 		}
 
 		private static void PrintRechargeReceipt(Customer2 customer, decimal previousBalance, decimal newBalance) {

@@ -1145,7 +1145,7 @@ namespace Braviro
                         }
                     }
 
-                    foreach (DataGridViewRow dataGridViewRow in ItemsGrid.SelectedRows)
+                    foreach (DataGridViewRow dataGridViewRow in selectedRows.ToArray())
                     {
                         Documents.DocumentLine eFilaPedido = this.CurrentSale.Lines[dataGridViewRow.Index];
                         if (eFilaPedido.RelatedLines != null)

@@ -768,6 +768,8 @@ namespace Braviro
 
                     dbDolphinCnn.Close();
                 }
+                else if (dbDolphinCnn != null)
+                    dbDolphinCnn.Close();
 
                 lastSelection.Phone = compID;
                 lastSelection.Member = member;

@@ -252,12 +252,18 @@ namespace Braviro
 		{
 			if (WeightSelectForm.gate.TryAcquire())
 			{
-				decimal d = this.ReadScale();
-				if (d != 0m)
+				try
 				{
-					this.txtScale.Text = d.ToString();
+					decimal d = this.ReadScale();
+					if (d != 0m)
+					{
+						this.txtScale.Text = d.ToString();
+					}
 				}
-				WeightSelectForm.gate.Release();
+				finally
+				{
+					WeightSelectForm.gate.Release();
+				}
 			}
 		}
 		private void ctUpdate_Tick(object sender, EventArgs e)

@@ -108,7 +108,7 @@ namespace Cynero
 		internal static List<string> ColumnNames = new List<string>(new string[]{ "NumCent1", "NumCent5", "NumCent10", "NumCent25", "NumCent50", "NumCent100", "NumBillete1", "NumBillete5", "NumBillete10", "NumBillete20", "NumBillete50", "NumBillete100",
 			"TotEfectivo",
 			"TotClave", "TotVisaMstr",
-			"TotValEgreso", "TotPropinas", "TotGaveta", "TotTurno", "DifGavetaTurno", "TotCorte",  "TotFacturas", "TotNotasCred", "TotCredito", "TotDebito", "TotCheque", "TotFondo", "TotAbonoE", "TotAbonoT", "TotAbonoC", "TotTurnoAbono", "TotTurnoContado",   "TotTurnoCredito","TotUsedAbono", "TotIngreso",  "TotAbonoTotal", "TotNumUsedAbono", "TotNumCortesia", "TotNumUsedEgresos"});
+			"TotValEgreso", "TotPropinas", "TotGaveta", "TotTurno", "DifGavetaTurno", "TotCorte",  "TotFacturas", "TotNotasCred", "TotCredito", "TotDebito", "TotCheque", "TotFondo", "TotAbonoE", "TotAbonoT", "TotAbonoC", "TotTurnoAbono", "TotTurnoContado",   "TotTurnoCredito","TotUsedAbono", "TotIngreso",  "TotAbonoTotal", "TotNumUsedAbono", "TotNumCortesia", "TotNumEgresos"});
 	} 
 
 	

@@ -104,6 +104,7 @@ namespace Cynero
             this.IsOrder = referenceNumber == "**PEDIDO**";
             this.RunningTotal = 0;
             this.taxTotal = 0;
+            this.extraTip = 0;
             this.BufferedLines.Clear();
             this.Flag5 = false;
             this.ShowAmounts = this.ShowDetails();

@@ -431,7 +431,7 @@ namespace Cynero
 			{
 				this.HasarDriver.ImprimirCodigoDeBarras(TiposDeCodigoDeBarras.CODE128, this.BarcodeData, Norletia.MainForm.IsSettingEnabled("showCBNumbers"));
 			}
-			this.HasarDriver.AbrirComprobanteFiscal(customerName, customerId, referenceNumber, referenceSerial, referenceDate.ToString("dd//MM//yyyy"), referenceDate.ToString("hh:mm"), documentosFiscales);
+			this.HasarDriver.AbrirComprobanteFiscal(customerName, customerId, referenceNumber, referenceSerial, referenceDate.ToString("dd/MM/yyyy"), referenceDate.ToString("HH:mm"), documentosFiscales);
 			this.HasarDriver.DescripcionesLargas = true;
 			this.LastMessage = "";
 			return this.CheckFiscalStatus();

@@ -265,7 +265,7 @@ namespace Documents
 							this.Context.ChangeReturned = -current.Amount;
 							current.Amount = 0m;
 						}
-						PendingQueryCache.Enqueue("INSERT INTO SAIPAVTA (CodSucu,  TipoFac,  NumeroD,              CodPago,         Monto,                  FechaE) VALUES   \t   ('00000',  " + AppHelpers.QuoteSql(this.Context.CodeType) + ", " + ((this.Context.Memo == "") ? "'VAR_CORREL'" : "''") + ", " + AppHelpers.QuoteSql(current.TaxCode) + ", " + current.Amount + ", GETDATE() )", true);
+						PendingQueryCache.Enqueue("INSERT INTO SAIPAVTA (CodSucu,  TipoFac,  NumeroD,              CodPago,         Monto,                  FechaE) VALUES   \t   ('00000',  " + AppHelpers.QuoteSql(this.Context.CodeType) + ", " + ((this.Context.Memo == "") ? "'VAR_CORREL'" : "''") + ", " + AppHelpers.QuoteSql(current.TaxCode) + ", " + current.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture) + ", GETDATE() )", true);
 					}
 				}
 			}

@@ -228,7 +228,8 @@ namespace Documents
 				if (line.DetailLines != null && line.DetailLines[i] != null)
 					value = line.DetailLines[i];
 
-				itemStatement.SetValue("Descrip" + i, value);
+				if (value != "")
+					itemStatement.SetValue("Descrip" + i, value);
 			}
 
 			if (!flag)

@@ -105,8 +105,8 @@ namespace Eco
 
         private void ActionButtonMaker()
         {
-            BackKey.Click += VarBackButton;
-            OkKey.Click += VarExitButton;
+            BackKey.Click += (sender, e) => VarBackButton?.Invoke(sender, e);
+            OkKey.Click += (sender, e) => VarExitButton?.Invoke(sender, e);
             DeleteKey.Click += new EventHandler(ActionBackSpace);
             foreach (ShiftKeyButton item in ButtonsTouches)
             {

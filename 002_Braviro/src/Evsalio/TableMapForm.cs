@@ -2863,7 +2863,7 @@ namespace Evsalio
                 {
                     return;
                 }
-                if (decimal.TryParse(s2, out t) && t > 0)
+                if (decimal.TryParse(s2, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out t) && t > 0)
                 {
                     break;
                 }

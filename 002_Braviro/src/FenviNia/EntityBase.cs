@@ -134,8 +134,12 @@ namespace FenviNia
         /// </summary>
         private static string _renderValue(ValueHolderBase holder)
         {
-            // Decimal and date holders fall through to null, which concatenates as empty text, so
-            // their value never affects the comparison in _mergePending.
+            // Date holders fall through to null, which concatenates as empty text; no date filter
+            // is ever set (_setFilter has no date branch).
+            if (holder.GetType() == typeof(DecimalHolder))
+            {
+                return ((DecimalHolder)holder).Value.ToString();
+            }
             if (holder.GetType() == typeof(IntHolder))
             {
                 return ((IntHolder)holder).Value.ToString();

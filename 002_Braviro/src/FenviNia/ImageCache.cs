@@ -19,7 +19,7 @@ namespace FenviNia
             // PNG files, the count stays zero and every later call scans again.
             if (Images.Count != 0) return;
 
-            string imagesFolder = AppHelpers.GetExecutableDirectory() + "\\Images";
+            string imagesFolder = Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "Images");
 
             string resourcesZip = AppHelpers.GetExecutableDirectory() + "\\Resources.zip";
             if (File.Exists(resourcesZip))
@@ -31,7 +31,7 @@ namespace FenviNia
                 File.Move(resourcesZip, resourcesZip + ".extracted");
             }
 
-            String[] files = Directory.GetFiles("Images", "*.PNG");
+            String[] files = Directory.GetFiles(imagesFolder, "*.PNG");
 
             foreach (String file in files)
             {

@@ -90,6 +90,10 @@ namespace FenviNia {
                 return AppHelpers.SplitNonEmpty(AppHelpers.SplitNonEmpty(outerHTML, @"<td style=""white-space: nowrap;"">")[4], "</td>")[0];
 
             } catch (Exception ex) {
+                if (browser != null) {
+                    browser.Quit();
+                    browser = null;
+                }
                 return "";
             }
         }

@@ -81,6 +81,11 @@ namespace FenviNia
                 UpsertUpdateValue(k.updateColumns[j], k.updateAssignments[j], true);
             }
 
+            foreach (var parameter in k.parameters)
+            {
+                parameters[parameter.Key] = parameter.Value;
+            }
+
             return this;
         }
 
@@ -230,7 +235,7 @@ namespace FenviNia
                     }
                     else
                     {
-                        flag2 = AppHelpers.ExecuteCommand(k, k2, text, false);
+                        flag2 = AppHelpers.ExecuteCommand(k, k2, text, false, parameters);
                     }
                 }
                 else
@@ -250,7 +255,7 @@ namespace FenviNia
                     }
                     else
                     {
-                        AppHelpers.ExecuteCommand(k, k2, text, true);
+                        AppHelpers.ExecuteCommand(k, k2, text, true, parameters);
                     }
                 }
                 else

@@ -39,9 +39,9 @@ namespace Iris
 					if(text2 == "") {
 						string address = DorriNix.Properties.Settings.Default.CurrencyQuotesUrl + text + array2[i] + "=X";
 						string[] array3 = FenviNia.AppHelpers.SplitNonEmpty(webClient.DownloadString(address), ",");
-						num2 = (num = decimal.Parse(array3[1]));
+						num2 = (num = decimal.Parse(array3[1], System.Globalization.CultureInfo.InvariantCulture));
 					} else {
-						num2 = (num = decimal.Parse(text2));
+						num2 = (num = decimal.Parse(text2, System.Globalization.CultureInfo.InvariantCulture));
 						if(Norletia.MainForm.IsSettingEnabled(Norletia.MainForm.CurrencyTasaInvertKey) && num != 0m)
 						{
 							num = 1m / num;

@@ -478,6 +478,8 @@ namespace Norletia
     private void OnRemoveCurrencyClicked(object sender, EventArgs e)
     {
       if (currencyCodesList.SelectedIndex == -1) return;
+      rowNames.RemoveAt(currencyCodesList.SelectedIndex);
+      rowNames.Add("");
       currencyCodesList.Items.RemoveAt(currencyCodesList.SelectedIndex);
       UpdateExchangeLabel(null, null);
     }

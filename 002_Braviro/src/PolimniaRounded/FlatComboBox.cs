@@ -12,7 +12,7 @@ namespace PolimniaRounded
 		{
 			base.FlatStyle = FlatStyle.Flat;
 			base.BackColor = Color.White;
-			base.ForeColor = Color.White;
+			base.ForeColor = Color.Black;
 			base.ParentChanged += new EventHandler(AttachHalo);
 		}
 

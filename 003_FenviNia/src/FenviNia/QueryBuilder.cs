@@ -103,6 +103,11 @@ namespace FenviNia
         this.PutUpdateColumn(other.updateColumns[updateIndex], other.updateAssignments[updateIndex], true);
       }
 
+      foreach (KeyValuePair<string, string> parameter in other.parameters)
+      {
+        this.parameters[parameter.Key] = parameter.Value;
+      }
+
       return this;
     }
 
