@@ -150,7 +150,8 @@ namespace Tests.Till
 		}
 
 		// Promotions: the promotion Almuerzo (the soup and the fries at 20% off, PROMO) adds both dishes at its price; the
-		// fries' discount, two for one (quantity 1, promotion 2), doubles the fries and halves their price.
+		// fries' discount, two for one (quantity 1, promotion 2), doubles the fries and halves their price. A line of the
+		// promotion taken out by the till itself (as a redeemed reward is, RemoveItem) takes the promotion's other line along.
 		[Fact]
 		public void PromotionsAndDiscountsSetTheDishesPrices()
 		{
@@ -168,6 +169,8 @@ namespace Tests.Till
 					Till.Press(till, "PROD::PAPAS");
 					Assert.Equal(new[] { "SOPA\nSopa [UND]\nAlmuerzo | 1 | 5.00 | 20.0 | 4.00", "PAPAS\nPapas Fritas [UND]\nAlmuerzo | 1 | 2.50 | 20.0 | 2.00", "PAPAS\nPapas Fritas [UND] | 2 | 2.50 | 50.0 | 2.50" }, Till.Lines(till));
 					Assert.Equal("8.78", Forms.Field<Control>(till, "TotalBox").Text);
+					Till.Call(till, "RemoveItem", Forms.Field<pos::Documents.OrderDocument>(till, "CurrentSale").Lines[0]);
+					Assert.Equal(new[] { "PAPAS\nPapas Fritas [UND] | 2 | 2.50 | 50.0 | 2.50" }, Till.Lines(till));
 				}
 			}
 		}

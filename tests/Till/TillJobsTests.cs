@@ -272,6 +272,23 @@ namespace Tests.Till
 				Assert.Contains("CLOSE CREDIT NOTE #1", Journal());
 				Assert.Equal(5.35m, Written("SELECT MtoTotal FROM SAFACT WHERE TipoFac = 'B'")[0]);
 			}
+			// On the Hasar printer the note names its invoice's date, and a line's name longer than 40 characters (a product's
+			// 40 and its unit) prints whole.
+			using (DbConnection db = Till.Station("till_j15h", Till.Standard))
+			using (SalesScreen till = Open(db, "configFPrint", "Hasar",
+				"INSERT INTO SAPROD (CodProd, Descrip, Activo, CodInst, Precio1, Precio2, Precio3, Unidad) VALUES ('SOPA2', 'Sopa de la casa con pollo y verduras (L)', 1, 1, 5, 5, 5, 'UND')",
+				"INSERT INTO SAFACT (CodSucu, NumeroD, TipoFac, CodClie, CodEsta, Signo, FechaE, FechaT, Monto, MtoTotal, Descto1, NumeroF, NumeroP) VALUES ('00000', '00000007', 'A', 'CONTADO', 'CAJA1', 1, '2026-03-05T16:20:00', '2026-03-05T16:20:00', 5, 5, 0, '00000007', 'HASAR01')",
+				"INSERT INTO SAITEMFAC (CodSucu, NumeroD, TipoFac, NroLinea, CodItem, CodUbic, Descrip1, Precio, Cantidad, TotalItem, FechaE) VALUES ('00000', '00000007', 'A', 1, 'SOPA2', '01', 'Sopa', 5, 1, 5, GETDATE())"))
+			{
+				Click(till, "creditNoteButton", Tests.Pos.Dialogs.Text("00000007"));
+				Click(till, "PaymentPanel");
+				Press(till, "Payment0");
+				Forms.Field<pos::Braviro.LabelTextControl>(till, "AmountInput").ValueText = "5";
+				Press(till, "NumericBaseDollar", summary => summary.Close());
+				string journal = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "HASAR.txt"));
+				Assert.Contains("REF 00000007 HASAR01 05/03/2026", journal);
+				Assert.Contains("% Sopa de la casa con pollo y verduras (L) [UND]", journal);
+			}
 		}
 
 		// A row the till writes to the host database from its queue (after printing), waited for.
