@@ -42,9 +42,9 @@ namespace Tests.Till
 			Till.Settle();
 		}
 
-		private static string Journal()
+		private static string Journal(string device = "TFHKA-PA")
 		{
-			return File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "TFHKA-PA.txt"));
+			return File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), device + ".txt"));
 		}
 
 		// A product scanned into the sale (its code typed and Enter).
@@ -285,7 +285,7 @@ namespace Tests.Till
 				Press(till, "Payment0");
 				Forms.Field<pos::Braviro.LabelTextControl>(till, "AmountInput").ValueText = "5";
 				Press(till, "NumericBaseDollar", summary => summary.Close());
-				string journal = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FISCAL_JOURNAL_DIR"), "HASAR.txt"));
+				string journal = Journal("HASAR");
 				Assert.Contains("REF 00000007 HASAR01 05/03/2026", journal);
 				Assert.Contains("% Sopa de la casa con pollo y verduras (L) [UND]", journal);
 			}
