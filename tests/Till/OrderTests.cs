@@ -126,6 +126,8 @@ namespace Tests.Till
 				Assert.Equal("2.65", change);
 				Assert.Contains("PAYMENT 201000000000500", Journal());
 				Assert.Contains("PAYMENT 205000000000300", Journal());
+				// With no prepaid card named (braviroCardName), the till adds no card of its own to the host's.
+				Assert.Equal(1, Convert.ToInt32(Till.Row("SELECT COUNT(*) AS Cards FROM SATARJ")["Cards"]));
 			}
 		}
 
@@ -201,7 +203,8 @@ namespace Tests.Till
 		}
 
 		// The selected line's quantity typed on the keypad; a line removed; the second price tier; a partial discount above
-		// the allowed 25% refused, then one of 1.00; a price typed with its tax.
+		// the allowed 25% refused, then one of 1.00; a price typed with its tax; the kitchen comment edited (EDITAR COMANDA)
+		// to two lines, then back to one.
 		[Fact]
 		public void LinesAreEdited()
 		{
@@ -238,6 +241,12 @@ namespace Tests.Till
 				Till.Press(till, "NumericBaseDollar");
 				Assert.Equal("SOPA\nSopa [UND] | 3 | 5.61 | 0 | 16.83", Till.Lines(till)[0]);
 				Assert.Equal("18.01", Forms.Field<Control>(till, "TotalBox").Text);
+				foreach (string comment in new[] { "SIN SAL\r\nBIEN CALIENTE", "SIN SAL" })
+				{
+					Select(till, 0);
+					Click(till, "ConfirmButton", form => { Forms.Field<TextBox>(form, "txtComandas").Text = comment; Till.Call(form, "btnOK_Click", null, null); });
+				}
+				Assert.StartsWith("SOPA\nSopa [UND]\nSIN SAL | 3 |", Till.Lines(till)[0]);
 			}
 		}
 

@@ -120,9 +120,9 @@ namespace PolimniaRounded
             bool removeBottomL = false;
 
             Control ctrl = (Control)sender;
-            if (ctrl.GetType() == typeof(TranslatedRoundedFrame))
+            if (ctrl is RoundedButton)
             {
-                TranslatedRoundedFrame temp = (TranslatedRoundedFrame)ctrl;
+                RoundedButton temp = (RoundedButton)ctrl;
                 if (temp.RectTop)
                 { removeTopR = removeTopL = true; }
 

@@ -230,6 +230,7 @@ namespace FenviNia
             if (!result && (operation == AccessMode.UPDATE || operation == AccessMode.UPSERT))
             {
                 string updateString = getUPDATE();
+                bool updated = true;
                 if (!neverError)
                 {
                     if (transaction == null)
@@ -238,12 +239,12 @@ namespace FenviNia
                     }
                     else
                     {
-                        AppHelpers.ExecuteCommandWithRetry(connection, transaction, updateString, true, paramValues);
+                        updated = AppHelpers.ExecuteCommandWithRetry(connection, transaction, updateString, true, paramValues);
                     }
                 }
                 else
                     saveQSetQueue(updateString, true);
-                result = true;
+                result = updated;
                 #endregion
             }
 

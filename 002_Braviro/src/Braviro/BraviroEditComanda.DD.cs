@@ -115,9 +115,7 @@ namespace Braviro {
 		internal static void ShowComments(ref string[] lines) {
 			FenviNia.AppHelpers.ShowFormModal(new CommentEditForm(lines));
 			for(int i = 0; i < lines.Length; i++) {
-				if(i < SavedLines.Length) {
-					lines[i] = SavedLines[i];
-				}
+				lines[i] = i < SavedLines.Length ? SavedLines[i] : "";
 			}
 		}
 
@@ -179,7 +177,7 @@ namespace Braviro {
 
 		internal static void CreateBalanceTable(DbConnection connection) {
 			tableName = "dbo.SACLIE_" + Norletia.MainForm.ReadConfigValue("braviroCardName");
-			if(tableName != "") {
+			if(Norletia.MainForm.ReadConfigValue("braviroCardName") != "") {
 				FenviNia.AppHelpers.TryExecute(connection, "CREATE TABLE " + tableName + " (" + "CodClie varchar(15) PRIMARY KEY, " + "Saldo decimal(28, 4), " + "Descto decimal(28, 4), " + "Clase varchar(15) )");
 				FenviNia.AppHelpers.TryExecute(connection, "INSERT INTO SATARJ (CodTarj, Descrip, Activo) VALUES (" + FenviNia.AppHelpers.QuoteSql(tableName) + ", " + FenviNia.AppHelpers.QuoteSql(Norletia.MainForm.ReadConfigValue("braviroCardDescrip")) + ", 1 )");
 			}

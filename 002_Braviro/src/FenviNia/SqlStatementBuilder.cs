@@ -247,6 +247,7 @@ namespace FenviNia
             if (!flag2 && (i2 == Priority.Update || i2 == Priority.Default))
             {
                 var text = BuildUpdate();
+                var updated = true;
                 if (!flag)
                 {
                     if (k2 == null)
@@ -255,7 +256,7 @@ namespace FenviNia
                     }
                     else
                     {
-                        AppHelpers.ExecuteCommand(k, k2, text, true, parameters);
+                        updated = AppHelpers.ExecuteCommand(k, k2, text, true, parameters);
                     }
                 }
                 else
@@ -263,7 +264,7 @@ namespace FenviNia
                     QueueStatement(text, true);
                 }
 
-                flag2 = true;
+                flag2 = updated;
             }
 
             return flag2;

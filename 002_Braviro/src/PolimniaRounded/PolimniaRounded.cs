@@ -87,9 +87,9 @@ namespace PolimniaRounded
             bool squareTopRight = false;
             bool squareBottomRight = false;
             Control control = (Control)sender;
-            if (control.GetType() == typeof(TranslatedRoundedControl))
+            if (control is RoundedButton)
             {
-                TranslatedRoundedControl rounded = (TranslatedRoundedControl)control;
+                RoundedButton rounded = (RoundedButton)control;
                 if (rounded.RectTop == true)
                 {
                     squareTopLeft = (squareTopRight = true);

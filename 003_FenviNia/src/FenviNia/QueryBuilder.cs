@@ -285,16 +285,17 @@ namespace FenviNia
         if (mode == SaveMode.UpdateOnly || mode == SaveMode.InsertOrUpdate)
         {
           string updateSql = this.BuildUpdate();
+          bool updated = true;
 
           if (!dryRun)
           {
             if (transaction == null)
               AppHelpers.ExecuteWithParameters(connection, updateSql, this.parameters);
             else
-              AppHelpers.ExecuteCommand(connection, transaction, updateSql, true, this.parameters);
+              updated = AppHelpers.ExecuteCommand(connection, transaction, updateSql, true, this.parameters);
           }
 
-          done = true;
+          done = updated;
         }
       }
 

@@ -159,7 +159,10 @@ namespace FenviNia
 
         public DateTime ReadDate(RowReader row)
         {
-            return (DateTime)Get(row);
+            object o = Get(row);
+            if (o == DBNull.Value || o == null)
+                return DateTime.MinValue;
+            return (DateTime)o;
         }
     }
 
