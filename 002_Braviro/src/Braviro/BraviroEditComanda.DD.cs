@@ -176,8 +176,9 @@ namespace Braviro {
 		private static string tableName;
 
 		internal static void CreateBalanceTable(DbConnection connection) {
-			tableName = "dbo.SACLIE_" + Norletia.MainForm.ReadConfigValue("braviroCardName");
-			if(Norletia.MainForm.ReadConfigValue("braviroCardName") != "") {
+			string cardName = Norletia.MainForm.ReadConfigValue("braviroCardName");
+			tableName = "dbo.SACLIE_" + cardName;
+			if(cardName != "") {
 				FenviNia.AppHelpers.TryExecute(connection, "CREATE TABLE " + tableName + " (" + "CodClie varchar(15) PRIMARY KEY, " + "Saldo decimal(28, 4), " + "Descto decimal(28, 4), " + "Clase varchar(15) )");
 				FenviNia.AppHelpers.TryExecute(connection, "INSERT INTO SATARJ (CodTarj, Descrip, Activo) VALUES (" + FenviNia.AppHelpers.QuoteSql(tableName) + ", " + FenviNia.AppHelpers.QuoteSql(Norletia.MainForm.ReadConfigValue("braviroCardDescrip")) + ", 1 )");
 			}
